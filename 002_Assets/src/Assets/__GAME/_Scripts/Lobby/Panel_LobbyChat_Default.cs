@@ -1,0 +1,19 @@
+using UnityEngine;
+using Unity;
+using NGUI_Extension;
+using NGUI_Extension.Particles;
+using Definitions;
+
+public class Panel_LobbyChat_Default : MonoBehaviour
+{
+	
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

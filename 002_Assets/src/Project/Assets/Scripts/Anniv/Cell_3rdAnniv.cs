@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class Cell_3rdAnniv : MonoBehaviour 
+{
+    [SerializeField]
+    private Panel_3rdAnniv.SetType type;
+    [SerializeField]
+    private UILabel _totalCount;
+    [SerializeField]
+    private UILabel _myCount;
+
+    private Panel_3rdAnniv _panel;
+
+
+    public void Init(Panel_3rdAnniv panel, int totalCount, int myCount)
+    {
+        _panel = panel;
+        _totalCount.text = Utility.ToMoneyNum(totalCount);
+        _myCount.text = Utility.ToMoneyNum(myCount);
+    }
+
+    public void OnClick()
+    {
+        _panel.OpenEntryPopup(type, _totalCount.text, _myCount.text);
+    }
+}

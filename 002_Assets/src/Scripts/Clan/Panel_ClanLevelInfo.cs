@@ -1,0 +1,16 @@
+using UnityEngine;
+using sylefenSerializer;
+using sylefen;
+
+public class Panel_ClanLevelInfo : PopupPanel
+{
+    public override bool OnBack()
+    {
+        if (isOpen == false)
+            return false;
+
+        Scene_Clan.Get().OnClickClanLevelInfoClose();
+        return true;
+    }
+
+}

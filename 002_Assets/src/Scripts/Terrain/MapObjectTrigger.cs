@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MapObjectTrigger : MonoBehaviour
+{
+    public MapData.MapObject mObject;
+}
