@@ -281,6 +281,18 @@ namespace sylefen
 			get { return _skillOnID ; }
 			set { _skillOnID= value; }
 		}
+		[global::ProtoBuf.ProtoContract(Name=@"State")]
+		public enum State
+		{
+			[global::ProtoBuf.ProtoEnum(Name=@"Stunned", Value=2048)]
+			Stunned = 2048,
+		}
+		[global::ProtoBuf.ProtoContract(Name=@"UnitType")]
+		public enum UnitType
+		{
+			[global::ProtoBuf.ProtoEnum(Name=@"Prop", Value=5)]
+			Prop = 5,
+		}
 		private global::ProtoBuf.IExtension extensionObject;
 		global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
 			{ return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 
-using protocol;
 
 using UnityEngine;
 

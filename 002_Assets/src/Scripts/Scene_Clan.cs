@@ -583,7 +583,7 @@ public class Scene_Clan : Scene_Base
 
 	public void OnClickJoinClanroom()
 	{
-		if(Global.GlobalManager.Get().nation != Global.GlobalManager.Nation.None)
+		if(Global.GlobalManager.Get().nation != Global.Nations.None)
 		{
 			GameManager.Get().showAlert(LocalizerUtility.Localized("Ing"), Panel_Alert.ButtonType.OKAY);
 			return;

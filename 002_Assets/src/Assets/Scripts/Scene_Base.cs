@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 
 using ChattingType = ChattingManager.Type;
-using sylefenSerializer;
 using sylefen;
 
 using pt = sylefen.Packet.Type;

@@ -494,7 +494,7 @@ public partial class Scene_Game : Scene_Base
 		tweenAlpha.duration = 0.3f;
 		tweenAlpha.ResetToBeginning();
 		tweenAlpha.PlayForward();
-		this.centerLabelTime = ((GlobalManager.Get().language == Language.Kind.Korean) ? 2f : 3.5f);
+		this.centerLabelTime = ((GlobalManager.Get().language == Global.Language.KOREAN) ? 2f : 3.5f);
 	}
 
 	public void OnPressFirstSkill()

@@ -802,7 +802,7 @@ public class Scene_Lobby : Scene_Base {
 		Utility.SetActive(socialFacebook, true);
         #endregion
         #region Socials Set To Right
-        if(Global.GlobalManager.Get().nation != Constants.Global.Nation.KOREA)
+        if(Global.GlobalManager.Get().nation != Global.Nations.KOREA)
         {
             Utility.SetActive(socialKakaoStory, false);
             Utility.SetActive(socialNaverCafe, false);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using sylefenSerializer;
 using sylefen;
 
 public class ClanMemberCell : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using sylefenSerializer;
 
 public class Panel_ClanMark : PopupPanel
 {

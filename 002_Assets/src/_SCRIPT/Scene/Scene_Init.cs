@@ -3,7 +3,6 @@ using System.Net.Sockets;
 using ProtoBuf;
 using Global;
 using sylefen;
-using AssetBundles;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -8,8 +8,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ProtoBuf;
 using Global;
-using Pvp;
-using AssetBundles;
 using DG.Tweening;
 using System.IO.Compression;
 using UnityEngine;

@@ -455,6 +455,9 @@ namespace sylefen
             set { _rpg = value; }
         }
 
+        public const int S_EnemyTag_SYLEFEN = 4;
+        public const int S_EnemyTag_PSYCHOPATH = 5;
+
         private IExtension extensionObject;
         IExtension IExtensible.GetExtensionObject(bool createIfMissing)
         { return Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }

@@ -85,7 +85,7 @@ public class MannequinUnit : MonoBehaviour
             _nameLabel2.text = name;
 
             ResourceItem resourceItem = ResourceManager.Get().getItemByID(tUnitBase.nameTag);
-            Sprite tmpSprite = DataManager.Get().GetSprite("NameTag", resourceItem.textureName);
+            Sprite tmpSprite = DataManager.get().GetSprite("NameTag", resourceItem.textureName);
             _nameEmblem.sprite = (tmpSprite == null) ? Resources.Load("Data/DefaultSprites/NameTag_Default", typeof(Sprite)) as Sprite : tmpSprite;
 
             if (_nameEmblem.sprite != null)

@@ -439,9 +439,7 @@ public partial class Scene_Game : Scene_Base
 
 public partial class Scene_Game
 {
-    public PathologicalGames.SpawnPool poolShotSkillUnit, poolSprites, poolChatBalloons;
 
-    static Scene_Game _singleton;
     public static Scene_Game Get()
     {
         return _singleton;
@@ -452,7 +450,6 @@ public partial class Scene_Game
         get { return GameManager.Get().room; }
     }
 
-	bool _observerMode;
 	public bool ObserverMode
 	{
 		get { return _observerMode; }

@@ -3,7 +3,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using sylefen;
-using ngui.common;
 
 public class Mode39Manager_SINGLE_STORY : ModeManagerBase
 {

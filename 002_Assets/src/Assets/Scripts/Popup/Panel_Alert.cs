@@ -1,7 +1,14 @@
 using UnityEngine;
 
+[RequireComponent(typeof(TweenScale))]
 public class Panel_Alert : MonoBehaviour
 {
+	public static class Result
+	{
+		public const int NO = 0;
+		public const int YES = 1;
+	}
+
 	public enum ButtonType
 	{
 		OKAY,
@@ -17,6 +24,7 @@ public class Panel_Alert : MonoBehaviour
 	public UIImageButton cancelButton;
 
 	public delegate void Callback(Panel_Alert alert, int result);
+	public delegate void OnSelect();
 	protected Callback callback;
 
 	private bool _buttonClicked = false;

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Global;
 using sylefen;
-using sylefenSerializer;
 using LitJson;
 using PathologicalGames;
 using ProtoBuf;

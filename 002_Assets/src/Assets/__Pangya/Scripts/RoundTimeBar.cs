@@ -62,6 +62,6 @@ public class RoundTimeBar : MonoBehaviour
             return false;
         }
 
-        return this.boothModeManager.state == BoothModeManagerBase.State.Start;
+        return this.boothModeManager.state == BoothModeManagerBase.State.START;
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Sylefen.Manager;
 using sylefen;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Telnoria.Framework.Scene.UI;
 using sylefen;
 
 public class ClosetShopCell : ShopCellBase

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Telnoria.Framework.Scene.UI;
 
 public class FashionShopCell : ShopCellBase
 {

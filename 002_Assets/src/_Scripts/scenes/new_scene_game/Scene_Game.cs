@@ -1,5 +1,4 @@
 using sylefen;
-using sylefenSerializer;
 using PathologicalGames;
 using System;
 using System.Collections;
@@ -7,10 +6,6 @@ using UnityEngine;
 
 public partial class Scene_Game : Scene_Base
 {
-	public Room room
-	{
-		get;
-	}
 
 	private IEnumerator HeroesEp1Outro()
 	{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using sylefen;
-using Constants;
+using static Constants;
 
 /// <summary>
 /// 디펜스2 게임 결과창 [MW2_Defense2_Result] 관련 로직

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using sylefen;
-using Constants;
+using static Constants;
 
 /// <summary>
 /// 개인전 결과창 [game_ui_gameresult_03] 관련 로직

@@ -1,6 +1,6 @@
 using System;
 using sylefen;
-using Constants;
+using static Constants;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 

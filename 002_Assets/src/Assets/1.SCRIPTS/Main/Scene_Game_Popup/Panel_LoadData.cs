@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using sylefen;
-using Custom;
 
 public class Panel_LoadData : MonoBehaviour {
     [SerializeField]

@@ -7,6 +7,14 @@ public class Panel_ZHLogin : PopupPanel
 {
     [SerializeField] InputField _id;
     [SerializeField] InputField _password;
+    [SerializeField] Button _loginButton;
+    [SerializeField] Button _signUpButton;
+
+    void Awake()
+    {
+        _loginButton.onClick.AddListener(OnClickLogin);
+        _signUpButton.onClick.AddListener(OnClickSignUp);
+    }
 
     public string Id
     {

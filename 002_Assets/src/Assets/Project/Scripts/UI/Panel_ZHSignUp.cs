@@ -12,6 +12,14 @@ public class Panel_ZHSignUp : PopupPanel
     [SerializeField] InputField _Email;
     [SerializeField] InputField _password;
     [SerializeField] InputField _confirmPassword;
+    [SerializeField] Button _nameCheckButton;
+    [SerializeField] Button _signUpButton;
+
+    void Awake()
+    {
+        _nameCheckButton.onClick.AddListener(NameCheck);
+        _signUpButton.onClick.AddListener(SignUp);
+    }
     
     public string Id
     {

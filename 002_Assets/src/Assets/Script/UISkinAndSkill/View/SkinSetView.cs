@@ -63,7 +63,7 @@ public class SkinSetView : SkinViewBase
 
         if (tmpBalloon != null)
         {
-            Sprite tmpSprite = DataManager.Get().GetSprite("NameTag", tmpBalloon.textureName);
+            Sprite tmpSprite = DataManager.get().GetSprite("NameTag", tmpBalloon.textureName);
 
             _nameTag.sprite = (tmpSprite == null) ? Resources.Load("Data/DefaultSprites/NameTag_Default", typeof(Sprite)) as Sprite : tmpSprite;
             _nameTag.rectTransform.sizeDelta = NAME_TAG_SIZE;

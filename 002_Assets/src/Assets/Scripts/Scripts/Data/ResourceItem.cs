@@ -962,6 +962,31 @@ public class ResourceItem : ResourceBase
         public const int RIDE = 117;
         public const int TILE = 118;
 
+        public const int NONE = 0;
+        public const int ZOMBIE_SKIN = ONI_SKIN;
+        public const int CHARACTER = HUMAN_SKIN;
+        public const int ARROW = ARROW_SKIN;
+        public const int ACC = ACCESSORY;
+        public const int CHAR_ACTION = ACTION;
+        public const int BANNER = PURCHASABLE_BANNER;
+        public const int BANNER_2 = MOVABLE_BANNER;
+        public const int DESC = DESC_BANNER;
+        public const int NPC = NPC_BANNER;
+        public const int CLOTH = 119;
+        public const int Costume = 120;
+        public const int EFFECT = 121;
+        public const int GOODS = 122;
+        public const int OBJECT = 123;
+        public const int PACKAGE = 124;
+        public const int PET_FOOD = 125;
+        public const int RecommendItem = 126;
+        public const int RecommendLink = 127;
+        public const int SKIN_3D = 128;
+        public const int SPIRIT = 129;
+        public const int SYSTEM_UNLOCK = 130;
+        public const int TRAP = 131;
+        public const int WEAPON = 132;
+
         public static bool IsSkin(int type)
         {
             return type == ONI_SKIN || type == HUMAN_SKIN;
@@ -1069,7 +1094,8 @@ public class ResourceItem : ResourceBase
     {
         Item,
         Mineral,
-        Gas
+        Gas,
+        PRODUCT
     }
 
     public enum LabTier
@@ -1093,7 +1119,8 @@ public class ResourceItem : ResourceBase
         None = -1,
 		Mineral,
 		Gas,
-        Event
+        Event,
+        Gold = Mineral
     }
 
     public enum SaveItemType

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using NGUI_Extension;
-using Unity;
 using NGUI_Extension.Spine;
 using sylefen;
 

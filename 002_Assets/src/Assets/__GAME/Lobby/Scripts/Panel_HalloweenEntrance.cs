@@ -1,5 +1,4 @@
 using UnityEngine;
-using Unity;
 using sylefen;
 
 public class Panel_HalloweenEntrance : PopupPanel

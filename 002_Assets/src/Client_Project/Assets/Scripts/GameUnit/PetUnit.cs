@@ -13,6 +13,7 @@ public class PetUnit : MovableUnit
         Motion,
         Hungry,
         RandomWalk,
+        Idle,
     }
 
     public enum PetEmotion

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Global;
 using UnityEngine.UI;
-using sylefenSerializer;
 
 public class Scene_Loading : MonoBehaviour
 {	

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using sylefen;
-using sylefenSerializer;
 
 public class ChallengePanel : PopupPanel
 {

@@ -152,7 +152,7 @@ public class Mode50Manager_BOOTH_MODE_CHEERLEADING : BoothModeManagerBase
         // 어느정도 지연 받아줌
         if (_remainTime < -0.3f || _remainTime2 < -0.3f)
         {
-            ClientManager.SendPacket(Packet.Type.FireCustomEvent, new FireCustomEvent
+            ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
             {
                 type = CUSTOM_EVENT_TYPE,
                 @params = { ResultType.SAME_SKILL_PLAYER_NOT, _remainTime < -0.3f ? _curAction1 : _curAction2 }
@@ -230,7 +230,7 @@ public class Mode50Manager_BOOTH_MODE_CHEERLEADING : BoothModeManagerBase
             yield return new WaitForSeconds(time);
         }
 
-        ClientManager.SendPacket(Packet.Type.FireCustomEvent, new FireCustomEvent
+        ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
         {
             type = CUSTOM_EVENT_TYPE,
             @params = { ResultType.END_CHEERLEADING }
@@ -344,7 +344,7 @@ public class Mode50Manager_BOOTH_MODE_CHEERLEADING : BoothModeManagerBase
             CheerLeadersTurnRight();
         }
 
-        ClientManager.SendPacket(Packet.Type.FireCustomEvent, new FireCustomEvent
+        ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
         {
             type = CUSTOM_EVENT_TYPE,
             @params = { result, action }

@@ -28,7 +28,7 @@ public class Popup_OfferWall : PopupBase
 	{
 		InitTapjoy();
 
-		if (Global.GlobalManager.Get().nation != Global.Nation.KOREA)
+		if (Global.GlobalManager.Get().nation != Global.Nations.KOREA)
 		{
 			_isWaitingForTapjoyOfferwall = true;
 			OnTapjoyOfferwall();
@@ -37,7 +37,7 @@ public class Popup_OfferWall : PopupBase
 
 	public override void OnPopupOpen()
     {
-        if (Global.GlobalManager.Get().nation != Global.Nation.KOREA)
+        if (Global.GlobalManager.Get().nation != Global.Nations.KOREA)
         {
             Close();
         }
@@ -57,7 +57,7 @@ public class Popup_OfferWall : PopupBase
 			SetTapjoyID();
 		}
 
-		if(Global.GlobalManager.Get().nation == Global.Nation.KOREA)
+		if(Global.GlobalManager.Get().nation == Global.Nations.KOREA)
 		{
 			_placement = TJPlacement.CreatePlacement(TAPJOY_KOREA_PLACEMENT);
 		} 

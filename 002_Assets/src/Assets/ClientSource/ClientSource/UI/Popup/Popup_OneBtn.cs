@@ -8,6 +8,12 @@ public class Popup_OneBtn : PopupBase
 	[SerializeField] Text _title;
 	[SerializeField] Text _message;
 	[SerializeField] Text _buttonText;
+	[SerializeField] Button _button;
+	
+	void Awake()
+	{
+		_button.onClick.AddListener(OnClickButton);
+	}
 	
 	System.Action _callback;
 	bool _buttonClicked = false;

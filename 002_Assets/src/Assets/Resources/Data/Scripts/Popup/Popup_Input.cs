@@ -52,7 +52,7 @@ public class Popup_Input : Popup_TwoBtn
 		}
 		if (Utility.IsTooLongNickname(nickname))
 		{
-			string text = (Global.GlobalManager.Get().nation != Nation.GLOBAL) ? "Nickname_TooLong" : "Nickname_TooLong_Global";
+			string text = (Global.GlobalManager.Get().nation != Global.Nations.INTERNATIONAL) ? "Nickname_TooLong" : "Nickname_TooLong_Global";
 			Popup_OneBtn.Show(LocalizerUtility.Localized(text));
 			return false;
 		}

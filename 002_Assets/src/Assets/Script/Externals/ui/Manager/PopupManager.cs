@@ -54,7 +54,7 @@ public class PopupManager : Singleton<PopupManager>
         get { return _popups.Count == 0; }
     }
 
-    public T OpenFromPrefab<T>(PopupManager.Type type, bool openEffect = true, bool disableNGUI = true) where T : PopupBase
+    public T OpenFromPrefab<T>(PopupManager.Type type, bool openEffect = true, bool disableNGUI = true, bool closable = true) where T : PopupBase
     {
         Scene_Base currentScene = GameManager.Get().currentScene;
         if (currentScene == null || currentScene.gameObject == null)
@@ -99,6 +99,7 @@ public class PopupManager : Singleton<PopupManager>
 
         popupObject.SetType(type);
         popupObject.SetPrefabPopup(true);
+        popupObject.SetClosable(closable);
         PostOpenProcess(popupObject, openEffect, disableNGUI);
         return popupObject;
     }

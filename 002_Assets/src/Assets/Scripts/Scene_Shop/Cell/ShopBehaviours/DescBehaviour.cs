@@ -1,7 +1,7 @@
 using UnityEngine;
 using sylefen;
 using UnityEngine.UI;
-using Constants;
+using static Constants;
 
 public class DescBehaviour : ShopBehaviour
 {

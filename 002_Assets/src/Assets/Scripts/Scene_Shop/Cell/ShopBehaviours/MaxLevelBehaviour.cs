@@ -1,5 +1,5 @@
 using UnityEngine;
-using Constants;
+using static Constants;
 
 public class MaxLevelBehaviour : ShopBehaviour
 {

@@ -8,11 +8,7 @@ using ProtoBuf;
 using DeviceInfo = Hardware.Info;
 using Global;
 using Path = System.IO.Path;
-using sylefenSerializer;
-using RoomModes;
 using DG.Tweening;
-using sylefenEncryption;
-using MissionController;
 
 public partial class Scene_Game : Scene_Base
 {

@@ -1,4 +1,3 @@
-using FF;
 using sylefen;
 using System;
 using UnityEngine;

@@ -35,13 +35,18 @@ public class ResourceItemTile : ResourceBase
         Can,
         CannotHuman,
         CannotZombie,
-        CannotAI
+        CannotAI,
+        NONE = Cannot,
+        ONLY_USER_VISIBLE = CannotHuman,
+        ONLY_MONSTER_VISIBLE = CannotZombie,
+        ONLY_CLIENT_AI = CannotAI
     }
 
     public enum CanWalkMission // 특정미션을 완료해야 통과 가능
     {
         Null,
-        Mode37HaveKey
+        Mode37HaveKey,
+        NONE = Null
     }
 
     public enum ActionType

@@ -1,5 +1,4 @@
 using sylefen;
-using GameSprite = JFrame.Presentation.GameSprite;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;

@@ -1,0 +1,52 @@
+namespace sylefen
+{
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::ProtoBuf;
+    using global::System.Collections.Generic;
+    
+    
+    [Serializable(), ProtoContract(Name="KickPlayerVoteStart")]
+    public class KickPlayerVoteStart : global::ProtoBuf.IExtensible
+    {
+        
+        private long _playerID;
+        private string _message = string.Empty;
+        private IExtension extensionObject;
+        [DefaultValue(0L)]
+        [global::ProtoBuf.ProtoMember(1, IsRequired=false, Name=@"playerID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
+        public long playerID
+        {
+            get
+            {
+                return this._playerID;
+            }
+            set
+            {
+                this._playerID = value;
+            }
+        }
+
+        [DefaultValue("")]
+        [global::ProtoBuf.ProtoMember(2, IsRequired=false, Name=@"message", DataFormat=global::ProtoBuf.DataFormat.Default)]
+        public string message
+        {
+            get
+            {
+                return this._message;
+            }
+            set
+            {
+                this._message = value;
+            }
+        }
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+    
+}

@@ -1,0 +1,52 @@
+namespace sylefen
+{
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::ProtoBuf;
+    using global::System.Collections.Generic;
+    
+    
+    [Serializable(), ProtoContract(Name="SendSkillOnOff")]
+    public class SendSkillOnOff : global::ProtoBuf.IExtensible
+    {
+        
+        private long _unitID;
+        private int _skillOnID;
+        private IExtension extensionObject;
+        [DefaultValue(0L)]
+        [global::ProtoBuf.ProtoMember(1, IsRequired=false, Name=@"unitID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
+        public long unitID
+        {
+            get
+            {
+                return this._unitID;
+            }
+            set
+            {
+                this._unitID = value;
+            }
+        }
+
+        [DefaultValue(0)]
+        [global::ProtoBuf.ProtoMember(2, IsRequired=false, Name=@"skillOnID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
+        public int skillOnID
+        {
+            get
+            {
+                return this._skillOnID;
+            }
+            set
+            {
+                this._skillOnID = value;
+            }
+        }
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+    
+}

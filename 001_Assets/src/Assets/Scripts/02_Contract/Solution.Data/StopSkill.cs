@@ -1,0 +1,52 @@
+namespace sylefen
+{
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::ProtoBuf;
+    using global::System.Collections.Generic;
+    
+    
+    [Serializable(), ProtoContract(Name="StopSkill")]
+    public class StopSkill : global::ProtoBuf.IExtensible
+    {
+        
+        private long _unitID;
+        private int _skillID;
+        private IExtension extensionObject;
+        [DefaultValue(0L)]
+        [global::ProtoBuf.ProtoMember(1, IsRequired=false, Name=@"unitID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
+        public long unitID
+        {
+            get
+            {
+                return this._unitID;
+            }
+            set
+            {
+                this._unitID = value;
+            }
+        }
+
+        [DefaultValue(0)]
+        [global::ProtoBuf.ProtoMember(2, IsRequired=false, Name=@"skillID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
+        public int skillID
+        {
+            get
+            {
+                return this._skillID;
+            }
+            set
+            {
+                this._skillID = value;
+            }
+        }
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+    
+}

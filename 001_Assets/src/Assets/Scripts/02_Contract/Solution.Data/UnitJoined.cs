@@ -1,0 +1,37 @@
+namespace sylefen
+{
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::ProtoBuf;
+    using global::System.Collections.Generic;
+    
+    
+    [Serializable(), ProtoContract(Name="UnitJoined")]
+    public class UnitJoined : global::ProtoBuf.IExtensible
+    {
+        
+        private TUnit _unit;
+        private IExtension extensionObject;
+        [DefaultValue(null)]
+        [global::ProtoBuf.ProtoMember(1, IsRequired=false, Name=@"unit", DataFormat=global::ProtoBuf.DataFormat.Default)]
+        public TUnit unit
+        {
+            get
+            {
+                return this._unit;
+            }
+            set
+            {
+                this._unit = value;
+            }
+        }
+
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+    
+}

@@ -1,0 +1,8 @@
+// 클라이언트가 따로 처리하는 버프의 데이터 ID (BuffNN_* 의 NN)
+public enum BuffDataID
+{
+    AUTO_MOVE = 22,
+    CHANGESKIN = 23,
+    DIRECTION_FLIP = 27,
+    CHANGE_WING = 29,
+}

@@ -1,0 +1,6 @@
+public class Room
+{
+    public Room(sylefen.TRoom troom)
+    {
+    }
+}

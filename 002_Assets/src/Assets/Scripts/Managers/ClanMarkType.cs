@@ -1,0 +1,6 @@
+// ResourceClanMark.type
+public enum ClanMarkType
+{
+    MARK = 0,
+    BACKGROUND = 1,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NPCDialog : MonoBehaviour
+{
+    public class Dialog
+    {
+    }
+}

@@ -1,0 +1,10 @@
+public class MapData
+{
+    public class MapObject
+    {
+    }
+
+    public MapData(string fileName)
+    {
+    }
+}

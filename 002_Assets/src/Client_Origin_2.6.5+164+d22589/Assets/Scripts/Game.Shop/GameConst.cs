@@ -1,0 +1,7 @@
+public static class GameConst
+{
+    public static class EventItemType
+    {
+        public const ResourceItem.EventItemType PRODUCT = ResourceItem.EventItemType.PRODUCT;
+    }
+}

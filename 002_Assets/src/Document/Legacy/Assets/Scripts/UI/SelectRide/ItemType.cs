@@ -1,0 +1,5 @@
+// ResourceItem.type 값
+public enum ItemType
+{
+    RIDE = ResourceItem.Type.RIDE,
+}

@@ -1,0 +1,96 @@
+// Stand-in for Unity's renderers (not Unity's code): Renderer, SpriteRenderer, MeshRenderer and
+// MeshFilter keep the state that callers set and read back; nothing is drawn.
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private Material[] _materials = new Material[0];
+        private bool _materialInstanced;
+
+        public bool enabled { get; set; } = true;
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool castShadows { get; set; } = true;
+        public bool receiveShadows { get; set; } = true;
+        public bool useLightProbes { get; set; } = true;
+
+        public Material sharedMaterial
+        {
+            get { return _materials.Length > 0 ? _materials[0] : null; }
+            set
+            {
+                _materials = new Material[] { value };
+                _materialInstanced = false;
+            }
+        }
+
+        // As in Unity, reading material gives this renderer its own copy of the shared material (a
+        // blank one when there is none), which sharedMaterial then returns too.
+        public Material material
+        {
+            get
+            {
+                InstanceMaterial();
+                return _materials[0];
+            }
+            set
+            {
+                SetFirstMaterial(value);
+                _materialInstanced = true;
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                InstanceMaterial();
+                return (Material[])_materials.Clone();
+            }
+            set
+            {
+                _materials = value == null ? new Material[0] : (Material[])value.Clone();
+                _materialInstanced = true;
+            }
+        }
+
+        private void InstanceMaterial()
+        {
+            if (_materialInstanced)
+            {
+                return;
+            }
+            Material source = sharedMaterial;
+            Material copy = source != null ? new Material(source) : new Material(Shader.Find("Standard"));
+            copy.name = (source != null ? source.name : "Default-Material") + " (Instance)";
+            SetFirstMaterial(copy);
+            _materialInstanced = true;
+        }
+
+        private void SetFirstMaterial(Material value)
+        {
+            if (_materials.Length == 0)
+            {
+                _materials = new Material[1];
+            }
+            _materials[0] = value;
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+        public bool flipX { get; set; }
+        public bool flipY { get; set; }
+    }
+
+    public class MeshRenderer : Renderer
+    {
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh sharedMesh { get; set; }
+    }
+}

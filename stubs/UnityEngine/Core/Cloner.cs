@@ -1,0 +1,279 @@
+// Part of the engine stand-in (not Unity's code): what Unity does with serialized data, done by
+// reflection. Instantiate copies a GameObject tree with new components of the same types and their
+// serialized fields (references into the copied tree point to the copies); objects the stand-in
+// creates from a class (scenes, prefabs) get blank ones for their null serialized fields.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        private const int BlankDepth = 2;
+        private static readonly Dictionary<string, Type> _behaviourTypes = new Dictionary<string, Type>();
+
+        internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        {
+            if ((object)original == null || original._destroyed)
+            {
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            }
+            GameObject source = original as GameObject;
+            if ((object)source == null && original is Component)
+            {
+                source = ((Component)original).gameObject;
+            }
+            if ((object)source == null)
+            {
+                Object copy = original.CloneObject();
+                copy.name = original.name + "(Clone)";
+                return copy;
+            }
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+            GameObject clone = CopyTree(source, map);
+            clone.name = source.name + "(Clone)";
+            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+            {
+                Component from = pair.Key as Component;
+                if (from != null && !(from is Transform))
+                {
+                    CopyFields(from, (Component)pair.Value, map);
+                }
+            }
+            clone._isPrefab = false;
+            if (parent != null)
+            {
+                clone._transform.SetParent(parent, worldPositionStays && !position.HasValue);
+            }
+            if (position.HasValue)
+            {
+                clone._transform.position = position.Value;
+                clone._transform.rotation = rotation.Value;
+            }
+            Engine.Refresh(clone);
+            return map[original];
+        }
+
+        private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            GameObject go = new GameObject(source.name);
+            go._isPrefab = true;
+            go._activeSelf = source._activeSelf;
+            go.tag = source.tag;
+            go.layer = source.layer;
+            map[source] = go;
+            Transform from = source._transform;
+            if (from is RectTransform)
+            {
+                go._transform.ReplaceWith(new RectTransform());
+                ((RectTransform)go._transform).CopyRect((RectTransform)from);
+            }
+            Transform to = go._transform;
+            to._localPosition = from._localPosition;
+            to._localRotation = from._localRotation;
+            to._localScale = from._localScale;
+            map[from] = to;
+            foreach (Component c in source._components)
+            {
+                if (!(c is Transform) && !c._destroyed)
+                {
+                    map[c] = go.AddComponentRaw(c.GetType());
+                }
+            }
+            foreach (Transform child in from._children)
+            {
+                GameObject copy = CopyTree(child._gameObject, map);
+                copy._transform._parent = to;
+                to._children.Add(copy._transform);
+                copy._isPrefab = false;
+            }
+            return go;
+        }
+
+        private static bool IsGameType(Type t)
+        {
+            string assembly = t.Assembly.GetName().Name;
+            return assembly != "UnityEngine" && assembly != "Plugins";
+        }
+
+        private static bool IsSerialized(FieldInfo f)
+        {
+            return !f.IsStatic && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
+        }
+
+        private static IEnumerable<FieldInfo> OwnFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return f;
+                }
+            }
+        }
+
+        // Values, strings, object references, arrays and lists: what a stand-in component (engine or
+        // plug-in) copies; its other objects (caches, dictionaries) are its own in the copy.
+        private static bool IsCopiedState(Type t)
+        {
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsArray
+                || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+        }
+
+        // Game scripts: their serialized fields, as Unity copies them. Stand-in components (engine and
+        // plug-ins): all their state (see IsCopiedState).
+        private static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            Behaviour b = from as Behaviour;
+            if (b != null)
+            {
+                ((Behaviour)to)._enabled = b._enabled;
+            }
+            foreach (FieldInfo f in OwnFields(from.GetType()))
+            {
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsStatic)
+                {
+                    continue;
+                }
+                bool game = IsGameType(f.DeclaringType);
+                if ((game && !IsSerialized(f)) || (!game && !IsCopiedState(f.FieldType)))
+                {
+                    continue;
+                }
+                f.SetValue(to, Remap(f.GetValue(from), map));
+            }
+        }
+
+        private static object Remap(object value, Dictionary<Object, Object> map)
+        {
+            Object o = value as Object;
+            if ((object)o != null)
+            {
+                Object mapped;
+                return map.TryGetValue(o, out mapped) ? mapped : o;
+            }
+            Array array = value as Array;
+            if (array != null && array.Rank == 1)
+            {
+                Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    copy.SetValue(Remap(array.GetValue(i), map), i);
+                }
+                return copy;
+            }
+            if (value != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in (IList)value)
+                {
+                    copy.Add(Remap(item, map));
+                }
+                return copy;
+            }
+            return value;
+        }
+
+        internal static Type FindBehaviourType(string name)
+        {
+            Type found;
+            if (_behaviourTypes.TryGetValue(name, out found))
+            {
+                return found;
+            }
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types;
+                }
+                foreach (Type t in types)
+                {
+                    if (t != null && t.Name == name && !t.IsAbstract && !t.IsGenericTypeDefinition && typeof(MonoBehaviour).IsAssignableFrom(t))
+                    {
+                        found = t;
+                        break;
+                    }
+                }
+                if (found != null)
+                {
+                    break;
+                }
+            }
+            if (found != null)
+            {
+                _behaviourTypes[name] = found;
+            }
+            return found;
+        }
+
+        // For a behaviour on an object the stand-in builds (kept out of the life cycle until built):
+        // null serialized Component/GameObject fields get a blank child named after the field, other
+        // UnityEngine.Object fields a blank named object; arrays, lists and strings are empty, as Unity
+        // deserializes them. Blank game behaviours are filled the same way, a few levels deep.
+        internal static void FillBlankFields(MonoBehaviour behaviour)
+        {
+            Fill(behaviour, new List<Type>(), 0);
+        }
+
+        private static void Fill(MonoBehaviour behaviour, List<Type> path, int depth)
+        {
+            Type type = behaviour.GetType();
+            path.Add(type);
+            foreach (FieldInfo f in OwnFields(type))
+            {
+                if (!IsGameType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null)
+                {
+                    continue;
+                }
+                Type ft = f.FieldType;
+                if (ft == typeof(string))
+                {
+                    f.SetValue(behaviour, "");
+                }
+                else if (ft.IsArray && ft.GetArrayRank() == 1)
+                {
+                    f.SetValue(behaviour, Array.CreateInstance(ft.GetElementType(), 0));
+                }
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    f.SetValue(behaviour, Activator.CreateInstance(ft));
+                }
+                else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+                {
+                    GameObject child = new GameObject(f.Name);
+                    child._isPrefab = true;
+                    child._transform.SetParent(behaviour.transform, false);
+                    child._isPrefab = false;
+                    if (ft == typeof(GameObject))
+                    {
+                        f.SetValue(behaviour, child);
+                        continue;
+                    }
+                    Component c = child.AddComponent(ft);
+                    f.SetValue(behaviour, c);
+                    MonoBehaviour mb = c as MonoBehaviour;
+                    if (mb != null && IsGameType(ft) && depth < BlankDepth && !path.Contains(ft))
+                    {
+                        Fill(mb, path, depth + 1);
+                    }
+                }
+                else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract
+                    && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                {
+                    Object blank = (Object)Activator.CreateInstance(ft, true);
+                    blank.name = f.Name;
+                    f.SetValue(behaviour, blank);
+                }
+            }
+            path.Remove(type);
+        }
+    }
+}

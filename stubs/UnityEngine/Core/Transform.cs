@@ -1,0 +1,431 @@
+// Stand-in for Unity's UnityEngine.Transform (not Unity's code): a real parent chain with local
+// position, rotation and scale, children in sibling order, and the world values computed from them.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform _parent;
+        internal readonly List<Transform> _children = new List<Transform>();
+        internal Vector3 _localPosition = Vector3.zero;
+        internal Quaternion _localRotation = Quaternion.identity;
+        internal Vector3 _localScale = Vector3.one;
+
+        internal Transform()
+        {
+        }
+
+        public bool hasChanged { get; set; }
+
+        public Vector3 localPosition
+        {
+            get { return _localPosition; }
+            set { _localPosition = value; hasChanged = true; }
+        }
+
+        public Quaternion localRotation
+        {
+            get { return _localRotation; }
+            set { _localRotation = value; hasChanged = true; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return _localScale; }
+            set { _localScale = value; hasChanged = true; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return _localRotation.eulerAngles; }
+            set { localRotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 position
+        {
+            get { return _parent == null ? _localPosition : _parent.TransformPoint(_localPosition); }
+            set { localPosition = _parent == null ? value : _parent.InverseTransformPoint(value); }
+        }
+
+        public Quaternion rotation
+        {
+            get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
+            set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return rotation.eulerAngles; }
+            set { rotation = Quaternion.Euler(value); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
+        }
+
+        public Vector3 forward
+        {
+            get { return rotation * Vector3.forward; }
+            set { rotation = Quaternion.LookRotation(value); }
+        }
+
+        public Vector3 right
+        {
+            get { return rotation * Vector3.right; }
+            set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        }
+
+        public Vector3 up
+        {
+            get { return rotation * Vector3.up; }
+            set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        }
+
+        public Transform parent
+        {
+            get { return _parent; }
+            set { SetParent(value, true); }
+        }
+
+        public Transform root
+        {
+            get
+            {
+                Transform t = this;
+                while (t._parent != null)
+                {
+                    t = t._parent;
+                }
+                return t;
+            }
+        }
+
+        public int childCount
+        {
+            get { return _children.Count; }
+        }
+
+        public void SetParent(Transform parent)
+        {
+            SetParent(parent, true);
+        }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == _parent)
+            {
+                return;
+            }
+            for (Transform t = parent; t != null; t = t._parent)
+            {
+                if (t == this)
+                {
+                    Debug.LogError("Cannot make a transform a child of itself");
+                    return;
+                }
+            }
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
+            if (_parent != null)
+            {
+                _gameObject._sceneHandle = root._gameObject._sceneHandle;
+                _parent._children.Remove(this);
+            }
+            _parent = parent;
+            if (parent != null)
+            {
+                parent._children.Add(this);
+            }
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                rotation = worldRotation;
+                Vector3 parentScale = parent == null ? Vector3.one : parent.lossyScale;
+                localScale = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            }
+            hasChanged = true;
+            Engine.Refresh(_gameObject);
+        }
+
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
+        public Transform GetChild(int index)
+        {
+            return _children[index];
+        }
+
+        public Transform Find(string n)
+        {
+            Transform t = this;
+            foreach (string part in n.Split('/'))
+            {
+                Transform found = null;
+                foreach (Transform child in t._children)
+                {
+                    if (child.name == part)
+                    {
+                        found = child;
+                        break;
+                    }
+                }
+                if (found == null)
+                {
+                    return null;
+                }
+                t = found;
+            }
+            return t;
+        }
+
+        public Transform FindChild(string n)
+        {
+            return Find(n);
+        }
+
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t._parent)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void DetachChildren()
+        {
+            foreach (Transform child in _children.ToArray())
+            {
+                child.SetParent(null, true);
+            }
+        }
+
+        public int GetSiblingIndex()
+        {
+            return _parent == null ? 0 : _parent._children.IndexOf(this);
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (_parent == null)
+            {
+                return;
+            }
+            List<Transform> siblings = _parent._children;
+            siblings.Remove(this);
+            if (index < 0)
+            {
+                index = 0;
+            }
+            siblings.Insert(index > siblings.Count ? siblings.Count : index, this);
+        }
+
+        public void SetAsFirstSibling()
+        {
+            SetSiblingIndex(0);
+        }
+
+        public void SetAsLastSibling()
+        {
+            SetSiblingIndex(int.MaxValue);
+        }
+
+        public void Translate(Vector3 translation)
+        {
+            Translate(translation, Space.Self);
+        }
+
+        public void Translate(Vector3 translation, Space relativeTo)
+        {
+            position = position + (relativeTo == Space.World ? translation : TransformDirection(translation));
+        }
+
+        public void Translate(Vector3 translation, Transform relativeTo)
+        {
+            position = position + (relativeTo == null ? translation : relativeTo.TransformDirection(translation));
+        }
+
+        public void Translate(float x, float y, float z)
+        {
+            Translate(new Vector3(x, y, z), Space.Self);
+        }
+
+        public void Translate(float x, float y, float z, Space relativeTo)
+        {
+            Translate(new Vector3(x, y, z), relativeTo);
+        }
+
+        public void Rotate(Vector3 eulers)
+        {
+            Rotate(eulers, Space.Self);
+        }
+
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = _localRotation * q;
+            }
+            else
+            {
+                rotation = q * rotation;
+            }
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
+        }
+
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
+        {
+            Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
+        }
+
+        public void Rotate(Vector3 axis, float angle)
+        {
+            Rotate(axis, angle, Space.Self);
+        }
+
+        public void Rotate(Vector3 axis, float angle, Space relativeTo)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self)
+            {
+                localRotation = _localRotation * q;
+            }
+            else
+            {
+                rotation = q * rotation;
+            }
+        }
+
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
+        public void LookAt(Transform target)
+        {
+            LookAt(target.position, Vector3.up);
+        }
+
+        public void LookAt(Transform target, Vector3 worldUp)
+        {
+            LookAt(target.position, worldUp);
+        }
+
+        public void LookAt(Vector3 worldPosition)
+        {
+            LookAt(worldPosition, Vector3.up);
+        }
+
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            Vector3 direction = worldPosition - position;
+            if (direction != Vector3.zero)
+            {
+                rotation = Quaternion.LookRotation(direction, worldUp);
+            }
+        }
+
+        public Vector3 TransformPoint(Vector3 point)
+        {
+            Vector3 p = _localRotation * Vector3.Scale(_localScale, point) + _localPosition;
+            return _parent == null ? p : _parent.TransformPoint(p);
+        }
+
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return TransformPoint(new Vector3(x, y, z));
+        }
+
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            Vector3 p = _parent == null ? point : _parent.InverseTransformPoint(point);
+            p = Quaternion.Inverse(_localRotation) * (p - _localPosition);
+            return new Vector3(Divide(p.x, _localScale.x), Divide(p.y, _localScale.y), Divide(p.z, _localScale.z));
+        }
+
+        public Vector3 InverseTransformPoint(float x, float y, float z)
+        {
+            return InverseTransformPoint(new Vector3(x, y, z));
+        }
+
+        public Vector3 TransformDirection(Vector3 direction)
+        {
+            return rotation * direction;
+        }
+
+        public Vector3 InverseTransformDirection(Vector3 direction)
+        {
+            return Quaternion.Inverse(rotation) * direction;
+        }
+
+        public Vector3 TransformVector(Vector3 vector)
+        {
+            return rotation * Vector3.Scale(lossyScale, vector);
+        }
+
+        public Vector3 InverseTransformVector(Vector3 vector)
+        {
+            Vector3 v = Quaternion.Inverse(rotation) * vector;
+            Vector3 s = lossyScale;
+            return new Vector3(Divide(v.x, s.x), Divide(v.y, s.y), Divide(v.z, s.z));
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return _children.ToArray().GetEnumerator();
+        }
+
+        private static float Divide(float a, float b)
+        {
+            return b == 0f ? 0f : a / b;
+        }
+
+        // AddComponent<RectTransform> on a GameObject with a plain Transform: Unity swaps the Transform.
+        internal void ReplaceWith(Transform t)
+        {
+            GameObject go = _gameObject;
+            t._gameObject = go;
+            t._localPosition = _localPosition;
+            t._localRotation = _localRotation;
+            t._localScale = _localScale;
+            t._parent = _parent;
+            if (_parent != null)
+            {
+                _parent._children[_parent._children.IndexOf(this)] = t;
+            }
+            foreach (Transform child in _children)
+            {
+                child._parent = t;
+                t._children.Add(child);
+            }
+            _children.Clear();
+            _parent = null;
+            go._components[go._components.IndexOf(this)] = t;
+            go._transform = t;
+            _destroyed = true;
+        }
+    }
+
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}

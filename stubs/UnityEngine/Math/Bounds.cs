@@ -1,0 +1,52 @@
+// Stand-in for Unity's UnityEngine.Bounds (not Unity's code): a real axis-aligned box.
+using System;
+
+namespace UnityEngine
+{
+    public struct Bounds
+    {
+        private Vector3 _center;
+        private Vector3 _extents;
+
+        public Bounds(Vector3 center, Vector3 size)
+        {
+            _center = center;
+            _extents = size * 0.5f;
+        }
+
+        public Vector3 center { get { return _center; } set { _center = value; } }
+        public Vector3 size
+        {
+            get { return _extents * 2f; }
+            set { _extents = value * 0.5f; }
+        }
+
+        public Vector3 min
+        {
+            get { return _center - _extents; }
+            set { SetMinMax(value, max); }
+        }
+
+        public Vector3 max
+        {
+            get { return _center + _extents; }
+            set { SetMinMax(min, value); }
+        }
+
+        public void SetMinMax(Vector3 min, Vector3 max)
+        {
+            _extents = (max - min) * 0.5f;
+            _center = min + _extents;
+        }
+
+        public void Encapsulate(Vector3 point)
+        {
+            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+        }
+
+        public override string ToString()
+        {
+            return "Center: " + _center + ", Extents: " + _extents;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for Unity's UnityEngine.UI.ScrollRect (not Unity's code): keeps its content and scroll
+// position; the normalized position moves the content inside the viewport as Unity does, and
+// onValueChanged runs when it changes.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2>
+        {
+        }
+
+        private EventSlot<ScrollRectEvent> _onValueChanged;
+
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+
+        public ScrollRectEvent onValueChanged
+        {
+            get { return _onValueChanged.Get(this); }
+            set { _onValueChanged.Set(this, value); }
+        }
+
+        private RectTransform ViewRect
+        {
+            get { return viewport != null ? viewport : transform as RectTransform; }
+        }
+
+        public Vector2 normalizedPosition
+        {
+            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
+            set
+            {
+                SetNormalized(value.x, 0);
+                SetNormalized(value.y, 1);
+            }
+        }
+
+        public float horizontalNormalizedPosition
+        {
+            get { return GetNormalized(0); }
+            set { SetNormalized(value, 0); }
+        }
+
+        public float verticalNormalizedPosition
+        {
+            get { return GetNormalized(1); }
+            set { SetNormalized(value, 1); }
+        }
+
+        // 0 is the left or bottom end, 1 the right or top end; content no larger than the view is at 0.
+        private float GetNormalized(int axis)
+        {
+            RectTransform view = ViewRect;
+            if (content == null || view == null)
+            {
+                return 0f;
+            }
+            float hidden = content.rect.size[axis] - view.rect.size[axis];
+            if (hidden <= 0f)
+            {
+                return 0f;
+            }
+            float contentMin = content.localPosition[axis] + content.rect.min[axis];
+            float viewMin = view.rect.min[axis];
+            return (viewMin - contentMin) / hidden;
+        }
+
+        private void SetNormalized(float value, int axis)
+        {
+            RectTransform view = ViewRect;
+            if (content == null || view == null)
+            {
+                return;
+            }
+            float hidden = content.rect.size[axis] - view.rect.size[axis];
+            float contentMinTarget = view.rect.min[axis] - value * hidden;
+            Vector3 local = content.localPosition;
+            float offset = contentMinTarget - (local[axis] + content.rect.min[axis]);
+            if (Mathf.Abs(offset) < 0.01f)
+            {
+                return;
+            }
+            local[axis] += offset;
+            content.localPosition = local;
+            onValueChanged.Invoke(normalizedPosition);
+        }
+    }
+}

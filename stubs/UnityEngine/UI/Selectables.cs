@@ -1,0 +1,129 @@
+// Stand-in for Unity's UnityEngine.UI controls (not Unity's code): Selectable, Button, Slider and
+// InputField keep their values and run their UnityEvents when a caller changes or clicks them.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+
+        public Image image
+        {
+            get { return targetGraphic as Image; }
+            set { targetGraphic = value; }
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        private EventSlot<ButtonClickedEvent> _onClick;
+
+        public ButtonClickedEvent onClick
+        {
+            get { return _onClick.Get(this); }
+            set { _onClick.Set(this, value); }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        private EventSlot<SliderEvent> _onValueChanged;
+        private float _value;
+        private float _minValue;
+        private float _maxValue = 1f;
+
+        public RectTransform fillRect { get; set; }
+
+        public SliderEvent onValueChanged
+        {
+            get { return _onValueChanged.Get(this); }
+            set { _onValueChanged.Set(this, value); }
+        }
+
+        public float minValue
+        {
+            get { return _minValue; }
+            set { _minValue = value; Set(_value, false); }
+        }
+
+        public float maxValue
+        {
+            get { return _maxValue; }
+            set { _maxValue = value; Set(_value, false); }
+        }
+
+        public virtual float value
+        {
+            get { return _value; }
+            set { Set(value, true); }
+        }
+
+        private void Set(float input, bool sendCallback)
+        {
+            float clamped = Mathf.Clamp(input, Mathf.Min(_minValue, _maxValue), Mathf.Max(_minValue, _maxValue));
+            if (_value == clamped)
+            {
+                return;
+            }
+            _value = clamped;
+            if (sendCallback)
+            {
+                onValueChanged.Invoke(clamped);
+            }
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        private EventSlot<OnChangeEvent> _onValueChanged;
+        private EventSlot<SubmitEvent> _onEndEdit;
+        private string _text = "";
+
+        public OnChangeEvent onValueChanged
+        {
+            get { return _onValueChanged.Get(this); }
+            set { _onValueChanged.Set(this, value); }
+        }
+
+        // Runs when editing ends; there is no keyboard, so only a caller invokes it.
+        public SubmitEvent onEndEdit
+        {
+            get { return _onEndEdit.Get(this); }
+            set { _onEndEdit.Set(this, value); }
+        }
+
+        public string text
+        {
+            get { return _text; }
+            set
+            {
+                string input = value ?? "";
+                if (_text == input)
+                {
+                    return;
+                }
+                _text = input;
+                onValueChanged.Invoke(input);
+            }
+        }
+    }
+}
