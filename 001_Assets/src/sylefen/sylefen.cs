@@ -456,7 +456,7 @@ namespace sylefen
 			[ProtoEnum(Name="ResultXigncodeSeed", Value=331)]
 			RESULT_XIGNCODE_SEED = 331,
 			[ProtoEnum(Name="RequestSelectCubeSkin", Value=332)]
-			RequestSelectCubeSkin = 332,
+			REQ_CUBESKIN_SELECT = 332,
 			[ProtoEnum(Name="ResultSelectCubeSkin", Value=333)]
 			RESULT_SELECT_CUBE_SKIN = 333,
 			[ProtoEnum(Name="EndGame", Value=334)]
@@ -505,68 +505,14 @@ namespace sylefen
 			SEND_STOP = 355,
 			[ProtoEnum(Name="SendSkillOnOff", Value=356)]
 			SEND_SKILL_ON_OFF = 356,
-			[ProtoEnum(Name="ACT_LOBBY_EVENT", Value=357)]
-			ACT_LOBBY_EVENT = 357,
-			[ProtoEnum(Name="CHAT", Value=358)]
-			CHAT = 358,
-			[ProtoEnum(Name="CLI_BUFF_REMOVED", Value=359)]
-			CLI_BUFF_REMOVED = 359,
-			[ProtoEnum(Name="CLI_SKILL_ON_OFF", Value=360)]
-			CLI_SKILL_ON_OFF = 360,
-			[ProtoEnum(Name="CM_PUT_ITEM_TILE", Value=361)]
-			CM_PUT_ITEM_TILE = 361,
-			[ProtoEnum(Name="CONFIG_ANNIVERSARY", Value=362)]
-			CONFIG_ANNIVERSARY = 362,
-			[ProtoEnum(Name="CS_START_GAME", Value=363)]
-			CS_START_GAME = 363,
-			[ProtoEnum(Name="FIRE_CUSTOM_EVENTT", Value=364)]
-			FIRE_CUSTOM_EVENTT = 364,
-			[ProtoEnum(Name="GET_BOOTHROOMS", Value=365)]
-			GET_BOOTHROOMS = 365,
 			[ProtoEnum(Name="GET_EMBLEM_INFO", Value=366)]
 			GET_EMBLEM_INFO = 366,
-			[ProtoEnum(Name="GET_POST", Value=367)]
-			GET_POST = 367,
-			[ProtoEnum(Name="MYROOM_CHANGE_CLOSET", Value=368)]
-			MYROOM_CHANGE_CLOSET = 368,
-			[ProtoEnum(Name="NOTICE_EVENT_JOIN", Value=369)]
-			NOTICE_EVENT_JOIN = 369,
-			[ProtoEnum(Name="ON_SKILL_ATTACKED", Value=370)]
-			ON_SKILL_ATTACKED = 370,
-			[ProtoEnum(Name="PET", Value=371)]
-			PET = 371,
-			[ProtoEnum(Name="PET_REQ", Value=372)]
-			PET_REQ = 372,
 			[ProtoEnum(Name="PLOT_Q_LIST", Value=373)]
 			PLOT_Q_LIST = 373,
-			[ProtoEnum(Name="POST_EVENT_TOUCHED", Value=374)]
-			POST_EVENT_TOUCHED = 374,
-			[ProtoEnum(Name="RESULT_SELECT_CUBESKIN", Value=375)]
-			RESULT_SELECT_CUBESKIN = 375,
-			[ProtoEnum(Name="RES_ITEM_BUY_CASH", Value=376)]
-			RES_ITEM_BUY_CASH = 376,
-			[ProtoEnum(Name="RIDE", Value=377)]
-			RIDE = 377,
-			[ProtoEnum(Name="SIMPLE_PLAYER", Value=378)]
-			SIMPLE_PLAYER = 378,
 			[ProtoEnum(Name="SYNC_PING", Value=379)]
 			SYNC_PING = 379,
-			[ProtoEnum(Name="TO_MOVE", Value=380)]
-			TO_MOVE = 380,
-			[ProtoEnum(Name="TO_SHOT_SKILL", Value=381)]
-			TO_SHOT_SKILL = 381,
-			[ProtoEnum(Name="TO_UNIT_ATTACKED", Value=382)]
-			TO_UNIT_ATTACKED = 382,
 			[ProtoEnum(Name="UPDATE_COUPLE_LIST", Value=383)]
-			UPDATE_COUPLE_LIST = 383,
-			[ProtoEnum(Name="UPDATE_PLAYER", Value=384)]
-			UPDATE_PLAYER = 384,
-			[ProtoEnum(Name="USER_SET_GAME_SETTING", Value=385)]
-			USER_SET_GAME_SETTING = 385,
-			[ProtoEnum(Name="USE_ITEM", Value=386)]
-			USE_ITEM = 386,
-			[ProtoEnum(Name="DRAWING_MODE", Value=387)]
-			DRAWING_MODE = 387
+			UPDATE_COUPLE_LIST = 383
 		}
 		
 		public Packet()

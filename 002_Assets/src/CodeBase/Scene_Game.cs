@@ -16,18 +16,18 @@ public partial class Scene_Game : Scene_Base
 			if (player == null)
 			{
 				CreateMPU();
-				player.HandleTUnit(extensible.me, isForce: true);
+				player.HandleTUnit(extensible.me, applyPosition: true);
 				player.gamePosition = new Vector2(extensible.me.position[0], extensible.me.position[1]);
 				player.gameDirection = new Vector2(extensible.me.direction[0], extensible.me.direction[1]);
 			}
 			else
 			{
 				player.ClearValidPosition();
-				player.SetTransparent(isTransparent: false, invincible: false);
+				player.SetTransparent(set: false, setLabels: false);
 				player.lastMoveTime = 0f;
 			}
-			SetGrayscale(grayscale: false);
-			followCamera.SetFix(isFix: false, Vector3.zero);
+			SetGrayscale(set: false);
+			followCamera.SetFix(set: false, Vector3.zero);
 			ClearUnits();
 			SpawnPool spawnPool = PoolManager.Pools["SkillEffect"];
 			spawnPool.DespawnAll();
@@ -53,7 +53,7 @@ public partial class Scene_Game : Scene_Base
 			{
 				plazaMapNameLabel.text = LocalizerUtility.Localized(extensible.field.name);
 			}
-			player.HandleTUnit(extensible.me, isForce: true);
+			player.HandleTUnit(extensible.me, applyPosition: true);
 			player.gamePosition = Utility.ToVector2(extensible.me.position);
 			player.gameDirection = Utility.ToVector2(extensible.me.direction);
 			if (player.pet != null)
@@ -84,7 +84,7 @@ public partial class Scene_Game : Scene_Base
 			{
 				CachingStoryMode(extensible.field.dataID);
 			}
-			SetController(visible: true);
+			SetController(set: true);
 			ClientManager.SendPacket(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone
 			{
 				fieldID = extensible.field.id
@@ -96,7 +96,7 @@ public partial class Scene_Game : Scene_Base
 			MovableUnit unitByID = GetUnitByID(extensible2.unit.id);
 			if ((bool)unitByID)
 			{
-				unitByID.HandleTUnit(extensible2.unit, isForce: true);
+				unitByID.HandleTUnit(extensible2.unit, applyPosition: true);
 			}
 		}
 		else if (p.type == Packet.Type.UNIT_MOVE)
@@ -116,7 +116,7 @@ public partial class Scene_Game : Scene_Base
 					unitByID2.HandleUnitMoveShort(extensible4.move);
 					if (_observerMode)
 					{
-						RefreshPlayerList(refresh: false);
+						RefreshPlayerList(sortPlayers: false);
 					}
 				}
 			}
@@ -145,7 +145,7 @@ public partial class Scene_Game : Scene_Base
 				room.modeManager.HandleUnitUpdated(extensible6);
 				if (extensible6.fixPosition && _observerMode)
 				{
-					RefreshPlayerList(refresh: false);
+					RefreshPlayerList(sortPlayers: false);
 				}
 				if (unitByID3.id == player.id)
 				{
@@ -161,7 +161,7 @@ public partial class Scene_Game : Scene_Base
 				}
 				if (unitByID3.isMe)
 				{
-					UpdateUnitLayouts(refresh: false, forceRefresh: false);
+					UpdateUnitLayouts(forceUpdate: false, updateLabels: false);
 				}
 				else
 				{
@@ -587,7 +587,7 @@ public partial class Scene_Game : Scene_Base
 			if (!LMPacketResult.isSuccess(extensible41.status))
 			{
 				PopupManager.Get().ShowOneBtnAlert(extensible41.message);
-				SendUseClosetEffect(success: false);
+				SendUseClosetEffect(set: false);
 			}
 		}
 		else if (p.type == Packet.Type.EVENT_TOUCHED)

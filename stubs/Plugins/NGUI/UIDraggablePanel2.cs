@@ -20,8 +20,9 @@ public class UIDraggablePanel2 : UIScrollView
     private List<UIListItem> _items = new List<UIListItem>();
     private ChangeIndexDelegate _callback;
 
-    // Makes count rows from the template and fills each through callback.
-    public void Init(int count, ChangeIndexDelegate callback, bool resetPosition)
+    // Makes count rows from the template and fills each through callback (callers that pass no flag
+    // are taken to want the list scrolled back to its start, as the ones that keep it pass false).
+    public void Init(int count, ChangeIndexDelegate callback, bool resetPosition = true)
     {
         RemoveAll();
         _callback = callback;

@@ -91,13 +91,8 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius)
         {
-            return OverlapCircleAll(point, radius, DefaultRaycastLayers);
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-        {
             List<Collider2D> hits = new List<Collider2D>();
-            foreach (Collider2D c in LiveColliders(layerMask))
+            foreach (Collider2D c in LiveColliders(DefaultRaycastLayers))
             {
                 Bounds b = c.bounds;
                 float dx = point.x - Mathf.Clamp(point.x, b.min.x, b.max.x);
@@ -112,17 +107,12 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB)
         {
-            return OverlapAreaAll(pointA, pointB, DefaultRaycastLayers);
-        }
-
-        public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask)
-        {
             float minX = Math.Min(pointA.x, pointB.x);
             float maxX = Math.Max(pointA.x, pointB.x);
             float minY = Math.Min(pointA.y, pointB.y);
             float maxY = Math.Max(pointA.y, pointB.y);
             List<Collider2D> hits = new List<Collider2D>();
-            foreach (Collider2D c in LiveColliders(layerMask))
+            foreach (Collider2D c in LiveColliders(DefaultRaycastLayers))
             {
                 Bounds b = c.bounds;
                 if (b.min.x <= maxX && b.max.x >= minX && b.min.y <= maxY && b.max.y >= minY)

@@ -53,6 +53,11 @@ namespace UnityEngine
             }
         }
 
+        public void SetTriangles(List<int> triangles, int submesh)
+        {
+            SetTriangles(triangles == null ? null : triangles.ToArray(), submesh);
+        }
+
         public void SetTriangles(int[] triangles, int submesh)
         {
             if (submesh < 0 || submesh >= _triangles.Count)

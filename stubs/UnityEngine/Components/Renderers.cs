@@ -5,7 +5,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         private Material[] _materials = new Material[0];
-        private bool _materialInstanced;
+
+        // The renderer whose own copy the first material is (an Instantiate copy makes its own).
+        private int _materialOwner;
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
@@ -20,7 +22,7 @@ namespace UnityEngine
             set
             {
                 _materials = new Material[] { value };
-                _materialInstanced = false;
+                _materialOwner = 0;
             }
         }
 
@@ -36,7 +38,7 @@ namespace UnityEngine
             set
             {
                 SetFirstMaterial(value);
-                _materialInstanced = true;
+                _materialOwner = GetInstanceID();
             }
         }
 
@@ -50,13 +52,13 @@ namespace UnityEngine
             set
             {
                 _materials = value == null ? new Material[0] : (Material[])value.Clone();
-                _materialInstanced = true;
+                _materialOwner = GetInstanceID();
             }
         }
 
         private void InstanceMaterial()
         {
-            if (_materialInstanced)
+            if (_materialOwner == GetInstanceID())
             {
                 return;
             }
@@ -64,7 +66,7 @@ namespace UnityEngine
             Material copy = source != null ? new Material(source) : new Material(Shader.Find("Standard"));
             copy.name = (source != null ? source.name : "Default-Material") + " (Instance)";
             SetFirstMaterial(copy);
-            _materialInstanced = true;
+            _materialOwner = GetInstanceID();
         }
 
         private void SetFirstMaterial(Material value)

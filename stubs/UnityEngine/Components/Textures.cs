@@ -11,21 +11,8 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        protected int _width;
-        protected int _height;
-
-        public virtual int width
-        {
-            get { return _width; }
-            set { _width = value; }
-        }
-
-        public virtual int height
-        {
-            get { return _height; }
-            set { _height = value; }
-        }
-
+        public int width { get; set; }
+        public int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
@@ -40,8 +27,8 @@ namespace UnityEngine
 
         public Texture2D(int width, int height)
         {
-            _width = width;
-            _height = height;
+            this.width = width;
+            this.height = height;
         }
 
         // Keeps the bytes; a PNG gives its size from its header (other images keep the old size).
@@ -54,8 +41,8 @@ namespace UnityEngine
             _bytes = (byte[])data.Clone();
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
             {
-                _width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-                _height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
             }
             return true;
         }

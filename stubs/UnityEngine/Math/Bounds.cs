@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Bounds (not Unity's code): a real axis-aligned box.
-using System;
-
 namespace UnityEngine
 {
     public struct Bounds
@@ -15,6 +13,7 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return _center; } set { _center = value; } }
+
         public Vector3 size
         {
             get { return _extents * 2f; }

@@ -27,8 +27,12 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
+        // Unity's editor gives a new Text its built-in Arial font.
+        private static Font _defaultFont;
+
         private string _text = "";
         private TextGenerator _generatorForLayout;
+        private Font _font;
 
         public virtual string text
         {
@@ -36,7 +40,23 @@ namespace UnityEngine.UI
             set { _text = value ?? ""; }
         }
 
-        public Font font { get; set; }
+        public Font font
+        {
+            get
+            {
+                if (_font == null)
+                {
+                    if (_defaultFont == null)
+                    {
+                        _defaultFont = new Font();
+                        _defaultFont.name = "Arial";
+                    }
+                    _font = _defaultFont;
+                }
+                return _font;
+            }
+            set { _font = value; }
+        }
         public int fontSize { get; set; } = 14;
 
         public TextGenerator cachedTextGeneratorForLayout

@@ -50,7 +50,7 @@ namespace UnityEngine.UI
             set { SetNormalized(value, 1); }
         }
 
-        // 0 is the left or bottom end, 1 the right or top end; content no larger than the view is at 0.
+        // 0 is the left or bottom end, 1 the right or top end, as Unity computes it.
         private float GetNormalized(int axis)
         {
             RectTransform view = ViewRect;
@@ -59,13 +59,19 @@ namespace UnityEngine.UI
                 return 0f;
             }
             float hidden = content.rect.size[axis] - view.rect.size[axis];
+            float contentMin = ContentMin(view, axis);
+            float viewMin = view.rect.min[axis];
             if (hidden <= 0f)
             {
-                return 0f;
+                return viewMin > contentMin ? 1f : 0f;
             }
-            float contentMin = content.localPosition[axis] + content.rect.min[axis];
-            float viewMin = view.rect.min[axis];
             return (viewMin - contentMin) / hidden;
+        }
+
+        // The content's lower corner in the view's space (scales of 1 assumed).
+        private float ContentMin(RectTransform view, int axis)
+        {
+            return view.InverseTransformPoint(content.TransformPoint(content.rect.min))[axis];
         }
 
         private void SetNormalized(float value, int axis)
@@ -78,7 +84,7 @@ namespace UnityEngine.UI
             float hidden = content.rect.size[axis] - view.rect.size[axis];
             float contentMinTarget = view.rect.min[axis] - value * hidden;
             Vector3 local = content.localPosition;
-            float offset = contentMinTarget - (local[axis] + content.rect.min[axis]);
+            float offset = contentMinTarget - ContentMin(view, axis);
             if (Mathf.Abs(offset) < 0.01f)
             {
                 return;

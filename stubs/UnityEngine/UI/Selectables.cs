@@ -5,10 +5,27 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    // Engine scenes are not loaded, so a control may be a blank one: it gets the parts that Unity's
+    // editor gives a new control (an Image on its object, a fill child) when a caller first asks.
     public class Selectable : UIBehaviour
     {
+        private Graphic _targetGraphic;
+
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
+
+        public Graphic targetGraphic
+        {
+            get
+            {
+                if (_targetGraphic == null)
+                {
+                    Graphic graphic = GetComponent<Graphic>();
+                    _targetGraphic = graphic != null ? graphic : gameObject.AddComponent<Image>();
+                }
+                return _targetGraphic;
+            }
+            set { _targetGraphic = value; }
+        }
 
         public Image image
         {
@@ -43,7 +60,22 @@ namespace UnityEngine.UI
         private float _minValue;
         private float _maxValue = 1f;
 
-        public RectTransform fillRect { get; set; }
+        private RectTransform _fillRect;
+
+        public RectTransform fillRect
+        {
+            get
+            {
+                if (_fillRect == null)
+                {
+                    GameObject fill = new GameObject("Fill", typeof(RectTransform), typeof(Image));
+                    fill.transform.SetParent(transform, false);
+                    _fillRect = (RectTransform)fill.transform;
+                }
+                return _fillRect;
+            }
+            set { _fillRect = value; }
+        }
 
         public SliderEvent onValueChanged
         {

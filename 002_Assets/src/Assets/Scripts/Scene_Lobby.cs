@@ -268,7 +268,7 @@ public class Scene_Lobby : Scene_Base {
                     }
                     break;
                 }
-                case Packet.Type.UPDATE_PLAYER:
+                case Packet.Type.PLAYER_UPDATED:
                     Refresh();
                     break;
                 case Packet.Type.REQUEST_POSTBOX_RESULT: {

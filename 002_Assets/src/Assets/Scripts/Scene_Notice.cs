@@ -368,7 +368,7 @@ public class Scene_Notice : Scene_Base
     public override void doTest()
     {
         Packet p = new Packet();
-        p.type = Packet.Type.NOTICE_EVENT_JOIN;
+        p.type = Packet.Type.JOIN_EVENT;
         JoinEvent je = new JoinEvent();
         je.name = "com.example.samplebox";
         je.deviceID = "test-deviceID-1";

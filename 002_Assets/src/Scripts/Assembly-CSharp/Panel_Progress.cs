@@ -9,6 +9,11 @@ public class Panel_Progress : MonoBehaviour
         public const int HEROES_EP2_STAGE1 = 1;
     }
 
+    public enum SettingType
+    {
+        CRASH = Type.HEROES_EP2_STAGE1,
+    }
+
     private const string ZZ_EP3_STAGE1_ICON = "run_prb_pin_ch";
 
     private const string HEROES_EP2_STAGE1_ICON = "run_prb_pin_bike";
@@ -57,6 +62,11 @@ public class Panel_Progress : MonoBehaviour
         {
             Init();
         }
+    }
+
+    public void Set(bool show, float start, float finish)
+    {
+        Set(show, start, finish, Type.ZZ_EP3_STAGE1);
     }
 
     public void UpdateProgress(float now)

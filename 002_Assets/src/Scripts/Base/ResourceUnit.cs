@@ -3,6 +3,12 @@ using UnityEngine;
 
 public class ResourceUnit : ResourceBase
 {
+    // TUnit.type 의 값
+    public static class Type
+    {
+        public const int Object = 5;
+    }
+
     public static class MovePattern
     {
         public static string    HOLD = "HOLD";

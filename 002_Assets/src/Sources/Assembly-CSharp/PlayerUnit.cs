@@ -455,7 +455,7 @@ public class PlayerUnit : MovableUnit
 
 		if (unit.skillOnID > 0 && this.skillOnID <= 0 && idChanged)
 		{
-			ShootSkill(unit.skillOnID, gamePosition, gameDirection, isMe: false);
+			ShootSkill(unit.skillOnID, gamePosition, gameDirection, special: false);
 		}
 
 		this.skillOnID = unit.skillOnID;
@@ -821,6 +821,6 @@ public class PlayerUnit : MovableUnit
 
 	private void MakeRideEffect()
 	{
-		ShootSkill(2100, gamePosition, originDirection, isMe: false);
+		ShootSkill(2100, gamePosition, originDirection, special: false);
 	}
 }

@@ -21,7 +21,7 @@ public class Mode41Manager_HALLOWEEN_RAID : ModeManagerBase
 
 	public override void Start()
 	{
-		this.ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
+		ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
 		{
 			type = 70
 		});
@@ -75,7 +75,7 @@ public class Mode41Manager_HALLOWEEN_RAID : ModeManagerBase
 		base.HandleBeginState(state);
 		if (this.room.state == 0)
 		{
-			this.ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
+			ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
 			{
 				type = 70
 			});
@@ -314,7 +314,7 @@ public class Mode41Manager_HALLOWEEN_RAID : ModeManagerBase
 	public override void OnClickSkipBtn()
 	{
 		base.OnClickSkipBtn();
-		this.ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
+		ClientManager.SendPacket(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent
 		{
 			type = 69
 		});

@@ -46,7 +46,7 @@ public class Mode43Manager_DRAWING_ITEMTILE : ModeManagerBase
 		{
 			Popup_TwoBtn.Show(LocalizerUtility.L("IngameReturnToWaiting"), delegate ()
 			{
-				this.ClientManager.SendPacket(Packet.Type.END_GAME, new EndGame());
+				ClientManager.SendPacket(Packet.Type.END_GAME, new EndGame());
 			}, null, null, null, null);
 		}
 		else

@@ -58,7 +58,7 @@ public class Panel_ValentineEvent : PopupPanel
     private void getRewards()
     {
         Packet packet = new Packet();
-        packet.type = Packet.Type.ACT_LOBBY_EVENT;
+        packet.type = Packet.Type.CUSTOM_LOBBY_EVENT;
         CustomLobbyEvent data = new CustomLobbyEvent();
         data.type = 1;
         Utility.AppendValue(packet, data);

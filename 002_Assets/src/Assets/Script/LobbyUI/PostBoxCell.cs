@@ -300,7 +300,7 @@ public class PostBoxCell : MonoBehaviour
     void OnVideoAdSuccess()
     {
         Packet packet = new Packet();
-		packet.type = Packet.Type.USE_ITEM;
+		packet.type = Packet.Type.USE_ITEM_REQ;
 		UseItem data = new UseItem();
         data.dataID = 1013;
 		Utility.AppendValue(packet, data);

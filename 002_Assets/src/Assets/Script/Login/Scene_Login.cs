@@ -7,6 +7,7 @@ using System.Collections;
 using sylefen;
 using Global;
 
+[RequireComponent(typeof(Canvas))]
 public class Scene_Login : Scene_Base
 {
     public enum FuncType

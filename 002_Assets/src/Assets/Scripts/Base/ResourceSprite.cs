@@ -49,6 +49,10 @@ public class ResourceSprite
             this.xOffset = xOffset;
             this.yOffset = yOffset;
         }
+
+        public Shot(Rect rect, Sprite sprite) : this(rect, sprite, 0f)
+        {
+        }
     }
 
     public class Action

@@ -78,7 +78,7 @@ public class ClosetPrefab : MonoBehaviour
         {
             Popup_TwoBtn.Show(LocalizerUtility.Localized("UseClosetExpiredAlert"), delegate
             {
-                ClientManager.SendPacket(Packet.Type.MYROOM_CHANGE_CLOSET, new ClosetRequest()
+                ClientManager.SendPacket(Packet.Type.CLOSET_UPDATE_REQUEST, new ClosetRequest()
                 {
                     type = 4,
                     closetID = _tCloset.closetID
@@ -88,7 +88,7 @@ public class ClosetPrefab : MonoBehaviour
         }
         else
         {
-            ClientManager.SendPacket(Packet.Type.MYROOM_CHANGE_CLOSET, new ClosetRequest()
+            ClientManager.SendPacket(Packet.Type.CLOSET_UPDATE_REQUEST, new ClosetRequest()
             {
                 type = 4,
                 closetID = _tCloset.closetID

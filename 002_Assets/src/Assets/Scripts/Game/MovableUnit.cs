@@ -1852,7 +1852,7 @@ public partial class MovableUnit : UnitBase, EventListener
             send.unitID = id;
             send.buffID = dataID;
 
-            ClientManager.SendPacket(sylefen.Packet.Type.CLI_BUFF_REMOVED, send);
+            ClientManager.SendPacket(sylefen.Packet.Type.BUFF_REMOVED, send);
         }
     }
 
@@ -1869,7 +1869,7 @@ public partial class MovableUnit : UnitBase, EventListener
                 send.unitID = id;
                 send.buffID = (int)b.dataID;
 
-                ClientManager.SendPacket(sylefen.Packet.Type.CLI_BUFF_REMOVED, send);
+                ClientManager.SendPacket(sylefen.Packet.Type.BUFF_REMOVED, send);
             }
         }
         buffs.Clear();
@@ -4747,7 +4747,7 @@ public partial class MovableUnit : UnitBase, EventListener
         send.unitID = id;
         send.skillOnID = skillOnID;
 
-        ClientManager.SendPacket(sylefen.Packet.Type.CLI_SKILL_ON_OFF, send);
+        ClientManager.SendPacket(sylefen.Packet.Type.SEND_SKILL_ON_OFF, send);
     }
 
     public PetUnit CreatePet(bool showEffect = true)

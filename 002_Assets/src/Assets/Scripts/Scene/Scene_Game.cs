@@ -24,7 +24,7 @@ public partial class Scene_Game : Scene_Base
 
         public GameObject effect;
 
-        public Couple(MovableUnit player1, MovableUnit player2, GameObject effect)
+        public Couple(MovableUnit player1, MovableUnit player2, GameObject effect = null)
         {
             this.player1 = player1;
             this.player2 = player2;

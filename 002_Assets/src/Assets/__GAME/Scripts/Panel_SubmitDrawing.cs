@@ -35,7 +35,7 @@ public class Panel_SubmitDrawing : PopupBase
         }
         
         ClientManager.SendPacket(
-            Packet.Type.DRAWING_MODE, 
+            Packet.Type.DRAWING_MODE_REQUEST, 
             new DrawingModeRequest(){ type = (int)Constants.Drawing.SUBMIT_DRAWING, value =  _desc.text });
 
         _desc.text = string.Empty;

@@ -102,7 +102,7 @@ public class PetPrefab : MonoBehaviour
 
             Packet packet = new Packet()
             {
-                type = Packet.Type.PET,
+                type = Packet.Type.PET_REQUEST,
             };
 
             PetRequest petReq = new PetRequest()
@@ -130,7 +130,7 @@ public class PetPrefab : MonoBehaviour
 
             Packet packet = new Packet()
             {
-                type = Packet.Type.PET,
+                type = Packet.Type.PET_REQUEST,
             };
 
             PetRequest petReq = new PetRequest()

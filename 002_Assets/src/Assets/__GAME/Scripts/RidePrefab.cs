@@ -106,7 +106,7 @@ public class RidePrefab : MonoBehaviour
 
         Packet packet = new Packet()
         {
-            type = Packet.Type.RIDE,
+            type = Packet.Type.RIDE_REQUEST,
         };
         RideRequest req = new RideRequest()
         {
@@ -129,7 +129,7 @@ public class RidePrefab : MonoBehaviour
 
         Packet packet = new Packet()
         {
-            type = Packet.Type.RIDE,
+            type = Packet.Type.RIDE_REQUEST,
         };
         RideRequest req = new RideRequest()
         {

@@ -274,7 +274,7 @@ public class ChattingManager : MonoBehaviour, EventListener {
 		}
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.CHAT;
+        packet.type = Packet.Type.SAY;
 		Say say = new Say();
 		say.text = BadWordFilter.filterString(text);
         say.type = (int)type;
@@ -577,7 +577,7 @@ public class ChattingManager : MonoBehaviour, EventListener {
 	public void handleEvent(GameEvent e){
 		if (e.type == GameEventType.SOCKET_GOT_PACKET) {
 			Packet p = e.args [0] as Packet;
-            if (p.type == Packet.Type.CHAT)
+            if (p.type == Packet.Type.SAY)
             {
 
             }

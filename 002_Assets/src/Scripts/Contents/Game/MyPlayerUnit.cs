@@ -571,7 +571,7 @@ public class MyPlayerUnit : PlayerUnit
                 _stateHackChecked = true;
 
                 Packet packet = new Packet();
-                packet.type = Packet.Type.FIRE_CUSTOM_EVENTT;
+                packet.type = Packet.Type.FIRE_CUSTOM_EVENT;
 
                 FireCustomEvent customEvent = new FireCustomEvent();
                 customEvent.type = 83;
@@ -608,12 +608,12 @@ public class MyPlayerUnit : PlayerUnit
 
             switch (packet.type)
             {
-                case Packet.Type.TO_MOVE:
+                case Packet.Type.MOVE:
                     // move by other
                     GameManager.Get().dispatchEvent(new GameEvent(GameEventType.MY_PLAYER_UNIT_UPDATED, null, null));
                     break;
                 
-                case Packet.Type.FIRE_CUSTOM_EVENTT:
+                case Packet.Type.FIRE_CUSTOM_EVENT:
                     var customEvent = Utility.GetExtensible<sylefen.FireCustomEvent>(packet);
                     switch(customEvent.type)
                     {
@@ -687,7 +687,7 @@ public class MyPlayerUnit : PlayerUnit
 
             _sprite.resourceSprite = _resourceUnit.sprite;
             // CODE::2019.09.19:: 캐릭터 변경시 업데이트 안댐 [현재는 박스->현대인만 있어서 괜찮]
-            updateLayout(changeCostume:false, changeReskin:false);
+            updateLayout(forceUpdate:false, updateLabels:false);
 
             if (_transparentSprite != null)
             {
@@ -1097,7 +1097,7 @@ public class MyPlayerUnit : PlayerUnit
 
         Packet packet = new Packet()
         {
-            type = Packet.Type.TO_MOVE,
+            type = Packet.Type.MOVE,
             move = Utility.MakeMovePacket(Scene_Game.Get().terrain.mapData.isSmallMap, id, gamePosition.x, gamePosition.y, originDirection.x, originDirection.y, Scene_Game.Get().terrain.fieldID, state, unitInfo.moveSpeed)
         };
         ClientManager.SendPacket(packet, false);
@@ -1108,7 +1108,7 @@ public class MyPlayerUnit : PlayerUnit
         Scene_Game.Get().room.modeManager.HandleUnitAttacked(this, attacked, 200);
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.ON_SKILL_ATTACKED;
+        packet.type = Packet.Type.SKILL_ATTACKED;
 
         SkillAttacked skillAttacked = new SkillAttacked();
         skillAttacked.skillID = 200;
@@ -1146,7 +1146,7 @@ public class MyPlayerUnit : PlayerUnit
         Scene_Game.Get().room.modeManager.HandleUnitAttacked(null, this, skillId);
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.TO_UNIT_ATTACKED;
+        packet.type = Packet.Type.UNIT_ATTACKED;
 
         UnitAttacked unitAttacked = new UnitAttacked();
         unitAttacked.attackerID = -1;
@@ -1164,7 +1164,7 @@ public class MyPlayerUnit : PlayerUnit
         Scene_Game.Get().room.modeManager.HandleItemTileTouched(itemTile);
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.POST_EVENT_TOUCHED;
+        packet.type = Packet.Type.EVENT_TOUCHED;
 
         EventTouched eventTouched = new EventTouched();
         eventTouched.name = string.Format("ITEMTILE_{0}", itemTile.data.id);
@@ -1181,7 +1181,7 @@ public class MyPlayerUnit : PlayerUnit
         Scene_Game.Get().room.modeManager.HandleMapObjectTouched(mapObject, null);
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.POST_EVENT_TOUCHED;
+        packet.type = Packet.Type.EVENT_TOUCHED;
 
         EventTouched eventTouched = new EventTouched();
         eventTouched.name = mapObject.name;
@@ -1201,7 +1201,7 @@ public class MyPlayerUnit : PlayerUnit
         }
 
         Packet packet = new Packet();
-        packet.type = Packet.Type.TO_SHOT_SKILL;
+        packet.type = Packet.Type.SHOT_SKILL;
 
         ShotSkill shotSkill = new ShotSkill();
         shotSkill.unitID = targetPlayerId;

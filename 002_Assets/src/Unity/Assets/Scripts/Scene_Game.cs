@@ -3,10 +3,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using Facebook.Unity;
 using sylefen;
 using PathologicalGames;
-using sylefen.Enums.Room;
 using UnityEngine;
 using System.Collections;
-using sylefen.Enums.MonsterArena;
 using ProtoBuf;
 using UnityEngine.Purchasing;
 using ShopItemData = sylefen.ShopItemData;
@@ -585,7 +583,7 @@ public partial class Scene_Game : Scene_Base
 
     #region Protocol
 
-    public Transform ShowEffect(ResourceSkill skill, MovableUnit unit, ShotSkillUnit shotSkill, Vector3? pos = null, bool playSound = true)
+    public Transform ShowEffect(ResourceSkill skill, MovableUnit unit, ShotSkillUnit shotSkill = null, Vector3? pos = null, bool playSound = true)
     {
         if (unit == null || unit.transform == null)
         {

@@ -21,12 +21,12 @@ public partial class Scene_Game : Scene_Base
 		HidePlayers();
 		yield return new WaitForSeconds(2.5f);
 		Vector3 targetPos = directingPos + new Vector3(7f, 11f) * 32f + new Vector3(0f, 16f);
-		followCamera.SetFix(isFixed: true, targetPos);
+		followCamera.SetFix(set: true, targetPos);
 		yield return new WaitForSeconds(2.5f);
 		ShakeCamera.Shake(5f, 0.5f);
 		yield return new WaitForSeconds(0.5f);
 		targetPos = directingPos + new Vector3(7f, 4f) * 32f + new Vector3(0f, -10f);
-		followCamera.SetFix(isFixed: true, targetPos);
+		followCamera.SetFix(set: true, targetPos);
 		yield return new WaitForSeconds(0.5f);
 		ShakeCamera.Shake(5f, 0.5f);
 		yield return new WaitForSeconds(0.5f);
@@ -34,7 +34,7 @@ public partial class Scene_Game : Scene_Base
 		CameraWalking(followCamera.transform.localPosition, targetPos, 3f);
 		CameraZoom(211f, 3f);
 		yield return new WaitForSeconds(1f);
-		followCamera.SetFix(isFixed: true, targetPos);
+		followCamera.SetFix(set: true, targetPos);
 		yield return new WaitForSeconds(3.5f);
 		Utility.SetActive(defense2_ending, active: true);
 		yield return new WaitForSeconds(3f);
@@ -122,11 +122,11 @@ public partial class Scene_Game : Scene_Base
 
 	public void PutItemTile(Vector2 position, int tileID, bool sendPacket = true, int scaleX = -1, int scaleY = -1)
 	{
-		terrain.PutItemTile(position, tileID, callSendPacket: true, scaleX, scaleY);
+		terrain.PutItemTile(position, tileID, forceUpdate: true, scaleX, scaleY);
 		if (sendPacket)
 		{
 			Packet packet = new Packet();
-			packet.type = Packet.Type.CM_PUT_ITEM_TILE;
+			packet.type = Packet.Type.PUT_ITEM_TILE;
 			PutItemTile value = new PutItemTile
 			{
 				x = (int)position.x / 32,
@@ -203,7 +203,7 @@ public partial class Scene_Game : Scene_Base
 			{
 				Panel_Input_Alert panel_Input_Alert2 = sender as Panel_Input_Alert;
 				Packet packet = new Packet();
-				packet.type = Packet.Type.CS_START_GAME;
+				packet.type = Packet.Type.START_GAME;
 				StartGame value = new StartGame
 				{
 					fieldName = panel_Input_Alert2.text
@@ -356,7 +356,7 @@ public partial class Scene_Game : Scene_Base
 		if (room.state == 5 || room.state == 6)
 		{
 			InactivePanelMedicSuccess();
-			ShowRespawnSuccessUI(isSuccess: false);
+			ShowRespawnSuccessUI(set: false);
 		}
 		Utility.SetActive(inGamePanel, flag && !isDuringEffect && !_duringCredits && !GameManager.Get().BJModeLevel1);
 		Utility.SetActive(commonPanel, !Utility.IsActive(npcDialog) && !isDuringEffect && !GameManager.Get().BJModeLevel1);
@@ -384,7 +384,7 @@ public partial class Scene_Game : Scene_Base
 		makePublicButton.transform.localPosition = new Vector3((float)(-105 - modeLabel.width) - 69f, -32f);
 		if (flag)
 		{
-			RefreshPlayerList(showStatus: true);
+			RefreshPlayerList(sortPlayers: true);
 		}
 		if (sneakProgress != null)
 		{

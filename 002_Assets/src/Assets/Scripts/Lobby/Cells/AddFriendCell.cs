@@ -50,7 +50,7 @@ public class AddFriendCell : MonoBehaviour
           _tPlayer.@public.name), () =>
           {
             var packet = new sylefen.Packet();
-            packet.type = Packet.Type.C2S_ADD_FRIEND;
+            packet.type = Packet.Type.ADD_FRIEND;
 
             var addFriend = new sylefen.AddFriend();
             addFriend.playerID = _tPlayer.id;

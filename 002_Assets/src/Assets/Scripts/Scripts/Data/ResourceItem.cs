@@ -942,6 +942,21 @@ public class ResourceItem : ResourceBase
 
     public class Type
     {
+        // (ResourceItem.Type)item.type 로 바꾼 값은 아래 상수와 그대로 비교한다.
+        private int _value;
+
+        public static explicit operator Type(ObscuredInt value)
+        {
+            Type type = new Type();
+            type._value = value;
+            return type;
+        }
+
+        public static implicit operator int(Type type)
+        {
+            return type._value;
+        }
+
         public const int ONI_SKIN = 100;
         public const int HUMAN_SKIN = 101;
         public const int UPGRADE = 102;

@@ -15,7 +15,7 @@ public class Panel_AnniversaryPassword : MonoBehaviour {
     public void OnClickConfigure()
     {
         sylefen.Packet packet = new sylefen.Packet();
-        packet.type = sylefen.Packet.Type.CONFIG_ANNIVERSARY;
+        packet.type = sylefen.Packet.Type.INPUT_COUPON;
 
         sylefen.InputCoupon post = new sylefen.InputCoupon();
         post.couponID = password.value;

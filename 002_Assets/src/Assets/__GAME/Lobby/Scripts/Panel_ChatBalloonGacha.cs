@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NGUI_Extension;
-using NGUI_Extension.Spine;
 using sylefen;
 
 public class Panel_ChatBalloonGacha : PopupPanel

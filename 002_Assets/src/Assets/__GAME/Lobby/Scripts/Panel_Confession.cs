@@ -114,7 +114,7 @@ public class Panel_Confession : MonoBehaviour
             ClientManager.SendPacket(Packet.Type.ANSWER_CONFESSION, new AnswerConfession { playerID = _post.fromPlayerID, accept = false });
         }
 
-        ClientManager.SendPacket(Packet.Type.GET_POST, new RequestGetPost { postID = _post.postID });
+        ClientManager.SendPacket(Packet.Type.REQUEST_GET_POST, new RequestGetPost { postID = _post.postID });
         Destroy(gameObject);
     }
 }

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NGUI_Extension;
-using NGUI_Extension.Particles;
 
 public class Panel_LobbyChat : MonoBehaviour
 {

@@ -698,7 +698,7 @@ public class Scene_Shop : Scene_Base
             Popup_Loading.Show();
             var packet = new UseItem();
             packet.dataID = resItem.id;
-            ClientManager.SendPacket(sylefen.Packet.Type.USE_ITEM, packet);
+            ClientManager.SendPacket(sylefen.Packet.Type.USE_ITEM_REQ, packet);
         });
     }
 
@@ -1148,7 +1148,7 @@ public class Scene_Shop : Scene_Base
             {
                 HandleNameCheckResult(Utility.GetExtensible<sylefen.NameCheckResult>(packet));
             }
-            else if (packet.type == sylefen.Packet.Type.SIMPLE_PLAYER)
+            else if (packet.type == sylefen.Packet.Type.PLAYER_UPDATED)
             {
                 HandlePlayerUpdated();
             }
@@ -1176,7 +1176,7 @@ public class Scene_Shop : Scene_Base
             {
                 HandleRideResult(Utility.GetExtensible<sylefen.RideResult>(packet));
             }
-            else if (packet.type == sylefen.Packet.Type.RESULT_SELECT_CUBESKIN)
+            else if (packet.type == sylefen.Packet.Type.RESULT_SELECT_CUBE_SKIN)
             {
                 HandleResultSelectCubeSkin(Utility.GetExtensible<sylefen.ResultSelectCubeSkin>(packet));
             }

@@ -473,7 +473,7 @@ public class PetUnit : MovableUnit
     void SendEmotionRequest(PetEmotion petEmotion)
     {
         var packet = new Packet();
-        packet.type = Packet.Type.PET;
+        packet.type = Packet.Type.PET_REQUEST;
 
         var body = new PetRequest();
         body.type = (int)PetRequest.Type.EMOTION;
@@ -597,7 +597,7 @@ public class PetUnit : MovableUnit
     public void SendFeedRequest()
     {
         var packet = new Packet();
-        packet.type = Packet.Type.PET;
+        packet.type = Packet.Type.PET_REQUEST;
 
         var body = new PetRequest();
         body.type = (int)PetRequest.Type.FEED;

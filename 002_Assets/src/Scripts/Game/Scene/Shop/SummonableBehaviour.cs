@@ -41,7 +41,7 @@ public class SummonableBehaviour : SummonBehaviour
 
         var requestPacket = new Packet
         {
-            type = Packet.Type.PET_REQ
+            type = Packet.Type.PET_REQUEST
         };
 
         var packetData = new PetRequest

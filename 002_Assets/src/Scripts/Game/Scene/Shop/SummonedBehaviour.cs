@@ -43,7 +43,7 @@ public class SummonedBehaviour : SummonBehaviour
 
         var requestPacket = new Packet
         {
-            type = Packet.Type.PET_REQ
+            type = Packet.Type.PET_REQUEST
         };
 
         var packetData = new PetRequest

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using DG.Tweening;
 
@@ -14,6 +15,11 @@ public class PopupBase : MonoBehaviour
     private bool _disableNGUI = false;
     private bool _isOpen = false;
     private bool _closable = true;
+
+    public RectTransform rectTransform
+    {
+        get { return GetComponent<RectTransform>(); }
+    }
 
     public PopupManager.Type type
     {
@@ -77,6 +83,12 @@ public class PopupBase : MonoBehaviour
         if (_type == PopupManager.Type.NOT_PREFAB)
         {
             Singleton<PopupManager>.Get().SetPopupTypeAutomatically(this);
+        }
+        // 오브젝트 이름이 팝업 종류와 다르면 클래스 이름으로 찾는다.
+        PopupManager.Type typeOfClass;
+        if (_type == PopupManager.Type.NOT_PREFAB && Enum.TryParse(GetType().Name, out typeOfClass))
+        {
+            SetType(typeOfClass);
         }
         Singleton<PopupManager>.Get().PostOpenProcess(this, openEffect, disableNGUI);
     }

@@ -52,7 +52,7 @@ public class Popup_Gas : Popup_Purchasable
 			}
 			else
 			{
-				AndroidIAPManager.Get().ServerValidationCompleted(isPurchasePending: true);
+				AndroidIAPManager.Get().ServerValidationCompleted(isGift: true);
 			}
 		}
 		else

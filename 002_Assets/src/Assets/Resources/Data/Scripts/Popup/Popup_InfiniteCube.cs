@@ -100,11 +100,11 @@ public class Popup_InfiniteCube : PopupBase
 		}
 		if ((int)itemByID.type == 101)
 		{
-			_sprite.SetFixedScale(fixedSize: true, THREE);
+			_sprite.SetFixedScale(set: true, THREE);
 		}
 		else
 		{
-			_sprite.SetFixedScale(fixedSize: true, TWO);
+			_sprite.SetFixedScale(set: true, TWO);
 		}
 	}
 

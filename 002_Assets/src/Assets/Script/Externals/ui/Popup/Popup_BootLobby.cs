@@ -75,7 +75,7 @@ public class Popup_BoothLobby : PopupBase
     void SendGetBoothRoomsPacket()
     {
         Packet packet = new Packet();
-        packet.type = Packet.Type.GET_BOOTHROOMS;
+        packet.type = Packet.Type.GET_ROOMS;
         GetRooms getPacket = new GetRooms();
 
         //to avoid duplicated room data copy

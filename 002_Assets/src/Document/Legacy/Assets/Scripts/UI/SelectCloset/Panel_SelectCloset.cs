@@ -94,6 +94,11 @@ public class Panel_SelectCloset : PopupPanel
     /// true일 경우: 닫기버튼을 누른 경우
     /// false일 경우: 게임을 나갈 때 강제 종료. OnClick(닫기 버튼) 함수를 억지로 호출하여 강제 종료.
     /// </summary>
+    public void OnClose()
+    {
+        OnClose(true);
+    }
+
     public void OnClose(bool sendEffectPacket)
     {
         Scene_Game.Get().SetController(true);

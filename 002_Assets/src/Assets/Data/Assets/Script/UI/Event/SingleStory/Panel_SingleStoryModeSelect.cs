@@ -47,7 +47,7 @@ public class Panel_SingleStoryModeSelect : Panel_SingleStoryWaitingUIBase
     {
         var setting = new SetGameSetting();
         setting.map = SingleStoryConstants.GetMapID(_selected);
-        ClientManager.SendPacket(Packet.Type.USER_SET_GAME_SETTING, setting);
+        ClientManager.SendPacket(Packet.Type.SET_GAME_SETTING, setting);
         Close();
     }
 

@@ -24,7 +24,7 @@ public class Popup_EventAwesomePack : Popup_Purchasable
 
     public override void HandlePacket(Packet p)
     {
-        if (p.type == Packet.Type.RES_ITEM_BUY_CASH)
+        if (p.type == Packet.Type.BUY_ITEM_RESULT)
         {
             var packet = Utility.GetExtensible<BuyItemResult>(p);
             HandleBuyItemResult(packet);

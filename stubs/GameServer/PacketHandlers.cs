@@ -1,0 +1,412 @@
+// Game server stand-in (the game's server is not rebuilt): the answer to each packet the client sends,
+// from connecting to standing in the lobby, computed from ServerState and the request.
+// Result codes: 0 success (LMPacketResult.SUCCESS); the client shows the message of any other.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using sylefen;
+
+public class PacketHandlers
+{
+    public const int SUCCESS = 0;
+    public const int NO_ACCOUNT = -1;
+    public const int WRONG_PASSWORD = -2;
+    public const int ID_TAKEN = -3;
+    public const int NAME_TAKEN = -4;
+    public const int INVALID_INPUT = -5;
+    public const int NO_SESSION = -6;
+    public const int CHANNEL_FULL = -7;
+
+    private const int ACCOUNT_GUEST = 4;
+
+    private readonly ServerState _state;
+    private readonly ServerCrypto _crypto;
+
+    public PacketHandlers(ServerState state, ServerCrypto crypto)
+    {
+        _state = state;
+        _crypto = crypto;
+    }
+
+    // A new connection gets its session key first; GameClient then sends what it was waiting to send.
+    public void Connected(Connection connection)
+    {
+        connection.sessionKey = _crypto.NewSessionKey();
+        SessionKey message = new SessionKey();
+        message.key = _crypto.EncryptPrivate(connection.sessionKey);
+        connection.Send(Packet.Type.SESSION_KEY, message);
+    }
+
+    public void Disconnected(Connection connection)
+    {
+        lock (_state)
+        {
+            if (connection.player != null)
+            {
+                _state.LeaveChannel(connection.player);
+                connection.player = null;
+            }
+        }
+    }
+
+    public void Handle(Connection connection, Packet packet)
+    {
+        lock (_state)
+        {
+            try
+            {
+                if (packet.timeStamp != null)
+                {
+                    ReadClientTime(connection, packet.timeStamp);
+                }
+                Dispatch(connection, packet);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Failed to handle " + packet.type + ": " + e);
+            }
+        }
+    }
+
+    private void Dispatch(Connection connection, Packet packet)
+    {
+        switch (packet.type)
+        {
+            case Packet.Type.PING:
+                HandlePing(connection, Utility.GetExtensible<Ping>(packet));
+                break;
+            case Packet.Type.SYNC_PING:
+                SendSyncPing(connection);
+                break;
+            case Packet.Type.SYNC_PONG:
+                break;
+            case Packet.Type.QUERY_PLAYER:
+                HandleQueryPlayer(connection, Utility.GetExtensible<QueryPlayer>(packet));
+                break;
+            case Packet.Type.CREATE_ACCOUNT:
+                HandleCreateAccount(connection, Utility.GetExtensible<CreateAccount>(packet));
+                break;
+            case Packet.Type.NAME_CHECK:
+                HandleNameCheck(connection, Utility.GetExtensible<NameCheck>(packet));
+                break;
+            case Packet.Type.LOGIN:
+                HandleLogin(connection, Utility.GetExtensible<Login>(packet));
+                break;
+            case Packet.Type.SCENE_CHANGE:
+                if (connection.player != null)
+                {
+                    connection.player.scene = Utility.GetExtensible<SceneChange>(packet).scene;
+                }
+                break;
+            case Packet.Type.TRACK_PAGE:
+                if (connection.player != null)
+                {
+                    connection.player.page = Utility.GetExtensible<TrackPage>(packet).page;
+                }
+                break;
+            case Packet.Type.GET_ROOMS:
+                HandleGetRooms(connection, Utility.GetExtensible<GetRooms>(packet));
+                break;
+            case Packet.Type.REQUEST_POSTBOX:
+                HandleRequestPostbox(connection);
+                break;
+            case Packet.Type.LAB_QUERY_INFO:
+                HandleLabQueryInfo(connection);
+                break;
+            default:
+                Console.WriteLine("Not handled by the stand-in: " + packet.type);
+                break;
+        }
+    }
+
+    // The client's time (seconds), RSA-encrypted with the public key when timestamp checking is on.
+    private void ReadClientTime(Connection connection, byte[] timeStamp)
+    {
+        try
+        {
+            long time;
+            if (long.TryParse(Encoding.UTF8.GetString(_crypto.DecryptPrivate(timeStamp)), out time))
+            {
+                connection.lastClientTime = time;
+            }
+        }
+        catch (Exception)
+        {
+            Console.WriteLine("Unreadable client timestamp.");
+        }
+    }
+
+    #region Connection
+
+    private void HandlePing(Connection connection, Ping ping)
+    {
+        Ping pong = new Ping();
+        pong.time = ping.time;
+        pong.timeInMillis = ping.timeInMillis;
+        connection.Send(Packet.Type.PING, pong);
+    }
+
+    // The server's time in seconds, encrypted with the private key (GameClient.SaveServerTime).
+    private void SendSyncPing(Connection connection)
+    {
+        Packet packet = new Packet();
+        packet.type = Packet.Type.SYNC_PING;
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        packet.timeStamp = _crypto.EncryptPrivate(Encoding.UTF8.GetBytes(now.ToString()));
+        connection.Send(packet);
+    }
+
+    #endregion
+
+    #region Accounts
+
+    private void HandleQueryPlayer(Connection connection, QueryPlayer query)
+    {
+        QueryPlayerResult result = new QueryPlayerResult();
+        string userID = ServerCrypto.AESDecryptWithSession(query.value, connection.sessionKey);
+        ServerState.Account account = userID == null ? null : _state.FindAccount(query.accountType, userID);
+        if (account == null)
+        {
+            result.status = NO_ACCOUNT;
+            result.message = "No account with this ID.";
+        }
+        else
+        {
+            result.status = SUCCESS;
+            result.player = _state.ToTPlayer(account.player, false);
+        }
+        connection.Send(Packet.Type.QUERY_PLAYER_RESULT, result);
+    }
+
+    private void HandleCreateAccount(Connection connection, CreateAccount request)
+    {
+        CreateAccountResult result = new CreateAccountResult();
+        string userID = ServerCrypto.AESDecryptWithSession(request.userID, connection.sessionKey);
+        string password = ServerCrypto.AESDecryptWithSession(request.password, connection.sessionKey);
+        string name = request.name == null ? string.Empty : request.name.Trim();
+        bool guest = request.accountType == ACCOUNT_GUEST && string.IsNullOrEmpty(userID);
+
+        if (userID == null || password == null)
+        {
+            result.status = NO_SESSION;
+            result.message = "The session key does not match. Please try again.";
+        }
+        else if (guest)
+        {
+            userID = _state.NewGuestID();
+            name = _state.NewGuestName();
+            _state.CreateAccount(request.accountType, userID, string.Empty, name, request.email, request.deviceID);
+            result.status = SUCCESS;
+            result.message = "Guest account created.";
+            result.guestID = userID;
+        }
+        else if (userID.Length == 0 || name.Length == 0 || (request.accountType == 0 && password.Length == 0))
+        {
+            result.status = INVALID_INPUT;
+            result.message = "Please fill in the ID, password and nickname.";
+        }
+        else if (_state.FindAccount(request.accountType, userID) != null)
+        {
+            result.status = ID_TAKEN;
+            result.message = "The ID " + userID + " is already taken.";
+        }
+        else if (_state.NameTaken(name))
+        {
+            result.status = NAME_TAKEN;
+            result.message = "The nickname " + name + " is already taken.";
+        }
+        else
+        {
+            _state.CreateAccount(request.accountType, userID, password, name, request.email, request.deviceID);
+            result.status = SUCCESS;
+            result.message = "Account created.";
+        }
+        Console.WriteLine("CREATE_ACCOUNT " + userID + ": " + result.status);
+        connection.Send(Packet.Type.CREATE_ACCOUNT_RESULT, result);
+    }
+
+    private void HandleNameCheck(Connection connection, NameCheck request)
+    {
+        NameCheckResult result = new NameCheckResult();
+        string name = request.name == null ? string.Empty : request.name.Trim();
+        if (name.Length == 0)
+        {
+            result.status = INVALID_INPUT;
+            result.message = "Please enter a nickname.";
+        }
+        else if (_state.NameTaken(name))
+        {
+            result.status = NAME_TAKEN;
+            result.message = "The nickname " + name + " is already taken.";
+        }
+        else
+        {
+            result.status = SUCCESS;
+            result.message = "The nickname " + name + " can be used.";
+        }
+        connection.Send(Packet.Type.NAME_CHECK_RESULT, result);
+    }
+
+    private void HandleLogin(Connection connection, Login request)
+    {
+        LoginResult result = new LoginResult();
+        string userID = ServerCrypto.AESDecryptWithSession(request.userID, connection.sessionKey);
+        string password = ServerCrypto.AESDecryptWithSession(request.password, connection.sessionKey);
+        ServerState.Account account = userID == null ? null : _state.FindAccount(request.accountType, userID);
+        ServerState.Channel channel = _state.channels[0];
+
+        if (userID == null || password == null)
+        {
+            result.status = NO_SESSION;
+            result.message = "The session key does not match. Please try again.";
+        }
+        else if (account == null)
+        {
+            result.status = NO_ACCOUNT;
+            result.message = "No account with this ID.";
+        }
+        else if (account.password != password)
+        {
+            result.status = WRONG_PASSWORD;
+            result.message = "Wrong password.";
+        }
+        else if (channel.online.Count >= channel.maxUserCount && !channel.online.Contains(account.player.id))
+        {
+            result.status = CHANNEL_FULL;
+            result.message = "The channel is full.";
+        }
+        else
+        {
+            if (connection.player != null && connection.player != account.player)
+            {
+                _state.LeaveChannel(connection.player);
+            }
+            connection.player = account.player;
+            _state.EnterChannel(account.player, channel);
+
+            result.status = SUCCESS;
+            result.player = _state.ToTPlayer(account.player, true);
+            TChannel tchannel = new TChannel();
+            tchannel.serverID = channel.id;
+            tchannel.type = channel.type;
+            tchannel.name = channel.name;
+            result.channel = tchannel;
+            for (int i = 0; i < channel.modes.Count; ++i)
+            {
+                TMode mode = new TMode();
+                mode.modeId = channel.modes[i];
+                mode.sort = i;
+                result.modes.Add(mode);
+            }
+            foreach (ServerState.Notice notice in _state.notices)
+            {
+                TNotice tnotice = new TNotice();
+                tnotice.noticeType = notice.type;
+                tnotice.text = notice.text;
+                tnotice.imageSeq = notice.id;
+                if (notice.imageFile != null)
+                {
+                    tnotice.imageUrl = _state.NoticeImageUrl(notice);
+                }
+                result.notices.Add(tnotice);
+            }
+            result.dayContinued = account.player.dayContinued;
+        }
+        Console.WriteLine("LOGIN " + userID + ": " + result.status);
+        connection.Send(Packet.Type.LOGIN_RESULT, result);
+
+        if (result.status == SUCCESS)
+        {
+            SendSyncPing(connection);
+        }
+    }
+
+    #endregion
+
+    #region Lobby
+
+    // The channel's rooms; a room the client already has (oldRooms) comes without the parts it keeps.
+    private void HandleGetRooms(Connection connection, GetRooms request)
+    {
+        if (connection.player == null)
+        {
+            return;
+        }
+        ServerState.Channel channel = _state.GetChannel(connection.player.channelID);
+        GetRoomsResult result = new GetRoomsResult();
+        Dictionary<int, TPublicRoom> publicRooms = new Dictionary<int, TPublicRoom>();
+        if (channel != null)
+        {
+            foreach (ServerState.Room room in channel.rooms)
+            {
+                if (request.speficMode > 0 && room.mode != request.speficMode)
+                {
+                    continue;
+                }
+                TRoomStub stub = new TRoomStub();
+                stub.id = room.id;
+                stub.hasSecret = !string.IsNullOrEmpty(room.password);
+                stub.players = room.players.Count;
+                stub.isDefault = room.isDefault;
+                if (!request.oldRooms.Contains((int)room.id))
+                {
+                    stub.mode = room.mode;
+                    stub.name = room.name;
+                    stub.maxPlayers = room.maxPlayers;
+                    stub.originMasterName = room.masterName;
+                }
+                result.rooms.Add(stub);
+
+                TPublicRoom publicRoom;
+                if (!publicRooms.TryGetValue(room.mode, out publicRoom))
+                {
+                    publicRoom = new TPublicRoom();
+                    publicRoom.mode = room.mode;
+                    publicRooms[room.mode] = publicRoom;
+                    result.publicRooms.Add(publicRoom);
+                }
+                publicRoom.roomCount++;
+            }
+        }
+        connection.Send(Packet.Type.GET_ROOMS_RESULT, result);
+    }
+
+    private void HandleRequestPostbox(Connection connection)
+    {
+        RequestPostboxResult result = new RequestPostboxResult();
+        if (connection.player == null)
+        {
+            result.status = NO_ACCOUNT;
+            result.message = "Not logged in.";
+        }
+        else
+        {
+            result.status = SUCCESS;
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            foreach (TPost post in connection.player.posts)
+            {
+                if (post.untilAt == 0 || post.untilAt > now)
+                {
+                    result.posts.Add(post);
+                }
+            }
+        }
+        connection.Send(Packet.Type.REQUEST_POSTBOX_RESULT, result);
+    }
+
+    private void HandleLabQueryInfo(Connection connection)
+    {
+        if (connection.player == null)
+        {
+            return;
+        }
+        LabQueryInfoResult result = new LabQueryInfoResult();
+        TLab lab = new TLab();
+        lab.level = connection.player.labLevel;
+        lab.status = connection.player.labStatus;
+        result.lab = lab;
+        connection.Send(Packet.Type.LAB_QUERY_INFO_RESULT, result);
+    }
+
+    #endregion
+}

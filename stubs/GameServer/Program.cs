@@ -1,0 +1,137 @@
+// Game server stand-in: the game's server is not rebuilt; this is a plain stand-in that lets the
+// client's code run. TCP on 127.0.0.1 (first argument, default 8283) with GameClient's framing:
+// a big-endian int32 length, then the protobuf sylefen.Packet bytes XOR-ed with 0x78, read and written
+// with the game's own Utility.SerializePacket/DeserializePacket/convertEndian. HTTP (server list, patch
+// files, notice images, reports) on a second port (second argument, default 8284).
+//   dotnet run --project stubs/GameServer -- 8283 8284
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ProtoBuf;
+using sylefen;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        int tcpPort = args.Length > 0 ? int.Parse(args[0]) : 8283;
+        int httpPort = args.Length > 1 ? int.Parse(args[1]) : 8284;
+        string dir = AppContext.BaseDirectory;
+
+        ServerState state = new ServerState(tcpPort, httpPort);
+        ServerCrypto crypto = new ServerCrypto(Path.Combine(dir, "packet_key_private.txt"));
+        PacketHandlers handlers = new PacketHandlers(state, crypto);
+
+        HttpServer http = new HttpServer(state, Path.Combine(dir, "patch"), Path.Combine(dir, "notices"));
+        http.Start();
+
+        TcpListener listener = new TcpListener(IPAddress.Loopback, tcpPort);
+        listener.Start();
+        Console.WriteLine("GameServer stand-in listening on 127.0.0.1:{0} (TCP) and http://127.0.0.1:{1}/", tcpPort, httpPort);
+
+        while (true)
+        {
+            TcpClient client = listener.AcceptTcpClient();
+            Connection connection = new Connection(client, handlers);
+            Thread thread = new Thread(connection.Run);
+            thread.IsBackground = true;
+            thread.Start();
+        }
+    }
+}
+
+// One client connection: reads packets on its own thread, hands them to the handlers, sends answers.
+public class Connection
+{
+    private const byte XOR = 0x78;
+
+    private readonly TcpClient _client;
+    private readonly NetworkStream _stream;
+    private readonly PacketHandlers _handlers;
+    private readonly object _sendLock = new object();
+
+    public byte[] sessionKey;
+    public ServerState.PlayerData player;
+    public long lastClientTime;
+
+    public Connection(TcpClient client, PacketHandlers handlers)
+    {
+        _client = client;
+        _client.NoDelay = true;
+        _stream = client.GetStream();
+        _handlers = handlers;
+    }
+
+    public void Run()
+    {
+        try
+        {
+            _handlers.Connected(this);
+            BinaryReader reader = new BinaryReader(_stream);
+            while (true)
+            {
+                int length = Utility.convertEndian(reader.ReadInt32());
+                byte[] bytes = reader.ReadBytes(length);
+                if (bytes.Length < length)
+                {
+                    break;
+                }
+                Packet packet = Utility.DeserializePacket(Xor(bytes));
+                _handlers.Handle(this, packet);
+            }
+        }
+        catch (EndOfStreamException)
+        {
+        }
+        catch (IOException)
+        {
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("Connection error: " + e);
+        }
+        finally
+        {
+            _handlers.Disconnected(this);
+            _client.Close();
+        }
+    }
+
+    public void Send(Packet packet)
+    {
+        byte[] bytes = Xor(Utility.SerializePacket(packet));
+        lock (_sendLock)
+        {
+            try
+            {
+                BinaryWriter writer = new BinaryWriter(_stream);
+                writer.Write(Utility.convertEndian(bytes.Length));
+                writer.Write(bytes);
+                writer.Flush();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Send failed: " + e.Message);
+            }
+        }
+    }
+
+    public void Send(Packet.Type type, IExtensible message)
+    {
+        Packet packet = new Packet();
+        packet.type = type;
+        Utility.AppendValue(packet, message);
+        Send(packet);
+    }
+
+    private static byte[] Xor(byte[] bytes)
+    {
+        for (int i = 0; i < bytes.Length; ++i)
+        {
+            bytes[i] ^= XOR;
+        }
+        return bytes;
+    }
+}

@@ -1,0 +1,320 @@
+// Game server stand-in (the game's server is not rebuilt): everything the server knows, in memory
+// only (accounts, players with money and items, channels with their rooms, notices, client reports).
+// Lock the ServerState object around any use; the connections' threads share it.
+using System;
+using System.Collections.Generic;
+using sylefen;
+
+public class ServerState
+{
+    public class Account
+    {
+        public int accountType;
+        public string userID;
+        public string password;
+        public string email;
+        public string deviceID;
+        public PlayerData player;
+    }
+
+    public class PlayerData
+    {
+        public long id;
+        public string userID;
+        public string name;
+        public int level = 1;
+        public int exp;
+        public int gameMoney;
+        public int cashMoney;
+        public List<TItem> items = new List<TItem>();
+        public List<TPost> posts = new List<TPost>();
+        public int labLevel = 1;
+        public int labStatus = 1;       // Scene_Lab.State.DEFAULT
+        public long lastConnectedAt;
+        public DateTime lastLoginDay = DateTime.MinValue;
+        public int dayContinued;
+        public int channelID = -1;      // -1: not logged in
+        public int scene;
+        public string page;
+    }
+
+    public class Channel
+    {
+        public int id;
+        public string name;
+        public int type;
+        public int maxUserCount;
+        public List<int> modes = new List<int>();
+        public List<Room> rooms = new List<Room>();
+        public List<long> online = new List<long>();
+    }
+
+    public class Room
+    {
+        public long id;
+        public int mode;
+        public string name;
+        public string password;
+        public string masterName;
+        public int maxPlayers;
+        public bool isDefault;
+        public List<long> players = new List<long>();
+    }
+
+    public class Notice
+    {
+        public int id;
+        public int type;
+        public string text;
+        public string imageFile;
+    }
+
+    public const int START_LEVEL = 1;
+    public const int START_GAME_MONEY = 1000;
+    public const int START_MINERALS = 10;
+
+    public readonly int tcpPort;
+    public readonly int httpPort;
+    public readonly List<Account> accounts = new List<Account>();
+    public readonly Dictionary<long, PlayerData> players = new Dictionary<long, PlayerData>();
+    public readonly List<Channel> channels = new List<Channel>();
+    public readonly List<Notice> notices = new List<Notice>();
+    public readonly List<string> reports = new List<string>();
+
+    private long _nextPlayerID = 1000;
+    private long _nextItemID = 1;
+    private int _nextGuest = 1;
+
+    public ServerState(int tcpPort, int httpPort)
+    {
+        this.tcpPort = tcpPort;
+        this.httpPort = httpPort;
+
+        // One channel on this server's port (the client picks a channel by address and port).
+        Channel channel = new Channel();
+        channel.id = 1;
+        channel.name = "Channel 1";
+        channel.type = 0;
+        channel.maxUserCount = 500;
+        channel.modes.Add((int)Constants.ModeID.INFECTION);
+        channel.modes.Add((int)Constants.ModeID.BOMB);
+        channel.modes.Add((int)Constants.ModeID.DEFENSE);
+        channel.modes.Add((int)Constants.ModeID.ICE);
+        channel.modes.Add((int)Constants.ModeID.ZOMBIE_RESCUE);
+        channel.modes.Add((int)Constants.ModeID.SNOW_FIGHT);
+        channel.modes.Add((int)Constants.ModeID.ESCAPE);
+        channels.Add(channel);
+
+        Notice text = new Notice();
+        text.id = 1;
+        text.type = (int)TNotice.Type.TEXT;
+        text.text = "Welcome. This is the game server stand-in.";
+        notices.Add(text);
+
+        Notice image = new Notice();
+        image.id = 2;
+        image.type = (int)TNotice.Type.IMAGE;
+        image.text = "Notice image";
+        image.imageFile = "notice_1.png";
+        notices.Add(image);
+    }
+
+    public Account FindAccount(int accountType, string userID)
+    {
+        foreach (Account account in accounts)
+        {
+            if (account.accountType == accountType && account.userID == userID)
+            {
+                return account;
+            }
+        }
+        return null;
+    }
+
+    public bool NameTaken(string name)
+    {
+        foreach (PlayerData player in players.Values)
+        {
+            if (string.Equals(player.name, name, StringComparison.OrdinalIgnoreCase))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public string NewGuestID()
+    {
+        string id;
+        do
+        {
+            id = "guest" + _nextGuest++;
+        }
+        while (FindAccount(4, id) != null);
+        return id;
+    }
+
+    public string NewGuestName()
+    {
+        string name;
+        do
+        {
+            name = "Guest" + _nextGuest++;
+        }
+        while (NameTaken(name));
+        return name;
+    }
+
+    public Account CreateAccount(int accountType, string userID, string password, string name, string email, string deviceID)
+    {
+        PlayerData player = new PlayerData();
+        player.id = _nextPlayerID++;
+        player.userID = userID;
+        player.name = name;
+        player.level = START_LEVEL;
+        player.gameMoney = START_GAME_MONEY;
+        AddItem(player, Constants.ItemID.MINERAL, START_MINERALS);
+        players[player.id] = player;
+
+        Account account = new Account();
+        account.accountType = accountType;
+        account.userID = userID;
+        account.password = password ?? string.Empty;
+        account.email = email;
+        account.deviceID = deviceID;
+        account.player = player;
+        accounts.Add(account);
+        return account;
+    }
+
+    // Adds count to the player's item of that kind, or a new item.
+    public void AddItem(PlayerData player, int dataID, int count)
+    {
+        foreach (TItem item in player.items)
+        {
+            if (item.dataID == dataID)
+            {
+                item.count += count;
+                return;
+            }
+        }
+        TItem added = new TItem();
+        added.id = _nextItemID++;
+        added.dataID = dataID;
+        added.count = count;
+        player.items.Add(added);
+    }
+
+    public Channel GetChannel(int id)
+    {
+        foreach (Channel channel in channels)
+        {
+            if (channel.id == id)
+            {
+                return channel;
+            }
+        }
+        return null;
+    }
+
+    // Puts the player in the channel and counts the days logged in one after another.
+    public void EnterChannel(PlayerData player, Channel channel)
+    {
+        LeaveChannel(player);
+        channel.online.Add(player.id);
+        player.channelID = channel.id;
+
+        DateTime today = DateTime.UtcNow.Date;
+        if (player.lastLoginDay == today.AddDays(-1))
+        {
+            player.dayContinued++;
+        }
+        else if (player.lastLoginDay != today)
+        {
+            player.dayContinued = 1;
+        }
+        player.lastLoginDay = today;
+        player.lastConnectedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+
+    public void LeaveChannel(PlayerData player)
+    {
+        Channel channel = GetChannel(player.channelID);
+        if (channel != null)
+        {
+            channel.online.Remove(player.id);
+            foreach (Room room in channel.rooms)
+            {
+                room.players.Remove(player.id);
+            }
+        }
+        player.channelID = -1;
+    }
+
+    public TPlayer ToTPlayer(PlayerData player, bool withPrivate)
+    {
+        TPlayer tplayer = new TPlayer();
+        tplayer.id = player.id;
+
+        TPlayerPublic pub = new TPlayerPublic();
+        pub.name = player.name;
+        pub.level = player.level;
+        pub.userID = player.userID;
+        pub.lastConnectedAt = player.lastConnectedAt;
+        pub.nowAccess = player.channelID != -1;
+        pub.ladderMarkID = -1;          // no ladder mark yet
+        tplayer.@public = pub;
+
+        if (withPrivate)
+        {
+            TPlayerPrivate priv = new TPlayerPrivate();
+            priv.gameMoney = player.gameMoney;
+            priv.cashMoney = player.cashMoney;
+            priv.exp = player.exp;
+            priv.baseEXP = ExpForLevel(player.level);
+            priv.maxEXP = ExpForLevel(player.level + 1);
+            priv.rank = Rank(player);
+            foreach (TItem item in player.items)
+            {
+                TItem copy = new TItem();
+                copy.id = item.id;
+                copy.dataID = item.dataID;
+                copy.count = item.count;
+                copy.untilAt = item.untilAt;
+                priv.items.Add(copy);
+            }
+            // Equipped avatar slots (wing, skin, aura, ...): nothing equipped.
+            for (int i = 0; i < 4; ++i)
+            {
+                priv.avatarIDs.Add(-1);
+            }
+            tplayer.@private = priv;
+        }
+        return tplayer;
+    }
+
+    // Total exp at which a level starts: 100, 300, 600, ... more for each level.
+    public static int ExpForLevel(int level)
+    {
+        return 50 * (level - 1) * level;
+    }
+
+    // 1 + the number of players ahead by level, then exp.
+    public int Rank(PlayerData player)
+    {
+        int rank = 1;
+        foreach (PlayerData other in players.Values)
+        {
+            if (other.level > player.level || (other.level == player.level && other.exp > player.exp))
+            {
+                rank++;
+            }
+        }
+        return rank;
+    }
+
+    public string NoticeImageUrl(Notice notice)
+    {
+        return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, notice.imageFile);
+    }
+}
