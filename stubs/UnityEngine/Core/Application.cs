@@ -40,6 +40,20 @@ namespace UnityEngine
 
     public sealed class Application
     {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        // Raised by Debug for each message logged (as Unity does on the main thread).
+        public static event LogCallback logMessageReceived;
+
+        internal static void CallLogCallback(string condition, string stackTrace, LogType type)
+        {
+            LogCallback handler = logMessageReceived;
+            if (handler != null)
+            {
+                handler(condition, stackTrace, type);
+            }
+        }
+
         public static RuntimePlatform platform
         {
             get { return RuntimePlatform.LinuxEditor; }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Debug (not Unity's code): messages go to the console with a level
-// prefix; drawing calls draw nothing (there is no renderer).
+// prefix and to Application.logMessageReceived; drawing calls draw nothing (there is no renderer).
 using System;
 
 namespace UnityEngine
@@ -22,9 +22,16 @@ namespace UnityEngine
 
         private static void Write(LogType type, string message)
         {
+            // The frames above Write and the public Debug method are the caller's.
+            Write(type, message, new System.Diagnostics.StackTrace(2, true).ToString());
+        }
+
+        private static void Write(LogType type, string message, string stackTrace)
+        {
             string prefix = type == LogType.Log ? "Log" : type.ToString();
             Console.Out.WriteLine("[" + prefix + "] " + message);
             Console.Out.Flush();
+            Application.CallLogCallback(message, stackTrace, type);
         }
 
         private static string Text(object message)
@@ -84,7 +91,16 @@ namespace UnityEngine
 
         public static void LogException(Exception exception)
         {
-            Write(LogType.Exception, exception == null ? "Null" : exception.ToString());
+            if (exception == null)
+            {
+                Write(LogType.Exception, "Null");
+                return;
+            }
+            // Unity's form: the console gets the whole exception, the callback "Type: message" and its trace.
+            string prefix = "[" + LogType.Exception + "] ";
+            Console.Out.WriteLine(prefix + exception);
+            Console.Out.Flush();
+            Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
         }
 
         public static void LogException(Exception exception, Object context)

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // 자식들의 SpriteRenderer 를 반투명하게 둔다 (색이 바뀌어도 알파는 유지): 투명해진 탈것에 쓴다.
-// 컴포넌트가 꺼지면 원래 알파로 돌려놓는다.
+// 컴포넌트가 꺼지거나 Clear 되면 (풀로 돌아가기 전) 원래 알파로 돌려놓는다.
 public class SpriteRendererAdjustAlpha : MonoBehaviour
 {
     private float _originAlpha = 1f;
@@ -13,6 +13,12 @@ public class SpriteRendererAdjustAlpha : MonoBehaviour
         _alpha = alpha;
         enabled = true;
         SetAlpha(_alpha);
+    }
+
+    public void Clear()
+    {
+        SetAlpha(_originAlpha);
+        enabled = false;
     }
 
     void LateUpdate()

@@ -66,4 +66,22 @@ public static class ConstantExtensions
     {
         return InRange(skillID, 1150, 1159);
     }
+
+    // 소방관 물대포: 누르는 동안 게이지(연료)를 쓰는 스킬
+    public static bool IsPressSkill(this int skillID)
+    {
+        return InRange(skillID, 1100, 1109);
+    }
+
+    // 소방관 스킬 (휘두르기, 물대포)
+    public static bool IsFirmanSkill(this int skillID)
+    {
+        return IsFirmanSwingSkill(skillID) || IsPressSkill(skillID);
+    }
+
+    // 치어리더 응원 버프: 버프가 도는 동안 특수 동작을 쓸 수 없다
+    public static bool IsCheerLeaderBuffSkill(this int skillID)
+    {
+        return InRange(skillID, 1120, 1129);
+    }
 }

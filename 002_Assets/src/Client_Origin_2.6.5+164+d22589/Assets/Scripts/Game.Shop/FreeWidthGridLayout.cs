@@ -44,28 +44,33 @@ public class FreeWidthGridLayout : CachedRectTransform
         float x = 0f;
         float y = 0f;
         float rowHeight = 0f;
+        Vector2[] sizes = new Vector2[_cells.Count];
+        Vector2[] positions = new Vector2[_cells.Count];
 
         for (int i = 0; i < _cells.Count; i++)
         {
-            RectTransform cell = _cells[i];
-            Vector2 size = cell.rect.size;
-            if (x > 0f && x + size.x > width)
+            sizes[i] = _cells[i].rect.size;
+            if (x > 0f && x + sizes[i].x > width)
             {
                 x = 0f;
                 y += rowHeight + spacing.y;
                 rowHeight = 0f;
             }
+            positions[i] = new Vector2(x, -y);
+            x += sizes[i].x + spacing.x;
+            rowHeight = Mathf.Max(rowHeight, sizes[i].y);
+        }
 
+        // 높이를 먼저 정하고 셀을 놓는다 (셀은 위 왼쪽 모서리에 붙는다).
+        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y + rowHeight);
+        for (int i = 0; i < _cells.Count; i++)
+        {
+            RectTransform cell = _cells[i];
             cell.anchorMin = new Vector2(0f, 1f);
             cell.anchorMax = new Vector2(0f, 1f);
             cell.pivot = new Vector2(0f, 1f);
-            cell.sizeDelta = size;
-            cell.anchoredPosition = new Vector2(x, -y);
-
-            x += size.x + spacing.x;
-            rowHeight = Mathf.Max(rowHeight, size.y);
+            cell.sizeDelta = sizes[i];
+            cell.anchoredPosition = positions[i];
         }
-
-        rectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, y + rowHeight);
     }
 }

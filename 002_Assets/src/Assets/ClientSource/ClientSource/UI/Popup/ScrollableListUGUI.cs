@@ -53,6 +53,7 @@ public class ScrollableListUGUI : MonoBehaviour
     {
         if (_items.Count == 0)
             return;
-        _selectedIndex = Mathf.Clamp(Mathf.RoundToInt((1f - position.y) * (_items.Count - 1)), 0, _items.Count - 1);
+        int index = Mathf.RoundToInt((1f - position.y) * (_items.Count - 1));
+        _selectedIndex = Mathf.Max(0, Mathf.Min(index, _items.Count - 1));
     }
 }

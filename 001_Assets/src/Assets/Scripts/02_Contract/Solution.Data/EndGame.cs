@@ -1,0 +1,22 @@
+namespace sylefen
+{
+    using global::System;
+    using global::System.ComponentModel;
+    using global::System.Diagnostics;
+    using global::System.IO;
+    using global::ProtoBuf;
+    using global::System.Collections.Generic;
+    
+    
+    [Serializable(), ProtoContract(Name="EndGame")]
+    public class EndGame : global::ProtoBuf.IExtensible
+    {
+        
+        private IExtension extensionObject;
+        IExtension IExtensible.GetExtensionObject(bool createIfMissing)
+        {
+            return Extensible.GetExtensionObject(ref this.extensionObject, createIfMissing);
+        }
+    }
+    
+}
