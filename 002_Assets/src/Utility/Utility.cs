@@ -295,15 +295,15 @@ public static class Utility
     #region Resource
 
     // 받아 둔 에셋 번들에서 먼저 찾고 (path 그대로), 없으면 Resources 에서 읽는다 (확장자를 떼고).
-    // LoadResource<string> 은 TextAsset 의 내용을 돌려준다. silent 면 못 찾아도 경고하지 않는다.
-    public static T LoadResource<T>(string path, bool silent = false)
+    // LoadResource<string> 은 TextAsset 의 내용을 돌려준다. isCache 면 읽은 것을 기억해 두고 다음에 그대로 준다.
+    public static T LoadResource<T>(string path, bool isCache = false)
     {
         bool isText = typeof(T) == typeof(string);
         Type assetType = isText ? typeof(TextAsset) : typeof(T);
 
         string cacheKey = assetType.Name + ":" + path;
         object cached;
-        if (_resourceCache.TryGetValue(cacheKey, out cached) && cached != null)
+        if (isCache && _resourceCache.TryGetValue(cacheKey, out cached) && cached != null)
         {
             return (T)cached;
         }
@@ -322,14 +322,14 @@ public static class Utility
 
         if (asset == null)
         {
-            if (!silent)
-            {
-                LogWarning("Can't load resource: " + path);
-            }
+            LogWarning("Can't load resource: " + path);
             return default(T);
         }
         object result = isText ? (object)((TextAsset)asset).text : asset;
-        _resourceCache[cacheKey] = result;
+        if (isCache)
+        {
+            _resourceCache[cacheKey] = result;
+        }
         return (T)result;
     }
 

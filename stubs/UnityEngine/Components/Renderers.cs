@@ -26,6 +26,16 @@ namespace UnityEngine
             }
         }
 
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])_materials.Clone(); }
+            set
+            {
+                _materials = value == null ? new Material[0] : (Material[])value.Clone();
+                _materialOwner = 0;
+            }
+        }
+
         // As in Unity, reading material gives this renderer its own copy of the shared material (a
         // blank one when there is none), which sharedMaterial then returns too.
         public Material material

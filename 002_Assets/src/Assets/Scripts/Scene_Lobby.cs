@@ -735,7 +735,7 @@ public class Scene_Lobby : Scene_Base {
 		}
 
         #region 장착된 아이템 표시
-        List<int> avatarIDs = player.tplayer._private.avatarIDs;
+        List<int> avatarIDs = player.tplayer.@private.avatarIDs;
 		
 		if (avatarIDs.Count > 0)
 		{

@@ -55,6 +55,10 @@ public class TutorialManager {
     }
   }
 
+  public void PlayIngameTutorial(int mode) {
+    PlayIngameTutorial(mode, null);
+  }
+
   public void PlayIngameTutorial(int mode, System.Action noCallback, bool ask = true) {
     PlayerPrefs.SetInt(DID_PLAY_INAGAME_TUTORIAL + mode, 1);
 
@@ -99,6 +103,10 @@ public class TutorialManager {
     GameManager.Get().handleJoinRoom(initialRoomInfo);
 
     AwesomeSceneManager.Get().LoadGame();
+  }
+
+  public void ShowCutScene(GameObject parent, int mode) {
+    ShowCutScene(parent, mode, null);
   }
 
   public void ShowCutScene(GameObject parent, int mode, System.Action noCallback, bool ask = true) {

@@ -615,7 +615,7 @@ public class Terrain2D : MonoBehaviour {
     }
     
 
-    public void InitMapObjects(int level, bool createNPC, bool createEnemy) {
+    public void InitMapObjects(int level = -1, bool createNPC = false, bool createEnemy = false) {
         ModeManager_Offline offlineManager = Scene_Game.Get().room.modeManager as ModeManager_Offline;
 
         for (int i = 0; i < _mapData.mObjects.Count; i++) {

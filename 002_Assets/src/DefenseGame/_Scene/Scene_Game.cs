@@ -806,4 +806,272 @@ public partial class Scene_Game : Scene_Base
     }
     #endregion Hero4Ep1
 
+    #region Defense2 Directing
+
+    // 라운드 첫 시작: 맵의 보스 등장 연출
+    public void StartDefense2BossIntro()
+    {
+        ResourceMap map = ResourceManager.Get().getMapByID(terrain.dataID);
+        if (map == null)
+            return;
+
+        // EP2 보스는 맵 타일마다 공격 경고를 띄운다 (서버 좌표 = 타일 인덱스)
+        if (StoryModeConstants.IsDF2EP2Stage5(map.id))
+            InitWarnings(new Vector2(16, terrain.mapBounds.height - 16), (int)(terrain.mapBounds.width / 32), (int)(terrain.mapBounds.height / 32));
+
+        if (defense2Intro != null)
+            StopCoroutine(defense2Intro);
+        defense2Intro = null;
+
+        if (StoryModeConstants.IsDF2EP3Stage3(map.id))
+        {
+            defense2Intro = StartCoroutine(Defense2Ep3Stage3Intro());
+        }
+        else if (StoryModeConstants.IsDF2EP3Stage4(map.id))
+        {
+            defense2Intro = StartCoroutine(Defense2Ep3Stage4Intro());
+        }
+        else if (StoryModeConstants.IsHeroesEP1Stage3(map.id))
+        {
+            defense2Intro = StartCoroutine(HeroesEp1Intro());
+        }
+        else if (map.introEffectID > 0)
+        {
+            _isDuringDefense2Intro = true;
+            PlayAnimation(map.introEffectID);
+        }
+        else if (map.introEffectTime > 0)
+        {
+            // 연출 애님 없이 연출 시간만 있는 맵: 서버 이벤트 23 까지 조작을 막아 둔 채 기다린다
+            _isDuringDefense2Intro = true;
+            _defense2EffectStartTime = Time.time;
+        }
+    }
+
+    // 보스를 쓰러뜨림 (서버 이벤트 22): 맵의 엔딩 연출
+    public void StartDefense2BossOutro()
+    {
+        ResourceMap map = ResourceManager.Get().getMapByID(terrain.dataID);
+        if (map == null)
+            return;
+
+        if (_isDuringDefense2Intro)
+            OnDefense2IntroEnd();
+
+        if (defense2Outro != null)
+            StopCoroutine(defense2Outro);
+        defense2Outro = null;
+
+        if (StoryModeConstants.IsDF2EP3Stage3(map.id))
+        {
+            defense2Outro = StartCoroutine(Defense2Ep3Stage3Outro());
+        }
+        else if (StoryModeConstants.IsDF2EP3Stage4(map.id))
+        {
+            defense2Outro = StartCoroutine(Defense2Ep3Stage4Outro());
+        }
+        else if (StoryModeConstants.IsHeroesEP1Stage3(map.id))
+        {
+            defense2Outro = StartCoroutine(HeroesEp1Outro());
+        }
+        else if (map.outroEffectID > 0)
+        {
+            _isDuringDefense2Outro = true;
+            PlayAnimation(map.outroEffectID);
+        }
+    }
+
+    // 연출 시작: 카메라를 연출 위치에 고정하고 조작과 UI 를 막는다.
+    // notUseGrayscale: 부상 흑백 화면을 끄고 연출을 보인다.
+    public void SetEffectStart(Vector3 cameraPos, bool notUseGrayscale = false)
+    {
+        isDuringEffect = true;
+        _defense2EffectStartTime = Time.time;
+
+        SetController(false);
+        if (player != null)
+            SetSkillBtn(false);
+
+        if (notUseGrayscale)
+            SetGrayscale(false);
+
+        followCamera.SetFix(true, cameraPos);
+        InactiveFrontUI();
+        Refresh();
+    }
+
+    // 연출 끝: 조작, 플레이어, UI 와 카메라를 되돌린다
+    void SetEffectEnd(bool resetCamera)
+    {
+        isDuringEffect = false;
+        _isZoom = false;
+
+        SetController(true);
+        if (player != null)
+            SetSkillBtn(true);
+
+        ShowPlayers();
+        Utility.SetActive(npcDialog, false);
+
+        if (resetCamera && room.modeManager.IsFixedView() == false)
+        {
+            followCamera.GetCamera.orthographicSize = room.modeManager.GetDefaultCameraSize();
+            if (ObserverMode || _observeAtDead)
+                SetCameraToTarget();
+            else if (player != null)
+                followCamera.SetTarget(player.gameObject);
+        }
+
+        Refresh();
+    }
+
+    // 보스 등장 연출 끝 (연출 코루틴, 서버 이벤트 23).
+    // broken: 앱이 멈춘 사이 연출 시간이 지나 연출이 도중에 끊겼다 (멈춘 자리의 연출 오브젝트를 치운다).
+    public void OnDefense2IntroEnd(bool broken = false)
+    {
+        if (_isDuringDefense2Intro == false)
+            return;
+
+        _isDuringDefense2Intro = false;
+
+        if (defense2Intro != null)
+        {
+            StopCoroutine(defense2Intro);
+            defense2Intro = null;
+        }
+
+        if (broken)
+        {
+            if (IntroAnim != null)
+                NGUITools.Destroy(IntroAnim.gameObject);
+            if (IntroAnim2 != null)
+                NGUITools.Destroy(IntroAnim2.gameObject);
+            IntroAnim = null;
+            IntroAnim2 = null;
+        }
+
+        EndAnimation(false);
+        SetEffectEnd(true);
+    }
+
+    // 엔딩 연출 끝 (연출 코루틴, 서버 이벤트 24). broken 은 OnDefense2IntroEnd 와 같다.
+    public void OnDefense2OutroEnd(bool broken = false)
+    {
+        if (_isDuringDefense2Outro == false)
+            return;
+
+        _isDuringDefense2Outro = false;
+
+        if (defense2Outro != null)
+        {
+            StopCoroutine(defense2Outro);
+            defense2Outro = null;
+        }
+
+        if (broken && OutroAnim != null)
+        {
+            NGUITools.Destroy(OutroAnim.gameObject);
+            OutroAnim = null;
+        }
+
+        Utility.SetActive(defense2_ending, false);
+        EndAnimation(false);
+        SetEffectEnd(true);
+    }
+
+    // 에피소드3 연출 오브젝트를 모두 치운다
+    public void DF2EP3DirectingClear()
+    {
+        if (IntroAnim != null)
+            NGUITools.Destroy(IntroAnim.gameObject);
+        if (IntroAnim2 != null)
+            NGUITools.Destroy(IntroAnim2.gameObject);
+        if (OutroAnim != null)
+            NGUITools.Destroy(OutroAnim.gameObject);
+        IntroAnim = null;
+        IntroAnim2 = null;
+        OutroAnim = null;
+
+        if (_djSkillCoroutine != null)
+        {
+            StopCoroutine(_djSkillCoroutine);
+            _djSkillCoroutine = null;
+        }
+
+        ClearEP3Stage2Directing();
+        ClearEP3Stage3Directing();
+        ClearEP3Stage4Directing();
+
+        _harleyQuinnSkill = null;
+        _samuelSkill = null;
+        _stageInited = false;
+    }
+
+    // DF2 EP3 스테이지1 보스 등장 (서버 이벤트 35): 세 머리 좀비를 보이고 카메라를 받은 위치에 고정한다
+    void OnDefense2Ep3Stage1CameraSetting(int x, int y)
+    {
+        followCamera.SetFix(true, Utility.ToClientPos(new Vector3(x, y)));
+
+        if (threeHeadZombieObject != null)
+        {
+            tweenStart = false;
+            threeHeadZombieObject.SetActive(true);
+        }
+    }
+
+    // 방의 플레이어 유닛들 (나 포함, NPC 제외)
+    List<PlayerUnit> GetPlayerUnits()
+    {
+        List<PlayerUnit> players = new List<PlayerUnit>();
+        if (player != null)
+            players.Add(player);
+
+        for (int i = 0; i < units.Count; i++)
+        {
+            PlayerUnit unit = units[i] as PlayerUnit;
+            if (unit != null && unit != player && unit.unitInfo != null && unit.unitInfo.playerID > 0)
+                players.Add(unit);
+        }
+        return players;
+    }
+
+    // 연출 중에는 플레이어를 감춘다 (몸, 탈것, 그림자, 이름표)
+    public void HidePlayers()
+    {
+        SetPlayersVisible(false);
+    }
+
+    public void ShowPlayers()
+    {
+        SetPlayersVisible(true);
+    }
+
+    void SetPlayersVisible(bool visible)
+    {
+        List<PlayerUnit> players = GetPlayerUnits();
+        for (int i = 0; i < players.Count; i++)
+        {
+            PlayerUnit unit = players[i];
+            Utility.SetActive(unit.sprite, visible && unit.vehicle == null && !unit.isTransparent && !unit.isCorpse);
+            if (unit.vehicle != null)
+                Utility.SetActive(unit.vehicle, visible && !unit.vehicle.isPartner && !unit.isTransparent);
+
+            unit.showShadow = visible;
+            unit.updateLayout(false, true);
+            if (!visible)
+                unit.SetLabels(false);
+        }
+    }
+
+    public void ShowPlayersEmoticon(string actionName, int roopTime)
+    {
+        List<PlayerUnit> players = GetPlayerUnits();
+        for (int i = 0; i < players.Count; i++)
+        {
+            players[i].Emoticon(actionName, roopTime);
+        }
+    }
+
+    #endregion Defense2 Directing
+
 }

@@ -86,9 +86,10 @@ public class ClientManager : EventListener
             _gameClient.SetTimeoutUnlimit(set);
     }
 
-    public static void SendPacket(Packet packet, bool withTime = true)
+    // forceSend: 딜레이 모드에서도 바로 보낸다 (GameClient.sendPacket 의 force)
+    public static void SendPacket(Packet packet, bool withTime = true, bool forceSend = false)
     {
-        Get().currentClient.sendPacket(packet, withTime);
+        Get().currentClient.sendPacket(packet, withTime, forceSend);
     }
 
     public static void SendPacket(Packet.Type type, IExtensible ext)

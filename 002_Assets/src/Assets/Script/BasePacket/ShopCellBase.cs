@@ -77,6 +77,12 @@ public class ShopCellBase : CachedRectTransform
         Initialize(resItem, scene);
     }
 
+    //상점 화면 밖에서 (상점 씬 없이)
+    public void Initialize(ResourceItem resItem)
+    {
+        Initialize(resItem, null);
+    }
+
     //개별 상속 클레스에서 override해서 사용하자
     public virtual void Initialize(ResourceItem resItem, Scene_Shop scene)
     {

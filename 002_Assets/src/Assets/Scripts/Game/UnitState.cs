@@ -28,7 +28,4 @@ public enum UnitState
     NODAMAGE = 1 << 23,
     CHARM = 1 << 24,
     MOVABLE = 1 << 25,
-    AUTO_MOVE = 1 << 26,
-    REVERSE_CONTROL = 1 << 27,
-    CONFUSION = 1 << 28,
 }

@@ -207,7 +207,7 @@ public class MyPlayerUnit : PlayerUnit
             {
                 if (Time.time - _attackDelay > 0.5f || room.state == Room.State.BOOST)
                 {
-                    if (Constants.Mode.IsBoxSkillMode(room.mode) && (target.unitInfo.state & UnitState.BOX) != 0)
+                    if (Constants.Mode.IsBoxSkillMode(room.mode) && (target.unitInfo.state & (int)UnitState.BOX) != 0)
                     {
                         continue;
                     }
@@ -462,15 +462,15 @@ public class MyPlayerUnit : PlayerUnit
         }
 
         //피로감 구현
-        if (HasBuff(UnitState.REVERSE_CONTROL))
+        if (HasBuff((int)BuffDataID.REVERSE_CONTROL))
         {
             return -dir;
         }
         
         //아이스버프 예외적용
-        if (HasBuff(UnitState.AUTO_MOVE))
+        if (HasBuff((int)BuffDataID.AUTO_MOVE))
         {
-            var auto = GetBuff(UnitState.AUTO_MOVE) as Buff22_AutoMove;
+            var auto = GetBuff((int)BuffDataID.AUTO_MOVE) as Buff22_AutoMove;
             if(dir == auto.direction)
             {
                 return auto.direction;
@@ -485,7 +485,7 @@ public class MyPlayerUnit : PlayerUnit
                 return auto.direction;
             }
         }
-        else if (HasBuff(UnitState.CONFUSION)) //혼돈 뷰프 예외적용
+        else if (HasBuff((int)BuffDataID.CONFUSION)) //혼돈 뷰프 예외적용
         {
             if (dir == Vector2.zero || dir == -gameDirection)
             {

@@ -881,4 +881,198 @@ public partial class Scene_Game : Scene_Base
         if (elevatorBg != null) elevatorBg.SetTrigger(mode);
         if (elevatorFg != null) elevatorFg.SetTrigger(mode);
     }
+
+    // 에피소드2 연출 오브젝트를 모두 치운다
+    public void DF2EP2DirectingClear()
+    {
+        ClearEp2Stage2Directing();
+
+        if (EP2_OutroObject != null)
+        {
+            Destroy(EP2_OutroObject);
+            EP2_OutroObject = null;
+        }
+
+        if (elevatorBg != null)
+        {
+            Destroy(elevatorBg.gameObject);
+            elevatorBg = null;
+        }
+
+        if (elevatorFg != null)
+        {
+            Destroy(elevatorFg.gameObject);
+            elevatorFg = null;
+        }
+
+        if (particleGlass != null) particleGlass.gameObject.SetActive(false);
+        if (particleDust != null) particleDust.gameObject.SetActive(false);
+        if (particleShake != null) particleShake.gameObject.SetActive(false);
+
+        Utility.SetActive(blackMask, false);
+        Utility.SetActive(whiteMask, false);
+        Utility.SetActive(redMask, false);
+        Utility.SetActive(_darkMask, false);
+
+        _ep2BossMode = null;
+    }
+
+    private bool _ep2Stage2Closed;
+
+    //기시감 맵 클리어 (서버 이벤트 26): 조작을 막고 화면을 닫는다. 다음 스테이지 시작 때 ClearEp2Stage2Directing 이 연다.
+    private void OnDefense2Ep2Stage2End()
+    {
+        if (_ep2Stage2Coroutine != null)
+        {
+            StopCoroutine(_ep2Stage2Coroutine);
+        }
+        _ep2Stage2Closed = true;
+        _ep2Stage2Coroutine = StartCoroutine(Ep2Stage2EndDirecting());
+    }
+
+    private IEnumerator Ep2Stage2EndDirecting()
+    {
+        SetController(false);
+        if (player != null)
+        {
+            SetSkillBtn(false);
+        }
+
+        FadeOut(1f);
+        yield return new WaitForSeconds(1f);
+        _ep2Stage2Coroutine = null;
+    }
+
+    public void ClearEp2Stage2Directing()
+    {
+        if (_ep2Stage2Coroutine != null)
+        {
+            StopCoroutine(_ep2Stage2Coroutine);
+            _ep2Stage2Coroutine = null;
+        }
+
+        if (_ep2Stage2Closed == false)
+        {
+            return;
+        }
+        _ep2Stage2Closed = false;
+
+        FadeIn(1f, () => Utility.SetActive(black, false));
+        SetController(true);
+        if (player != null)
+        {
+            SetSkillBtn(true);
+        }
+    }
+
+    // 애님(연출)과 배경 애님은 맵의 ANIM_POS 에 (없으면 내 위치에) 놓는다
+    private Vector3 GetAnimationPos()
+    {
+        GameObject animPos = terrain.GetMapObjectByName("ANIM_POS");
+        if (animPos != null)
+        {
+            return animPos.transform.localPosition;
+        }
+        return player != null ? player.transform.localPosition : Vector3.zero;
+    }
+
+    private Animator LoadAnimation(ResourceAnimation animation)
+    {
+        Animator prefab = Resources.Load<Animator>(string.Format("Animations/{0}", animation.name));
+        if (prefab == null)
+        {
+            Utility.LogWarning("No animation prefab: " + animation.name);
+            return null;
+        }
+
+        Animator anim = Instantiate(prefab, worldCanvas.transform);
+        anim.transform.localPosition = GetAnimationPos();
+        anim.transform.localScale = Vector3.one;
+        return anim;
+    }
+
+    // Animations.xml 의 연출을 재생한다 (서버 이벤트 60, 보스 연출, 크레딧 뒤 엔딩). 끝은 EndAnimation.
+    public void PlayAnimation(int animationID)
+    {
+        ResourceAnimation animation = ResourceManager.Get().GetAnimationById(animationID);
+        if (animation == null)
+        {
+            return;
+        }
+
+        Animator anim = LoadAnimation(animation);
+        if (anim == null)
+        {
+            return;
+        }
+
+        if (_playingAnimPrefab != null)
+        {
+            Destroy(_playingAnimPrefab.gameObject);
+        }
+        _playingAnimPrefab = anim;
+        playingAnimation = animation;
+
+        Vector3 cameraPos = anim.transform.localPosition;
+        cameraPos.z = -2000;
+        SetEffectStart(cameraPos);
+
+        room.modeManager.HandleShowAnimation(animation);
+    }
+
+    // 재생 중인 연출을 끝낸다 (애님 끝 이벤트, 서버 이벤트 61, 건너뛰기).
+    // resetCamera: 카메라를 내 캐릭터(관전 중이면 관전 대상)로 되돌린다.
+    public void EndAnimation(bool resetCamera = true)
+    {
+        if (playingAnimation == null)
+        {
+            return;
+        }
+
+        ResourceAnimation ended = playingAnimation;
+        playingAnimation = null;
+
+        if (_playingAnimPrefab != null)
+        {
+            Destroy(_playingAnimPrefab.gameObject);
+            _playingAnimPrefab = null;
+        }
+
+        SetEffectEnd(resetCamera);
+
+        // 크레딧 뒤 마지막 엔딩 연출이 끝나면 결과를 띄운다
+        ResourceMap map = ResourceManager.Get().getMapByID(terrain.dataID);
+        if (map != null && map.lastEndingEffectID == ended.id)
+        {
+            StartCoroutine(PopGameResult());
+        }
+    }
+
+    // 스테이지 내내 도는 배경 애님 (Animations.xml)
+    public void PlayBackground(int animationID)
+    {
+        ResourceAnimation animation = ResourceManager.Get().GetAnimationById(animationID);
+        if (animation == null || (animation == playingBackground && _playingBackgroundPrefab != null))
+        {
+            return;
+        }
+
+        EndBackground();
+
+        _playingBackgroundPrefab = LoadAnimation(animation);
+        if (_playingBackgroundPrefab != null)
+        {
+            playingBackground = animation;
+        }
+    }
+
+    public void EndBackground()
+    {
+        playingBackground = null;
+        if (_playingBackgroundPrefab != null)
+        {
+            Destroy(_playingBackgroundPrefab.gameObject);
+            _playingBackgroundPrefab = null;
+        }
+    }
 }

@@ -103,6 +103,77 @@ public partial class Scene_Game : Scene_Base
 		}
 	}
 
+	// 타일마다 경고 애님을 깐다: (i, j) 는 origin 에서 오른쪽으로 i, 아래로 j 타일
+	public void InitWarnings(Vector2 origin, int width, int height)
+	{
+		DestroyWarning();
+		Animator prefab = Resources.Load<Animator>("Animations/Defense2/Warning");
+		if (prefab == null)
+		{
+			return;
+		}
+		_warnings = new Animator[width, height];
+		for (int i = 0; i < width; i++)
+		{
+			for (int j = 0; j < height; j++)
+			{
+				Animator warning = UnityEngine.Object.Instantiate(prefab, worldCanvas.transform);
+				float y = origin.y - j * 32f;
+				warning.transform.localPosition = new Vector3(origin.x + i * 32f, y, Utility.GetZPos(y + 16f));
+				warning.transform.localScale = Vector3.one;
+				_warnings[i, j] = warning;
+			}
+		}
+	}
+
+	public void DestroyWarning()
+	{
+		if (_beforeWarn != null)
+		{
+			StopCoroutine(_beforeWarn);
+			_beforeWarn = null;
+		}
+		if (_warnings == null)
+		{
+			return;
+		}
+		foreach (Animator warning in _warnings)
+		{
+			if (warning != null)
+			{
+				UnityEngine.Object.Destroy(warning.gameObject);
+			}
+		}
+		_warnings = null;
+	}
+
+	// EP2 보스 공격 예고: 패턴의 경고 묶음을 차례로 띄운다
+	private IEnumerator ShowBossAttackRoute(int patternID)
+	{
+		ResourcePattern pattern = ResourceManager.Get().GetPatternById(patternID);
+		if (_warnings == null || pattern == null)
+		{
+			yield break;
+		}
+		for (int k = 0; k < pattern.warningList.Count; k++)
+		{
+			var points = pattern.warningList[k];
+			for (int i = 0; i < points.Count; i++)
+			{
+				int x = (int)points[i].x;
+				int y = (int)points[i].y;
+				if (x >= 0 && y >= 0 && x < _warnings.GetLength(0) && y < _warnings.GetLength(1) && _warnings[x, y] != null)
+				{
+					_warnings[x, y].SetTrigger("Waring");
+				}
+			}
+			if (pattern.delay > 0f)
+			{
+				yield return new WaitForSeconds(pattern.delay);
+			}
+		}
+	}
+
 	private IEnumerator ShowBombEffect(int x, int y, int id)
 	{
 		GameObject effectobject = (GameObject)UnityEngine.Object.Instantiate(bombEffectPrefab);

@@ -753,7 +753,7 @@ public partial class Scene_Game : Scene_Base
 	// 유닛의 움직임이 있다고 서버로부터 통보받았을 시. (다른 유닛)
 	private void HandleTMove(sylefen.TMove move)
 	{
-		int id = move.id;
+		long id = move.id;
 		int fieldID = move.fieldID;
 		if (fieldID <= 0 || fieldID == terrain.fieldID)
 		{

@@ -399,6 +399,12 @@ public class ShopBehaviour : IBehaviour
         }
     }
 
+    // 쓰고 있지 않은 아이템의 모습 (가만히 선 동작)
+    public static void SetSpriteAction(GameSprite sprite)
+    {
+        SetSpriteAction(sprite, false);
+    }
+
     public static void SetSpriteAction(GameSprite sprite, bool @using)
     {
         if (@using)

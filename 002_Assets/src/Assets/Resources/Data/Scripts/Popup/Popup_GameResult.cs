@@ -267,7 +267,7 @@ public class Popup_GameResult : PopupBase
 		_actionButton.enabled = false;
 		if (_resultActionList.CanAction())
 		{
-			_resultActionList.Open(onlyRemote: false, isGameResultPopup: true);
+			_resultActionList.Open(false, true);
 		}
 		else
 		{

@@ -790,6 +790,20 @@ public partial class Scene_Game : Scene_Base
         Utility.Log("Refresh Android Gallery for : " + destFilePath);
     }
 
+    // 플레이어 이름표를 켜고 끈다. 켤 때는 유닛마다 보일 이름표만 다시 보인다.
+    public void ResetPlayersLabel(bool set)
+    {
+        List<PlayerUnit> players = GetPlayerUnits();
+        for (int i = 0; i < players.Count; i++)
+        {
+            players[i].SetLabels(set);
+            if (set)
+            {
+                players[i].updateLayout(false, true);
+            }
+        }
+    }
+
     public void updateProgress(float nowPos)
     {
         progressPanel.UpdateProgress(nowPos);
