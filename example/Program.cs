@@ -1,12 +1,13 @@
 // The start: Unity is the host, and this program plays its part and no more. It starts the engine
 // stand-in with the first scene, Scene_Logo, ends the logo animation as the engine would (the
 // animation event OnAnimationEnd), and runs frames at the player's pace, the game's log going to the
-// console, for the number of frames given (default: until stopped with Ctrl+C).
+// console with each scene as it loads, for the number of frames given (default: until stopped with Ctrl+C).
 // With --login ID PASSWORD it also plays the player at the login screen: it types the ID and the
 // password into the login panel and presses its login button once the panel is shown.
 using System;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
@@ -35,9 +36,15 @@ public static class Program
         Engine.RunFrames(1);
         UnityEngine.Object.FindObjectOfType<Scene_Logo>().OnAnimationEnd();
 
+        string scene = null;
         for (int frame = 0; (frames < 0 || frame < frames) && !stop && !Engine.QuitRequested; frame++)
         {
             Engine.RunFrames(1);
+            if (SceneManager.GetActiveScene().name != scene)
+            {
+                scene = SceneManager.GetActiveScene().name;
+                Console.WriteLine("[Scene] " + scene);
+            }
             if (id != null && TypeLogin(id, password))
             {
                 id = null;

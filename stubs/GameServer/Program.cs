@@ -14,6 +14,9 @@ using sylefen;
 
 public static class Program
 {
+    // The running server's state (for the tests that start it in their own process).
+    public static ServerState State;
+
     public static void Main(string[] args)
     {
         int tcpPort = args.Length > 0 ? int.Parse(args[0]) : 8283;
@@ -21,6 +24,7 @@ public static class Program
         string dir = AppContext.BaseDirectory;
 
         ServerState state = new ServerState(tcpPort, httpPort);
+        State = state;
         ServerCrypto crypto = new ServerCrypto(Path.Combine(dir, "packet_key_private.txt"));
         PacketHandlers handlers = new PacketHandlers(state, crypto);
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        private const int BlankDepth = 2;
+        private const int BlankDepth = 8;
         private static readonly Dictionary<string, Type> _behaviourTypes = new Dictionary<string, Type>();
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
@@ -61,6 +61,7 @@ namespace UnityEngine
             GameObject go = new GameObject(source.name);
             go._isPrefab = true;
             go._activeSelf = source._activeSelf;
+            go._blank = source._blank;
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;
@@ -96,6 +97,11 @@ namespace UnityEngine
         {
             string assembly = t.Assembly.GetName().Name;
             return assembly != "UnityEngine" && assembly != "Plugins";
+        }
+
+        private static bool IsEngineType(Type t)
+        {
+            return t.Assembly.GetName().Name == "UnityEngine";
         }
 
         private static bool IsSerialized(FieldInfo f)
@@ -217,19 +223,20 @@ namespace UnityEngine
         // For a behaviour on an object the stand-in builds (kept out of the life cycle until built):
         // null serialized Component/GameObject fields get a blank child named after the field, other
         // UnityEngine.Object fields a blank named object; arrays, lists and strings are empty, as Unity
-        // deserializes them. Blank game behaviours are filled the same way, a few levels deep.
+        // deserializes them. Blank game and plug-in behaviours are filled the same way, a few levels deep;
+        // a blank GameObject field is a placeholder prefab (GameObject._blank).
         internal static void FillBlankFields(MonoBehaviour behaviour)
         {
-            Fill(behaviour, new List<Type>(), 0);
+            Fill(behaviour, new List<MonoBehaviour>(), 0);
         }
 
-        private static void Fill(MonoBehaviour behaviour, List<Type> path, int depth)
+        private static void Fill(MonoBehaviour behaviour, List<MonoBehaviour> path, int depth)
         {
             Type type = behaviour.GetType();
-            path.Add(type);
+            path.Add(behaviour);
             foreach (FieldInfo f in OwnFields(type))
             {
-                if (!IsGameType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null)
+                if (IsEngineType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null)
                 {
                     continue;
                 }
@@ -246,6 +253,16 @@ namespace UnityEngine
                 {
                     f.SetValue(behaviour, Activator.CreateInstance(ft));
                 }
+                else if (path.Exists(b => ft.IsInstanceOfType(b)))
+                {
+                    // A field of a type that holds it (a panel's scene, say) points at that holder.
+                    f.SetValue(behaviour, path.FindLast(b => ft.IsInstanceOfType(b)));
+                }
+                else if (ft.Name.StartsWith("Scene_"))
+                {
+                    // A scene behaviour comes only with its scene (SceneManager.LoadScene), never as a blank.
+                    continue;
+                }
                 else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
                 {
                     GameObject child = new GameObject(f.Name);
@@ -254,13 +271,14 @@ namespace UnityEngine
                     child._isPrefab = false;
                     if (ft == typeof(GameObject))
                     {
+                        child._blank = true;
                         f.SetValue(behaviour, child);
                         continue;
                     }
                     Component c = child.AddComponent(ft);
                     f.SetValue(behaviour, c);
                     MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && IsGameType(ft) && depth < BlankDepth && !path.Contains(ft))
+                    if (mb != null && !IsEngineType(ft) && depth < BlankDepth)
                     {
                         Fill(mb, path, depth + 1);
                     }
@@ -273,7 +291,7 @@ namespace UnityEngine
                     f.SetValue(behaviour, blank);
                 }
             }
-            path.Remove(type);
+            path.Remove(behaviour);
         }
     }
 }

@@ -14,6 +14,8 @@ namespace UnityEngine
         internal bool _dontDestroyOnLoad;
         // A prefab (or an object being built by the stand-in) is kept out of the life cycle.
         internal bool _isPrefab;
+        // A blank placeholder for a prefab that is not written: asked for a component it lacks, it gets one.
+        internal bool _blank;
         // The scene a root object belongs to (SceneManager's handle).
         internal int _sceneHandle;
         private string _tag = "Untagged";
@@ -160,6 +162,15 @@ namespace UnityEngine
                 {
                     return c;
                 }
+            }
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type))
+            {
+                Component added = AddComponent(type);
+                if (added is MonoBehaviour)
+                {
+                    Cloner.FillBlankFields((MonoBehaviour)added);
+                }
+                return added;
             }
             return null;
         }

@@ -95,6 +95,10 @@ namespace UnityEngine
             {
                 Cloner.FillBlankFields((MonoBehaviour)go.AddComponent(type));
             }
+            else
+            {
+                go._blank = true;
+            }
             return go;
         }
 

@@ -107,7 +107,7 @@ public partial class Scene_Game : Scene_Base
 	public void InitWarnings(Vector2 origin, int width, int height)
 	{
 		DestroyWarning();
-		Animator prefab = Resources.Load<Animator>("Animations/Defense2/Warning");
+		Animator prefab = Resources.Load<Animator>("Animations/Warning");
 		if (prefab == null)
 		{
 			return;

@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The game as a player runs it: the server stand-in on free loopback ports in this process, the
+// engine stand-in's frames, and the player's clicks on the login screen. Settings point the game at
+// the server before any game class reads them.
+public static class GameWorld
+{
+    public static readonly int TcpPort = FreePort();
+    public static readonly int HttpPort = FreePort();
+    private static readonly string Home = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+    private static bool _serverStarted;
+
+    [ModuleInitializer]
+    internal static void Settings()
+    {
+        Environment.SetEnvironmentVariable("GAME_HTTP_URL", "http://127.0.0.1:" + HttpPort + "/");
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Home, "playerprefs.json"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Home, "persistent"));
+    }
+
+    public static void StartServer()
+    {
+        if (_serverStarted)
+        {
+            return;
+        }
+        _serverStarted = true;
+        new Thread(() => Program.Main(new[] { TcpPort.ToString(), HttpPort.ToString() })) { IsBackground = true }.Start();
+        for (int i = 0; i < 100 && !Accepts(TcpPort); i++)
+        {
+            Thread.Sleep(50);
+        }
+    }
+
+    // A start from Scene_Logo to the ID login panel; a new player (no saved settings) takes the first
+    // language and agrees to the terms.
+    public static Scene_Login BootToLogin(bool newPlayer)
+    {
+        StartServer();
+        Engine.Reset();
+        Directory.CreateDirectory(Home);
+        if (newPlayer)
+        {
+            File.Delete(Path.Combine(Home, "playerprefs.json"));
+        }
+        Engine.Start("Scene_Logo");
+        Engine.RunFrames(1);
+        UnityEngine.Object.FindObjectOfType<Scene_Logo>().OnAnimationEnd();
+        // The login choices come up once the game data has loaded.
+        Assert.True(Engine.RunUntil(() => Shown("_panelSNSLogin") && !Shown("_panelLoading"), 3000), "the login screen did not come up");
+        ClickIfShown("_languageButton");
+        ClickIfShown("_agreeButton");
+        Click("_panelSNSLogin/_idLoginButton");
+        Assert.True(Engine.RunUntil(() => Shown("_panelZHLogin"), 30));
+        return Scene_Login.Get();
+    }
+
+    public static Transform Find(string path)
+    {
+        Transform root = UnityEngine.Object.FindObjectsOfType<Transform>()
+            .First(t => t.parent == null && t.name == SceneManager.GetActiveScene().name);
+        return root.Find(path);
+    }
+
+    public static bool Shown(string path)
+    {
+        Transform t = Find(path);
+        return t != null && t.gameObject.activeInHierarchy;
+    }
+
+    public static void Click(string path)
+    {
+        Find(path).GetComponent<Button>().onClick.Invoke();
+        Engine.RunFrames(1);
+    }
+
+    public static void Type(string path, string text)
+    {
+        Find(path).GetComponent<InputField>().text = text;
+    }
+
+    // The message of the one-button popup on top, or null when none is open.
+    public static string PopupMessage()
+    {
+        Popup_OneBtn popup = UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().LastOrDefault(p => p.isOpen);
+        return popup == null ? null : popup.transform.Find("_message").GetComponent<Text>().text;
+    }
+
+    private static void ClickIfShown(string name)
+    {
+        Transform t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => x.name == name && x.gameObject.activeInHierarchy);
+        if (t != null)
+        {
+            t.GetComponent<Button>().onClick.Invoke();
+            Engine.RunFrames(1);
+        }
+    }
+
+    private static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    private static bool Accepts(int port)
+    {
+        try
+        {
+            using (TcpClient c = new TcpClient())
+            {
+                c.Connect(IPAddress.Loopback, port);
+                return true;
+            }
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
+    }
+}
