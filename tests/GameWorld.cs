@@ -49,6 +49,7 @@ public static class GameWorld
     public static Scene_Login BootToLogin(bool newPlayer)
     {
         StartServer();
+        ClientManager.Close();
         Engine.Reset();
         Directory.CreateDirectory(Home);
         if (newPlayer)

@@ -34,6 +34,7 @@ public class LoginTests
         GameWorld.Click("_panelZHLogin/_loginButton");
         Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer != null
             && GameManager.Get().myPlayer.tplayer.@public.name == "Hiroshi", 3000), "the created player did not log in");
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
     }
 
     [Fact]

@@ -25,3 +25,38 @@ public class PacketTests
         Assert.Equal("token-abc", back.token);
     }
 }
+
+public class PacketFramingTests
+{
+    // GameClient writes a packet to its socket; the bytes that arrive are read back as the client's
+    // DoRead reads them: a big-endian length, the XOR-ed protobuf bytes, the message in the extension.
+    [Fact]
+    public void GameClientFramesAPacketThatUtilityReadsBack()
+    {
+        System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        GameClient client = new GameClient(ClientManager.ClientType.LOGIN);
+        client.connect("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+        using (System.Net.Sockets.TcpClient peer = listener.AcceptTcpClient())
+        {
+            client.sendPacket(Packet.Type.SAY, new Say { playerID = 9L, text = "hello", color = 3 });
+
+            BinaryReader reader = new BinaryReader(peer.GetStream());
+            int length = Utility.convertEndian(reader.ReadInt32());
+            byte[] body = reader.ReadBytes(length);
+            for (int i = 0; i < body.Length; i++)
+            {
+                body[i] ^= 0x78;
+            }
+            Packet packet = Utility.DeserializePacket(body);
+
+            Assert.Equal(Packet.Type.SAY, packet.type);
+            Say say = Utility.GetExtensible<Say>(packet);
+            Assert.Equal(9L, say.playerID);
+            Assert.Equal("hello", say.text);
+            Assert.Equal(3, say.color);
+        }
+        client.close();
+        listener.Stop();
+    }
+}
