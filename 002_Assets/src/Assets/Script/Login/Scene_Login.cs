@@ -805,7 +805,7 @@ public class Scene_Login : Scene_Base
 
     #region Login
 
-    private const string AD_EXIT_URL_PREFIX = "http://ads.example/imgs/ad_global";
+    private static readonly string AD_EXIT_URL_PREFIX = System.Environment.GetEnvironmentVariable("GAME_AD_EXIT_URL") ?? Constants.UPDATE_URL_PREFIX + "ads/ad_global";
 
     public void OnLoginGPGS( bool autoLogin = false )
     {
