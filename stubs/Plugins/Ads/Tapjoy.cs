@@ -71,11 +71,6 @@ namespace TapjoyUnity
             }
         }
 
-        public bool IsContentAvailable()
-        {
-            return false;
-        }
-
         public bool IsContentReady()
         {
             return false;

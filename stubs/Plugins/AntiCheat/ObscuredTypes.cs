@@ -20,14 +20,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         // No encryption here: the "encrypted" value is the value itself.
         public int GetEncrypted() { return _value; }
 
-        public static ObscuredInt operator ++(ObscuredInt input) { return new ObscuredInt(input._value + 1); }
-        public static ObscuredInt operator --(ObscuredInt input) { return new ObscuredInt(input._value - 1); }
-
         public bool Equals(ObscuredInt obj) { return _value == obj._value; }
         public override bool Equals(object obj) { return obj is ObscuredInt && Equals((ObscuredInt)obj); }
         public override int GetHashCode() { return _value.GetHashCode(); }
         public override string ToString() { return _value.ToString(); }
-        public string ToString(string format) { return _value.ToString(format); }
     }
 
     [Serializable]
@@ -42,8 +38,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
         public static implicit operator long(ObscuredLong value) { return value._value; }
-        public static ObscuredLong operator ++(ObscuredLong input) { return new ObscuredLong(input._value + 1); }
-        public static ObscuredLong operator --(ObscuredLong input) { return new ObscuredLong(input._value - 1); }
 
         public bool Equals(ObscuredLong obj) { return _value == obj._value; }
         public override bool Equals(object obj) { return obj is ObscuredLong && Equals((ObscuredLong)obj); }
@@ -63,14 +57,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value._value; }
-        public static ObscuredFloat operator ++(ObscuredFloat input) { return new ObscuredFloat(input._value + 1f); }
-        public static ObscuredFloat operator --(ObscuredFloat input) { return new ObscuredFloat(input._value - 1f); }
 
         public bool Equals(ObscuredFloat obj) { return _value.Equals(obj._value); }
         public override bool Equals(object obj) { return obj is ObscuredFloat && Equals((ObscuredFloat)obj); }
         public override int GetHashCode() { return _value.GetHashCode(); }
         public override string ToString() { return _value.ToString(); }
-        public string ToString(string format) { return _value.ToString(format); }
     }
 
     [Serializable]
@@ -128,7 +119,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         // The sum of two obscured vectors, and the mixed sums that would be ambiguous without them.
         public static ObscuredVector2 operator +(ObscuredVector2 a, ObscuredVector2 b) { return new ObscuredVector2(a._value + b._value); }
         public static Vector2 operator +(ObscuredVector2 a, Vector2 b) { return a._value + b; }
-        public static Vector2 operator +(Vector2 a, ObscuredVector2 b) { return a + b._value; }
 
         public bool Equals(ObscuredVector2 obj) { return _value.Equals(obj._value); }
         public override bool Equals(object obj) { return obj is ObscuredVector2 && Equals((ObscuredVector2)obj); }

@@ -114,11 +114,6 @@ public class BillingResult
     {
         get { return Response == AndroidInAppPurchaseManager.BILLING_RESPONSE_RESULT_OK; }
     }
-
-    public bool IsFailure
-    {
-        get { return !IsSuccess; }
-    }
 }
 
 public class GooglePurchaseTemplate

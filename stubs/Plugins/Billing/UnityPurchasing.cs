@@ -16,13 +16,6 @@ namespace UnityEngine.Purchasing
         Subscription
     }
 
-    public enum InitializationFailureReason
-    {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
-    }
-
     public enum PurchaseFailureReason
     {
         PurchasingUnavailable,
@@ -43,7 +36,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreListener
     {
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
@@ -52,18 +44,12 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
         void ConfirmPendingPurchase(Product product);
     }
 
-    public interface IStoreExtension
-    {
-    }
-
     public interface IExtensionProvider
     {
-        T GetExtension<T>() where T : IStoreExtension;
     }
 
     public interface IPurchasingModule
@@ -100,7 +86,6 @@ namespace UnityEngine.Purchasing
         public string localizedTitle { get; internal set; }
         public string localizedDescription { get; internal set; }
         public string isoCurrencyCode { get; internal set; }
-        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
@@ -239,11 +224,6 @@ namespace UnityEngine.Purchasing
                 product.receipt = null;
                 product.transactionID = null;
             }
-        }
-
-        public T GetExtension<T>() where T : IStoreExtension
-        {
-            return default(T);
         }
     }
 }

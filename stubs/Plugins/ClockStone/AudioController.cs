@@ -140,11 +140,6 @@ public class AudioController
         GetCategory(name).Volume = volume;
     }
 
-    public static float GetCategoryVolume(string name)
-    {
-        return GetCategory(name).Volume;
-    }
-
     private static AudioObject Start(AudioObject audioObject, bool loops)
     {
         if (loops)

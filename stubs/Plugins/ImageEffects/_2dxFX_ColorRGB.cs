@@ -4,7 +4,6 @@ using UnityEngine;
 
 public class _2dxFX_ColorRGB : MonoBehaviour
 {
-    public float _Alpha = 1f;
     public float _ColorR = 0f;
     public float _ColorG = 0f;
     public float _ColorB = 0f;

@@ -22,17 +22,4 @@ public class BetterList<T>
         }
         buffer[size++] = item;
     }
-
-    public void Clear()
-    {
-        size = 0;
-    }
-
-    public IEnumerator<T> GetEnumerator()
-    {
-        for (int i = 0; i < size; i++)
-        {
-            yield return buffer[i];
-        }
-    }
 }

@@ -24,15 +24,6 @@ public class EventDelegate
         _methodName = methodName;
     }
 
-    public MonoBehaviour target { get { return _target; } }
-
-    public string methodName { get { return _methodName; } }
-
-    public bool isValid
-    {
-        get { return _callback != null || (_target != null && !string.IsNullOrEmpty(_methodName)); }
-    }
-
     // Runs the callback, or the target's method of that name (without parameters).
     public bool Execute()
     {
@@ -91,29 +82,5 @@ public class EventDelegate
         EventDelegate del = new EventDelegate(callback);
         list.Add(del);
         return del;
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate del)
-    {
-        list.Add(del);
-    }
-
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        return Add(list, callback);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i] != null && list[i]._callback == callback)
-            {
-                list.RemoveAt(i);
-                return true;
-            }
-        }
-        return false;
     }
 }

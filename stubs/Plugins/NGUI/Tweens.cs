@@ -77,11 +77,6 @@ public abstract class UITweener : MonoBehaviour
         Play(true);
     }
 
-    public void PlayReverse()
-    {
-        Play(false);
-    }
-
     // Back to the value the tween starts from in its direction.
     public void ResetToBeginning()
     {

@@ -4,14 +4,9 @@ using UnityEngine;
 
 public abstract class UIRect : MonoBehaviour
 {
-    public GameObject cachedGameObject { get { return gameObject; } }
-
     public Transform cachedTransform { get { return gameObject.transform; } }
 
     public abstract float alpha { get; set; }
-
-    // This rect's alpha times the alpha of the rects above it.
-    public float finalAlpha { get { return CalculateFinalAlpha(Time.frameCount); } }
 
     public abstract float CalculateFinalAlpha(int frameID);
 

@@ -12,17 +12,14 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public class AccessToken
     {
-        public string TokenString { get; private set; }
         public string UserId { get; private set; }
 
         public static AccessToken CurrentAccessToken
@@ -35,8 +32,6 @@ namespace Facebook.Unity
     {
         public string Error { get { return null; } }
         public bool Cancelled { get { return true; } }
-        public string RawResult { get { return "{\"cancelled\":true}"; } }
-        public AccessToken AccessToken { get { return null; } }
     }
 
     public static class FB

@@ -113,11 +113,6 @@ namespace SimpleJSON
             get { return this as JSONArray; }
         }
 
-        public JSONObject AsObject
-        {
-            get { return this as JSONObject; }
-        }
-
         internal virtual JsonNode ToNode()
         {
             return null;

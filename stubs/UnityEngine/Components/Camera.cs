@@ -55,18 +55,6 @@ namespace UnityEngine
             }
         }
 
-        // Viewport x and y run from 0 to 1 across the view; z is the distance in front of the camera.
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float halfHeight = orthographicSize;
-            if (halfHeight == 0f)
-            {
-                return new Vector3(0.5f, 0.5f, local.z);
-            }
-            return new Vector3(local.x / (halfHeight * aspect) * 0.5f + 0.5f, local.y / halfHeight * 0.5f + 0.5f, local.z);
-        }
-
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             float halfHeight = orthographicSize;
@@ -74,20 +62,9 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return ViewportToScreenPoint(WorldToViewportPoint(position));
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             return ViewportToWorldPoint(ScreenToViewportPoint(position));
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            Rect r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
         }
 
         public Vector3 ScreenToViewportPoint(Vector3 position)

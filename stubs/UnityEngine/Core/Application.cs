@@ -59,49 +59,12 @@ namespace UnityEngine
             get { return RuntimePlatform.LinuxEditor; }
         }
 
-        public static bool isEditor
-        {
-            get { return true; }
-        }
-
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
         public static bool isPlaying
         {
             get { return true; }
         }
 
-        public static string version
-        {
-            get { return "1.0.0"; }
-        }
-
-        public static string identifier
-        {
-            get { return "com.standin.game"; }
-        }
-
-        public static string bundleIdentifier
-        {
-            get { return identifier; }
-        }
-
-        public static string productName
-        {
-            get { return "Game"; }
-        }
-
-        public static string companyName
-        {
-            get { return "DefaultCompany"; }
-        }
-
         public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         private static string Folder(string path)
         {
@@ -120,21 +83,6 @@ namespace UnityEngine
                 }
                 return Folder(path);
             }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return Folder(Path.Combine(Path.GetTempPath(), "unity-standin-cache")); }
-        }
-
-        public static string dataPath
-        {
-            get { return GameRoot.Path; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(GameRoot.Path, "StreamingAssets"); }
         }
 
         public static NetworkReachability internetReachability
@@ -156,11 +104,6 @@ namespace UnityEngine
         public static string loadedLevelName
         {
             get { return SceneManager.GetActiveScene().name; }
-        }
-
-        public static int loadedLevel
-        {
-            get { return SceneManager.GetActiveScene().buildIndex; }
         }
 
         // There is no browser: the address is logged.

@@ -46,11 +46,6 @@ namespace UnityEngine
             return LoadAsset(name, typeof(Object));
         }
 
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return LoadAsset(name, typeof(T)) as T;
-        }
-
         public Object LoadAsset(string name, Type type)
         {
             if (name == "AssetBundleManifest" && (type == typeof(Object) || type == typeof(AssetBundleManifest)))
@@ -75,13 +70,6 @@ namespace UnityEngine
                 _loaded.Add(asset);
             }
             return asset;
-        }
-
-        public AssetBundleRequest LoadAssetAsync(string name, Type type)
-        {
-            AssetBundleRequest request = new AssetBundleRequest(LoadAsset(name, type));
-            request.Complete();
-            return request;
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -110,30 +98,6 @@ namespace UnityEngine
         public string[] GetAllAssetBundles()
         {
             return (string[])_bundles.Clone();
-        }
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        private readonly Object _asset;
-
-        internal AssetBundleRequest(Object asset)
-        {
-            _asset = asset;
-        }
-
-        public Object asset
-        {
-            get { return _asset; }
-        }
-    }
-
-    public static class Caching
-    {
-        // The stand-in keeps no downloaded-bundle cache: nothing to clear.
-        public static bool ClearCache()
-        {
-            return true;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Debug (not Unity's code): messages go to the console with a level
-// prefix and to Application.logMessageReceived; drawing calls draw nothing (there is no renderer).
+// prefix and to Application.logMessageReceived.
 using System;
 
 namespace UnityEngine
@@ -15,11 +15,6 @@ namespace UnityEngine
 
     public sealed class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         private static void Write(LogType type, string message)
         {
             // The frames above Write and the public Debug method are the caller's.
@@ -44,49 +39,14 @@ namespace UnityEngine
             Write(LogType.Log, Text(message));
         }
 
-        public static void Log(object message, Object context)
-        {
-            Write(LogType.Log, Text(message));
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Write(LogType.Log, string.Format(format, args));
-        }
-
-        public static void LogFormat(Object context, string format, params object[] args)
-        {
-            Write(LogType.Log, string.Format(format, args));
-        }
-
         public static void LogWarning(object message)
         {
             Write(LogType.Warning, Text(message));
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            Write(LogType.Warning, Text(message));
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            Write(LogType.Warning, string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             Write(LogType.Error, Text(message));
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            Write(LogType.Error, Text(message));
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            Write(LogType.Error, string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
@@ -101,35 +61,6 @@ namespace UnityEngine
             Console.Out.WriteLine(prefix + exception);
             Console.Out.Flush();
             Application.CallLogCallback(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? string.Empty, LogType.Exception);
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-        {
         }
     }
 }

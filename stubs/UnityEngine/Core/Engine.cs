@@ -1,14 +1,13 @@
 // The engine stand-in's own entry point and frame loop (not Unity's API): it stands in for the Unity
 // player that runs the scripts. Start loads the first scene; RunFrames advances Time by FrameTime and
-// runs the MonoBehaviour life cycle, Invoke timers and coroutines, on the caller's thread. Frames run
-// as fast as they can, except that a frame waits (up to FrameTime) while a WWW or UnityWebRequest is
-// fetching, and RunUntil gives background threads (sockets) a millisecond between frames.
+// runs the MonoBehaviour life cycle and coroutines, on the caller's thread. Frames run as fast as they
+// can, except that a frame waits (up to FrameTime) while a WWW is fetching, and RunUntil gives
+// background threads (sockets) a millisecond between frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -16,20 +15,6 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FrameTime = 1f / 30f;
-
-        internal sealed class InvokeEntry
-        {
-            public readonly string MethodName;
-            public float Due;
-            public readonly float RepeatRate;
-
-            public InvokeEntry(string methodName, float due, float repeatRate)
-            {
-                MethodName = methodName;
-                Due = due;
-                RepeatRate = repeatRate;
-            }
-        }
 
         private sealed class PendingDestroy
         {
@@ -41,19 +26,11 @@ namespace UnityEngine
         {
             public string Name;
             public LoadSceneMode Mode;
-            public AsyncOperation Operation;
-        }
-
-        private sealed class PendingOperation
-        {
-            public AsyncOperation Operation;
-            public Task Task;
         }
 
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<PendingDestroy> _destroys = new List<PendingDestroy>();
-        private static readonly List<PendingOperation> _operations = new List<PendingOperation>();
         private static readonly Dictionary<(Type, string, int, bool), MethodInfo> _methods = new Dictionary<(Type, string, int, bool), MethodInfo>();
         private static readonly List<PendingScene> _scenes = new List<PendingScene>();
         private static readonly ManualResetEventSlim _ioSignal = new ManualResetEventSlim(false);
@@ -110,7 +87,6 @@ namespace UnityEngine
             _objects.Clear();
             _behaviours.Clear();
             _destroys.Clear();
-            _operations.Clear();
             _scenes.Clear();
             QuitRequested = false;
             SceneManager.Clear();
@@ -159,15 +135,10 @@ namespace UnityEngine
             _objects.Add(go);
         }
 
-        internal static void Track(AsyncOperation operation, Task task)
-        {
-            _operations.Add(new PendingOperation { Operation = operation, Task = task });
-        }
-
         // Scene loads are done at the start of the next frame, as Unity does.
-        internal static void RequestScene(string sceneName, LoadSceneMode mode, AsyncOperation operation)
+        internal static void RequestScene(string sceneName, LoadSceneMode mode)
         {
-            _scenes.Add(new PendingScene { Name = sceneName, Mode = mode, Operation = operation });
+            _scenes.Add(new PendingScene { Name = sceneName, Mode = mode });
         }
 
         private static void LoadSceneNow(string sceneName, LoadSceneMode mode)
@@ -181,7 +152,6 @@ namespace UnityEngine
                         DestroyNow(go);
                     }
                 }
-                Time.LevelLoaded();
             }
             Scene scene = SceneManager.Add(sceneName, mode);
             Type type = Cloner.FindBehaviourType(sceneName);
@@ -209,18 +179,6 @@ namespace UnityEngine
             {
                 _scenes.Remove(p);
                 LoadSceneNow(p.Name, p.Mode);
-                if (p.Operation != null)
-                {
-                    p.Operation.Complete();
-                }
-            }
-            foreach (PendingOperation p in _operations.ToArray())
-            {
-                if (p.Task.IsCompleted)
-                {
-                    _operations.Remove(p);
-                    p.Operation.Complete();
-                }
             }
             MonoBehaviour[] all = _behaviours.ToArray();
             foreach (MonoBehaviour b in all)
@@ -249,7 +207,6 @@ namespace UnityEngine
                 RunPhase(all, "FixedUpdate");
             }
             RunPhase(all, "Update");
-            RunInvokes(all);
             RunCoroutines(all, false);
             RunPhase(all, "LateUpdate");
             RunCoroutines(all, true);
@@ -274,7 +231,7 @@ namespace UnityEngine
             }
         }
 
-        // Background fetches (WWW, UnityWebRequest) tell the frame loop when they start and end.
+        // Background fetches (WWW) tell the frame loop when they start and end.
         internal static void IoStarted()
         {
             Interlocked.Increment(ref _pendingIo);
@@ -293,35 +250,6 @@ namespace UnityEngine
                 if (b._started && !b._destroyed && b.isActiveAndEnabled)
                 {
                     CallLife(b, methodName);
-                }
-            }
-        }
-
-        private static void RunInvokes(MonoBehaviour[] all)
-        {
-            foreach (MonoBehaviour b in all)
-            {
-                foreach (InvokeEntry e in b._invokes.ToArray())
-                {
-                    if (b._destroyed || e.Due > Time.time || !b._invokes.Contains(e))
-                    {
-                        continue;
-                    }
-                    if (e.RepeatRate > 0f)
-                    {
-                        e.Due += e.RepeatRate;
-                    }
-                    else
-                    {
-                        b._invokes.Remove(e);
-                    }
-                    MethodInfo m = FindLifeMethod(b.GetType(), e.MethodName);
-                    if (m == null)
-                    {
-                        Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + e.MethodName + " couldn't be called.");
-                        continue;
-                    }
-                    Call(b, m, null);
                 }
             }
         }
@@ -615,7 +543,7 @@ namespace UnityEngine
             return FindMethod(type, methodName, parameterCount, false);
         }
 
-        // The life cycle and Invoke: a method without parameters only.
+        // The life cycle: a method without parameters only.
         private static MethodInfo FindLifeMethod(Type type, string methodName)
         {
             return FindMethod(type, methodName, 0, true);

@@ -67,8 +67,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public string tag
         {
             get { return _tag; }
@@ -128,12 +126,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (req.m_Type0 != null && GetComponent(req.m_Type0) == null)
                 {
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        AddComponent(t);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             Component c = AddComponentRaw(componentType);
@@ -181,24 +176,6 @@ namespace UnityEngine
             return c == null ? default(T) : (T)c;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in _components)
-            {
-                if (!c._destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public Component[] GetComponents(Type type)
         {
             List<Component> result = new List<Component>();
@@ -209,17 +186,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return Cast<T>(GetComponents(typeof(T)));
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -237,11 +203,6 @@ namespace UnityEngine
         {
             object c = GetComponentInChildren(typeof(T), includeInactive);
             return c == null ? default(T) : (T)c;
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
         }
 
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
@@ -265,43 +226,6 @@ namespace UnityEngine
         {
             results.Clear();
             results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            Component[] all = GetComponentsInParent(type, false);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            object c = GetComponentInParent(typeof(T));
-            return c == null ? default(T) : (T)c;
-        }
-
-        public Component[] GetComponentsInParent(Type type)
-        {
-            return GetComponentsInParent(type, false);
-        }
-
-        public Component[] GetComponentsInParent(Type type, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                Collect(t._gameObject, type, includeInactive, false, result);
-            }
-            return result.ToArray();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return Cast<T>(GetComponentsInParent(typeof(T), includeInactive));
         }
 
         private static void Collect(GameObject go, Type type, bool includeInactive, bool self, List<Component> result)
@@ -338,16 +262,6 @@ namespace UnityEngine
             return result;
         }
 
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
         public void SendMessage(string methodName, SendMessageOptions options)
         {
             SendMessage(methodName, null, options);
@@ -360,44 +274,6 @@ namespace UnityEngine
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
-        }
-
-        public void SendMessageUpwards(string methodName)
-        {
-            SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value)
-        {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                received |= Send(t._gameObject, methodName, value);
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName)
-        {
-            BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options)
-        {
-            BroadcastMessage(methodName, null, options);
         }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
@@ -470,30 +346,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go._tag == tag && go.activeInHierarchy)
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
         }
     }
 }

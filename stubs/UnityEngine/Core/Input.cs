@@ -130,41 +130,17 @@ namespace UnityEngine
         Mouse6 = 329
     }
 
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
-    }
-
     public struct Touch
     {
-        public int fingerId { get; set; }
-
         public Vector2 position { get; set; }
-
-        public Vector2 rawPosition { get; set; }
-
-        public Vector2 deltaPosition { get; set; }
-
-        public float deltaTime { get; set; }
-
-        public int tapCount { get; set; }
-
-        public TouchPhase phase { get; set; }
     }
 
     public sealed class Input
     {
         private static readonly Dictionary<KeyCode, int> _downFrame = new Dictionary<KeyCode, int>();
-        private static readonly Dictionary<KeyCode, int> _upFrame = new Dictionary<KeyCode, int>();
         private static Touch[] _touches = new Touch[0];
 
         public static Vector3 mousePosition { get; set; }
-
-        public static bool multiTouchEnabled { get; set; } = true;
 
         private static int PressFrame
         {
@@ -177,12 +153,10 @@ namespace UnityEngine
             if (down && !_downFrame.ContainsKey(key))
             {
                 _downFrame[key] = PressFrame;
-                _upFrame.Remove(key);
             }
-            else if (!down && _downFrame.ContainsKey(key))
+            else if (!down)
             {
                 _downFrame.Remove(key);
-                _upFrame[key] = PressFrame;
             }
         }
 
@@ -201,7 +175,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             _downFrame.Clear();
-            _upFrame.Clear();
             _touches = new Touch[0];
             mousePosition = Vector3.zero;
         }
@@ -218,12 +191,6 @@ namespace UnityEngine
             return _downFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            int frame;
-            return _upFrame.TryGetValue(key, out frame) && frame == Time.frameCount;
-        }
-
         public static bool GetMouseButton(int button)
         {
             return GetKey(KeyCode.Mouse0 + button);
@@ -234,24 +201,9 @@ namespace UnityEngine
             return GetKeyDown(KeyCode.Mouse0 + button);
         }
 
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
-        public static int touchCount
-        {
-            get { return _touches.Length; }
-        }
-
         public static Touch[] touches
         {
             get { return (Touch[])_touches.Clone(); }
-        }
-
-        public static Touch GetTouch(int index)
-        {
-            return _touches[index];
         }
     }
 }

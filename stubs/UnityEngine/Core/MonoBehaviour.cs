@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.MonoBehaviour (not Unity's code): coroutines and Invoke, run by the
-// stand-in's Engine each frame.
+// Stand-in for Unity's UnityEngine.MonoBehaviour (not Unity's code): coroutines, run by the stand-in's
+// Engine each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,14 +12,6 @@ namespace UnityEngine
         internal bool _started;
         internal bool _onEnableCalled;
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
-        internal readonly List<Engine.InvokeEntry> _invokes = new List<Engine.InvokeEntry>();
-
-        public bool useGUILayout { get; set; }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -32,7 +24,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine(this, routine, null);
+            Coroutine c = new Coroutine(this, routine);
             _coroutines.Add(c);
             Engine.StepCoroutine(c);
             return c;
@@ -52,12 +44,7 @@ namespace UnityEngine
                 return null;
             }
             IEnumerator routine = (IEnumerator)m.Invoke(this, value == null && m.GetParameters().Length == 0 ? null : new object[] { value });
-            Coroutine c = StartCoroutine(routine);
-            if (c != null)
-            {
-                c._methodName = methodName;
-            }
-            return c;
+            return StartCoroutine(routine);
         }
 
         public void StopCoroutine(Coroutine routine)
@@ -65,28 +52,6 @@ namespace UnityEngine
             if (routine != null)
             {
                 routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in _coroutines.ToArray())
-            {
-                if (c.Runs(routine))
-                {
-                    c.Stop();
-                }
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in _coroutines.ToArray())
-            {
-                if (c._methodName == methodName)
-                {
-                    c.Stop();
-                }
             }
         }
 
@@ -99,34 +64,9 @@ namespace UnityEngine
             _coroutines.Clear();
         }
 
-        public void Invoke(string methodName, float time)
-        {
-            _invokes.Add(new Engine.InvokeEntry(methodName, Time.time + time, -1f));
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            _invokes.Add(new Engine.InvokeEntry(methodName, Time.time + time, repeatRate));
-        }
-
+        // Nothing is invoked by name (the scripts never call Invoke), so there is nothing to cancel.
         public void CancelInvoke()
         {
-            _invokes.Clear();
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            _invokes.RemoveAll(e => e.MethodName == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return _invokes.Count > 0;
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return _invokes.Exists(e => e.MethodName == methodName);
         }
     }
 }

@@ -141,17 +141,6 @@ namespace UnityEngine
             return operation;
         }
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            foreach (KeyValuePair<string, Object> pair in new List<KeyValuePair<string, Object>>(_cache))
-            {
-                if (ReferenceEquals(pair.Value, assetToUnload))
-                {
-                    _cache.Remove(pair.Key);
-                }
-            }
-        }
-
         internal static void ClearCache()
         {
             _cache.Clear();

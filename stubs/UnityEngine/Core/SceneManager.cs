@@ -31,29 +31,9 @@ namespace UnityEngine.SceneManagement
             get { return SceneManager.NameOf(_handle); }
         }
 
-        public string path
-        {
-            get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; }
-        }
-
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public bool isLoaded
-        {
-            get { return SceneManager.IsLoaded(_handle); }
-        }
-
         public bool IsValid()
         {
             return SceneManager.NameOf(_handle) != null;
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
         }
 
         public GameObject[] GetRootGameObjects()
@@ -67,16 +47,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             return roots.ToArray();
-        }
-
-        public static bool operator ==(Scene lhs, Scene rhs)
-        {
-            return lhs._handle == rhs._handle;
-        }
-
-        public static bool operator !=(Scene lhs, Scene rhs)
-        {
-            return lhs._handle != rhs._handle;
         }
 
         public override bool Equals(object other)
@@ -107,16 +77,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(_active);
         }
 
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!_loaded.Contains(scene.handle))
-            {
-                return false;
-            }
-            _active = scene.handle;
-            return true;
-        }
-
         public static Scene GetSceneAt(int index)
         {
             return new Scene(_loaded[index]);
@@ -141,19 +101,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
-            Engine.RequestScene(sceneName, mode, null);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            AsyncOperation operation = new AsyncOperation();
-            Engine.RequestScene(sceneName, mode, operation);
-            return operation;
+            Engine.RequestScene(sceneName, mode);
         }
 
         // Destroys the scene's root objects now.
@@ -179,14 +127,6 @@ namespace UnityEngine.SceneManagement
             return true;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            AsyncOperation operation = new AsyncOperation();
-            UnloadScene(sceneName);
-            operation.Complete();
-            return operation;
-        }
-
         internal static int ActiveHandle
         {
             get { return _active; }
@@ -196,11 +136,6 @@ namespace UnityEngine.SceneManagement
         {
             string name;
             return _names.TryGetValue(handle, out name) ? name : null;
-        }
-
-        internal static bool IsLoaded(int handle)
-        {
-            return _loaded.Contains(handle);
         }
 
         // A new loaded scene; with LoadSceneMode.Single it replaces the others and becomes active.

@@ -7,14 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum DeviceType
-    {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
-        Desktop = 3
-    }
-
     public sealed class SystemInfo
     {
         private static string _deviceUniqueIdentifier;
@@ -39,16 +31,6 @@ namespace UnityEngine
             get { return "PC (" + RuntimeInformation.OSArchitecture + ")"; }
         }
 
-        public static string deviceName
-        {
-            get { return Environment.MachineName; }
-        }
-
-        public static DeviceType deviceType
-        {
-            get { return DeviceType.Desktop; }
-        }
-
         public static string operatingSystem
         {
             get { return RuntimeInformation.OSDescription; }
@@ -58,26 +40,6 @@ namespace UnityEngine
         public static int systemMemorySize
         {
             get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); }
-        }
-
-        public static int processorCount
-        {
-            get { return Environment.ProcessorCount; }
-        }
-
-        public static string processorType
-        {
-            get { return RuntimeInformation.ProcessArchitecture.ToString(); }
-        }
-
-        public static string graphicsDeviceName
-        {
-            get { return "Null Device"; }
-        }
-
-        public static int graphicsMemorySize
-        {
-            get { return 0; }
         }
     }
 }

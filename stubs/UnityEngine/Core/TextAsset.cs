@@ -30,11 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
-        {
-            get { return _bytes; }
-        }
-
         public override string ToString()
         {
             return text;

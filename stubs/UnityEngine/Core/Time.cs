@@ -5,8 +5,6 @@ namespace UnityEngine
     public sealed class Time
     {
         private static float _time;
-        private static float _unscaledTime;
-        private static float _levelLoadTime;
 
         public static float time
         {
@@ -14,23 +12,6 @@ namespace UnityEngine
         }
 
         public static float deltaTime { get; private set; }
-
-        public static float unscaledTime
-        {
-            get { return _unscaledTime; }
-        }
-
-        public static float unscaledDeltaTime { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return _unscaledTime; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return _time - _levelLoadTime; }
-        }
 
         public static int frameCount { get; private set; }
 
@@ -43,8 +24,6 @@ namespace UnityEngine
         internal static void Advance(float step)
         {
             frameCount++;
-            unscaledDeltaTime = step;
-            _unscaledTime += step;
             deltaTime = step * timeScale;
             _time += deltaTime;
         }
@@ -54,18 +33,10 @@ namespace UnityEngine
             fixedTime += fixedDeltaTime;
         }
 
-        internal static void LevelLoaded()
-        {
-            _levelLoadTime = _time;
-        }
-
         internal static void ResetTime()
         {
             _time = 0f;
-            _unscaledTime = 0f;
-            _levelLoadTime = 0f;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
             fixedTime = 0f;
             timeScale = 1f;

@@ -17,7 +17,6 @@ namespace UnityEngine
         private volatile bool _isDone;
         private byte[] _bytes;
         private string _error;
-        private Dictionary<string, string> _responseHeaders = new Dictionary<string, string>();
         private AssetBundle _assetBundle;
         private Texture2D _texture;
 
@@ -26,10 +25,6 @@ namespace UnityEngine
         }
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
         {
         }
 
@@ -74,17 +69,6 @@ namespace UnityEngine
                     using (HttpResponseMessage response = await Http.SendAsync(request).ConfigureAwait(false))
                     {
                         _bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-                        Dictionary<string, string> received = new Dictionary<string, string>();
-                        received["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                        foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
-                        {
-                            received[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        }
-                        foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
-                        {
-                            received[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                        }
-                        _responseHeaders = received;
                         if (!response.IsSuccessStatusCode)
                         {
                             _error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -108,19 +92,9 @@ namespace UnityEngine
             get { return !_isDone; }
         }
 
-        public string url
-        {
-            get { return _url; }
-        }
-
         public bool isDone
         {
             get { return _isDone; }
-        }
-
-        public float progress
-        {
-            get { return _isDone ? 1f : 0f; }
         }
 
         public string error
@@ -138,11 +112,6 @@ namespace UnityEngine
             get { return bytes.Length; }
         }
 
-        public int bytesDownloaded
-        {
-            get { return bytes.Length; }
-        }
-
         public string text
         {
             get
@@ -151,11 +120,6 @@ namespace UnityEngine
                 int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
                 return Encoding.UTF8.GetString(b, skip, b.Length - skip);
             }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return _responseHeaders; }
         }
 
         // The stand-in bundle of the fetched bytes (null while loading or after an error).
@@ -193,11 +157,6 @@ namespace UnityEngine
             }
         }
 
-        public void LoadImageIntoTexture(Texture2D texture)
-        {
-            texture.LoadImage(bytes);
-        }
-
         public void Dispose()
         {
         }
@@ -205,11 +164,6 @@ namespace UnityEngine
         public static string EscapeURL(string s)
         {
             return System.Web.HttpUtility.UrlEncode(s, Encoding.UTF8);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return System.Web.HttpUtility.UrlDecode(s, Encoding.UTF8);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.LayerMask (not Unity's code): a layer bit mask and layer names.
+// Stand-in for Unity's UnityEngine.LayerMask (not Unity's code): layer names.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -6,20 +6,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         private static readonly List<string> _layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-
-        private int _mask;
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask._mask;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            LayerMask mask;
-            mask._mask = intVal;
-            return mask;
-        }
 
         // The project's own layers are not known: a new name takes the next free user layer (8 to 31).
         public static int NameToLayer(string layerName)

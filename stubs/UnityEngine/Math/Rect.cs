@@ -19,14 +19,6 @@ namespace UnityEngine
             _height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-        {
-            _x = position.x;
-            _y = position.y;
-            _width = size.x;
-            _height = size.y;
-        }
-
         public float x { get { return _x; } set { _x = value; } }
         public float y { get { return _y; } set { _y = value; } }
         public float width { get { return _width; } set { _width = value; } }

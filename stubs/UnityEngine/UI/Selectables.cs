@@ -83,18 +83,6 @@ namespace UnityEngine.UI
             set { _onValueChanged.Set(this, value); }
         }
 
-        public float minValue
-        {
-            get { return _minValue; }
-            set { _minValue = value; Set(_value, false); }
-        }
-
-        public float maxValue
-        {
-            get { return _maxValue; }
-            set { _maxValue = value; Set(_value, false); }
-        }
-
         public virtual float value
         {
             get { return _value; }
@@ -122,25 +110,13 @@ namespace UnityEngine.UI
         {
         }
 
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
         private EventSlot<OnChangeEvent> _onValueChanged;
-        private EventSlot<SubmitEvent> _onEndEdit;
         private string _text = "";
 
         public OnChangeEvent onValueChanged
         {
             get { return _onValueChanged.Get(this); }
             set { _onValueChanged.Set(this, value); }
-        }
-
-        // Runs when editing ends; there is no keyboard, so only a caller invokes it.
-        public SubmitEvent onEndEdit
-        {
-            get { return _onEndEdit.Get(this); }
-            set { _onEndEdit.Set(this, value); }
         }
 
         public string text

@@ -92,12 +92,6 @@ public class UnityIAPManager : IStoreListener
         _controller = controller;
     }
 
-    public void OnInitializeFailed(InitializationFailureReason error)
-    {
-        _initializing = false;
-        Utility.LogWarning("Unity IAP initialize failed: " + error);
-    }
-
     // 서버가 확인할 때까지 소비하지 않는다 (Pending).
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {

@@ -56,11 +56,6 @@ public class PopupBase : MonoBehaviour
         _disableNGUI = disableNGUI;
     }
 
-    public bool closable
-    {
-        get { return _closable; }
-    }
-
     public void SetClosable(bool closable)
     {
         _closable = closable;
