@@ -487,7 +487,6 @@ namespace UnityEngine
                     CallLife(b, "OnDisable");
                 }
                 b.StopAllCoroutines();
-                b.CancelInvoke();
                 c._destroyed = true;
                 if (b._awoken)
                 {

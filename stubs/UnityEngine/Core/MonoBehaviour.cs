@@ -63,10 +63,5 @@ namespace UnityEngine
             }
             _coroutines.Clear();
         }
-
-        // Nothing is invoked by name (the scripts never call Invoke), so there is nothing to cancel.
-        public void CancelInvoke()
-        {
-        }
     }
 }
