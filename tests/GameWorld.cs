@@ -68,6 +68,29 @@ public static class GameWorld
         return Scene_Login.Get();
     }
 
+    // A start that logs that account (made when it is new) in through the login screen and ends in the
+    // lobby, with the notices closed as a player closes them.
+    public static Scene_Lobby LoginToLobby(string userID, string name)
+    {
+        StartServer();
+        lock (Program.State)
+        {
+            if (Program.State.FindAccount(0, userID) == null)
+            {
+                Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device");
+            }
+        }
+        BootToLogin(true);
+        Type("_panelZHLogin/_id", userID);
+        Type("_panelZHLogin/_password", "pw-" + userID);
+        Click("_panelZHLogin/_loginButton");
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && UnityEngine.Object.FindObjectOfType<Scene_Notice>() != null, 3000), "the lobby did not load");
+        Engine.RunFrames(10);
+        UnityEngine.Object.FindObjectOfType<Scene_Notice>().OnContinue();
+        Engine.RunFrames(10);
+        return Scene_Lobby.Get();
+    }
+
     public static Transform Find(string path)
     {
         Transform root = UnityEngine.Object.FindObjectsOfType<Transform>()

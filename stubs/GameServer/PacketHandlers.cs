@@ -1,12 +1,13 @@
 // Game server stand-in (the game's server is not rebuilt): the answer to each packet the client sends,
-// from connecting to standing in the lobby, computed from ServerState and the request.
+// computed from ServerState and the request. This file: connecting, accounts, login and the lobby;
+// each other area's handlers are in PacketHandlers.AREA.cs, registered by its Register* method.
 // Result codes: 0 success (LMPacketResult.SUCCESS); the client shows the message of any other.
 using System;
 using System.Collections.Generic;
 using System.Text;
 using sylefen;
 
-public class PacketHandlers
+public partial class PacketHandlers
 {
     public const int SUCCESS = 0;
     public const int NO_ACCOUNT = -1;
@@ -21,16 +22,61 @@ public class PacketHandlers
 
     private readonly ServerState _state;
     private readonly ServerCrypto _crypto;
+    private readonly Dictionary<Packet.Type, Action<Connection, Packet>> _handlers = new Dictionary<Packet.Type, Action<Connection, Packet>>();
+    private readonly List<Connection> _connections = new List<Connection>();
 
     public PacketHandlers(ServerState state, ServerCrypto crypto)
     {
         _state = state;
         _crypto = crypto;
+        RegisterMail();
+        RegisterChat();
+        RegisterSocial();
+        RegisterShop();
+        RegisterLab();
+        RegisterRooms();
+        RegisterRound();
+        RegisterPlaza();
+        RegisterModes();
+    }
+
+    // Each area's file registers its handlers here.
+    partial void RegisterMail();
+    partial void RegisterChat();
+    partial void RegisterSocial();
+    partial void RegisterShop();
+    partial void RegisterLab();
+    partial void RegisterRooms();
+    partial void RegisterRound();
+    partial void RegisterPlaza();
+    partial void RegisterModes();
+
+    private void Register<T>(Packet.Type type, Action<Connection, T> handler) where T : class, ProtoBuf.IExtensible
+    {
+        _handlers[type] = (connection, packet) => handler(connection, Utility.GetExtensible<T>(packet));
+    }
+
+    private void Register(Packet.Type type, Action<Connection> handler)
+    {
+        _handlers[type] = (connection, packet) => handler(connection);
+    }
+
+    // The connection of a logged-in player, or null when the player is not online.
+    public Connection FindConnection(long playerID)
+    {
+        lock (_connections)
+        {
+            return _connections.Find(c => c.player != null && c.player.id == playerID);
+        }
     }
 
     // A new connection gets its session key first; GameClient then sends what it was waiting to send.
     public void Connected(Connection connection)
     {
+        lock (_connections)
+        {
+            _connections.Add(connection);
+        }
         connection.sessionKey = _crypto.NewSessionKey();
         SessionKey message = new SessionKey();
         message.key = _crypto.EncryptPrivate(connection.sessionKey);
@@ -39,6 +85,10 @@ public class PacketHandlers
 
     public void Disconnected(Connection connection)
     {
+        lock (_connections)
+        {
+            _connections.Remove(connection);
+        }
         lock (_state)
         {
             if (connection.player != null)
@@ -107,14 +157,16 @@ public class PacketHandlers
             case Packet.Type.GET_ROOMS:
                 HandleGetRooms(connection, Utility.GetExtensible<GetRooms>(packet));
                 break;
-            case Packet.Type.REQUEST_POSTBOX:
-                HandleRequestPostbox(connection);
-                break;
-            case Packet.Type.LAB_QUERY_INFO:
-                HandleLabQueryInfo(connection);
-                break;
             default:
-                Console.WriteLine("Not handled by the stand-in: " + packet.type);
+                Action<Connection, Packet> handler;
+                if (_handlers.TryGetValue(packet.type, out handler))
+                {
+                    handler(connection, packet);
+                }
+                else
+                {
+                    Console.WriteLine("Not handled by the stand-in: " + packet.type);
+                }
                 break;
         }
     }
@@ -369,43 +421,6 @@ public class PacketHandlers
             }
         }
         connection.Send(Packet.Type.GET_ROOMS_RESULT, result);
-    }
-
-    private void HandleRequestPostbox(Connection connection)
-    {
-        RequestPostboxResult result = new RequestPostboxResult();
-        if (connection.player == null)
-        {
-            result.status = NO_ACCOUNT;
-            result.message = "Not logged in.";
-        }
-        else
-        {
-            result.status = SUCCESS;
-            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            foreach (TPost post in connection.player.posts)
-            {
-                if (post.untilAt == 0 || post.untilAt > now)
-                {
-                    result.posts.Add(post);
-                }
-            }
-        }
-        connection.Send(Packet.Type.REQUEST_POSTBOX_RESULT, result);
-    }
-
-    private void HandleLabQueryInfo(Connection connection)
-    {
-        if (connection.player == null)
-        {
-            return;
-        }
-        LabQueryInfoResult result = new LabQueryInfoResult();
-        TLab lab = new TLab();
-        lab.level = connection.player.labLevel;
-        lab.status = connection.player.labStatus;
-        result.lab = lab;
-        connection.Send(Packet.Type.LAB_QUERY_INFO_RESULT, result);
     }
 
     #endregion

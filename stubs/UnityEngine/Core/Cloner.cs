@@ -12,6 +12,8 @@ namespace UnityEngine
     internal static class Cloner
     {
         private const int BlankDepth = 8;
+        // Elements of a serialized array or list of Components or GameObjects in a blank scene or prefab.
+        private const int BlankElements = 10;
         private static readonly Dictionary<string, Type> _behaviourTypes = new Dictionary<string, Type>();
 
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
@@ -222,8 +224,9 @@ namespace UnityEngine
 
         // For a behaviour on an object the stand-in builds (kept out of the life cycle until built):
         // null serialized Component/GameObject fields get a blank child named after the field, other
-        // UnityEngine.Object fields a blank named object; arrays, lists and strings are empty, as Unity
-        // deserializes them. Blank game and plug-in behaviours are filled the same way, a few levels deep;
+        // UnityEngine.Object fields a blank named object; strings are empty; arrays and lists of Components
+        // or GameObjects hold BlankElements blank elements (named after the field and the index) as a
+        // scene would hold its elements, arrays and lists of other types are empty. Blank game and plug-in behaviours are filled the same way, a few levels deep;
         // a blank GameObject field is a placeholder prefab (GameObject._blank).
         internal static void FillBlankFields(MonoBehaviour behaviour)
         {
@@ -247,11 +250,23 @@ namespace UnityEngine
                 }
                 else if (ft.IsArray && ft.GetArrayRank() == 1)
                 {
-                    f.SetValue(behaviour, Array.CreateInstance(ft.GetElementType(), 0));
+                    Type et = ft.GetElementType();
+                    Array array = Array.CreateInstance(et, IsBlankable(et) ? BlankElements : 0);
+                    for (int i = 0; i < array.Length; ++i)
+                    {
+                        array.SetValue(MakeBlank(behaviour, f.Name + i, et, path, depth), i);
+                    }
+                    f.SetValue(behaviour, array);
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    f.SetValue(behaviour, Activator.CreateInstance(ft));
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(ft);
+                    Type et = ft.GetGenericArguments()[0];
+                    for (int i = 0; IsBlankable(et) && i < BlankElements; ++i)
+                    {
+                        list.Add(MakeBlank(behaviour, f.Name + i, et, path, depth));
+                    }
+                    f.SetValue(behaviour, list);
                 }
                 else if (path.Exists(b => ft.IsInstanceOfType(b)))
                 {
@@ -263,25 +278,9 @@ namespace UnityEngine
                     // A scene behaviour comes only with its scene (SceneManager.LoadScene), never as a blank.
                     continue;
                 }
-                else if (ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+                else if (IsBlankable(ft))
                 {
-                    GameObject child = new GameObject(f.Name);
-                    child._isPrefab = true;
-                    child._transform.SetParent(behaviour.transform, false);
-                    child._isPrefab = false;
-                    if (ft == typeof(GameObject))
-                    {
-                        child._blank = true;
-                        f.SetValue(behaviour, child);
-                        continue;
-                    }
-                    Component c = child.AddComponent(ft);
-                    f.SetValue(behaviour, c);
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null && !IsEngineType(ft) && depth < BlankDepth)
-                    {
-                        Fill(mb, path, depth + 1);
-                    }
+                    f.SetValue(behaviour, MakeBlank(behaviour, f.Name, ft, path, depth));
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract
                     && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
@@ -292,6 +291,33 @@ namespace UnityEngine
                 }
             }
             path.Remove(behaviour);
+        }
+
+        private static bool IsBlankable(Type ft)
+        {
+            return ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.Name.StartsWith("Scene_"));
+        }
+
+        // A blank child named after the field: a placeholder prefab for a GameObject, else a new
+        // component of the field's type, filled in turn. Either takes the components asked of it.
+        private static object MakeBlank(MonoBehaviour behaviour, string name, Type ft, List<MonoBehaviour> path, int depth)
+        {
+            GameObject child = new GameObject(name);
+            child._isPrefab = true;
+            child._transform.SetParent(behaviour.transform, false);
+            child._isPrefab = false;
+            child._blank = true;
+            if (ft == typeof(GameObject))
+            {
+                return child;
+            }
+            Component c = child.AddComponent(ft);
+            MonoBehaviour mb = c as MonoBehaviour;
+            if (mb != null && !IsEngineType(ft) && depth < BlankDepth)
+            {
+                Fill(mb, path, depth + 1);
+            }
+            return c;
         }
     }
 }

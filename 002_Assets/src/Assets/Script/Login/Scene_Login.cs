@@ -281,6 +281,7 @@ public class Scene_Login : Scene_Base
         if( success )
         {
             _panelLoading.SetPercent( 1f );
+            ResourceManager.Get().InitLate();
 
             if( Constants.SINGLEMODE )
 		        joinSingleRoom( );

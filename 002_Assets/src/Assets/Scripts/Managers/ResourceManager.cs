@@ -81,6 +81,9 @@ public class ResourceManager
         ladderTiers.Clear();
         nickColors.Clear();
         attendances.Clear();
+        ClearSkills();
+        ClearItemTiles();
+        ClearPatterns();
 
         float count = 8.0f;
         int idx = 0;
@@ -114,6 +117,16 @@ public class ResourceManager
         progress(idx++ / count);
 
         InitItems();
+        InitMaps();
+        InitSkills();
+        InitItemTiles();
+        InitLabs();
+        InitCollections();
+        InitPatterns();
+        InitTutorials();
+        InitUpgradeInfoes();
+        InitAttendance();
+        InitLadderTiers();
         yield return new WaitForEndOfFrame();
         progress(idx++ / count);
 
