@@ -51,6 +51,11 @@ public partial class PacketHandlers
     partial void RegisterPlaza();
     partial void RegisterModes();
 
+    // BUY_ITEM is the shop's (PacketHandlers.Shop.cs): its handler first offers the request to these,
+    // the money area's minerals and gas (PacketHandlers.Lab.cs) and the clan's items (PacketHandlers.Social.cs).
+    partial void BuyMoneyItem(Connection connection, BuyItem request, ref bool handled);
+    partial void BuyClanItem(Connection connection, BuyItem request, ref bool handled);
+
     private void Register<T>(Packet.Type type, Action<Connection, T> handler) where T : class, ProtoBuf.IExtensible
     {
         _handlers[type] = (connection, packet) => handler(connection, Utility.GetExtensible<T>(packet));
