@@ -36,6 +36,12 @@ public class ServerState
         public int channelID = -1;      // -1: not logged in
         public int scene;
         public string page;
+        // Shared by the areas: the privacy options (set by settings, honoured by friends and rooms),
+        // the player's clan (0: none) and room (-1: none).
+        public bool refuseAddFriend;
+        public bool refuseInviteRoom;
+        public long clanID;
+        public long roomID = -1;
     }
 
     public class Channel
