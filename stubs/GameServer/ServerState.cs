@@ -42,6 +42,16 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // Friends and emblems (PacketHandlers.Social.cs): the players this one asked to be friends
+        // (friends once both asked), the comment friends see, the player who recommended this one
+        // (0: none yet), the emblems earned, the challenges' progress by emblem ID (what a round
+        // counts) and the emblem worn (-1: none).
+        public List<long> friendIDs = new List<long>();
+        public string friendComment = string.Empty;
+        public long recommenderID;
+        public List<TEmblem> emblems = new List<TEmblem>();
+        public Dictionary<int, int> emblemProgress = new Dictionary<int, int>();
+        public int emblemID = -1;
     }
 
     public class Channel
@@ -67,6 +77,26 @@ public class ServerState
         public List<long> players = new List<long>();
     }
 
+    // A clan (PacketHandlers.Social.cs): its master, admins and members with what each deposited, the
+    // players invited who have not answered yet, the room for members, its money, mark and comment.
+    public class Clan
+    {
+        public long id;
+        public string name;
+        public long ownerID;
+        public List<long> subOwnerIDs = new List<long>();
+        public List<long> members = new List<long>();
+        public Dictionary<long, int> deposits = new Dictionary<long, int>();
+        public List<long> invited = new List<long>();
+        public int maxPlayers;
+        public int gameMoney;
+        public string comment = string.Empty;
+        public int mark0ID = -1;
+        public long mark0Color;
+        public int mark1ID = -1;
+        public long mark1Color;
+    }
+
     public class Notice
     {
         public int id;
@@ -86,6 +116,9 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // The clans by ID (PacketHandlers.Social.cs).
+    public readonly Dictionary<long, Clan> clans = new Dictionary<long, Clan>();
+    public long nextClanID = 1;
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;
@@ -296,7 +329,65 @@ public class ServerState
             }
             tplayer.@private = priv;
         }
+        AddClanAndEmblems(player, tplayer);
         return tplayer;
+    }
+
+    // The player's clan (name and mark) and worn emblem, and to the player the emblems earned and the
+    // challenges under way (createdAt -1, progress out of the goal in Emblems.xml).
+    private void AddClanAndEmblems(PlayerData player, TPlayer tplayer)
+    {
+        Clan clan;
+        tplayer.@public.emblemID = player.emblemID;
+        if (clans.TryGetValue(player.clanID, out clan))
+        {
+            tplayer.@public.clanID = clan.id;
+            tplayer.@public.clanName = clan.name;
+            tplayer.@public.clanMark0ID = clan.mark0ID;
+            tplayer.@public.clanMark0Color = clan.mark0Color;
+            tplayer.@public.clanMark1ID = clan.mark1ID;
+            tplayer.@public.clanMark1Color = clan.mark1Color;
+        }
+        if (tplayer.@private == null)
+        {
+            return;
+        }
+        foreach (TEmblem emblem in player.emblems)
+        {
+            tplayer.@private.emblems.Add(emblem);
+        }
+        foreach (KeyValuePair<int, int> goal in EmblemGoals)
+        {
+            if (player.emblems.Exists(e => e.dataID == goal.Key))
+            {
+                continue;
+            }
+            TEmblem challenge = new TEmblem();
+            challenge.dataID = goal.Key;
+            challenge.createdAt = -1;
+            player.emblemProgress.TryGetValue(goal.Key, out int progress);
+            challenge.currValue = Math.Min(progress, goal.Value);
+            challenge.condValue = goal.Value;
+            tplayer.@private.emblems.Add(challenge);
+        }
+    }
+
+    // The challenges of the game's Emblems.xml and the count each asks for (its Goal).
+    public static readonly Dictionary<int, int> EmblemGoals = ReadEmblemGoals();
+
+    private static Dictionary<int, int> ReadEmblemGoals()
+    {
+        Dictionary<int, int> goals = new Dictionary<int, int>();
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/Emblems").text);
+        foreach (System.Xml.XmlNode node in doc.SelectNodes("//Emblem"))
+        {
+            if (node["Goal"] != null)
+            {
+                goals[int.Parse(node.Attributes["ID"].Value)] = int.Parse(node["Goal"].InnerText);
+            }
+        }
+        return goals;
     }
 
     // Total exp at which a level starts: 100, 300, 600, ... more for each level.
