@@ -59,6 +59,215 @@ public class SocialTests
         }
     }
 
+    [Fact]
+    public void FriendIsFollowedToTheirRoomAndInvitedToMine()
+    {
+        using (TestClient ryo = TestClient.Login("social-follow2", "pw", "SocialRyo"))
+        {
+            ServerState.PlayerData mika = Player("social-follow1", "SocialMika");
+            ServerState.PlayerData ryoData = Program.State.players[ryo.playerID];
+            lock (Program.State)
+            {
+                MakeFriends(mika, ryoData);
+                ryoData.refuseInviteRoom = false;
+                PutInRoom(mika, 91301, "Mika's room");
+                PutInRoom(ryoData, 91302, "Ryo's room");
+            }
+            GameWorld.LoginToLobby("social-follow1", "SocialMika");
+
+            Scene_Lobby.Get().OnClickFriend();
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendMemberCell>().Length == 1, 300));
+            Object.FindObjectOfType<FriendMemberCell>().OnInfo();
+            Object.FindObjectOfType<Scene_Friend>().OnClickFollowFriend();
+            Assert.True(Engine.RunUntil(() => GameManager.Get().savedFollowRoom != null, 300), "the friend's room did not come");
+            Assert.Equal(91302, GameManager.Get().savedFollowRoom.roomID);
+            Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Lobby", 300));
+            Engine.RunFrames(10);
+
+            GameManager.Get().showCustomAlert("Panel_FriendInvite", string.Empty, null, Panel_Alert.ButtonType.NONE, null, null, false);
+            Engine.RunFrames(1);
+            FriendInviteCell cell = Object.FindObjectsOfType<FriendInviteCell>().Single();
+            Assert.Equal("SocialRyo", cell.name.text);
+            UICamera.Click(cell.button.gameObject);
+            cell.onInvite();
+            Alert alert = ryo.WaitFor<Alert>(Packet.Type.ALERT);
+            Assert.Equal(91301, alert.param2);
+            Assert.True(AlertShown("You invited SocialRyo."));
+
+            lock (Program.State)
+            {
+                ryoData.refuseInviteRoom = true;
+            }
+            GameManager.Get().showCustomAlert("Panel_FriendInvite", string.Empty, null, Panel_Alert.ButtonType.NONE, null, null, false);
+            Engine.RunFrames(1);
+            cell = Object.FindObjectsOfType<FriendInviteCell>().Single();
+            UICamera.Click(cell.button.gameObject);
+            cell.onInvite();
+            Assert.True(AlertShown("SocialRyo does not accept room invitations."));
+        }
+    }
+
+    [Fact]
+    public void ClanIsCreatedJoinedFundedManagedAndDisbanded()
+    {
+        ServerState.PlayerData kaito = Player("social-clan1", "SocialKaito");
+        lock (Program.State)
+        {
+            kaito.level = 3;
+            kaito.gameMoney = 30000;
+        }
+        GameWorld.LoginToLobby("social-clan1", "SocialKaito");
+        using (TestClient sora = TestClient.Login("social-clan2", "pw", "SocialSora"))
+        {
+            MyPlayer me = GameManager.Get().myPlayer;
+            Scene_Clan scene = OpenClan();
+            scene.OnCreateClan();
+            Answer(null);
+            Answer("Social Foxes");
+            Answer(null);
+            Assert.True(AlertShown("The clan Social Foxes was created."));
+            Assert.True(Engine.RunUntil(() => me.isClanMaster, 300));
+
+            scene.OnClickInviteMember();
+            Answer("SocialSora");
+            Assert.True(AlertShown("You invited SocialSora to the clan."));
+            Alert invite = sora.WaitFor<Alert>(Packet.Type.ALERT, a => a.type == 1);
+            sora.Send(Packet.Type.ACCEPT_CLAN_INVITE, new AcceptClanInvite { clanID = invite.param1 });
+            Assert.Equal(0, sora.WaitFor<AcceptClanInviteResult>(Packet.Type.ACCEPT_CLAN_INVITE_RESULT).status);
+
+            scene.OnClickDonate();
+            Answer("21000");
+            Assert.True(AlertShown("You donated 21000 minerals to the clan."));
+            Assert.True(Engine.RunUntil(() => me.tclan.level == 7 && me.tclan.players.Count == 2, 300));
+            Assert.Equal(9000, me.tplayer.@private.gameMoney);
+
+            scene.OnClickSetMemberAsSemiAdmin();
+            ClickClanMember("SocialSora");
+            Assert.True(AlertShown("SocialSora is a clan admin now."));
+            scene.OnClanManagement();
+            scene.OnClickClanNameChange();
+            Answer("Social Wolves");
+            Answer(null);
+            Assert.True(AlertShown("The clan is called Social Wolves now."));
+            scene.OnClickSetClanMark();
+            scene.OnClickClanMarkChange(0, 1);
+            scene.OnClickSaveClanMark();
+            Answer(null);
+            Assert.True(AlertShown("The clan mark was changed."));
+            Assert.True(Engine.RunUntil(() => me.tclan.name == "Social Wolves" && me.tclan.mark0ID == 1, 300));
+
+            scene.OnClickSetMemberAsAdmin();
+            ClickClanMember("SocialSora");
+            Assert.True(AlertShown("SocialSora is the clan master now."));
+            sora.Send(Packet.Type.ChangeClanMaster, new SetClanMemberAs { userName = "SocialKaito", permission = 2 });
+            Assert.Equal(0, sora.WaitFor<ChangeClanMasterResult>(Packet.Type.CHANGE_CLAN_MASTER_RESULT).status);
+            scene.clanCommentInput.value = "Meet at nine";
+            scene.OnClickSetComment();
+            Assert.True(AlertShown(LocalizerUtility.Localized("ClanCommentComplete")));
+            Assert.True(Engine.RunUntil(() => me.isClanMaster && scene.clanNotice.text.Contains("Meet at nine"), 300));
+
+            scene.friendInfo.ShowInfo(me.tclan.players.Single(p => p.@public.name == "SocialSora"));
+            scene.OnClickBanPlayerFromInfo();
+            Answer(null);
+            Assert.True(AlertShown("SocialSora was banned from the clan."));
+            scene.OnClickDestroyClan();
+            Answer(null);
+            Assert.True(AlertShown("The clan Social Wolves was disbanded."));
+            Assert.True(Engine.RunUntil(() => !me.hasClan, 300));
+        }
+    }
+
+    [Fact]
+    public void PlainClanMemberIsRefusedWhatOnlyTheMasterOrAdminsMayDo()
+    {
+        Player("social-member1", "SocialNao").level = 3;
+        GameWorld.LoginToLobby("social-member1", "SocialNao");
+        using (TestClient rin = TestClient.Login("social-member2", "pw", "SocialRin"))
+        {
+            rin.Send(Packet.Type.CREATE_CLAN, new CreateClan { name = "Social Cats" });
+            Assert.Equal(0, rin.WaitFor<CreateClanResult>(Packet.Type.CREATE_CLAN_RESULT).status);
+            rin.Send(Packet.Type.INVITE_CLAN, new InviteClan { userName = "SocialNao" });
+            Assert.Equal(0, rin.WaitFor<InviteClanResult>(Packet.Type.INVITE_CLAN_RESULT).status);
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_Alert>().Any(a => a.enabled && a.messageLabel.text == "SocialRin invites you to the clan Social Cats."), 300));
+            Answer(null);
+            Scene_Clan scene = OpenClan();
+            Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.hasClan, 300));
+
+            scene.OnClanManagement();
+            Assert.True(AlertShown(LocalizerUtility.Localized("AlertOnlyClanAdmin")));
+            scene.OnClickDestroyClan();
+            Assert.True(AlertShown(LocalizerUtility.Localized("AlertOnlyClanMaster")));
+            scene.OnClickInviteMember();
+            Answer("SocialRin");
+            Assert.True(AlertShown("Only the clan master and admins can do this."));
+            scene.clanCommentInput.value = "Mine now";
+            scene.OnClickSetComment();
+            Assert.True(AlertShown("Only the clan master and admins can do this."));
+
+            scene.OnClickLeaveClan();
+            Answer(null);
+            Assert.True(AlertShown("You left the clan Social Cats."));
+            Assert.True(Engine.RunUntil(() => !GameManager.Get().myPlayer.hasClan, 300));
+        }
+    }
+
+    private static Scene_Clan OpenClan()
+    {
+        Scene_Lobby.Get().OnClickClan();
+        Assert.True(Engine.RunUntil(() => Scene_Clan.Get() != null && Scene_Clan.Get().gameObject.activeInHierarchy && !Scene_Clan.Get().isLoading(), 300), "the clan scene did not load");
+        return Scene_Clan.Get();
+    }
+
+    // Picks a member in the clan's member list (Panel_FriendsClans) and says yes.
+    private static void ClickClanMember(string name)
+    {
+        Engine.RunFrames(1);
+        Panel_FriendsClans panel = Object.FindObjectsOfType<Panel_FriendsClans>().Single();
+        UICamera.Click(panel.grid.transform.Find(name).gameObject);
+        Answer(null);
+    }
+
+    // An account made on the server stand-in (when new): its player.
+    private static ServerState.PlayerData Player(string userID, string name)
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            ServerState.Account account = Program.State.FindAccount(0, userID)
+                ?? Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device");
+            return account.player;
+        }
+    }
+
+    private static void MakeFriends(ServerState.PlayerData a, ServerState.PlayerData b)
+    {
+        if (!a.friendIDs.Contains(b.id))
+        {
+            a.friendIDs.Add(b.id);
+        }
+        if (!b.friendIDs.Contains(a.id))
+        {
+            b.friendIDs.Add(a.id);
+        }
+    }
+
+    // Stands in for the rooms' job: the player is in a room of the channel.
+    private static void PutInRoom(ServerState.PlayerData player, long roomID, string name)
+    {
+        ServerState.Channel channel = Program.State.channels[0];
+        ServerState.Room room = channel.rooms.Find(r => r.id == roomID);
+        if (room == null)
+        {
+            room = new ServerState.Room { id = roomID, name = name, mode = (int)Constants.ModeID.INFECTION, maxPlayers = 8 };
+            channel.rooms.Add(room);
+        }
+        if (!room.players.Contains(player.id))
+        {
+            room.players.Add(player.id);
+        }
+        player.roomID = roomID;
+    }
+
     // Answers the question on top (an input alert takes the text) with yes.
     private static void Answer(string text)
     {

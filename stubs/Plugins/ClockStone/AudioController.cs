@@ -1,7 +1,8 @@
 // Stands in for ClockStone Audio Toolkit: AudioController (its static API), AudioObject, AudioCategory,
 // AudioItem, AudioSubItem. Plays nothing. Keeps the category volumes, the items added to categories,
 // the current music (looping until stopped) and looping sounds; a one-shot sound ends at once.
-// Any non-empty audio ID stands for one the unwritten scene's controller holds.
+// Any non-empty audio ID stands for one the unwritten scene's controller holds. The controller's own
+// object (named AudioController, kept across scenes) is there once the game asks for music or a sound.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class AudioController
     private static readonly Dictionary<string, AudioItem> _items = new Dictionary<string, AudioItem>();
     private static readonly List<AudioObject> _playing = new List<AudioObject>();
     private static AudioObject _currentMusic;
+    private static GameObject _controllerObject;
 
     public static AudioObject Play(string audioID)
     {
@@ -51,6 +53,7 @@ public class AudioController
 
     public static AudioObject GetCurrentMusic()
     {
+        Persist();
         return _currentMusic;
     }
 
@@ -140,8 +143,18 @@ public class AudioController
         GetCategory(name).Volume = volume;
     }
 
+    private static void Persist()
+    {
+        if (_controllerObject == null)
+        {
+            _controllerObject = new GameObject("AudioController");
+            Object.DontDestroyOnLoad(_controllerObject);
+        }
+    }
+
     private static AudioObject Start(AudioObject audioObject, bool loops)
     {
+        Persist();
         if (loops)
         {
             _playing.Add(audioObject);
