@@ -211,6 +211,32 @@ public class SocialTests
         }
     }
 
+    [Fact]
+    public void ChallengeIsEarnedAndItsEmblemWornShowsOnThePlayerPanel()
+    {
+        ServerState.PlayerData yui = Player("social-emblem1", "SocialYui");
+        Scene_Lobby lobby = GameWorld.LoginToLobby("social-emblem1", "SocialYui");
+        MyPlayer me = GameManager.Get().myPlayer;
+        Assert.True(Engine.RunUntil(() => me.tplayer.@private.emblems.Any(e => e.dataID == 2 && e.createdAt == -1 && e.condValue == 10), 300));
+        Assert.False(me.hasValidEmblem(1));
+
+        lock (Program.State)
+        {
+            yui.emblemProgress[1] = 1;      // stands in for the first game played (the round's job)
+        }
+        lobby.OnClickChallenge();
+        Assert.True(Engine.RunUntil(() => me.hasValidEmblem(1), 300));
+        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_GetEmblemAnimation>().Any(p => p.emblemName.text == "Beginner"), 300));
+
+        Object.FindObjectsOfType<ChallengeCell>().First(c => c.emblem != null && c.emblem.id == 1).OnClick();
+        lobby.challengePanel.OnClickEquip();
+        Assert.True(AlertShown("You are wearing the emblem now."));
+        Assert.Equal("emblem_1", lobby.playerPanel.myCurrentEmblem.spriteName);
+        lobby.challengePanel.OnClickUnequip();
+        Assert.True(AlertShown("You took the emblem off."));
+        Assert.Equal(string.Empty, lobby.playerPanel.myCurrentEmblem.spriteName);
+    }
+
     private static Scene_Clan OpenClan()
     {
         Scene_Lobby.Get().OnClickClan();

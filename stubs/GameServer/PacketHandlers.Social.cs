@@ -1012,7 +1012,7 @@ public partial class PacketHandlers
     #region Emblems
 
     // The emblem list (PLAYER_UPDATED); challenges whose progress reached their goal are earned now
-    // and announced (GET_EMBLEM_ALERT).
+    // and announced first (GET_EMBLEM_ALERT), so that the lobby's refresh shows them.
     private void UpdateEmblems(Connection connection)
     {
         if (connection.player == null)
@@ -1036,11 +1036,11 @@ public partial class PacketHandlers
                 earned.emblemIDs.Add(goal.Key);
             }
         }
-        SendPlayerUpdated(connection);
         if (earned.emblemIDs.Count > 0)
         {
             connection.Send(Packet.Type.GET_EMBLEM_ALERT, earned);
         }
+        SendPlayerUpdated(connection);
     }
 
     // Wears an earned emblem or takes the worn one off; the player (PLAYER_UPDATED) before the answer.
