@@ -151,7 +151,7 @@ public partial class PacketHandlers
         if (target == null)
         {
             result.status = SOCIAL_NO_PLAYER;
-            result.message = "There is no player " + (request.name ?? request.userID ?? request.playerID.ToString()) + ".";
+            result.message = "There is no player " + (!string.IsNullOrEmpty(request.userID) ? request.userID : request.name) + ".";
         }
         else if (target == me)
         {

@@ -163,12 +163,11 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(sceneName);
                 go._sceneHandle = scene.handle;
-                // The scene's root is not written either: it takes the components asked of it (UIPanel, ...).
-                go._blank = true;
                 go._isPrefab = true;
                 MonoBehaviour b = (MonoBehaviour)go.AddComponent(type);
                 Cloner.FillBlankFields(b);
                 go._isPrefab = false;
+                go._blank = true;       // the scene's root object takes the components its scripts ask of it (UIPanel, ...)
                 Refresh(go);
             }
         }
