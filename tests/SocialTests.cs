@@ -12,13 +12,7 @@ public class SocialTests
     {
         using (TestClient kenta = TestClient.Login("social-friend2", "pw", "SocialKenta"))
         {
-            lock (Program.State)
-            {
-                if (Program.State.FindAccount(0, "social-friend3") == null)
-                {
-                    Program.State.CreateAccount(0, "social-friend3", "pw", "SocialShy", "s@example.com", "device").player.refuseAddFriend = true;
-                }
-            }
+            Player("social-friend3", "SocialShy").refuseAddFriend = true;
             GameWorld.LoginToLobby("social-friend1", "SocialHiro");
             Scene_Lobby.Get().OnClickFriend();
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Scene_Friend>() != null && !Object.FindObjectOfType<Scene_Friend>().isLoading(), 300));
@@ -68,14 +62,19 @@ public class SocialTests
             ServerState.PlayerData ryoData = Program.State.players[ryo.playerID];
             lock (Program.State)
             {
-                MakeFriends(mika, ryoData);
-                ryoData.refuseInviteRoom = false;
                 PutInRoom(mika, 91301, "Mika's room");
                 PutInRoom(ryoData, 91302, "Ryo's room");
             }
             GameWorld.LoginToLobby("social-follow1", "SocialMika");
+            ryo.Send(Packet.Type.ADD_FRIEND, new AddFriend { name = "SocialMika" });
+            Assert.Equal(0, ryo.WaitFor<AddFriendResult>(Packet.Type.ADD_FRIEND_RESULT).status);
 
             Scene_Lobby.Get().OnClickFriend();
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Scene_Friend>() != null && !Object.FindObjectOfType<Scene_Friend>().isLoading(), 300));
+            Object.FindObjectOfType<Scene_Friend>().OnFriendRequestListMenu();
+            Object.FindObjectsOfType<FriendRequestCell>().Single().OnAccept();
+            Assert.True(AlertShown("SocialRyo is now your friend."));
+            Object.FindObjectOfType<Scene_Friend>().OnFriendListMenu();
             Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendMemberCell>().Length == 1, 300));
             Object.FindObjectOfType<FriendMemberCell>().OnInfo();
             Object.FindObjectOfType<Scene_Friend>().OnClickFollowFriend();
@@ -262,18 +261,6 @@ public class SocialTests
             ServerState.Account account = Program.State.FindAccount(0, userID)
                 ?? Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device");
             return account.player;
-        }
-    }
-
-    private static void MakeFriends(ServerState.PlayerData a, ServerState.PlayerData b)
-    {
-        if (!a.friendIDs.Contains(b.id))
-        {
-            a.friendIDs.Add(b.id);
-        }
-        if (!b.friendIDs.Contains(a.id))
-        {
-            b.friendIDs.Add(a.id);
         }
     }
 
