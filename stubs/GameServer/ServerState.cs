@@ -42,6 +42,9 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // Rankings (ranking_v5.php): the personal ladder score and the event value.
+        public int ladderScore;
+        public int eventValue;
     }
 
     public class Channel
@@ -75,6 +78,27 @@ public class ServerState
         public string imageFile;
     }
 
+    // Rankings (ranking_v5.php): a Defense2/Heroes story record (idx: the story map, as Scene_Ranking
+    // asks for it; the team, the round reached, the score) and a single story time (idx: 10000 +
+    // episode), each with when it was made (the last month's winner is the best of the month before).
+    public class StoryRecord
+    {
+        public int idx;
+        public List<long> players = new List<long>();
+        public int round;
+        public int score;
+        public DateTime at;
+    }
+
+    public class SingleStoryRecord
+    {
+        public int idx;
+        public long playerID;
+        public float time;
+        public int modeType;
+        public DateTime at;
+    }
+
     public const int START_LEVEL = 1;
     public const int START_GAME_MONEY = 1000;
     public const int START_MINERALS = 10;
@@ -86,6 +110,15 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // Rankings: the records above; the ranking menus the login opens (LoginResult.keyValues as
+    // GameManager reads them), the ladder's state as Scene_Ranking reads it (LoginResult.openLadderState:
+    // 0 closed, 1 open) and season; the clan area's clan by id (name and marks for the clan ladder).
+    public readonly List<StoryRecord> storyRecords = new List<StoryRecord>();
+    public readonly List<SingleStoryRecord> singleStoryRecords = new List<SingleStoryRecord>();
+    public readonly Dictionary<string, bool> rankingFlags = new Dictionary<string, bool> { { "eventRankingEnabled", true } };
+    public int openLadderState;
+    public int ladderSeason = 1;
+    public Func<long, TClan> clanOf = id => null;
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;
@@ -269,6 +302,9 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
+        pub.ladder = new TLadder();     // rankings: the ladder score and its rank
+        pub.ladder.currentLadderScore = player.ladderScore;
+        pub.ladder.currentLadderRank = LadderRank(player);
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -280,6 +316,7 @@ public class ServerState
             priv.baseEXP = ExpForLevel(player.level);
             priv.maxEXP = ExpForLevel(player.level + 1);
             priv.rank = Rank(player);
+            priv.eventValue = player.eventValue;
             foreach (TItem item in player.items)
             {
                 TItem copy = new TItem();
@@ -317,6 +354,34 @@ public class ServerState
             }
         }
         return rank;
+    }
+
+    // Rankings: 1 + the number of players ahead by ladder score.
+    public int LadderRank(PlayerData player)
+    {
+        int rank = 1;
+        foreach (PlayerData other in players.Values)
+        {
+            if (other.ladderScore > player.ladderScore)
+            {
+                rank++;
+            }
+        }
+        return rank;
+    }
+
+    // Rankings: the ranking menus, the ladder's state and season the login tells the game.
+    public void AddRankingSettings(LoginResult result)
+    {
+        foreach (KeyValuePair<string, bool> flag in rankingFlags)
+        {
+            TKeyValue keyValue = new TKeyValue();
+            keyValue.key = flag.Key;
+            keyValue.value = flag.Value ? "true" : "false";
+            result.keyValues.Add(keyValue);
+        }
+        result.openLadderState = openLadderState;
+        result.ladderSeason = ladderSeason;
     }
 
     public string NoticeImageUrl(Notice notice)

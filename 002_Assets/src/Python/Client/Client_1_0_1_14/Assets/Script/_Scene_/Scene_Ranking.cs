@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using sylefen;
 using System.Text;
 
+[RequireComponent(typeof(Canvas))]
 public class Scene_Ranking : Scene_Base {
     private static Scene_Ranking _singleton;
 
@@ -14,6 +15,8 @@ public class Scene_Ranking : Scene_Base {
 
     private const string SCENE_RANKING = "Scene_Ranking";
     private const string STORYMODE_EPISODE = "StoryModeEp";
+    // 랭킹 주소: 설정 GAME_RANKING_URL (기본값: 패치 서버 주소 + "ranking_v5.php", 이 기계)
+    private static string RANKING_URL_FORMAT { get { return (System.Environment.GetEnvironmentVariable("GAME_RANKING_URL") ?? Constants.UPDATE_URL_PREFIX + "ranking_v5.php") + "?idx={1}&area={2}"; } }
 
     #region Inspector
 
@@ -245,7 +248,7 @@ public class Scene_Ranking : Scene_Base {
         Utility.SetActive(_rankingCellLevelMyRecord, true);
         _rankingCellLevelMyRecord.Initialize(_myLevelRanking);
         _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -125);
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), (int)RankingType.LEVEL, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), (int)RankingType.LEVEL, Global.GlobalManager.Get().NationShortName());
         RefreshJson<LevelRanking, RankingCellLevel>(url, _rankingCellLevelPrefab.rectTransform);
     }
 
@@ -279,7 +282,7 @@ public class Scene_Ranking : Scene_Base {
         Utility.SetActive(_rankingCellPersonalLadderMyRecord, true);
         _rankingCellPersonalLadderMyRecord.Initialize(_myPersonalLadderRanking);
         _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -175);
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), (int)RankingType.PERSONAL_LADDER, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), (int)RankingType.PERSONAL_LADDER, Global.GlobalManager.Get().NationShortName());
         RefreshJson<PersonalLadderRanking, RankingCellPersonalLadder>(url, _rankingCellPersonalLadderPrefab.rectTransform);
     }
 
@@ -317,7 +320,7 @@ public class Scene_Ranking : Scene_Base {
             _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -125);
         }
 
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), (int)RankingType.CLAN_LADDER, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), (int)RankingType.CLAN_LADDER, Global.GlobalManager.Get().NationShortName());
         RefreshJson<ClanLadderRanking, RankingCellClanLadder>(url, _rankingCellClanLadderPrefab.rectTransform);
     }
 
@@ -353,7 +356,7 @@ public class Scene_Ranking : Scene_Base {
                 _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -79);
         }
 
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), _currentStoryMode, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), _currentStoryMode, Global.GlobalManager.Get().NationShortName());
         RefreshJsonWithLastMonthWinner<StoryModeRanking, RankingCellStoryMode>(
             url,
             _rankingCellStoryModePrefab.rectTransform,
@@ -476,7 +479,7 @@ public class Scene_Ranking : Scene_Base {
             _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -79);
         }
 
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), _currentStoryMode, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), _currentStoryMode, Global.GlobalManager.Get().NationShortName());
         RefreshJsonWithLastMonthWinner<SingleStoryModeRanking, RankingCellSingleStoryMode>(
             url,
             _rankingCellSingleStoryModePrefab.rectTransform,
@@ -510,7 +513,7 @@ public class Scene_Ranking : Scene_Base {
 
     private void RefreshEvent() {
         _scrollRectRectTransform.offsetMax = new Vector2(_scrollRectRectTransform.offsetMax.x, -125);
-        string url = string.Format("http://web-{0}.ranking.example/ranking_v5.php?idx={1}&area={2}", Global.GlobalManager.Get().NationShortName(), (int)RankingType.EVENT, Global.GlobalManager.Get().NationShortName());
+        string url = string.Format(RANKING_URL_FORMAT, Global.GlobalManager.Get().NationShortName(), (int)RankingType.EVENT, Global.GlobalManager.Get().NationShortName());
         RefreshJson<EventRanking, RankingCellEvent>(url, _rankingCellEventPrefab.rectTransform, true, true, (List<EventRanking> lst) => {
             int myId = (int)GameManager.Get().myPlayer.id;
             for (int i = 0; i < lst.Count; i++) {
