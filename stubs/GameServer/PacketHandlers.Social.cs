@@ -50,6 +50,13 @@ public partial class PacketHandlers
         Register(Packet.Type.UPDATE_INFO, connection => UpdateEmblems(connection));
         Register<EquipEmblem>(Packet.Type.EQAUL_EMBLEM, HandleEquipEmblem);
 
+        // The rankings' clan ladder reads the clans through this.
+        _state.clanOf = id =>
+        {
+            ServerState.Clan clan;
+            return _state.clans.TryGetValue(id, out clan) ? ToTClan(clan) : null;
+        };
+
         // The tables are read here, before any connection's thread could read them beside the engine.
         SocialTable("ClanMarks");
         SocialTable("Items");
@@ -369,6 +376,20 @@ public partial class PacketHandlers
         return level;
     }
 
+    private int ClanLadderScore(ServerState.Clan clan)
+    {
+        int score = 0;
+        foreach (long id in clan.members)
+        {
+            ServerState.PlayerData member;
+            if (_state.players.TryGetValue(id, out member))
+            {
+                score += member.ladderScore;
+            }
+        }
+        return score;
+    }
+
     private ServerState.Clan ClanOf(ServerState.PlayerData player)
     {
         ServerState.Clan clan;
@@ -402,11 +423,12 @@ public partial class PacketHandlers
         tclan.mark1ID = clan.mark1ID;
         tclan.mark1Color = clan.mark1Color;
         tclan.ladderMarkID = -1;
-        // Rank among the clans by money deposited.
+        // The clan ladder (as the rankings have it): the members' ladder scores, the rank among the clans.
+        tclan.score = ClanLadderScore(clan);
         tclan.rank = 1;
         foreach (ServerState.Clan other in _state.clans.Values)
         {
-            if (other.gameMoney > clan.gameMoney)
+            if (ClanLadderScore(other) > tclan.score)
             {
                 tclan.rank++;
             }
