@@ -98,7 +98,11 @@ public partial class PacketHandlers
         {
             if (connection.player != null)
             {
-                _state.LeaveChannel(connection.player);
+                LeaveRoomOnClose(connection);
+                if (!connection.game)
+                {
+                    _state.LeaveChannel(connection.player);
+                }
                 connection.player = null;
             }
         }
@@ -419,6 +423,7 @@ public partial class PacketHandlers
                 {
                     publicRoom = new TPublicRoom();
                     publicRoom.mode = room.mode;
+                    publicRoom.fastJoinID = -1000 - room.mode;      // JOIN_ROOM id of a quick join (PacketHandlers.Rooms.cs)
                     publicRooms[room.mode] = publicRoom;
                     result.publicRooms.Add(publicRoom);
                 }

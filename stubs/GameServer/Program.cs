@@ -2,8 +2,10 @@
 // client's code run. TCP on 127.0.0.1 (first argument, default 8283) with GameClient's framing:
 // a big-endian int32 length, then the protobuf sylefen.Packet bytes XOR-ed with 0x78, read and written
 // with the game's own Utility.SerializePacket/DeserializePacket/convertEndian. HTTP (server list, patch
-// files, notice images, reports) on a second port (second argument, default 8284).
-//   dotnet run --project stubs/GameServer -- 8283 8284
+// files, notice images, reports) on a second port (second argument, default 8284). The game server that
+// keeps the rooms listens on a third port (third argument, default: any free port), same framing; a room's
+// players connect there with the token CREATE_ROOM_RESULT / JOIN_ROOM_RESULT gave them (LOGIN_GAME).
+//   dotnet run --project stubs/GameServer -- 8283 8284 8285
 using System;
 using System.IO;
 using System.Net;
@@ -21,6 +23,7 @@ public static class Program
     {
         int tcpPort = args.Length > 0 ? int.Parse(args[0]) : 8283;
         int httpPort = args.Length > 1 ? int.Parse(args[1]) : 8284;
+        int gamePort = args.Length > 2 ? int.Parse(args[2]) : 0;
         string dir = AppContext.BaseDirectory;
 
         ServerState state = new ServerState(tcpPort, httpPort);
@@ -31,14 +34,26 @@ public static class Program
         HttpServer http = new HttpServer(state, Path.Combine(dir, "patch"), Path.Combine(dir, "notices"));
         http.Start();
 
+        TcpListener gameListener = new TcpListener(IPAddress.Loopback, gamePort);
+        gameListener.Start();
+        state.gamePort = ((IPEndPoint)gameListener.LocalEndpoint).Port;
+        Thread gameThread = new Thread(() => Accept(gameListener, handlers, true));
+        gameThread.IsBackground = true;
+        gameThread.Start();
+
         TcpListener listener = new TcpListener(IPAddress.Loopback, tcpPort);
         listener.Start();
-        Console.WriteLine("GameServer stand-in listening on 127.0.0.1:{0} (TCP) and http://127.0.0.1:{1}/", tcpPort, httpPort);
+        Console.WriteLine("GameServer stand-in listening on 127.0.0.1:{0} (TCP), http://127.0.0.1:{1}/ and the game port {2}", tcpPort, httpPort, state.gamePort);
+        Accept(listener, handlers, false);
+    }
 
+    private static void Accept(TcpListener listener, PacketHandlers handlers, bool game)
+    {
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();
             Connection connection = new Connection(client, handlers);
+            connection.game = game;
             Thread thread = new Thread(connection.Run);
             thread.IsBackground = true;
             thread.Start();
@@ -59,6 +74,8 @@ public class Connection
     public byte[] sessionKey;
     public ServerState.PlayerData player;
     public long lastClientTime;
+    // A connection to the game port: its player (set by LOGIN_GAME) is in a room, not in the lobby.
+    public bool game;
 
     public Connection(TcpClient client, PacketHandlers handlers)
     {
@@ -101,6 +118,11 @@ public class Connection
             _handlers.Disconnected(this);
             _client.Close();
         }
+    }
+
+    public void Close()
+    {
+        _client.Close();
     }
 
     public void Send(Packet packet)

@@ -65,6 +65,23 @@ public class ServerState
         public int maxPlayers;
         public bool isDefault;
         public List<long> players = new List<long>();
+        // Rooms area: the waiting room (master, observers, state, the master's settings) and the
+        // LOGIN_GAME tokens handed out with CREATE_ROOM_RESULT / JOIN_ROOM_RESULT (player id -> token).
+        public int channelID;
+        public long masterID;
+        public long creatorID;
+        public long clanID;
+        public List<long> observers = new List<long>();
+        public int state;                   // 0: waiting (Room.STATE_BEFORE_START)
+        public int selectedMap = -1;        // -1: a random map of the mode
+        public List<int> modeMaps = new List<int>();
+        public int maxRound;
+        public bool allowObservation = true;
+        public SetCustomSetting customSetting;
+        public Dictionary<long, string> tokens = new Dictionary<long, string>();
+        public long kickVoteTarget = -1;
+        public Dictionary<long, bool> kickVotes = new Dictionary<long, bool>();
+        public Dictionary<long, HashSet<long>> mutes = new Dictionary<long, HashSet<long>>();   // who blocks whose chat
     }
 
     public class Notice
@@ -86,6 +103,11 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+
+    // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
+    public string gameAddress = "127.0.0.1";
+    public int gamePort;
+    public long nextRoomID = 1;
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;

@@ -233,6 +233,19 @@ namespace UnityEngine
             Fill(behaviour, new List<MonoBehaviour>(), 0);
         }
 
+        // A component a blank object takes when a script asks for it: its fields of a type the object or an
+        // ancestor already holds point at that holder (a unit's trailer asking for its unit, say).
+        internal static void FillAskedComponent(MonoBehaviour behaviour)
+        {
+            List<MonoBehaviour> holders = new List<MonoBehaviour>();
+            for (Transform t = behaviour.transform; t != null; t = t._parent)
+            {
+                holders.AddRange(t.gameObject.GetComponents<MonoBehaviour>());
+            }
+            holders.Remove(behaviour);
+            Fill(behaviour, holders, 0);
+        }
+
         private static void Fill(MonoBehaviour behaviour, List<MonoBehaviour> path, int depth)
         {
             Type type = behaviour.GetType();

@@ -167,6 +167,7 @@ namespace UnityEngine
                 MonoBehaviour b = (MonoBehaviour)go.AddComponent(type);
                 Cloner.FillBlankFields(b);
                 go._isPrefab = false;
+                go._blank = true;       // the scene's root object takes the components its scripts ask of it (UIPanel, ...)
                 Refresh(go);
             }
         }

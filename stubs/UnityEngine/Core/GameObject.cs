@@ -163,7 +163,7 @@ namespace UnityEngine
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)
                 {
-                    Cloner.FillBlankFields((MonoBehaviour)added);
+                    Cloner.FillAskedComponent((MonoBehaviour)added);
                 }
                 return added;
             }

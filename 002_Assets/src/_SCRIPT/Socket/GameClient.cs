@@ -262,7 +262,9 @@ public class GameClient : sylefen.EventDispatcher
             }
             finally
             {
-                wait.Close();
+                // 바로 끝난 접속의 핸들은 .NET 이 모든 끝난 작업에 함께 쓰는 것 (닫으면 다음 접속이 실패한다)
+                if (!result.CompletedSynchronously)
+                    wait.Close();
             }
 
 

@@ -1,0 +1,244 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using sylefen;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Rooms: create, join, the game server connection (the game port, LOGIN_GAME with the token) and the
+// waiting room, the game against a second player (TestClient, on the lobby and on the game port).
+public class RoomTests
+{
+    [Fact]
+    public void CreateRoomTakesTheMasterThroughTheGamePortIntoTheWaitingRoom()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-create", "RoomMaker");
+        lobby.OnClickCreateRoom();
+        Assert.False(lobby.SetCreateMode(6));       // escape mode: level 4 and up
+        Assert.Equal(LocalizerUtility.Localized("Mode1Limit"), Alert().messageLabel.text);
+        Alert().onClickConfirm();
+        Assert.True(lobby.SetCreateMode(0));
+        lobby.createNameLabel.value = "Fun room";
+        lobby.OnPostCreateRoom();
+        Alert().onCancel();                         // the mode's cut scene: "play the game"
+
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+        Engine.RunFrames(5);
+        Room room = GameManager.Get().room;
+        Assert.Equal(0, room.state);
+        Assert.Equal(GameManager.Get().myPlayer.id, room.troom.masterPlayerID);
+        Assert.Contains("RoomMaker", Scene_Game.Get().roomPlayerLabels[0].label.text);
+        Assert.Equal("Fun room", ServerRoom(GameManager.Get().myPlayer.id).name);
+    }
+
+    [Fact]
+    public void JoiningALockedRoomShowsBothPlayersToEachOther()
+    {
+        using (Host host = new Host("rooms-host1", "Hostess", 2, "pw1"))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest1", "Guest");
+            ClickRoom(lobby, host.roomID);
+            Panel_Input_Alert password = (Panel_Input_Alert)Alert();
+            password.text = "pw1";
+            password.onOK();
+
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+            Engine.RunFrames(5);
+            Assert.Equal(new[] { "Hostess", "Guest" }, GameManager.Get().room.playerList.Select(p => p.@public.name));
+            Assert.Contains("Hostess", Scene_Game.Get().roomPlayerLabels[0].label.text);
+
+            UnitJoined joined = host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED);
+            Assert.Equal("Guest", joined.unit.name);
+            TRoom updated = host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED);
+            Assert.Equal(2, updated.curPlayersCount);
+        }
+    }
+
+    [Fact]
+    public void AWrongRoomPasswordIsRefusedWithTheServersMessage()
+    {
+        using (Host host = new Host("rooms-host2", "Keeper", 2, "right"))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest2", "Stranger");
+            ClickRoom(lobby, host.roomID);
+            Panel_Input_Alert password = (Panel_Input_Alert)Alert();
+            password.text = "wrong";
+            password.onOK();
+
+            Assert.True(Engine.RunUntil(() => Shows("Wrong room password."), 300), "no refusal was shown");
+            Engine.RunFrames(30);
+            Assert.Equal("Scene_Lobby", SceneManager.GetActiveScene().name);
+            Assert.Single(ServerRoomByID(host.roomID).players);
+        }
+    }
+
+    [Fact]
+    public void TheWaitingRoomKeepsTheMastersActionsKicksAndLeaves()
+    {
+        using (Host host = new Host("rooms-host3", "Boss", 2, "pw3"))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest3", "Member");
+            ClickRoom(lobby, host.roomID);
+            ((Panel_Input_Alert)Alert()).text = "pw3";
+            Alert().onOK();
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+            Engine.RunFrames(5);
+            Scene_Game game = Scene_Game.Get();
+            long me = GameManager.Get().myPlayer.id;
+            using (Host second = new Host("rooms-second3", "Second", host.roomID, "pw3"))
+            using (Host third = new Host("rooms-third3", "Third", host.roomID, "pw3"))
+            {
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 4, 300), "the players did not join");
+
+                // Not the master: the server refuses the master's actions. Muting is the player's own.
+                game.OnClickMakePublic();
+                Assert.True(Engine.RunUntil(() => Shows("Only the room master can do that."), 300), "no refusal was shown");
+                game.OnClickPlayerMute(0);
+                Assert.True(Engine.RunUntil(() => ServerRoomByID(host.roomID).mutes.ContainsKey(me), 300), "the mute did not reach the server");
+                Assert.Contains(host.playerID, ServerRoomByID(host.roomID).mutes[me]);
+
+                // A kick vote: the game answers yes (custom event 15) and the third player is kicked.
+                second.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = third.playerID });
+                Assert.True(Engine.RunUntil(() => Alert() != null && Alert().messageLabel.text.Contains("wants to kick Third"), 300), "no kick vote");
+                Alert().onOK();
+                Assert.True(Engine.RunUntil(() => third.game.Got(Packet.Type.KICK_PLAYER), 300), "the vote did not kick");
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 3, 300), "the kicked player stayed");
+
+                // The master leaves: the master passes to the next player, the game.
+                host.game.Send(Packet.Type.LEAVE_ROOM, new LeaveRoom());
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.masterPlayerID == me, 300), "the master did not pass");
+
+                // The master's settings: rounds, observation; the master kicks; the room goes public.
+                Panel_GameSetting setting = Field<Panel_GameSetting>(game, "_gameSettingPanel");
+                setting.Show();
+                Field<UIPopupList>(setting, "_roundList").value = "5 " + LocalizerUtility.Localized("Round");
+                setting.OnClickOk();
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.maxRound == 5, 300), "the rounds were not set");
+                game.observationPanel.OnClickToggleAllowObservation();
+                Assert.True(Engine.RunUntil(() => !GameManager.Get().room.troom.allowObservation, 300), "observation stayed allowed");
+                game.OnClickPlayerKick(GameManager.Get().room.playerList.FindIndex(p => p.id == second.playerID));
+                Alert().onOK();
+                Assert.True(Engine.RunUntil(() => second.game.Got(Packet.Type.KICK_PLAYER), 300), "the master did not kick");
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 1, 300), "the kicked player stayed");
+                game.OnClickMakePublic();
+                Assert.True(Engine.RunUntil(() => string.IsNullOrEmpty(GameManager.Get().room.troom.secret), 300), "the room stayed locked");
+            }
+
+            // Leaving: the lobby, and the empty room is gone.
+            game.OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+            Assert.Null(ServerRoomByID(host.roomID));
+        }
+    }
+
+    [Fact]
+    public void AKickedPlayerIsBackInTheLobbyWithKickedByRoom()
+    {
+        using (Host host = new Host("rooms-host4", "Chief", 2, "pw4"))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest4", "Kicked");
+            ClickRoom(lobby, host.roomID);
+            ((Panel_Input_Alert)Alert()).text = "pw4";
+            Alert().onOK();
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+            host.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = GameManager.Get().myPlayer.id });
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && Alert() != null
+                && Alert().messageLabel.text == LocalizerUtility.Localized("KickedByRoom"), 3000), "not kicked to the lobby");
+        }
+    }
+
+    // The second player: logged in on the lobby and in a room on the game port (LOGIN_GAME with the
+    // token CREATE_ROOM_RESULT / JOIN_ROOM_RESULT gave).
+    private sealed class Host : IDisposable
+    {
+        public readonly TestClient lobby;
+        public readonly TestClient game;
+        public readonly long roomID;
+        public long playerID { get { return lobby.playerID; } }
+
+        // Makes a room.
+        public Host(string userID, string name, int mode, string secret)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lobby.Send(Packet.Type.CREATE_ROOM, new CreateRoom { mode = mode, name = name + "'s room", secret = secret, playerLimit = 8 });
+            CreateRoomResult created = lobby.WaitFor<CreateRoomResult>(Packet.Type.CREATE_ROOM_RESULT);
+            Assert.Equal(0, created.status);
+            roomID = created.roomID;
+            game = EnterGamePort(created.roomID, created.port, created.token);
+        }
+
+        // Joins a room.
+        public Host(string userID, string name, long roomID, string secret)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID, secret = secret });
+            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            Assert.Equal(0, joined.status);
+            this.roomID = roomID;
+            game = EnterGamePort(roomID, joined.port, joined.token);
+        }
+
+        private TestClient EnterGamePort(long room, int port, string token)
+        {
+            TestClient client = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic,
+                null, new object[] { port }, null);
+            client.playerID = lobby.playerID;
+            client.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = lobby.playerID, roomID = room, token = token });
+            Assert.Equal(0, client.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+            return client;
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            lobby.Dispose();
+        }
+    }
+
+    // The room list's cell of that room, clicked (the lobby asks the server for the list first); a new player
+    // skips the mode's cut scene.
+    private static void ClickRoom(Scene_Lobby lobby, long roomID)
+    {
+        lobby.SendGetRoomsPacket(false);
+        Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == roomID) == true, 300), "the room is not listed");
+        lobby.onClickRoomCell(roomID);
+        if (Alert() != null && !(Alert() is Panel_Input_Alert))
+        {
+            Alert().onCancel();                     // the mode's cut scene: "play the game"
+        }
+    }
+
+    // The alert on top (Panel_Alert and its kinds), or null.
+    private static Panel_Alert Alert()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+    }
+
+    // Whether the alert or popup on top shows that message.
+    private static bool Shows(string message)
+    {
+        return (Alert() != null && Alert().messageLabel.text == message) || GameWorld.PopupMessage() == message;
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    private static ServerState.Room ServerRoom(long playerID)
+    {
+        lock (Program.State)
+        {
+            return ServerRoomByID(Program.State.players[playerID].roomID);
+        }
+    }
+
+    private static ServerState.Room ServerRoomByID(long roomID)
+    {
+        lock (Program.State)
+        {
+            return Program.State.channels.SelectMany(c => c.rooms).FirstOrDefault(r => r.id == roomID);
+        }
+    }
+}
