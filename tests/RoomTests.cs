@@ -30,61 +30,73 @@ public class RoomTests
         Assert.Equal(GameManager.Get().myPlayer.id, room.troom.masterPlayerID);
         Assert.Contains("RoomMaker", Scene_Game.Get().roomPlayerLabels[0].label.text);
         Assert.Equal("Fun room", ServerRoom(GameManager.Get().myPlayer.id).name);
-    }
 
-    [Fact]
-    public void JoiningALockedRoomShowsBothPlayersToEachOther()
-    {
-        using (Host host = new Host("rooms-host1", "Hostess", 2, "pw1"))
+        // The game port takes only the token the room's result gave: a wrong one is refused.
+        using (TestClient port = GamePort(Program.State.gamePort))
         {
-            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest1", "Guest");
-            ClickRoom(lobby, host.roomID);
-            Panel_Input_Alert password = (Panel_Input_Alert)Alert();
-            password.text = "pw1";
-            password.onOK();
-
-            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
-            Engine.RunFrames(5);
-            Assert.Equal(new[] { "Hostess", "Guest" }, GameManager.Get().room.playerList.Select(p => p.@public.name));
-            Assert.Contains("Hostess", Scene_Game.Get().roomPlayerLabels[0].label.text);
-
-            UnitJoined joined = host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED);
-            Assert.Equal("Guest", joined.unit.name);
-            TRoom updated = host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED);
-            Assert.Equal(2, updated.curPlayersCount);
+            port.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = room.troom.masterPlayerID, roomID = ServerRoom(room.troom.masterPlayerID).id, token = "forged" });
+            Assert.Equal(PacketHandlers.WRONG_TOKEN, port.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
         }
     }
 
     [Fact]
-    public void AWrongRoomPasswordIsRefusedWithTheServersMessage()
+    public void QuickJoinAndModeInfoFindThePublicRoomOfTheMode()
+    {
+        using (Host host = new Host("rooms-host1", "Opener", 2, null))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest1", "Quick");
+            lobby.SendGetRoomsPacket(false);
+            Engine.RunFrames(10);
+            lobby.onClickRoomCell(Constants.RoomJoinID.FAST_JOIN_ID);       // OnClickPublicJoin
+            lobby.publicJoinPanel.OnClickCell(JoinCells(lobby).First(c => c.categoryInfo.name == "IndividualMode"));
+            lobby.publicJoinPanel.OnClickCell(JoinCells(lobby).Single(c => c.categoryInfo.isJoin && c.categoryInfo.mode == 2));
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the quick join did not load the room");
+            Assert.Equal(host.playerID, GameManager.Get().room.troom.masterPlayerID);
+            Assert.Equal(host.roomID, ServerRoom(GameManager.Get().myPlayer.id).id);
+
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+            Scene_Lobby.Get().OnClickInfoCell(2);
+            Scene_Lobby.Get().OnClickInfoStart();                          // room -1000-mode
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the mode info did not load the room");
+            Assert.Equal(host.roomID, ServerRoom(GameManager.Get().myPlayer.id).id);
+            Assert.Equal(2, GameManager.Get().room.playerList.Count);
+        }
+    }
+
+    [Fact]
+    public void ALockedRoomRefusesAWrongPasswordAndTakesTheRightOne()
     {
         using (Host host = new Host("rooms-host2", "Keeper", 2, "right"))
         {
-            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest2", "Stranger");
+            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest2", "Guest");
             ClickRoom(lobby, host.roomID);
-            Panel_Input_Alert password = (Panel_Input_Alert)Alert();
-            password.text = "wrong";
-            password.onOK();
-
+            ((Panel_Input_Alert)Alert()).text = "wrong";
+            Alert().onOK();
             Assert.True(Engine.RunUntil(() => Shows("Wrong room password."), 300), "no refusal was shown");
             Engine.RunFrames(30);
             Assert.Equal("Scene_Lobby", SceneManager.GetActiveScene().name);
             Assert.Single(ServerRoomByID(host.roomID).players);
+
+            Alert().onClickConfirm();
+            ClickRoom(lobby, host.roomID);
+            ((Panel_Input_Alert)Alert()).text = "right";
+            Alert().onOK();
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+            Engine.RunFrames(5);
+            Assert.Equal(new[] { "Keeper", "Guest" }, GameManager.Get().room.playerList.Select(p => p.@public.name));
+            Assert.Contains("Keeper", Scene_Game.Get().roomPlayerLabels[0].label.text);
+            Assert.Equal("Guest", host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED).unit.name);
+            Assert.Equal(2, host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).curPlayersCount);
         }
     }
 
     [Fact]
-    public void TheWaitingRoomKeepsTheMastersActionsKicksAndLeaves()
+    public void InTheWaitingRoomAVoteOrTheMasterKicksAndTheKickedPlayerIsBackInTheLobby()
     {
         using (Host host = new Host("rooms-host3", "Boss", 2, "pw3"))
         {
-            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest3", "Member");
-            ClickRoom(lobby, host.roomID);
-            ((Panel_Input_Alert)Alert()).text = "pw3";
-            Alert().onOK();
-            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
-            Engine.RunFrames(5);
-            Scene_Game game = Scene_Game.Get();
+            Scene_Game game = JoinLockedRoom("rooms-guest3", "Member", host.roomID, "pw3");
             long me = GameManager.Get().myPlayer.id;
             using (Host second = new Host("rooms-second3", "Second", host.roomID, "pw3"))
             using (Host third = new Host("rooms-third3", "Third", host.roomID, "pw3"))
@@ -98,29 +110,56 @@ public class RoomTests
                 Assert.True(Engine.RunUntil(() => ServerRoomByID(host.roomID).mutes.ContainsKey(me), 300), "the mute did not reach the server");
                 Assert.Contains(host.playerID, ServerRoomByID(host.roomID).mutes[me]);
 
-                // A kick vote: the game answers yes (custom event 15) and the third player is kicked.
+                // A kick vote: the game answers yes (KickVoteAnswer, custom event 15) and the third player is kicked.
                 second.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = third.playerID });
                 Assert.True(Engine.RunUntil(() => Alert() != null && Alert().messageLabel.text.Contains("wants to kick Third"), 300), "no kick vote");
                 Alert().onOK();
                 Assert.True(Engine.RunUntil(() => third.game.Got(Packet.Type.KICK_PLAYER), 300), "the vote did not kick");
                 Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 3, 300), "the kicked player stayed");
 
+                // The master of the locked room kicks the game: KICK_PLAYER, the lobby and KickedByRoom.
+                host.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = me });
+                Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && Shows(LocalizerUtility.Localized("KickedByRoom")), 3000), "not kicked to the lobby");
+                Assert.Equal(new[] { host.playerID, second.playerID }, ServerRoomByID(host.roomID).players);
+            }
+        }
+    }
+
+    [Fact]
+    public void TheMasterPassesOnAndTheNewMasterSetsTheRoomKicksAndLeaves()
+    {
+        using (Host host = new Host("rooms-host4", "Founder", 2, "pw4"))
+        {
+            Scene_Game game = JoinLockedRoom("rooms-guest4", "Heir", host.roomID, "pw4");
+            long me = GameManager.Get().myPlayer.id;
+            using (Host second = new Host("rooms-second4", "Other", host.roomID, "pw4"))
+            {
                 // The master leaves: the master passes to the next player, the game.
                 host.game.Send(Packet.Type.LEAVE_ROOM, new LeaveRoom());
-                Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.masterPlayerID == me, 300), "the master did not pass");
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.masterPlayerID == me
+                    && GameManager.Get().room.playerList.Count == 2, 300), "the master did not pass");
 
-                // The master's settings: rounds, observation; the master kicks; the room goes public.
+                // The master's settings: map and rounds, the custom settings; the master watches (CHANGE_PLAYER_MODE)
+                // and allows no more observers.
                 Panel_GameSetting setting = Field<Panel_GameSetting>(game, "_gameSettingPanel");
                 setting.Show();
                 Field<UIPopupList>(setting, "_roundList").value = "5 " + LocalizerUtility.Localized("Round");
                 setting.OnClickOk();
                 Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.maxRound == 5, 300), "the rounds were not set");
+                game.OnClickCustomSetting();
+                game.customSettingPanel.customMaxPlayers.value = "4" + LocalizerUtility.Localized("People");
+                game.customSettingPanel.OnClickSave();
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.customMaxPlayers == 4 && GameManager.Get().room.troom.maxPlayers == 4, 300), "the custom settings were not set");
+                game.observationPanel.OnClickToObserve();
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.observerList.Any(p => p.id == me), 300), "the master did not observe");
                 game.observationPanel.OnClickToggleAllowObservation();
                 Assert.True(Engine.RunUntil(() => !GameManager.Get().room.troom.allowObservation, 300), "observation stayed allowed");
+
+                // The master kicks (OnClickPlayerKick) and makes the room public.
                 game.OnClickPlayerKick(GameManager.Get().room.playerList.FindIndex(p => p.id == second.playerID));
                 Alert().onOK();
                 Assert.True(Engine.RunUntil(() => second.game.Got(Packet.Type.KICK_PLAYER), 300), "the master did not kick");
-                Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 1, 300), "the kicked player stayed");
+                Assert.True(Engine.RunUntil(() => !GameManager.Get().room.playerList.Any(p => p.id == second.playerID), 300), "the kicked player stayed");
                 game.OnClickMakePublic();
                 Assert.True(Engine.RunUntil(() => string.IsNullOrEmpty(GameManager.Get().room.troom.secret), 300), "the room stayed locked");
             }
@@ -129,22 +168,6 @@ public class RoomTests
             game.OnClickLeaveRoom();
             Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
             Assert.Null(ServerRoomByID(host.roomID));
-        }
-    }
-
-    [Fact]
-    public void AKickedPlayerIsBackInTheLobbyWithKickedByRoom()
-    {
-        using (Host host = new Host("rooms-host4", "Chief", 2, "pw4"))
-        {
-            Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest4", "Kicked");
-            ClickRoom(lobby, host.roomID);
-            ((Panel_Input_Alert)Alert()).text = "pw4";
-            Alert().onOK();
-            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
-            host.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = GameManager.Get().myPlayer.id });
-            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && Alert() != null
-                && Alert().messageLabel.text == LocalizerUtility.Localized("KickedByRoom"), 3000), "not kicked to the lobby");
         }
     }
 
@@ -181,8 +204,7 @@ public class RoomTests
 
         private TestClient EnterGamePort(long room, int port, string token)
         {
-            TestClient client = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic,
-                null, new object[] { port }, null);
+            TestClient client = GamePort(port);
             client.playerID = lobby.playerID;
             client.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = lobby.playerID, roomID = room, token = token });
             Assert.Equal(0, client.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
@@ -194,6 +216,23 @@ public class RoomTests
             game.Dispose();
             lobby.Dispose();
         }
+    }
+
+    // A connection to the game port (TestClient's framing; its constructor takes the port).
+    private static TestClient GamePort(int port)
+    {
+        return (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { port }, null);
+    }
+
+    // The game logs in and joins the locked room through the list and the password.
+    private static Scene_Game JoinLockedRoom(string userID, string name, long roomID, string password)
+    {
+        ClickRoom(GameWorld.LoginToLobby(userID, name), roomID);
+        ((Panel_Input_Alert)Alert()).text = password;
+        Alert().onOK();
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+        Engine.RunFrames(5);
+        return Scene_Game.Get();
     }
 
     // The room list's cell of that room, clicked (the lobby asks the server for the list first); a new player
@@ -213,6 +252,12 @@ public class RoomTests
     private static Panel_Alert Alert()
     {
         return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+    }
+
+    // The public join panel's cells now shown.
+    private static System.Collections.Generic.List<PublicJoinCell> JoinCells(Scene_Lobby lobby)
+    {
+        return Field<System.Collections.Generic.List<PublicJoinCell>>(lobby.publicJoinPanel, "nowCells");
     }
 
     // Whether the alert or popup on top shows that message.

@@ -119,7 +119,7 @@ public partial class PacketHandlers
         else
         {
             room = channel.rooms.Find(r => r.id == request.roomID);
-            bool invited = request.joinByInvite && room != null && room.tokens.ContainsKey(player.id);
+            bool invited = request.joinByInvite && room != null && room.invited.Contains(player.id);
             if (room == null)
             {
                 result.status = NO_ROOM;
@@ -235,6 +235,7 @@ public partial class PacketHandlers
         }
         room.tokens.Remove(player.id);
         connection.player = player;
+        connection.roomID = room.id;
 
         JoinRoomResult result = new JoinRoomResult();
         result.status = SUCCESS;
@@ -256,10 +257,14 @@ public partial class PacketHandlers
         }
     }
 
-    // The game connection closed: its player is out of the room. The lobby connection closed: out of the room too.
+    // The game connection closed: its player is out of its room (unless already in another). The lobby
+    // connection closed: out of any room too.
     private void LeaveRoomOnClose(Connection connection)
     {
-        LeaveRoom(connection.player);
+        if (!connection.game || connection.player.roomID == connection.roomID)
+        {
+            LeaveRoom(connection.player);
+        }
     }
 
     // Out of the room; the master passes to the next player, an empty room is gone; the others see UNIT_LEFT

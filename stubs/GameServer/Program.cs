@@ -74,8 +74,9 @@ public class Connection
     public byte[] sessionKey;
     public ServerState.PlayerData player;
     public long lastClientTime;
-    // A connection to the game port: its player (set by LOGIN_GAME) is in a room, not in the lobby.
+    // A connection to the game port: its player (set by LOGIN_GAME) is in that room, not in the lobby.
     public bool game;
+    public long roomID = -1;
 
     public Connection(TcpClient client, PacketHandlers handlers)
     {

@@ -82,6 +82,7 @@ public class ServerState
         public long kickVoteTarget = -1;
         public Dictionary<long, bool> kickVotes = new Dictionary<long, bool>();
         public Dictionary<long, HashSet<long>> mutes = new Dictionary<long, HashSet<long>>();   // who blocks whose chat
+        public List<long> invited = new List<long>();   // invited players enter without the password (C2S_SEND_INVITE_ROOM adds them)
     }
 
     public class Notice
