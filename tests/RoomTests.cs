@@ -40,7 +40,7 @@ public class RoomTests
     }
 
     [Fact]
-    public void QuickJoinAndModeInfoFindThePublicRoomOfTheMode()
+    public void QuickJoinModeInfoAndAFollowFindThePublicRoom()
     {
         using (Host host = new Host("rooms-host1", "Opener", 2, null))
         {
@@ -61,6 +61,13 @@ public class RoomTests
             Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the mode info did not load the room");
             Assert.Equal(host.roomID, ServerRoom(GameManager.Get().myPlayer.id).id);
             Assert.Equal(2, GameManager.Get().room.playerList.Count);
+
+            // A saved follow (what the "move to room" alert dispatches): the lobby's CheckFollowRoom joins it.
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+            GameManager.Get().dispatchEvent(new GameEvent(GameEventType.FOLLOW_ROOM, new FollowRoom(GameManager.Get().channel.serverID, host.roomID, 2, false)));
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the follow did not load the room");
+            Assert.Equal(host.roomID, ServerRoom(GameManager.Get().myPlayer.id).id);
         }
     }
 

@@ -59,6 +59,11 @@ public partial class PacketHandlers
             result.status = INVALID_INPUT;
             result.message = "Please enter a room name.";
         }
+        else if (channel.type == Constants.ChannelType.PLAZA)
+        {
+            result.status = INVALID_INPUT;
+            result.message = "Rooms cannot be made in the plaza channel.";
+        }
         else if (!channel.modes.Contains(request.mode))
         {
             result.status = INVALID_INPUT;

@@ -121,9 +121,10 @@ public class Connection
         }
     }
 
+    // Ends the connection after what was sent (its read loop then ends and closes it).
     public void Close()
     {
-        _client.Close();
+        _client.Client.Shutdown(SocketShutdown.Both);
     }
 
     public void Send(Packet packet)
