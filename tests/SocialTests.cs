@@ -54,55 +54,45 @@ public class SocialTests
     }
 
     [Fact]
-    public void FriendIsFollowedToTheirRoomAndInvitedToMine()
+    public void FriendIsFollowedIntoTheirRoomAndInvitedBackToIt()
     {
         using (TestClient ryo = TestClient.Login("social-follow2", "pw", "SocialRyo"))
+        using (TestClient aoi = TestClient.Login("social-follow3", "pw", "SocialAoi"))
         {
-            ServerState.PlayerData mika = Player("social-follow1", "SocialMika");
-            ServerState.PlayerData ryoData = Program.State.players[ryo.playerID];
             lock (Program.State)
             {
-                PutInRoom(mika, 91301, "Mika's room");
-                PutInRoom(ryoData, 91302, "Ryo's room");
+                Program.State.players[aoi.playerID].refuseInviteRoom = true;
             }
             GameWorld.LoginToLobby("social-follow1", "SocialMika");
-            ryo.Send(Packet.Type.ADD_FRIEND, new AddFriend { name = "SocialMika" });
-            Assert.Equal(0, ryo.WaitFor<AddFriendResult>(Packet.Type.ADD_FRIEND_RESULT).status);
+            foreach (TestClient friend in new[] { ryo, aoi })
+            {
+                friend.Send(Packet.Type.ADD_FRIEND, new AddFriend { name = "SocialMika" });
+                Assert.Equal(0, friend.WaitFor<AddFriendResult>(Packet.Type.ADD_FRIEND_RESULT).status);
+            }
+            ryo.Send(Packet.Type.CREATE_ROOM, new CreateRoom { mode = 2, name = "Ryo's room", playerLimit = 8 });
+            long roomID = ryo.WaitFor<CreateRoomResult>(Packet.Type.CREATE_ROOM_RESULT).roomID;
 
             Scene_Lobby.Get().OnClickFriend();
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<Scene_Friend>() != null && !Object.FindObjectOfType<Scene_Friend>().isLoading(), 300));
-            Object.FindObjectOfType<Scene_Friend>().OnFriendRequestListMenu();
-            Object.FindObjectsOfType<FriendRequestCell>().Single().OnAccept();
+            Scene_Friend scene = Object.FindObjectOfType<Scene_Friend>();
+            scene.OnFriendRequestListMenu();
+            Object.FindObjectsOfType<FriendRequestCell>().First(c => c.name.text.Contains("SocialRyo")).OnAccept();
             Assert.True(AlertShown("SocialRyo is now your friend."));
-            Object.FindObjectOfType<Scene_Friend>().OnFriendListMenu();
-            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendMemberCell>().Length == 1, 300));
-            Object.FindObjectOfType<FriendMemberCell>().OnInfo();
-            Object.FindObjectOfType<Scene_Friend>().OnClickFollowFriend();
-            Assert.True(Engine.RunUntil(() => GameManager.Get().savedFollowRoom != null, 300), "the friend's room did not come");
-            Assert.Equal(91302, GameManager.Get().savedFollowRoom.roomID);
-            Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Lobby", 300));
-            Engine.RunFrames(10);
+            Object.FindObjectsOfType<FriendRequestCell>().Single().OnAccept();
+            Assert.True(AlertShown("SocialAoi is now your friend."));
+            scene.OnFriendListMenu();
+            Object.FindObjectsOfType<FriendMemberCell>().First(c => c.name.text.Contains("SocialRyo")).OnInfo();
+            scene.OnClickFollowFriend();
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the follow did not load the friend's room");
+            Assert.Equal(roomID, Program.State.players[GameManager.Get().myPlayer.id].roomID);
 
-            GameManager.Get().showCustomAlert("Panel_FriendInvite", string.Empty, null, Panel_Alert.ButtonType.NONE, null, null, false);
-            Engine.RunFrames(1);
-            FriendInviteCell cell = Object.FindObjectsOfType<FriendInviteCell>().Single();
-            Assert.Equal("SocialRyo", cell.name.text);
-            UICamera.Click(cell.button.gameObject);
-            cell.onInvite();
-            Alert alert = ryo.WaitFor<Alert>(Packet.Type.ALERT);
-            Assert.Equal(91301, alert.param2);
+            ryo.Send(Packet.Type.LEAVE_ROOM, new LeaveRoom());
+            Assert.True(Engine.RunUntil(() => Program.State.players[ryo.playerID].roomID == -1, 300));
+            Assert.True(InviteFromTheRoom("SocialAoi"));
+            Assert.True(AlertShown("SocialAoi does not accept room invitations."));
+            Assert.True(InviteFromTheRoom("SocialRyo"));
             Assert.True(AlertShown("You invited SocialRyo."));
-
-            lock (Program.State)
-            {
-                ryoData.refuseInviteRoom = true;
-            }
-            GameManager.Get().showCustomAlert("Panel_FriendInvite", string.Empty, null, Panel_Alert.ButtonType.NONE, null, null, false);
-            Engine.RunFrames(1);
-            cell = Object.FindObjectsOfType<FriendInviteCell>().Single();
-            UICamera.Click(cell.button.gameObject);
-            cell.onInvite();
-            Assert.True(AlertShown("SocialRyo does not accept room invitations."));
+            Assert.Equal(roomID, ryo.WaitFor<Alert>(Packet.Type.ALERT, a => a.type == 3).param2);
         }
     }
 
@@ -264,21 +254,18 @@ public class SocialTests
         }
     }
 
-    // Stands in for the rooms' job: the player is in a room of the channel.
-    private static void PutInRoom(ServerState.PlayerData player, long roomID, string name)
+    // The room's friend invite (Scene_Game.OnClickFriendInvite): a click on that friend's invite button.
+    private static bool InviteFromTheRoom(string name)
     {
-        ServerState.Channel channel = Program.State.channels[0];
-        ServerState.Room room = channel.rooms.Find(r => r.id == roomID);
-        if (room == null)
+        Scene_Game.Get().OnClickFriendInvite();
+        Engine.RunFrames(1);
+        FriendInviteCell cell = Object.FindObjectsOfType<FriendInviteCell>().FirstOrDefault(c => c.name.text == name);
+        if (cell == null || !UICamera.Click(cell.button.gameObject))
         {
-            room = new ServerState.Room { id = roomID, name = name, mode = (int)Constants.ModeID.INFECTION, maxPlayers = 8 };
-            channel.rooms.Add(room);
+            return false;
         }
-        if (!room.players.Contains(player.id))
-        {
-            room.players.Add(player.id);
-        }
-        player.roomID = roomID;
+        cell.onInvite();
+        return true;
     }
 
     // Answers the question on top (an input alert takes the text) with yes.

@@ -304,7 +304,7 @@ public partial class PacketHandlers
         return channel.rooms.Find(r => r.id == player.roomID);
     }
 
-    // Invites a friend to the player's room: an ALERT that follows the room when the friend says yes.
+    // Invites a friend to the player's room: an ALERT whose yes follows the room.
     private void HandleSendInviteRoom(Connection connection, SendInviteRoom request)
     {
         if (connection.player == null)
@@ -344,6 +344,11 @@ public partial class PacketHandlers
         }
         else
         {
+            // The invited friend enters without the room's password (the rooms' JOIN_ROOM).
+            if (!room.invited.Contains(target.id))
+            {
+                room.invited.Add(target.id);
+            }
             Alert alert = new Alert();
             alert.type = ALERT_ROOM_INVITE;
             alert.text = me.name + " invites you to the room " + room.name + ".";
