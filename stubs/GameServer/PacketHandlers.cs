@@ -368,6 +368,7 @@ public partial class PacketHandlers
                 result.notices.Add(tnotice);
             }
             result.dayContinued = account.player.dayContinued;
+            AddMailLoginValues(account.player, result);
         }
         Console.WriteLine("LOGIN " + userID + ": " + result.status);
         connection.Send(Packet.Type.LOGIN_RESULT, result);

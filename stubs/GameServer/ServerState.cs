@@ -42,6 +42,25 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // Mail and lobby events: a name the server marks bad (the player must rename at login), the
+        // couple (0: none), the cube whose skin is still to pick (REQ_CUBESKIN_SELECT sets
+        // pickedItemID), entries per lobby event (event type -> count per set), Valentine minerals and
+        // the Valentine reward steps already given.
+        public bool badName;
+        public long coupleID;
+        public TCubeSave cubeSave;
+        public Dictionary<int, int[]> lobbyEventEntries = new Dictionary<int, int[]>();
+        public int valentineMinerals;
+        public int valentineRewards;
+    }
+
+    // Mail: a coupon the server knows (its code, the item it gives once to each player, who used it).
+    public class Coupon
+    {
+        public string code;
+        public int itemID;
+        public int count;
+        public List<long> usedBy = new List<long>();
     }
 
     public class Channel
@@ -91,6 +110,13 @@ public class ServerState
     private long _nextItemID = 1;
     private int _nextGuest = 1;
 
+    // Mail and lobby events: the coupons (and the anniversary password) the server knows, the Halloween
+    // raid boss's hit points, the next post's ID.
+    public readonly Dictionary<string, Coupon> coupons = new Dictionary<string, Coupon>(StringComparer.OrdinalIgnoreCase);
+    public int halloweenBossMaxHP = 1000000;
+    public int halloweenBossHP = 1000000;
+    private int _nextPostID = 1;
+
     public ServerState(int tcpPort, int httpPort)
     {
         this.tcpPort = tcpPort;
@@ -123,6 +149,24 @@ public class ServerState
         image.text = "Notice image";
         image.imageFile = "notice_1.png";
         notices.Add(image);
+
+        AddCoupon("WELCOME2026", Constants.ItemID.MINERAL, 30);
+        AddCoupon("HAPPY4TH", 5024, 3);
+    }
+
+    // Mail: a coupon that gives count of the item once to each player.
+    public void AddCoupon(string code, int itemID, int count)
+    {
+        Coupon coupon = new Coupon();
+        coupon.code = code;
+        coupon.itemID = itemID;
+        coupon.count = count;
+        coupons[code] = coupon;
+    }
+
+    public int NewPostID()
+    {
+        return _nextPostID++;
     }
 
     public Account FindAccount(int accountType, string userID)
@@ -180,6 +224,7 @@ public class ServerState
         player.level = START_LEVEL;
         player.gameMoney = START_GAME_MONEY;
         AddItem(player, Constants.ItemID.MINERAL, START_MINERALS);
+        AddWelcomePosts(player);
         players[player.id] = player;
 
         Account account = new Account();
@@ -269,6 +314,8 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
+        PlayerData couple;
+        pub.coupleName = players.TryGetValue(player.coupleID, out couple) ? couple.name : string.Empty;
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -322,5 +369,109 @@ public class ServerState
     public string NoticeImageUrl(Notice notice)
     {
         return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, notice.imageFile);
+    }
+
+    // Mail and lobby events: an item of the game's table (Data/Items.xml, read with the game's own
+    // Utility.LoadResource) as the server needs it.
+    public class TableItem
+    {
+        public int id;
+        public string name;
+        public string type;
+        public int unitID;
+        public int price;
+        public int cashPrice;
+        public bool countable;
+    }
+
+    private static List<TableItem> _itemTable;
+
+    public static List<TableItem> ItemTable()
+    {
+        if (_itemTable == null)
+        {
+            List<TableItem> table = new List<TableItem>();
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.LoadXml(Utility.LoadResource<string>("Data/Items.xml"));
+            foreach (System.Xml.XmlNode node in doc.SelectNodes("//Item"))
+            {
+                TableItem item = new TableItem();
+                item.id = int.Parse(node.Attributes["ID"].Value);
+                item.name = Utility.GetChildText(node, "Name", string.Empty);
+                item.type = Utility.GetChildText(node, "Type", string.Empty);
+                item.unitID = int.Parse(Utility.GetChildText(node, "UnitID", "-1"));
+                item.price = int.Parse(Utility.GetChildText(node, "Price", "0"));
+                item.cashPrice = int.Parse(Utility.GetChildText(node, "CashPrice", "0"));
+                item.countable = Utility.GetChildText(node, "Countable", "false") == "true";
+                table.Add(item);
+            }
+            _itemTable = table;
+        }
+        return _itemTable;
+    }
+
+    public static TableItem FindTableItem(int id)
+    {
+        return ItemTable().Find(item => item.id == id);
+    }
+
+    // Mail: gives an item: a countable one by count, any other for count days (one more use of the
+    // same kind adds to it).
+    public void GiveItem(PlayerData player, int dataID, int count)
+    {
+        TableItem tableItem = FindTableItem(dataID);
+        bool countable = tableItem == null || tableItem.countable;
+        AddItem(player, dataID, countable ? count : 1);
+        TItem item = player.items.Find(i => i.dataID == dataID);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        long until = Math.Max(item.untilAt, now);
+        item.untilAt = countable ? Math.Max(until, now + 365L * 24 * 3600) : until + count * 24L * 3600;
+    }
+
+    // Mail: the posts a new player finds in the post box, one of each type the post box cell
+    // dispatches on (PostBoxCellType): gold, an item, an awesome pack (a skin for days), a name tag, a
+    // cube of three skins to pick from and, when another single player exists, that one's confession.
+    private void AddWelcomePosts(PlayerData player)
+    {
+        List<TableItem> skins = ItemTable().FindAll(item => item.unitID > 0);
+        AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! 500 gold for you.", 500, 0, 0);
+        AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! Minerals for you.", 0, Constants.ItemID.MINERAL, 5);
+        if (skins.Count > 0)
+        {
+            AddPost(player, (int)PostBoxCellType.AWESOME_PACK, "An awesome pack for you.", 0, skins[skins.Count - 1].id, 30);
+        }
+        AddPost(player, (int)PostBoxCellType.NAME_TAG, "A name tag for you.", 0, Constants.ItemID.ITEM_NICK_COLORING, 30);
+        if (skins.Count >= 3)
+        {
+            AddPost(player, (int)PostBoxCellType.AWESOME_CUBE, "An awesome cube: pick one of three skins.", 0, -1, 0);
+        }
+        PlayerData from = null;
+        foreach (PlayerData other in players.Values)
+        {
+            if (other.coupleID == 0 && (from == null || other.id > from.id))
+            {
+                from = other;
+            }
+        }
+        if (from != null)
+        {
+            TPost confession = AddPost(player, (int)PostBoxCellType.COUPLE_CONFESSION, from.name + " confesses to you.", 0, 0, 0);
+            confession.fromPlayerID = from.id;
+            confession.fromPlayerName = from.name;
+        }
+    }
+
+    public TPost AddPost(PlayerData player, int type, string message, int gold, int itemID, int itemCount)
+    {
+        TPost post = new TPost();
+        post.postID = NewPostID();
+        post.type = type;
+        post.message = message;
+        post.gold = gold;
+        post.itemID = itemID;
+        post.itemCount = itemCount;
+        post.untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30L * 24 * 3600;
+        player.posts.Add(post);
+        return post;
     }
 }
