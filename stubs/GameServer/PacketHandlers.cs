@@ -369,6 +369,7 @@ public partial class PacketHandlers
             }
             result.dayContinued = account.player.dayContinued;
             AddMailLoginValues(account.player, result);
+            _state.AddRankingSettings(result);
         }
         Console.WriteLine("LOGIN " + userID + ": " + result.status);
         connection.Send(Packet.Type.LOGIN_RESULT, result);
