@@ -42,6 +42,30 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // Chat and settings (PacketHandlers.Chat.cs): the whisper options (WhisperBlockManager.Option
+        // flags), the players whose whispers this one blocks, the rooms this one reported.
+        public int whisperOptionFlag;
+        public List<long> whisperBlocked = new List<long>();
+        public List<long> reportedRooms = new List<long>();
+    }
+
+    // Chat and room reports (PacketHandlers.Chat.cs), kept for the operators.
+    public class ChatReportEntry
+    {
+        public long reporterID;
+        public long reportedID;
+        public int reason;
+        public string comment;
+        public List<TChatReport> chats = new List<TChatReport>();
+    }
+
+    public class RoomReportEntry
+    {
+        public long reporterID;
+        public long roomID;
+        public string roomName;
+        public int reason;
+        public string comment;
     }
 
     public class Channel
@@ -86,6 +110,9 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // Chat and room reports (PacketHandlers.Chat.cs).
+    public readonly List<ChatReportEntry> chatReports = new List<ChatReportEntry>();
+    public readonly List<RoomReportEntry> roomReports = new List<RoomReportEntry>();
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;

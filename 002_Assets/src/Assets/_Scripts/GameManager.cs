@@ -750,6 +750,7 @@ public class GameManager : EventDispatcher
 		
 		myPlayer = new MyPlayer();
 		myPlayer.HandleLoginResult(loginResult);
+		WhisperBlockManager.@get().LoadOptions();
 
 		if(pushToken != null)
 			handlePushToken(pushToken);

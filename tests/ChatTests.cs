@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using sylefen;
+using UnityEngine;
+using Xunit;
+
+// Chat, whisper block, reports and the settings scene, from the live lobby against the server stand-in;
+// the second player is a TestClient.
+public class ChatTests
+{
+    private static ChattingManager Chat
+    {
+        get { return ChattingManager.Get(); }
+    }
+
+    // Types into one of the chat's inputs (a blank child named after its field) as a player types.
+    private static void TypeChat(string field, string text)
+    {
+        Chat.transform.Find(field).GetComponent<UIInput>().value = text;
+    }
+
+    // Whether a line of the chat window shows that text.
+    private static bool ChatShows(string text)
+    {
+        return Chat.ingameChatDefault.table.GetComponentsInChildren<UILabel>().Any(l => l.text.Contains(text));
+    }
+
+    // The click on the chat's mode button that shows that mode.
+    private static void SelectMode(ChattingManager.Type type)
+    {
+        UnityEngine.Object.FindObjectsOfType<ChattingModeSelectButton>()
+            .First(b => b.transform.Find("_label").GetComponent<UILabel>().text == ChattingManager.GetTypeText(type))
+            .OnSelectBtn();
+    }
+
+    [Fact]
+    public void TwoPlayersSeeEachOthersChatAndWhispers()
+    {
+        GameWorld.LoginToLobby("chat-ann", "ChatAnn");
+        using (TestClient bob = TestClient.Login("chat-bob", "pw-bob", "ChatBob"))
+        {
+            // Ann's line in the lobby channel reaches Bob; Bob's reaches Ann's chat.
+            Assert.Equal(ChattingManager.Type.Room, Chat.chattingMode);
+            TypeChat("_input", "hello from Ann");
+            Chat.OnSubmitChatting();
+            Say got = bob.WaitFor<Say>(Packet.Type.SAY, s => s.text == "hello from Ann");
+            Assert.Equal("ChatAnn", got.unitName);
+
+            Say line = new Say();
+            line.type = (int)ChattingManager.Type.Room;
+            line.text = "hi Ann, Bob here";
+            bob.Send(Packet.Type.SAY, line);
+            Assert.True(Engine.RunUntil(() => ChatShows("hi Ann, Bob here"), 300), "Bob's line did not show");
+            Assert.Equal("ChatBob", GameManager.Get().chatObjects.ToList().Last().Name);
+
+            // A whisper reaches the named player only; one to nobody gets the server's refusal.
+            SelectMode(ChattingManager.Type.Whisper);
+            TypeChat("_inputWhisperNick", "ChatBob");
+            TypeChat("_inputWhisper", "psst Bob");
+            Chat.OnSubmitWhisper();
+            Assert.Equal("From ChatAnn: psst Bob", bob.WaitFor<Say>(Packet.Type.SAY, s => s.type == 5).text);
+            Assert.True(Engine.RunUntil(() => ChatShows("To ChatBob: psst Bob"), 300));
+
+            TypeChat("_inputWhisperNick", "Nobody");
+            TypeChat("_inputWhisper", "anyone there?");
+            Chat.OnSubmitWhisper();
+            Assert.True(Engine.RunUntil(() => ChatShows("No player named Nobody is online."), 300), "no refusal");
+        }
+    }
+
+    [Fact]
+    public void MegaphoneCostsGasAndIsRefusedForWantOfIt()
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            if (Program.State.FindAccount(0, "chat-mega") == null)
+            {
+                Program.State.CreateAccount(0, "chat-mega", "pw-chat-mega", "ChatMega", "chat-mega@example.com", "device");
+            }
+            Program.State.FindAccount(0, "chat-mega").player.cashMoney = 5;      // one megaphone (GameData MegaPhonePrice)
+        }
+        GameWorld.LoginToLobby("chat-mega", "ChatMega");
+        using (TestClient listener = TestClient.Login("chat-ear", "pw-ear", "ChatEar"))
+        {
+            SelectMode(ChattingManager.Type.Megaphone);
+            Assert.True(ChatShows(string.Format(LocalizerUtility.Localized("Chatting_Megaphone_LeftGas"), 5)));
+            TypeChat("_input", "big news");
+            Chat.OnSubmitChatting();
+            Chat.transform.Find("_megaphoneWarnAlert").GetComponent<Panel_MegaphoneAlert>().OnClickUse();
+            Assert.Equal(3, listener.WaitFor<Say>(Packet.Type.SAY, s => s.text == "big news").type);
+            Assert.True(Engine.RunUntil(() => Chat.input.defaultText == LocalizerUtility.Localized("Chatting_Megaphone_NeedGas"), 300), "NeedGas not shown");
+            Assert.Equal(0, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+
+            TypeChat("_input", "more news");
+            Chat.OnSubmitChatting();
+            Chat.transform.Find("_megaphoneWarnAlert").GetComponent<Panel_MegaphoneAlert>().OnClickUse();
+            Assert.True(Engine.RunUntil(() => ChatShows("Not enough gas"), 300), "no refusal");
+            Assert.False(listener.Got(Packet.Type.SAY));
+            Assert.Equal(0, Program.State.FindAccount(0, "chat-mega").player.cashMoney);
+        }
+    }
+}
