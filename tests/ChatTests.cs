@@ -100,4 +100,53 @@ public class ChatTests
             Assert.Equal(0, Program.State.FindAccount(0, "chat-mega").player.cashMoney);
         }
     }
+
+    // The alert on top that shows that message, or null.
+    private static Panel_Alert Alert(string message)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.enabled && a.messageLabel.text == message);
+    }
+
+    [Fact]
+    public void ChatLineAndRoomAreReportedOnce()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("chat-judge", "ChatJudge");
+        ServerState.Room room = new ServerState.Room();
+        using (TestClient rude = TestClient.Login("chat-rude", "pw-rude", "ChatRude"))
+        {
+            Say line = new Say();
+            line.type = (int)ChattingManager.Type.Room;
+            line.text = "rude words";
+            rude.Send(Packet.Type.SAY, line);
+            Assert.True(Engine.RunUntil(() => ChatShows("rude words"), 300));
+
+            // The stand-in's scene holds its panels open: the report panel is closed first.
+            lobby.reportPanel.OnClickCancel();
+            lobby.reportPanel.ShowChatReport();
+            lobby.reportPanel.OnClickOk();
+            Alert(LocalizerUtility.Localized("Report_Agreement")).onOK();
+            Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("Report_Success")) != null, 300), "chat report not answered");
+            Assert.Equal(rude.playerID, Program.State.chatReports.Last().reportedID);
+
+            // A room of the channel, as a room cell hands it to the report panel.
+            lock (Program.State)
+            {
+                room.id = 9120;
+                room.name = "Rude room";
+                room.masterName = "ChatRude";
+                Program.State.channels[0].rooms.Add(room);
+            }
+            lobby.reportPanel.SetRoomInfo(room.id, room.name, room.masterName);
+            lobby.reportPanel.ShowRoomReport();
+            lobby.reportPanel.OnClickOk();
+            Alert(LocalizerUtility.Localized("Report_Room_Agreement")).onOK();
+            Assert.True(Engine.RunUntil(() => Program.State.roomReports.Any(r => r.roomID == room.id), 300), "room report not sent");
+            lobby.reportPanel.ShowRoomReport();
+            Assert.NotNull(Alert(LocalizerUtility.Localized("Report_Already")));
+        }
+        lock (Program.State)
+        {
+            Program.State.channels[0].rooms.Remove(room);
+        }
+    }
 }

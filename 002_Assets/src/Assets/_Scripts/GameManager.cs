@@ -393,7 +393,7 @@ public class GameManager : EventDispatcher
 		}
 	}
 	
-	private int _chatReportCount = 10;
+	private int _chatReportCount = 0;
 	public int ChatReportCount
 	{
 		get {
