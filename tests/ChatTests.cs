@@ -149,4 +149,66 @@ public class ChatTests
             Program.State.channels[0].rooms.Remove(room);
         }
     }
+
+    // Opens the settings scene from the lobby's settings button.
+    private static Scene_Setting OpenSettings()
+    {
+        Scene_Lobby.Get().onClickSetting();
+        Assert.True(Engine.RunUntil(() => Scene_Setting.Get() != null, 600), "the settings scene did not load");
+        Engine.RunFrames(5);
+        return Scene_Setting.Get();
+    }
+
+    // The rows of the whisper block list: name and level as they show.
+    private static string[] BlockRows(Scene_Setting setting)
+    {
+        return setting.whisperBlockScrollView.GetComponentsInChildren<WhisperBlockCell>()
+            .Select(c => c.transform.Find("_name").GetComponent<UILabel>().text + " " + c.transform.Find("_level").GetComponent<UILabel>().text)
+            .ToArray();
+    }
+
+    [Fact]
+    public void BlockedPlayersWhispersDoNotArrive()
+    {
+        GameWorld.LoginToLobby("chat-quiet", "ChatQuiet");
+        using (TestClient pest = TestClient.Login("chat-pest", "pw-pest", "ChatPest"))
+        {
+            Scene_Setting setting = OpenSettings();
+            setting.OnClickWhisperBlock();
+            Assert.Empty(BlockRows(setting));
+            setting.OnBlockByNickName();
+            Panel_Input_Alert input = UnityEngine.Object.FindObjectsOfType<Panel_Input_Alert>().Last();
+            input.text = "ChatPest";
+            input.onOK();
+            Assert.True(Engine.RunUntil(() => BlockRows(setting).Length == 1, 300), "the block was not answered");
+            Assert.Equal("ChatPest Lv.1", BlockRows(setting)[0]);
+
+            Say whisper = new Say();
+            whisper.type = (int)ChattingManager.Type.Whisper;
+            whisper.targetName = "ChatQuiet";
+            whisper.text = "hey";
+            pest.Send(Packet.Type.SAY, whisper);
+            Assert.Equal("ChatQuiet does not accept your whispers.", pest.WaitFor<Say>(Packet.Type.SAY).text);
+            Assert.DoesNotContain(GameManager.Get().chatObjects.ToList(), c => c.Text.Contains("hey"));
+
+            // The block-any option goes to the server when the panel closes.
+            setting.OnBlockAnyWhisperOn();
+            setting.OnClickWhisperBlockClose();
+            Assert.True(Engine.RunUntil(() => Program.State.FindAccount(0, "chat-quiet").player.whisperOptionFlag == WhisperBlockManager.Option.ANY, 300));
+            setting.OnBlockAnyWhisperOff();
+            setting.OnClickWhisperBlockClose();
+            Assert.True(Engine.RunUntil(() => Program.State.FindAccount(0, "chat-quiet").player.whisperOptionFlag == 0, 300));
+
+            // The list comes back with the next login (LoadOptions), and a row's remove button unblocks.
+            GameWorld.LoginToLobby("chat-quiet", "ChatQuiet");
+            setting = OpenSettings();
+            setting.OnClickWhisperBlock();
+            Assert.Equal(new[] { "ChatPest Lv.1" }, BlockRows(setting));
+            setting.whisperBlockScrollView.GetComponentInChildren<WhisperBlockCell>().OnRemoveButton();
+            Assert.True(Engine.RunUntil(() => BlockRows(setting).Length == 0, 300), "the unblock was not answered");
+            pest.Send(Packet.Type.SAY, whisper);
+            Assert.Equal("To ChatQuiet: hey", pest.WaitFor<Say>(Packet.Type.SAY).text);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().chatObjects.ToList().Any(c => c.Text == "From ChatPest: hey"), 300));
+        }
+    }
 }
