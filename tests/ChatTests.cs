@@ -53,7 +53,9 @@ public class ChatTests
             Assert.True(Engine.RunUntil(() => ChatShows("hi Ann, Bob here"), 300), "Bob's line did not show");
             Assert.Equal("ChatBob", GameManager.Get().chatObjects.ToList().Last().Name);
 
-            // A whisper reaches the named player only; one to nobody gets the server's refusal.
+            // A whisper reaches the named player only; one to nobody gets the server's refusal. (The chat
+            // takes no whisper in the game's first 3 seconds: ChattingManager.SendWhisper.)
+            Engine.RunUntil(() => Time.time > 3.5f, 200);
             SelectMode(ChattingManager.Type.Whisper);
             TypeChat("_inputWhisperNick", "ChatBob");
             TypeChat("_inputWhisper", "psst Bob");
@@ -210,5 +212,153 @@ public class ChatTests
             Assert.Equal("To ChatQuiet: hey", pest.WaitFor<Say>(Packet.Type.SAY).text);
             Assert.True(Engine.RunUntil(() => GameManager.Get().chatObjects.ToList().Any(c => c.Text == "From ChatPest: hey"), 300));
         }
+    }
+
+    // The next start of the game with the settings kept (PlayerPrefs), logged in again through the
+    // login screen as the player does, and the notices closed.
+    private static void StartAgain(string userID)
+    {
+        GameWorld.BootToLogin(false);
+        GameWorld.Type("_panelZHLogin/_id", userID);
+        GameWorld.Type("_panelZHLogin/_password", "pw-" + userID);
+        GameWorld.Click("_panelZHLogin/_loginButton");
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && UnityEngine.Object.FindObjectOfType<Scene_Notice>() != null, 3000), "the lobby did not load");
+        Engine.RunFrames(10);
+        UnityEngine.Object.FindObjectOfType<Scene_Notice>().OnContinue();
+        Engine.RunFrames(10);
+    }
+
+    [Fact]
+    public void SoundTogglesAndControllerLayoutAreKeptForTheNextStart()
+    {
+        GameWorld.LoginToLobby("chat-pad", "ChatPad");
+        Scene_Setting setting = OpenSettings();
+        setting.transform.Find("_bgmSlider").GetComponent<UISlider>().value = 0.4f;
+        setting.ReleaseBgmSlider();
+        setting.OnFxMute();
+        setting.OnHitEffectOff();
+        setting.OnKeyboardChatOn();
+        Assert.Equal(0.4f, GameManager.Get().bgmVolume, 3);
+        Assert.False(GameManager.Get().fxEnabled);
+        Assert.Equal("btn_sound_p", setting.transform.Find("_fxMuteBtn").GetComponent<UISprite>().spriteName);
+        Assert.False(GameManager.Get().UseHitEffect);
+        Assert.True(GameManager.Get().KeyboardChat);
+
+        // The player drags the stick, enlarges the first skill button and confirms.
+        setting.OnClickControllerSetting();
+        Panel_ControllerSetting pad = setting.panel_controllerSetting;
+        pad.go[0].transform.localPosition = new Vector3(200f, 160f, 0f);
+        pad.OnReleaseController();
+        pad.OnEnlargeSkill0();
+        pad.OnClickConfirm();
+        Engine.RunFrames(5);
+
+        StartAgain("chat-pad");
+        setting = OpenSettings();
+        setting.OnClickControllerSetting();
+        pad = setting.panel_controllerSetting;
+        Assert.Equal(new Vector3(200f, 160f, 0f), pad.go[0].transform.localPosition);
+        Assert.Equal(1.4f, pad.sprite[1].transform.localScale.x, 3);
+        Assert.Equal(Panel_ControllerSetting.posDefault[2], pad.go[2].transform.localPosition);
+    }
+
+    [Fact]
+    public void ChatMacrosAreSavedWithoutBadWordsInTheOwnedSlots()
+    {
+        GameWorld.LoginToLobby("chat-macro", "ChatMacro");
+        Scene_Setting setting = OpenSettings();
+        setting.OnClickMacroSetting();
+        setting.chatMacroSlotName.value = "Greetings";
+        setting.chatMacros[0].value = "good game";
+        setting.OnClickSaveMacro();
+        Assert.Equal("Greetings", MacroManager.get().GetMacroName(0));
+        Assert.Equal("good game", MacroManager.get().GetMacroStrings(0)[0]);
+
+        setting.OnClickMacroSetting();
+        setting.chatMacros[1].value = "you shit";
+        setting.OnClickSaveMacro();
+        Assert.NotNull(Alert(LocalizerUtility.Localized("ContainBadword")));
+        Assert.NotEqual("you shit", MacroManager.get().GetMacroStrings(0)[1]);
+
+        // One slot is owned (chatMacroSlotLevel 0): the next one must be bought.
+        setting.OnClickNextMacroSlot();
+        Assert.NotNull(Alert(LocalizerUtility.Localized("NeedBuySlot")));
+    }
+
+    [Fact]
+    public void PrivacyTogglesAreKeptByTheServer()
+    {
+        GameWorld.LoginToLobby("chat-private", "ChatPrivate");
+        Scene_Setting setting = OpenSettings();
+        setting.OnInvitePushOff();
+        setting.OnFriendRequestAllowOff();
+        ServerState.PlayerData me = Program.State.FindAccount(0, "chat-private").player;
+        Assert.True(Engine.RunUntil(() => me.refuseInviteRoom && me.refuseAddFriend, 300), "the server did not keep the options");
+        Assert.False(setting.invitePushButton.Value);
+
+        setting.OnFriendRequestAllowOn();
+        Assert.True(Engine.RunUntil(() => !me.refuseAddFriend, 300));
+        Assert.True(me.refuseInviteRoom);
+    }
+
+    // The login screen came up and is done connecting (as GameWorld.BootToLogin waits for it).
+    private static void AtTheLogin()
+    {
+        Assert.True(Engine.RunUntil(() => Scene_Login.Get() != null, 600), "no way to the login");
+        Assert.True(Engine.RunUntil(() => GameWorld.Shown("_panelSNSLogin") && !GameWorld.Shown("_panelLoading"), 3000), "the login screen did not come up");
+    }
+
+    [Fact]
+    public void HighEndAsksForARestartThatGoesToTheLogin()
+    {
+        GameWorld.LoginToLobby("chat-highend", "ChatHighEnd");
+        GameManager.Get().HighEnd = false;      // a player who had turned the high-end graphics off
+        Scene_Setting setting = OpenSettings();
+        setting.OnHighEndOn();
+        Alert(LocalizerUtility.Localized("SetHighEndAlert")).onOK();
+        Assert.True(GameManager.Get().HighEnd);
+        Alert(LocalizerUtility.Localized("SetRestart")).onOK();
+        AtTheLogin();
+    }
+
+    [Fact]
+    public void PurchaseRestoreFindsNothingToRestore()
+    {
+        GameWorld.LoginToLobby("chat-restore", "ChatRestore");
+        OpenSettings().OnClickPurchaseRestoreButton();
+        Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("PurchaseRestore_Nothing")) != null, 300));
+    }
+
+    [Fact]
+    public void LinksOnlyLogAndLogOutGoesToTheLogin()
+    {
+        GameWorld.LoginToLobby("chat-leave", "ChatLeave");
+        Scene_Setting setting = OpenSettings();
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            setting.OnClickCafe();
+            setting.OnClickEmail();
+            setting.OpenEmailLink();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Equal(3, log.ToString().Split("Application.OpenURL: ").Length - 1);
+
+        // Each press first closes a panel left open (the stand-in's scene holds its panels open).
+        for (int i = 0; i < 10 && UnityEngine.Object.FindObjectOfType<Panel_Exit_Alert>() == null; i++)
+        {
+            setting.OnClickToLogin();
+            Engine.RunFrames(10);
+        }
+        UnityEngine.Object.FindObjectOfType<Panel_Exit_Alert>().onClickLogout();
+        // The closed connection is told (SocketDisconnected); its OK goes to the login.
+        Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("SocketDisconnected"), 300));
+        UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+        AtTheLogin();
     }
 }
