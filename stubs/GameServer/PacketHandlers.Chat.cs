@@ -1,6 +1,6 @@
 // Game server stand-in (the game's server is not rebuilt): chat, whisper block, reports and settings.
-// SAY goes back to every player it reaches: a room line to the players of the sender's room (in the lobby,
-// to the lobby channel's players outside rooms), a team line to the sender's room, a clan line to the
+// SAY goes back to every player it reaches: a room line to the players of the sender's room but those who
+// muted the sender (in the lobby, to the lobby channel's players outside rooms), a team line to the sender's room, a clan line to the
 // clan, a megaphone line (paid with gas, GameData's MegaPhonePrice) to the whole channel, a whisper to
 // the named player unless that player blocks it. A refusal comes back as a system line (SAY of type System).
 using System;
@@ -69,7 +69,7 @@ public partial class PacketHandlers
                 {
                     // In a room the line also shows over the sender's unit (units have the player's id).
                     say.unitID = sender.id;
-                    receivers = ChatReceivers(p => p.roomID == sender.roomID);
+                    receivers = ChatReceivers(p => p.roomID == sender.roomID && !ChatMuted(p, sender));
                 }
                 else if (request.type == SAY_ROOM)
                 {
@@ -122,7 +122,7 @@ public partial class PacketHandlers
         ServerState.PlayerData sender = connection.player;
         string name = targetName == null ? string.Empty : targetName.Trim();
         ServerState.PlayerData target = ChatFindPlayer(name);
-        Connection targetConnection = target == null ? null : FindConnection(target.id);
+        Connection targetConnection = target == null ? null : ChatReceivers(p => p == target).Find(c => true);
 
         if (targetConnection == null)
         {
@@ -192,13 +192,41 @@ public partial class PacketHandlers
         connection.Send(Packet.Type.PLAYER_UPDATED, updated);
     }
 
-    // The connections of the online players that match.
+    // One connection for each online player that matches: the game connection of the player's room while
+    // in one (both connections hand their packets to the same scene), else the lobby connection.
     private List<Connection> ChatReceivers(Func<ServerState.PlayerData, bool> match)
     {
+        List<Connection> receivers = new List<Connection>();
         lock (_connections)
         {
-            return _connections.FindAll(c => c.player != null && c.player.channelID != -1 && match(c.player));
+            foreach (Connection c in _connections)
+            {
+                if (c.player == null || c.player.channelID == -1 || !match(c.player))
+                {
+                    continue;
+                }
+                bool roomGame = c.game && c.roomID == c.player.roomID;
+                int i = receivers.FindIndex(r => r.player == c.player);
+                if (i < 0 && (!c.game || roomGame))
+                {
+                    receivers.Add(c);
+                }
+                else if (i >= 0 && roomGame)
+                {
+                    receivers[i] = c;
+                }
+            }
         }
+        return receivers;
+    }
+
+    // Whether the player muted the sender in their room (the room's chat block, CUSTOM_EVENT_MUTE).
+    private bool ChatMuted(ServerState.PlayerData receiver, ServerState.PlayerData sender)
+    {
+        ServerState.Channel channel = _state.GetChannel(receiver.channelID);
+        ServerState.Room room = channel == null ? null : channel.rooms.Find(r => r.id == receiver.roomID);
+        HashSet<long> muted;
+        return room != null && room.mutes.TryGetValue(receiver.id, out muted) && muted.Contains(sender.id);
     }
 
     private ServerState.PlayerData ChatFindPlayer(string name)
