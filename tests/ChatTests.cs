@@ -19,10 +19,11 @@ public class ChatTests
         Chat.transform.Find(field).GetComponent<UIInput>().value = text;
     }
 
-    // Whether a line of the chat window shows that text.
+    // Whether a line of the chat window (or its one-line view) shows that text.
     private static bool ChatShows(string text)
     {
-        return Chat.ingameChatDefault.table.GetComponentsInChildren<UILabel>().Any(l => l.text.Contains(text));
+        return Chat.ingameChatDefault.table.GetComponentsInChildren<UILabel>().Any(l => l.text.Contains(text))
+            || Chat.transform.Find("_lastChat").GetComponent<UILabel>().text.Contains(text);
     }
 
     // The click on the chat's mode button that shows that mode.
@@ -360,5 +361,47 @@ public class ChatTests
         Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("SocketDisconnected"), 300));
         UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
         AtTheLogin();
+    }
+
+    [Fact]
+    public void RoomChatReachesThePlayersOfTheRoomOnly()
+    {
+        // The game makes a room as a player does; a second player joins it on the game port.
+        Scene_Lobby lobby = GameWorld.LoginToLobby("chat-host", "ChatHost");
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(0));
+        lobby.createNameLabel.value = "Chat room";
+        lobby.OnPostCreateRoom();
+        UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "").onCancel();
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+        Engine.RunFrames(5);
+        long roomID = Program.State.players[GameManager.Get().myPlayer.id].roomID;
+
+        using (TestClient outside = TestClient.Login("chat-outside", "pw-outside", "ChatOutside"))
+        using (TestClient guest = TestClient.Login("chat-guest", "pw-guest", "ChatGuest"))
+        {
+            guest.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+            JoinRoomResult joined = guest.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            using (TestClient guestGame = (TestClient)Activator.CreateInstance(typeof(TestClient),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { joined.port }, null))
+            {
+                guestGame.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = guest.playerID, roomID = roomID, token = joined.token });
+                Assert.Equal(0, guestGame.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+
+                Assert.Equal(ChattingManager.Type.Room, Chat.chattingMode);
+                TypeChat("_input", "ready?");
+                Chat.OnSubmitChatting();
+                Say got = guestGame.WaitFor<Say>(Packet.Type.SAY, s => s.text == "ready?");
+                Assert.Equal(GameManager.Get().myPlayer.id, got.unitID);
+
+                guestGame.Send(Packet.Type.SAY, new Say { type = (int)ChattingManager.Type.Room, text = "ready!" });
+                // The waiting room hides its chat window while the stand-in's blank panels (npc dialog, plaza
+                // panels) count as open: the line is in the window's table all the same.
+                Assert.True(Engine.RunUntil(() => Chat.ingameChatDefault.table.GetComponentsInChildren<UILabel>(true)
+                    .Any(l => l.text.Contains("ChatGuest[/b][/i][/u][/s][/sup]: ready!")), 300), "the guest's line did not show");
+                Assert.False(outside.Got(Packet.Type.SAY));
+                Assert.False(guest.Got(Packet.Type.SAY));
+            }
+        }
     }
 }
