@@ -114,7 +114,6 @@ public class ChatTests
     public void ChatLineAndRoomAreReportedOnce()
     {
         Scene_Lobby lobby = GameWorld.LoginToLobby("chat-judge", "ChatJudge");
-        ServerState.Room room = new ServerState.Room();
         using (TestClient rude = TestClient.Login("chat-rude", "pw-rude", "ChatRude"))
         {
             Say line = new Say();
@@ -130,26 +129,19 @@ public class ChatTests
             Alert(LocalizerUtility.Localized("Report_Agreement")).onOK();
             Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("Report_Success")) != null, 300), "chat report not answered");
             Assert.Equal(rude.playerID, Program.State.chatReports.Last().reportedID);
+            Alert(LocalizerUtility.Localized("Report_Success")).onClickConfirm();
 
-            // A room of the channel, as a room cell hands it to the report panel.
-            lock (Program.State)
-            {
-                room.id = 9120;
-                room.name = "Rude room";
-                room.masterName = "ChatRude";
-                Program.State.channels[0].rooms.Add(room);
-            }
-            lobby.reportPanel.SetRoomInfo(room.id, room.name, room.masterName);
+            // The rude player's room, as its room cell hands it to the report panel.
+            rude.Send(Packet.Type.CREATE_ROOM, new CreateRoom { mode = 2, name = "Rude room", playerLimit = 8 });
+            long roomID = rude.WaitFor<CreateRoomResult>(Packet.Type.CREATE_ROOM_RESULT).roomID;
+            lobby.reportPanel.SetRoomInfo(roomID, "Rude room", "ChatRude");
             lobby.reportPanel.ShowRoomReport();
             lobby.reportPanel.OnClickOk();
             Alert(LocalizerUtility.Localized("Report_Room_Agreement")).onOK();
-            Assert.True(Engine.RunUntil(() => Program.State.roomReports.Any(r => r.roomID == room.id), 300), "room report not sent");
+            Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("Report_Success")) != null
+                && Program.State.roomReports.Any(r => r.roomID == roomID), 300), "room report not answered");
             lobby.reportPanel.ShowRoomReport();
             Assert.NotNull(Alert(LocalizerUtility.Localized("Report_Already")));
-        }
-        lock (Program.State)
-        {
-            Program.State.channels[0].rooms.Remove(room);
         }
     }
 
@@ -363,19 +355,25 @@ public class ChatTests
         AtTheLogin();
     }
 
-    [Fact]
-    public void RoomChatReachesThePlayersOfTheRoomOnly()
+    // The game logs in and makes a room as a player does; the server's id of the room.
+    private static long CreateRoom(string userID, string name)
     {
-        // The game makes a room as a player does; a second player joins it on the game port.
-        Scene_Lobby lobby = GameWorld.LoginToLobby("chat-host", "ChatHost");
+        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
         lobby.OnClickCreateRoom();
         Assert.True(lobby.SetCreateMode(0));
-        lobby.createNameLabel.value = "Chat room";
+        lobby.createNameLabel.value = name + "'s room";
         lobby.OnPostCreateRoom();
         UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "").onCancel();
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
         Engine.RunFrames(5);
-        long roomID = Program.State.players[GameManager.Get().myPlayer.id].roomID;
+        return Program.State.players[GameManager.Get().myPlayer.id].roomID;
+    }
+
+    [Fact]
+    public void RoomChatReachesThePlayersOfTheRoomOnly()
+    {
+        // The game makes a room; a second player joins it on the game port.
+        long roomID = CreateRoom("chat-host", "ChatHost");
 
         using (TestClient outside = TestClient.Login("chat-outside", "pw-outside", "ChatOutside"))
         using (TestClient guest = TestClient.Login("chat-guest", "pw-guest", "ChatGuest"))
@@ -403,5 +401,28 @@ public class ChatTests
                 Assert.False(guest.Got(Packet.Type.SAY));
             }
         }
+    }
+
+    [Fact]
+    public void InGameSettingsPanelShowsThePlayerAndKeepsSoundAndLayout()
+    {
+        CreateRoom("chat-ingame", "ChatInGame");
+        Scene_Game.Get().OpenSetting();
+        Panel_Setting panel = Panel_Setting.Get();
+        Assert.Equal("ChatInGame", panel.transform.Find("_nick").GetComponent<UILabel>().text);
+        Assert.Equal("0", panel.transform.Find("_gas").GetComponent<UILabel>().text);
+
+        bool bgm = GameManager.Get().bgmEnabled;
+        panel.OnBgmMute();
+        Assert.Equal(!bgm, GameManager.Get().bgmEnabled);
+        panel.OnClickControllerSetting();
+        panel.panel_controllerSetting.OnReduceController();
+        panel.panel_controllerSetting.OnClickConfirm();
+        Assert.Equal(Panel_ControllerSetting.scaleDefault[0] - 0.1f, PlayerPrefs.GetFloat(Panel_ControllerSetting.keyScale[0]), 3);
+
+        panel.OnClickPurchaseRestoreButton();
+        Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("PurchaseRestore_Nothing")) != null, 300));
+        Assert.True(panel.OnBack());
+        Assert.False(panel.isOpen);
     }
 }
