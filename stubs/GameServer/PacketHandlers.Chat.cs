@@ -1,11 +1,11 @@
 // Game server stand-in (the game's server is not rebuilt): chat, whisper block, reports and settings.
 // SAY goes back to every player it reaches: a room line to the players of the sender's room but those who
-// muted the sender (in the lobby, to the lobby channel's players outside rooms), a team line to the sender's room, a clan line to the
-// clan, a megaphone line (paid with gas, GameData's MegaPhonePrice) to the whole channel, a whisper to
-// the named player unless that player blocks it. A refusal comes back as a system line (SAY of type System).
+// muted the sender (in the lobby, to the lobby channel's players outside rooms), a team line to the
+// sender's room, a clan line to the clan, a megaphone line (paid with gas, GameData's MegaPhonePrice) to
+// the whole channel, a whisper to the named player unless that player blocks it. A refusal comes back as
+// a system line (SAY of type System).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 using sylefen;
 
@@ -26,7 +26,7 @@ public partial class PacketHandlers
     private const int CHAT_NOT_FOUND = -9;
     private const int CHAT_ALREADY_DONE = -10;
 
-    private int _megaphonePrice = -1;
+    private int _megaphonePrice;
 
     partial void RegisterChat()
     {
@@ -38,6 +38,9 @@ public partial class PacketHandlers
         Register<WhisperBlockRequest>(Packet.Type.PROC_WHISPER_BLOCK, HandleProcWhisperBlock);
         Register<ToggleInviteRoomOption>(Packet.Type.TOGGLE_INVITE_ROOM_OPTION, HandleToggleInviteRoom);
         Register<ToggleAddFriendOption>(Packet.Type.TOGGLE_ADD_FRIEND_OPTION, HandleToggleAddFriend);
+
+        // The table is read here, before any connection's thread could read tables beside the engine.
+        _megaphonePrice = ChatMegaphonePrice();
     }
 
     #region Chat
@@ -90,7 +93,7 @@ public partial class PacketHandlers
                 receivers = ChatReceivers(p => p.clanID == sender.clanID);
                 break;
             case SAY_MEGAPHONE:
-                int price = ChatMegaphonePrice();
+                int price = _megaphonePrice;
                 if (sender.cashMoney < price)
                 {
                     ChatSendPlayerUpdated(connection);
@@ -122,7 +125,8 @@ public partial class PacketHandlers
         ServerState.PlayerData sender = connection.player;
         string name = targetName == null ? string.Empty : targetName.Trim();
         ServerState.PlayerData target = ChatFindPlayer(name);
-        Connection targetConnection = target == null ? null : ChatReceivers(p => p == target).Find(c => true);
+        List<Connection> targetConnections = ChatReceivers(p => p == target);
+        Connection targetConnection = targetConnections.Count > 0 ? targetConnections[0] : null;
 
         if (targetConnection == null)
         {
@@ -241,37 +245,15 @@ public partial class PacketHandlers
         return null;
     }
 
-    // GameData's MegaPhonePrice, read once from the game's table (Resources/Global/us/GameData.xml).
-    private int ChatMegaphonePrice()
+    // GameData's MegaPhonePrice from the game's table (Resources/Global/us/GameData.xml).
+    private static int ChatMegaphonePrice()
     {
-        if (_megaphonePrice < 0)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.Load(ChatGameResourcePath(Path.Combine("Global", "us", "GameData.xml")));
-            GameData data = new GameData();
-            data.Load(doc.SelectSingleNode("//GameData"));
-            _megaphonePrice = data.megaPhonePrice;
-        }
-        return _megaphonePrice;
-    }
-
-    // A file of the game's Resources folder: under GAME_ROOT, else the folder holding Assembly-CSharp.csproj
-    // above the program or the current directory.
-    private static string ChatGameResourcePath(string relative)
-    {
-        string root = Environment.GetEnvironmentVariable("GAME_ROOT");
-        foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-        {
-            for (DirectoryInfo dir = new DirectoryInfo(start); string.IsNullOrEmpty(root) && dir != null; dir = dir.Parent)
-            {
-                if (File.Exists(Path.Combine(dir.FullName, "Assembly-CSharp.csproj")))
-                {
-                    root = dir.FullName;
-                }
-            }
-        }
-        return Path.Combine(root ?? ".", "002_Assets", "src", "Assets", "Resources", relative);
+        XmlDocument doc = new XmlDocument();
+        doc.XmlResolver = null;
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Global/us/GameData").text);
+        GameData data = new GameData();
+        data.Load(doc.SelectSingleNode("//GameData"));
+        return data.megaPhonePrice;
     }
 
     #endregion
