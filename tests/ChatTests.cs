@@ -253,6 +253,11 @@ public class ChatTests
         Assert.Equal(new Vector3(200f, 160f, 0f), pad.go[0].transform.localPosition);
         Assert.Equal(1.4f, pad.sprite[1].transform.localScale.x, 3);
         Assert.Equal(Panel_ControllerSetting.posDefault[2], pad.go[2].transform.localPosition);
+
+        // The game's settings live on in this process: back as they were for the other tests.
+        setting.OnFxMute();
+        setting.OnHitEffectOn();
+        setting.OnKeyboardChatOff();
     }
 
     [Fact]
@@ -292,6 +297,7 @@ public class ChatTests
         setting.OnFriendRequestAllowOn();
         Assert.True(Engine.RunUntil(() => !me.refuseAddFriend, 300));
         Assert.True(me.refuseInviteRoom);
+        setting.OnInvitePushOn();
     }
 
     // The login screen came up and is done connecting (as GameWorld.BootToLogin waits for it).
