@@ -65,6 +65,11 @@ public class ServerState
         public Dictionary<int, int[]> lobbyEventEntries = new Dictionary<int, int[]>();
         public int valentineMinerals;
         public int valentineRewards;
+        // Chat and settings (PacketHandlers.Chat.cs): the whisper options (WhisperBlockManager.Option
+        // flags), the players whose whispers this one blocks, the rooms this one reported.
+        public int whisperOptionFlag;
+        public List<long> whisperBlocked = new List<long>();
+        public List<long> reportedRooms = new List<long>();
     }
 
     // Mail: a coupon the server knows (its code, the item it gives once to each player, who used it).
@@ -74,6 +79,25 @@ public class ServerState
         public int itemID;
         public int count;
         public List<long> usedBy = new List<long>();
+    }
+
+    // Chat and room reports (PacketHandlers.Chat.cs), kept for the operators.
+    public class ChatReportEntry
+    {
+        public long reporterID;
+        public long reportedID;
+        public int reason;
+        public string comment;
+        public List<TChatReport> chats = new List<TChatReport>();
+    }
+
+    public class RoomReportEntry
+    {
+        public long reporterID;
+        public long roomID;
+        public string roomName;
+        public int reason;
+        public string comment;
     }
 
     public class Channel
@@ -194,6 +218,9 @@ public class ServerState
     public string gameAddress = "127.0.0.1";
     public int gamePort;
     public long nextRoomID = 1;
+    // Chat and room reports (PacketHandlers.Chat.cs).
+    public readonly List<ChatReportEntry> chatReports = new List<ChatReportEntry>();
+    public readonly List<RoomReportEntry> roomReports = new List<RoomReportEntry>();
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;
