@@ -42,6 +42,27 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // The shop's: the equipped skins (unit IDs, the item table's free skins at first) and arrow, the
+        // avatar slots by ResourceItem.AccType (-1: none), name color, pets, rides, closets (one at
+        // first), upgrade levels, gacha mileages and the awesome cubes' offers not chosen yet.
+        public int humanAvatarID = ShopTable.FreeSkin(ResourceItem.Type.HUMAN_SKIN);
+        public int oniAvatarID = ShopTable.FreeSkin(ResourceItem.Type.ONI_SKIN);
+        public int arrowAvatarID = Constants.ItemID.DEFAULT_ARROW_SKIN;
+        public List<int> avatarIDs = new List<int> { -1, -1, -1, -1, -1 };
+        public int nameColor;
+        public List<TPet> pets = new List<TPet>();
+        public List<TRide> rides = new List<TRide>();
+        public List<TCloset> closets = new List<TCloset> { ShopTable.EmptyCloset(1) };
+        public int expBonusLevel;
+        public int mineralBonusLevel;
+        public int criticalBonusLevel;
+        public int chatMacroSlotLevel;
+        public int closetSlotLevel;
+        public int mileage;
+        public int eventMileage;
+        public int nameTagMileage;
+        public List<TEventItem> eventItems = new List<TEventItem>();
+        public List<List<int>> cubeOffers = new List<List<int>>();
     }
 
     public class Channel
@@ -269,6 +290,12 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
+        pub.humanAvatarID = player.humanAvatarID;
+        pub.oniAvatarID = player.oniAvatarID;
+        pub.arrowAvatarID = player.arrowAvatarID;
+        pub.chatBalloonAvatarID = player.avatarIDs[(int)ResourceItem.AccType.CHAT_BALLOON];
+        pub.nameTagAvatarID = player.avatarIDs[(int)ResourceItem.AccType.NAME_TAG];
+        pub.nameColor = player.nameColor;
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -289,11 +316,20 @@ public class ServerState
                 copy.untilAt = item.untilAt;
                 priv.items.Add(copy);
             }
-            // Equipped avatar slots (wing, skin, aura, ...): nothing equipped.
-            for (int i = 0; i < 4; ++i)
-            {
-                priv.avatarIDs.Add(-1);
-            }
+            // What the shop keeps: equipped avatar slots, pets, rides, closets, upgrades, mileages.
+            priv.avatarIDs.AddRange(player.avatarIDs);
+            priv.pets.AddRange(player.pets);
+            priv.rides.AddRange(player.rides);
+            priv.closets.AddRange(player.closets);
+            priv.eventItems.AddRange(player.eventItems);
+            priv.expBonusLevel = player.expBonusLevel;
+            priv.mineralBonusLevel = player.mineralBonusLevel;
+            priv.criticalBonusLevel = player.criticalBonusLevel;
+            priv.chatMacroSlotLevel = player.chatMacroSlotLevel;
+            priv.closetSlotLevel = player.closetSlotLevel;
+            priv.mileage = player.mileage;
+            priv.eventMileage = player.eventMileage;
+            priv.nameTagMileage = player.nameTagMileage;
             tplayer.@private = priv;
         }
         return tplayer;

@@ -158,7 +158,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type))
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform)))
             {
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)

@@ -22,6 +22,7 @@ using UnityEngine.UI;
 /// ItemListView : 세부 아이템들을 보여줌
 /// Popup_ShopAction : 액션 아이템의 미리보기
 /// </summary>
+[RequireComponent(typeof(Canvas))]
 public class Scene_Shop : Scene_Base
 {
     public enum ClubTab

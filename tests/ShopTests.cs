@@ -1,0 +1,215 @@
+using System;
+using System.Linq;
+using sylefen;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The shop jobs: Scene_Shop from the lobby, its cells, behaviours and popups, against the server stand-in.
+public class ShopTests
+{
+    private const int TAKURO = 201;
+    private const int AWESOME_PACK = 1005;
+    private const int AWESOME_CUBE = 1068;
+    private const int WING = 1600;
+    private const int PUPPY = 1700;
+    private const int BICYCLE = 1800;
+
+    private static MyPlayer Me
+    {
+        get { return GameManager.Get().myPlayer; }
+    }
+
+    [Fact]
+    public void BuyingASkinTakesTheTablesPriceAndTheTopBarShowsTheRest()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-buy", "ShopBuyer");
+        Scene_Shop shop = OpenShop("shop-buy", "ShopBuyer");
+        shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
+
+        Cell<BasicShopCell>(TAKURO).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.hasValidItem(TAKURO), 300), "the skin was not bought");
+        Assert.Equal(1000 - 300, player.gameMoney);
+        Assert.Equal("700", GameWorld.Find("_topbar/_mineral").GetComponent<Text>().text);
+        Assert.Equal(LocalizerUtility.Localized("AlertBuyItem"), GameWorld.PopupMessage());
+    }
+
+    [Fact]
+    public void ABuyIsRefusedWithTheServersMessageWhenMoneyIsShort()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-poor", "ShopPoor");
+        Scene_Shop shop = OpenShop("shop-poor", "ShopPoor");
+        lock (Program.State)
+        {
+            player.gameMoney = 100;     // spent elsewhere: the game still shows 1000
+        }
+        shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
+
+        Cell<BasicShopCell>(TAKURO).OnClickButton();
+        Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == "Not enough minerals: it costs 300 minerals and you have 100.", 300));
+        Assert.Equal(100, player.gameMoney);
+        Assert.False(Me.hasValidItem(TAKURO));
+    }
+
+    [Fact]
+    public void UsableAndUsingCellsEquipTheSkinAndTheWingAndTakeTheWingOff()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-use", "ShopUser");
+        Give(player, TAKURO, 7);
+        Give(player, WING, 30);
+        Scene_Shop shop = OpenShop("shop-use", "ShopUser");
+
+        shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
+        Cell<BasicShopCell>(TAKURO).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@public.humanAvatarID == TAKURO, 300), "the skin was not put on");
+        Assert.Equal(LocalizerUtility.Localized("AlertUseItem"), GameWorld.PopupMessage());
+
+        shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
+        Cell<BasicShopCell>(WING).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.avatarIDs[0] == WING, 300), "the wing was not put on");
+        Cell<BasicShopCell>(WING).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.avatarIDs[0] == -1, 300), "the wing was not taken off");
+        Assert.Equal(-1, player.avatarIDs[0]);
+        Assert.Equal(TAKURO, player.humanAvatarID);
+    }
+
+    [Fact]
+    public void GachasDrawFromThePackAndTheCubesChosenSkinIsKeptForEver()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-gacha", "ShopGacha");
+        Scene_Shop shop = OpenShop("shop-gacha", "ShopGacha");
+
+        shop.BuyGacha11Option1(ResourceManager.Get().getItemByID(AWESOME_PACK));
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Top<Popup_Gacha>() != null, 300), "no gacha popup");
+        Assert.Equal(11, Me.tplayer.@private.mileage);
+        Assert.Equal(1000 - 500, Me.tplayer.@private.gameMoney);
+        Assert.True(Me.hasValidItem(TAKURO) || Me.hasValidItem(WING));
+
+        shop.BuyItemDefault(ResourceManager.Get().getItemByID(AWESOME_CUBE));
+        Assert.True(Engine.RunUntil(() => Top<Popup_Cube>() != null, 300), "no cube popup");
+        int chosen = player.cubeOffers[0][1];
+        Top<Popup_Cube>().OnClickButton(1);
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.hasInfiniteItem(chosen), 300), "the chosen skin is not kept");
+        Assert.Empty(player.cubeOffers);
+        Assert.Equal(200, player.gameMoney);
+    }
+
+    [Fact]
+    public void APetIsBoughtSummonedRenamedAndColouredAndARideIsMountedAndLeft()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-pet", "ShopPet");
+        Scene_Shop shop = OpenShop("shop-pet", "ShopPet");
+        shop.OnClickMenu((int)Scene_Shop.Menu.CLUB);
+        shop.OnClickTab((int)Scene_Shop.ClubTab.PET);
+
+        Cell<BasicShopCell>(PUPPY).OnClickButton();
+        TypeAndOk("Bobby");
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets.Count == 1, 300), "the pet was not bought");
+        Cell<BasicShopCell>(PUPPY).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].state == TPet.TState.SUMMONED, 300), "the pet was not summoned");
+
+        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.PET_RENAME), 100, ResourceItem.PriceType.Mineral);
+        Top<Popup_SelectPet>().OnSelectPet(Me.tplayer.@private.pets[0]);
+        TypeAndOk("Rex");
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].name == "Rex", 300), "the pet was not renamed");
+
+        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.PET_COLOR_BALLOON), 100, ResourceItem.PriceType.Mineral);
+        Top<Popup_SelectPet>().OnSelectPet(Me.tplayer.@private.pets[0]);
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].nameColor > 0, 300), "the pet's name was not coloured");
+
+        shop.OnClickTab((int)Scene_Shop.ClubTab.CARPORT);
+        Cell<RideShopCell>(BICYCLE).OnClickButton();
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.hasValidItem(BICYCLE), 300), "the ride was not bought");
+        Cell<RideShopCell>(BICYCLE).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.rides[0].state == TRide.TState.SUMMONED, 300), "not on the ride");
+        Cell<RideShopCell>(BICYCLE).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.rides[0].state == 0, 300), "still on the ride");
+        Assert.Equal(1000 - 300 - 100 - 100 - 200, player.gameMoney);
+    }
+
+    [Fact]
+    public void AnEmptyClosetKeepsWhatIsWornUnderItsNameAndWearAllPutsItBackOn()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-closet", "ShopCloset");
+        Give(player, WING, 30);
+        player.avatarIDs[0] = WING;
+        Scene_Shop shop = OpenShop("shop-closet", "ShopCloset");
+        shop.OnClickMenu((int)Scene_Shop.Menu.LOCKER);
+
+        Closet().OnClickButton();
+        TypeAndOk("TooLongName");
+        Assert.Equal(LocalizerUtility.Localized("ClosetNameTooLong"), GameWorld.PopupMessage());
+        Closet().OnClickButton();
+        TypeAndOk("Party");
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.closets[0].name == "Party", 300), "the closet was not saved");
+        Assert.Equal(WING, player.closets[0].wingID);
+
+        shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
+        Cell<BasicShopCell>(WING).OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.avatarIDs[0] == -1, 300), "the wing was not taken off");
+
+        shop.OnClickMenu((int)Scene_Shop.Menu.LOCKER);
+        Closet().OnClickButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.avatarIDs[0] == WING, 300), "wear all did not put the wing on");
+    }
+
+    // A new account on the server stand-in (LoginToLobby's password) to give things to before it logs in.
+    private static ServerState.PlayerData NewPlayer(string userID, string name)
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            return Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device").player;
+        }
+    }
+
+    // What an earlier buy would have left: the item for that many days.
+    private static void Give(ServerState.PlayerData player, int itemID, int days)
+    {
+        lock (Program.State)
+        {
+            Program.State.AddItem(player, itemID, 1);
+            player.items.Find(i => i.dataID == itemID).untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + days * 86400L;
+        }
+    }
+
+    private static Scene_Shop OpenShop(string userID, string name)
+    {
+        GameWorld.LoginToLobby(userID, name).OnClickShop();
+        Assert.True(Engine.RunUntil(() => Scene_Shop.Get() != null, 3000), "the shop did not load");
+        Engine.RunFrames(5);
+        return Scene_Shop.Get();
+    }
+
+    // The shown cell of that item (a closet cell: the first).
+    private static T Cell<T>(int itemID) where T : ShopCellBase
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.gameObject.activeInHierarchy && c.resItem != null && c.resItem.id == itemID);
+    }
+
+    // The first closet's cell (not the cell that adds a closet).
+    private static ClosetShopCell Closet()
+    {
+        return UnityEngine.Object.FindObjectsOfType<ClosetShopCell>().First(c => c.gameObject.activeInHierarchy && c.resItem != null
+            && c.btnText.text != LocalizerUtility.Localized("AddCloset"));
+    }
+
+    private static T Top<T>() where T : PopupBase
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().LastOrDefault(p => p.isOpen);
+    }
+
+    private static void TypeAndOk(string text)
+    {
+        Popup_Input input = Top<Popup_Input>();
+        input.transform.Find("_inputField").GetComponent<InputField>().text = text;
+        input.OnClickLeftButton();
+        Engine.RunFrames(1);
+    }
+}
