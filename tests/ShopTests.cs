@@ -28,7 +28,9 @@ public class ShopTests
         shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
 
         Cell<BasicShopCell>(TAKURO).OnClickButton();
+        Top<Popup_ThreeBtn>().OnClickOption1();     // 30 days
         Assert.True(Engine.RunUntil(() => Me.hasValidItem(TAKURO), 300), "the skin was not bought");
+        Assert.InRange(Me.getItem(TAKURO).untilAt - Utility.getTime(), 29 * 86400, 30 * 86400);
         Assert.Equal(1000 - 300, player.gameMoney);
         Assert.Equal("700", GameWorld.Find("_topbar/_mineral").GetComponent<Text>().text);
         Assert.Equal(LocalizerUtility.Localized("AlertBuyItem"), GameWorld.PopupMessage());
@@ -46,6 +48,7 @@ public class ShopTests
         shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
 
         Cell<BasicShopCell>(TAKURO).OnClickButton();
+        Top<Popup_ThreeBtn>().OnClickOption1();
         Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == "Not enough minerals: it costs 300 minerals and you have 100.", 300));
         Assert.Equal(100, player.gameMoney);
         Assert.False(Me.hasValidItem(TAKURO));
