@@ -142,6 +142,7 @@ public class ShopTests
         ServerState.PlayerData player = NewPlayer("shop-closet", "ShopCloset");
         Give(player, WING, 30);
         player.avatarIDs[0] = WING;
+        player.cashMoney = 10;
         Scene_Shop shop = OpenShop("shop-closet", "ShopCloset");
         shop.OnClickMenu((int)Scene_Shop.Menu.LOCKER);
 
@@ -152,6 +153,11 @@ public class ShopTests
         TypeAndOk("Party");
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.closets[0].name == "Party", 300), "the closet was not saved");
         Assert.Equal(WING, player.closets[0].wingID);
+        UnityEngine.Object.FindObjectsOfType<ClosetShopCell>().First(c => c.gameObject.activeInHierarchy
+            && c.btnText.text == LocalizerUtility.Localized("AddCloset")).OnClickButton();
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.closets.Count == 2, 300), "no closet was added");
+        Assert.Equal(0, player.cashMoney);
 
         shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
         Cell<BasicShopCell>(WING).OnClickButton();

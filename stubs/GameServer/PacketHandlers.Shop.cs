@@ -909,7 +909,17 @@ public static class ShopTable
             return _items;
         }
         Dictionary<int, Item> items = new Dictionary<int, Item>();
-        foreach (XmlNode n in Load("Items.xml").SelectNodes("/Items/Item"))
+        XmlDocument table;
+        try
+        {
+            table = Load("Items.xml");
+        }
+        catch (IOException e)
+        {
+            Console.WriteLine("No item table, the shop sells nothing: " + e.Message);
+            return _items = items;
+        }
+        foreach (XmlNode n in table.SelectNodes("/Items/Item"))
         {
             Item item = new Item();
             item.id = int.Parse(n.Attributes["ID"].Value);
