@@ -94,7 +94,8 @@ public class ShopTests
         int chosen = player.cubeOffers[0][1];
         Top<Popup_Cube>().OnClickButton(1);
         Top<Popup_TwoBtn>().OnClickLeftButton();
-        Assert.True(Engine.RunUntil(() => Me.hasInfiniteItem(chosen), 300), "the chosen skin is not kept");
+        Assert.True(Engine.RunUntil(() => Top<Popup_Cube>() == null, 300), "the cube was not answered");
+        Assert.True(Me.hasInfiniteItem(chosen), "the chosen skin is not kept");
         Assert.Empty(player.cubeOffers);
         Assert.Equal(200, player.gameMoney);
     }

@@ -109,6 +109,10 @@ public partial class PacketHandlers
         {
             return item.name + " is not sold.";
         }
+        if (item.realMoney)
+        {
+            return item.name + " is sold for real money through the store.";   // the store's receipts are not the shop's
+        }
         if (item.type == ResourceItem.Type.UPGRADE)
         {
             ShopTable.Upgrade upgrade = ShopTable.GetUpgrade(item.id);
@@ -131,6 +135,12 @@ public partial class PacketHandlers
             {
                 return "You already have this pet.";
             }
+        }
+        TItem ticket = item.type == ResourceItem.Type.ACTION ? player.items.Find(i => i.dataID == Constants.ItemID.ACTION_TICKET && i.count > 0) : null;
+        if (ticket != null)
+        {
+            ticket.count--;     // an action ticket buys an action (Scene_Shop.BuyAction)
+            return null;
         }
         int option = item.options.Count == 0 ? -1 : Math.Max(0, Math.Min(request.option, item.options.Count - 1));
         if (option >= 0)
@@ -222,6 +232,17 @@ public partial class PacketHandlers
             ResourceNickColorRow color = DrawNickColor();
             player.nameColor = color.id;
             result.nickColor = new TNickColor { colorID = color.id, colorCode = color.code };
+        }
+        else if (item.setElements.Count > 0)
+        {
+            foreach (int id in item.setElements)
+            {
+                ShopTable.Item element = ShopTable.Get(id);
+                if (element != null)
+                {
+                    Give(player, element, item.setItemDay, 1);
+                }
+            }
         }
         else
         {
@@ -803,9 +824,12 @@ public static class ShopTable
         public bool countable;
         public bool buyable;
         public bool isGacha11;
+        public bool realMoney;
         public readonly List<Option> options = new List<Option>();
         public EventInfo eventInfo;
         public readonly List<string> flags = new List<string>();
+        public readonly List<int> setElements = new List<int>();
+        public int setItemDay;
     }
 
     public class Upgrade
@@ -933,6 +957,7 @@ public static class ShopTable
             item.countable = Text(n, "Countable", "false") == "true";
             item.buyable = Text(n, "Buyable", "true") == "true";
             item.isGacha11 = Text(n, "IsGacha11", "false") == "true";
+            item.realMoney = Text(n, "RealPrice", "0") != "0";
             foreach (XmlNode o in n.SelectNodes("Option"))
             {
                 item.options.Add(new Item.Option { price = int.Parse(Text(o, "Price", "0")), priceType = PriceType(Text(o, "PriceType", "MINERAL"), -1), days = int.Parse(Text(o, "Days", "0")) });
@@ -947,6 +972,11 @@ public static class ShopTable
                     days = int.Parse(Text(e, "Days", "-1")),
                     amount = int.Parse(Text(e, "Amount", "0")),
                 };
+            }
+            item.setItemDay = int.Parse(Text(n, "SetItemDay", "30"));
+            foreach (XmlNode element in n.SelectNodes(".//SetElement"))
+            {
+                item.setElements.Add(int.Parse(Text(element, "ID", "-1")));
             }
             foreach (string flag in FLAGS)
             {
