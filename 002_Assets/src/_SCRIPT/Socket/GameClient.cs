@@ -262,7 +262,9 @@ public class GameClient : sylefen.EventDispatcher
             }
             finally
             {
-                wait.Close();
+                // .NET shares one wait handle among connects that complete at once: closing it breaks the next.
+                if (!result.CompletedSynchronously)
+                    wait.Close();
             }
 
 
