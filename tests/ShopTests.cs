@@ -11,6 +11,8 @@ public class ShopTests
     private const int TAKURO = 201;
     private const int AWESOME_PACK = 1005;
     private const int AWESOME_CUBE = 1068;
+    private const int AWESOME_BOX = 1065;
+    private const int NAME_TAG_GACHA = 1012;
     private const int WING = 1600;
     private const int PUPPY = 1700;
     private const int BICYCLE = 1800;
@@ -77,7 +79,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void GachasDrawFromThePackAndTheCubesChosenSkinIsKeptForEver()
+    public void GachasDrawFromThePackTheCubesChosenSkinIsKeptForEverAndTheBoxGoesOneMore()
     {
         ServerState.PlayerData player = NewPlayer("shop-gacha", "ShopGacha");
         Scene_Shop shop = OpenShop("shop-gacha", "ShopGacha");
@@ -97,7 +99,19 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Top<Popup_Cube>() == null, 300), "the cube was not answered");
         Assert.True(Me.hasInfiniteItem(chosen), "the chosen skin is not kept");
         Assert.Empty(player.cubeOffers);
-        Assert.Equal(200, player.gameMoney);
+
+        shop.BuyItemDefault(ResourceManager.Get().getItemByID(AWESOME_BOX));
+        Assert.True(Engine.RunUntil(() => Top<Popup_AwesomeBox>() != null, 300), "no awesome box popup");
+        Top<Popup_AwesomeBox>().OnClickOneMoreButton();
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@private.gameMoney == 100, 300), "no second box");
+        Assert.NotNull(Top<Popup_AwesomeBox>());
+
+        shop.Buy(ResourceManager.Get().getItemByID(NAME_TAG_GACHA), 50, ResourceItem.PriceType.Mineral);
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Top<Popup_NameTag>() != null, 300), "no name tag popup");
+        Assert.Equal(1, Me.tplayer.@private.nameTagMileage);
+        Assert.Equal(50, player.gameMoney);
     }
 
     [Fact]

@@ -109,7 +109,7 @@ public partial class PacketHandlers
         {
             return item.name + " is not sold.";
         }
-        if (item.realMoney)
+        if (item.realMoney || Constants.ItemID.IsMineral(item.id) || Constants.ItemID.IsGas(item.id))
         {
             return item.name + " is sold for real money through the store.";   // the store's receipts are not the shop's
         }
@@ -229,7 +229,7 @@ public partial class PacketHandlers
         }
         else if (item.id == Constants.ItemID.ITEM_NICK_COLORING)
         {
-            ResourceNickColorRow color = DrawNickColor();
+            NickColorRow color = DrawNickColor();
             player.nameColor = color.id;
             result.nickColor = new TNickColor { colorID = color.id, colorCode = color.code };
         }
@@ -446,21 +446,21 @@ public partial class PacketHandlers
         connection.Send(Packet.Type.RESULT_SELECT_CUBE_SKIN, result);
     }
 
-    private class ResourceNickColorRow
+    private class NickColorRow
     {
         public int id;
         public string code;
     }
 
     // A name color from the game's NickColor table: several colors make a rare one (Popup_ColorBalloon).
-    private ResourceNickColorRow DrawNickColor()
+    private NickColorRow DrawNickColor()
     {
-        List<ResourceNickColorRow> rows = new List<ResourceNickColorRow>();
+        List<NickColorRow> rows = new List<NickColorRow>();
         foreach (XmlNode node in ShopTable.Load("NickColor.xml").SelectNodes("/NickColors/NickColor"))
         {
             XmlNodeList colors = node.SelectNodes("Color");
             int id = int.Parse(node.Attributes["ID"].Value);
-            rows.Add(new ResourceNickColorRow { id = id, code = colors.Count > 1 ? "RARE_" + id : colors[0].InnerText });
+            rows.Add(new NickColorRow { id = id, code = colors.Count > 1 ? "RARE_" + id : colors[0].InnerText });
         }
         return rows[_shopRandom.Next(rows.Count)];
     }
@@ -659,7 +659,7 @@ public partial class PacketHandlers
         }
         else
         {
-            ResourceNickColorRow color = DrawNickColor();
+            NickColorRow color = DrawNickColor();
             pet.nameColor = color.id;
             result.status = SUCCESS;
             result.colorID = color.id;
