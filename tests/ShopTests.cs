@@ -75,7 +75,22 @@ public class ShopTests
         Cell<BasicShopCell>(WING).OnClickButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.avatarIDs[0] == -1, 300), "the wing was not taken off");
         Assert.Equal(-1, player.avatarIDs[0]);
-        Assert.Equal(TAKURO, player.humanAvatarID);
+
+        // In a room, the player's unit wears the skin.
+        for (int i = 0; i < 10 && Scene_Lobby.Get() == null; ++i)
+        {
+            shop.OnBack();      // Back closes the popups, then leaves the shop
+            Engine.RunUntil(() => Scene_Lobby.Get() != null, 100);
+        }
+        Assert.True(Scene_Lobby.Get() != null, "the lobby did not load");
+        Engine.RunFrames(5);
+        Scene_Lobby.Get().OnClickCreateRoom();
+        Assert.True(Scene_Lobby.Get().SetCreateMode(0));
+        Scene_Lobby.Get().createNameLabel.value = "Shop room";
+        Scene_Lobby.Get().OnPostCreateRoom();
+        UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy).onCancel();
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
+        Assert.Equal(TAKURO, GameManager.Get().room.playerList.Single().@public.humanAvatarID);
     }
 
     [Fact]
