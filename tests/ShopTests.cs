@@ -91,6 +91,8 @@ public class ShopTests
         UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy).onCancel();
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null, 3000), "the waiting room did not load");
         Assert.Equal(TAKURO, GameManager.Get().room.playerList.Single().@public.humanAvatarID);
+        Scene_Game.Get().OnClickLeaveRoom();
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the room was not left");
     }
 
     [Fact]
