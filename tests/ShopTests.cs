@@ -96,9 +96,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void GachasDrawFromThePackTheCubesChosenSkinIsKeptForEverAndTheBoxGoesOneMore()
+    public void GachasDrawFromTheTablesListsAndTheCubeKeepsTheChosenSkin()
     {
         ServerState.PlayerData player = NewPlayer("shop-gacha", "ShopGacha");
+        player.cashMoney = 10;
         Scene_Shop shop = OpenShop("shop-gacha", "ShopGacha");
 
         shop.BuyGacha11Option1(ResourceManager.Get().getItemByID(AWESOME_PACK));
@@ -129,6 +130,12 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Top<Popup_NameTag>() != null, 300), "no name tag popup");
         Assert.Equal(1, Me.tplayer.@private.nameTagMileage);
         Assert.Equal(50, player.gameMoney);
+
+        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.ITEM_NICK_COLORING), 10, ResourceItem.PriceType.Gas);
+        Top<Popup_ThreeBtn>().OnClickOption0();
+        Assert.True(Engine.RunUntil(() => Top<Popup_ColorBalloon>() != null, 300), "no color balloon");
+        Assert.True(Me.tplayer.@public.nameColor > 0);
+        Assert.Equal(0, player.cashMoney);
     }
 
     [Fact]
