@@ -53,10 +53,10 @@ namespace sylefen
             get { return _conditionDesc; }
             set { _conditionDesc = value; }
         }
-        private int _discount = default(int);
-        [global::ProtoBuf.ProtoMember(7, IsRequired = false, Name=@"discount", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
-        [global::System.ComponentModel.DefaultValue(default(int))]
-        public int discount
+        private float _discount = default(float);
+        [global::ProtoBuf.ProtoMember(7, IsRequired = false, Name=@"discount", DataFormat = global::ProtoBuf.DataFormat.FixedSize)]
+        [global::System.ComponentModel.DefaultValue(default(float))]
+        public float discount
         {
             get { return _discount; }
             set { _discount = value; }

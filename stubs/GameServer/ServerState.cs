@@ -42,6 +42,14 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // The skin lab (PacketHandlers.Lab.cs): the skin researched (0: none), when the research, the
+        // upgrade or the time to buy the researched skin ends (unix seconds, the server's own clock),
+        // the skin's discount (0.1: 10%); the money spent on gas this month (CASH_LIMIT) and its month.
+        public int labItemID;
+        public long labCompleteAt;
+        public float labDiscount;
+        public float cashSpent;
+        public int cashSpentMonth;
     }
 
     public class Channel
@@ -86,6 +94,8 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // Billing receipts (transaction IDs) already credited (PacketHandlers.Lab.cs: gas bought or gifted).
+    public readonly HashSet<string> usedReceipts = new HashSet<string>();
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;

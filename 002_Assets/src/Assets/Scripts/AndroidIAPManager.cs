@@ -52,6 +52,7 @@ public class AndroidIAPManager
 			AndroidInAppPurchaseManager.Client.AddProduct(_itemIDs[i]);
 		
 		AndroidInAppPurchaseManager.ActionBillingSetupFinished += OnBillingSetupFinished;
+		AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;
 		AndroidInAppPurchaseManager.Client.Connect();
 	}
 

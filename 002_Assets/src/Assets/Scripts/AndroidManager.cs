@@ -84,6 +84,11 @@ public static class AndroidManager
     // 결제: 결과는 PURCHASE_COMPLETED(영수증, 서명) 또는 PURCHASE_FAILED 이벤트로 온다.
     public static void requestPurchase(string productID)
     {
+        if (!Constants.ONESTORE)
+        {
+            AndroidIAPManager.Get().Purchase(productID);
+            return;
+        }
         if (!_purchaseListening)
         {
             AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(TweenScale))]
+[RequireComponent(typeof(UIPanel))]
 public class Panel_Alert : MonoBehaviour
 {
 	public static class Result

@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+public class LabTests
+{
+    private readonly ITestOutputHelper _out;
+    public LabTests(ITestOutputHelper o) { _out = o; }
+
+    // A player of the lab's tests with that level and gas, made when new.
+    private static ServerState.PlayerData Player(string userID, string name, int level, int gas)
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            ServerState.Account account = Program.State.FindAccount(0, userID)
+                ?? Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device");
+            account.player.level = level;
+            account.player.cashMoney = gas;
+            return account.player;
+        }
+    }
+
+    private static string Label(string path)
+    {
+        return GameWorld.Find(path).GetComponent<UILabel>().text;
+    }
+
+    // The alert with that message that is still open, or null.
+    private static Panel_Alert Alert(string message)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.enabled && a.messageLabel.text == message);
+    }
+
+    private static void Yes(string message)
+    {
+        Assert.True(Engine.RunUntil(() => Alert(message) != null, 100), "no alert " + message);
+        Alert(message).onOK();
+    }
+
+    // Back presses until the lobby loads: the first one also closes the scene's blank loadingAlert
+    // (the engine stand-in fills that public field of Scene_Base).
+    private static void BackToLobby(Scene_Base scene)
+    {
+        for (int i = 0; i < 3 && Scene_Lobby.Get() == null; i++)
+        {
+            scene.OnBack();
+            Engine.RunUntil(() => Scene_Lobby.Get() != null, 60);
+        }
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+    }
+
+    [Fact]
+    public void LabResearchesRevealsRenewsSellsTheSkinAndUpgrades()
+    {
+        ServerState.PlayerData player = Player("lab-lab", "LabLab", 10, 3);
+        GameWorld.LoginToLobby("lab-lab", "LabLab");
+        Scene_Lobby.Get().OnClickLab();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null && Label("_curLevel") == "Lv. 1", 3000));
+        Scene_Lab lab = UnityEngine.Object.FindObjectOfType<Scene_Lab>();
+
+        // The list of the skins of lab level 1 (skin levels 1 to 2): Takuro and Ao Oni.
+        lab.OnClickList();
+        Engine.RunFrames(2);
+        Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<LabSkinCell>().Count(c => c.name.EndsWith("(Clone)")));
+        UnityEngine.Object.FindObjectOfType<Popup_GettableSkinList>().Close();
+
+        lab.OnClickResearch();
+        Assert.True(Engine.RunUntil(() => player.labStatus == 2 && Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_Researching"), 300));
+        lab.OnClickRightBtn();
+        Yes(LocalizerUtility.Localized("Scene_Lab_Really_IResearch"));
+        Assert.True(Engine.RunUntil(() => Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_ResearchEnd"), 300), Label("_statusLabel"));
+        Assert.Equal(2, player.cashMoney);
+        lab.OnClickResearch();
+        int skin = player.labItemID;
+        Assert.True(Engine.RunUntil(() => Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), Label("_skinName"));
+        _out.WriteLine("skin " + skin + " " + Label("_buySkinPrice"));
+
+        lab.OnClickResearch();
+        Yes(LocalizerUtility.Localized("Scene_Lab_Research_Renew_Confirm"));
+        Assert.True(Engine.RunUntil(() => player.cashMoney == 1, 300));
+        Engine.RunFrames(200);
+        skin = player.labItemID;
+        int price = (int)Math.Round(ResourceManager.Get().getItemByID(skin).labPrice * (1 - player.labDiscount));
+        lab.OnClickBuySkin();
+        UnityEngine.Object.FindObjectOfType<Panel_BuyInfSkin>().OnClickBuy();
+        Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("AlertBuyItem")) != null, 300));
+        Assert.True(GameManager.Get().myPlayer.hasInfiniteItem(skin));
+        Assert.Equal(1000 - price, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+        Alert(LocalizerUtility.Localized("AlertBuyItem")).onOK();
+
+        // Upgrade with minerals: the lab's time passes on the server's clock, and the player comes back.
+        lab.OnClickLeftBtn();
+        Yes(LocalizerUtility.Localized("Scene_Lab_Really_Upgrade"));
+        Assert.True(Engine.RunUntil(() => Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_Upgrading"), 300), Label("_statusLabel"));
+        Assert.Equal(1000 - price - 300, player.gameMoney);
+        lock (Program.State)
+        {
+            player.labCompleteAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+        BackToLobby(lab);
+        Scene_Lobby.Get().OnClickLab();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null && Label("_curLevel") == "Lv. 2", 3000));
+        lab = UnityEngine.Object.FindObjectOfType<Scene_Lab>();
+
+        // Not enough gas for the instant upgrade to level 3.
+        lab.OnClickRightBtn();
+        Yes(LocalizerUtility.Localized("Scene_Lab_Really_IUpgrade"));
+        Assert.True(Engine.RunUntil(() => Alert("Not enough gas: 30 needed, 1 owned.") != null, 300));
+        Assert.Equal(2, player.labLevel);
+    }
+}
