@@ -111,4 +111,60 @@ public class LabTests
         Assert.True(Engine.RunUntil(() => Alert("Not enough gas: 30 needed, 1 owned.") != null, 300));
         Assert.Equal(2, player.labLevel);
     }
+
+    [Fact]
+    public void CollectionBookUncoversOwnedSkinsAndPlaysTheCompletionOfAWholeSet()
+    {
+        // Owns Hiroshi (200) of the set "First Friends" (200, 201) and Ao Oni, so the lab finds Takuro.
+        ServerState.PlayerData player = Player("lab-book", "LabBook", 20, 5);
+        lock (Program.State)
+        {
+            foreach (int skin in new[] { 200, 107 })
+            {
+                Program.State.AddItem(player, skin, 1);
+                player.items.Find(i => i.dataID == skin).untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 20L * 365 * 86400;
+            }
+        }
+        GameWorld.LoginToLobby("lab-book", "LabBook");
+
+        // Takuro from the lab completes the set.
+        Scene_Lobby.Get().OnClickLab();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null && Label("_curLevel") == "Lv. 1", 3000));
+        Scene_Lab lab = UnityEngine.Object.FindObjectOfType<Scene_Lab>();
+        lab.OnClickResearch();
+        Assert.True(Engine.RunUntil(() => Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_Researching"), 300));
+        lab.OnClickRightBtn();
+        Yes(LocalizerUtility.Localized("Scene_Lab_Really_IResearch"));
+        Assert.True(Engine.RunUntil(() => Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_ResearchEnd"), 300));
+        lab.OnClickResearch();
+        Assert.True(Engine.RunUntil(() => Label("_skinName") == "Takuro", 300));
+        lab.OnClickBuySkin();
+        UnityEngine.Object.FindObjectOfType<Panel_BuyInfSkin>().OnClickBuy();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.hasInfiniteItem(201), 300));
+        Alert(LocalizerUtility.Localized("AlertBuyItem")).onOK();
+        BackToLobby(lab);
+
+        Scene_Lobby.Get().OnClickCollection();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Collection>() != null, 3000));
+        Engine.RunFrames(5);
+        Scene_Collection book = UnityEngine.Object.FindObjectOfType<Scene_Collection>();
+        CollectionCell cell = UnityEngine.Object.FindObjectsOfType<CollectionCell>().First(c => c.collectionID == 1);
+        Assert.Equal("frame_g", cell.frame.spriteName);
+        Assert.Empty(cell.blinders);
+        Assert.True(cell.completeMark.gameObject.activeSelf);
+
+        // The set is newly complete: the animation first, its end (an animation event) opens the info.
+        string name = ResourceManager.Get().GetCollectionById(1).name;
+        cell.OnClickCell();
+        Assert.Equal(name, Label("_animationPanel/_collectionTitle"));
+        Assert.NotEqual(name, Label("_infoPanel/_collectionTitle"));
+        UnityEngine.Object.FindObjectOfType<Panel_GetCollectionAnimation>().InfoPanelCall();
+        Assert.Equal(name, Label("_infoPanel/_collectionTitle"));
+        Panel_CollectionInfo info = UnityEngine.Object.FindObjectOfType<Panel_CollectionInfo>();
+        CollectionInfoButtonScript takuro = UnityEngine.Object.FindObjectsOfType<CollectionInfoButtonScript>().First(b => b.skinID == 201);
+        takuro.OnClickSkin();
+        Assert.Equal(LocalizerUtility.Localized("Status_Have"), Label("_infoPanel/_haveOrNot"));
+        info.GoLab();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null, 3000), "the lab did not load");
+    }
 }
