@@ -167,4 +167,71 @@ public class LabTests
         info.GoLab();
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null, 3000), "the lab did not load");
     }
+
+    [Fact]
+    public void MineralsBoughtWithGasGrowByTheTablesAmountAndShortGasShowsTheMessage()
+    {
+        ServerState.PlayerData player = Player("lab-mineral", "LabMineral", 1, 6);
+        GameWorld.LoginToLobby("lab-mineral", "LabMineral");
+        Scene_Lobby.Get().OnClickRanking();
+        Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 3000), "no topbar");
+        Engine.RunFrames(5);
+        Topbar.Get().OnClickMineralCharge();
+        // The popup's prefab names each cell's item; its first cell sells the mineral item of the table.
+        MineralCell cell = UnityEngine.Object.FindObjectsOfType<MineralCell>()[0];
+        cell.resourceId = Constants.ItemID.MINERAL;
+        Engine.RunFrames(2);
+        ResourceItem mineral = ResourceManager.Get().getItemByID(Constants.ItemID.MINERAL);
+
+        cell.OnClickBuy();
+        UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("AlertBuyItem"), 300), GameWorld.PopupMessage());
+        Assert.Equal(1000 + (int)mineral.param1, GameManager.Get().myPlayer.tplayer.@private.gameMoney);
+        Assert.Equal(6 - mineral.cashPrice, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+
+        cell.OnClickBuy();
+        UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == "Not enough gas: 5 needed, 1 owned.", 300), GameWorld.PopupMessage());
+        Assert.Equal(1000 + (int)mineral.param1, player.gameMoney);
+    }
+
+    [Fact]
+    public void OfferWallsWithoutAdContentShowShopErrorAndCreditNothing()
+    {
+        ServerState.PlayerData player = Player("lab-offer", "LabOffer", 1, 2);
+        GameWorld.LoginToLobby("lab-offer", "LabOffer");
+        Scene_Lobby.Get().OnClickRanking();
+        Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 3000), "no topbar");
+        Engine.RunFrames(5);
+        // Outside Korea the wall asks Tapjoy at once and closes.
+        Topbar.Get().OnClickFreeGas();
+        Assert.Equal(LocalizerUtility.Localized("ShopError"), GameWorld.PopupMessage());
+        UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Popup_OfferWall>(), w => w.isOpen);
+
+        // A Korean player's region keeps the wall open with its three offer walls.
+        Global.Nations region = Global.GlobalManager.Get().nation;
+        try
+        {
+            Global.GlobalManager.Get().nation = Global.Nations.KOREA;
+            Topbar.Get().OnClickFreeGas();
+            Popup_OfferWall wall = UnityEngine.Object.FindObjectsOfType<Popup_OfferWall>().Single(w => w.isOpen);
+            Assert.Null(GameWorld.PopupMessage());
+            wall.OnTapjoyOfferwall();
+            Assert.Equal(LocalizerUtility.Localized("ShopError"), GameWorld.PopupMessage());
+            UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+            wall.OnTnkOfferwall();
+            Assert.Null(GameWorld.PopupMessage());
+            wall.OnClickFreeGas4();
+            Assert.Equal(LocalizerUtility.Localized("ShopError"), GameWorld.PopupMessage());
+        }
+        finally
+        {
+            Global.GlobalManager.Get().nation = region;
+        }
+        Engine.RunFrames(30);
+        Assert.Equal(2, player.cashMoney);
+        Assert.Equal(2, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+    }
 }
