@@ -2,13 +2,9 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class LabTests
 {
-    private readonly ITestOutputHelper _out;
-    public LabTests(ITestOutputHelper o) { _out = o; }
-
     // A player of the lab's tests with that level and gas, made when new.
     private static ServerState.PlayerData Player(string userID, string name, int level, int gas)
     {
@@ -67,6 +63,7 @@ public class LabTests
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<LabSkinCell>().Count(c => c.name.EndsWith("(Clone)")));
         UnityEngine.Object.FindObjectOfType<Popup_GettableSkinList>().Close();
 
+        // Research, finished at once for gas, and the reveal.
         lab.OnClickResearch();
         Assert.True(Engine.RunUntil(() => player.labStatus == 2 && Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_Researching"), 300));
         lab.OnClickRightBtn();
@@ -76,14 +73,16 @@ public class LabTests
         lab.OnClickResearch();
         int skin = player.labItemID;
         Assert.True(Engine.RunUntil(() => Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), Label("_skinName"));
-        _out.WriteLine("skin " + skin + " " + Label("_buySkinPrice"));
 
+        // Research again for gas: the new skin shows once the effect has run.
         lab.OnClickResearch();
         Yes(LocalizerUtility.Localized("Scene_Lab_Research_Renew_Confirm"));
         Assert.True(Engine.RunUntil(() => player.cashMoney == 1, 300));
-        Engine.RunFrames(200);
         skin = player.labItemID;
+        Engine.RunFrames(150);
+        Assert.Equal(ResourceManager.Get().getItemByID(skin).name, Label("_skinName"));
         int price = (int)Math.Round(ResourceManager.Get().getItemByID(skin).labPrice * (1 - player.labDiscount));
+        // Buy it for minerals (the discount is the server's).
         lab.OnClickBuySkin();
         UnityEngine.Object.FindObjectOfType<Panel_BuyInfSkin>().OnClickBuy();
         Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("AlertBuyItem")) != null, 300));
@@ -147,7 +146,6 @@ public class LabTests
         Scene_Lobby.Get().OnClickCollection();
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Collection>() != null, 3000));
         Engine.RunFrames(5);
-        Scene_Collection book = UnityEngine.Object.FindObjectOfType<Scene_Collection>();
         CollectionCell cell = UnityEngine.Object.FindObjectsOfType<CollectionCell>().First(c => c.collectionID == 1);
         Assert.Equal("frame_g", cell.frame.spriteName);
         Assert.Empty(cell.blinders);
@@ -233,5 +231,86 @@ public class LabTests
         Engine.RunFrames(30);
         Assert.Equal(2, player.cashMoney);
         Assert.Equal(2, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+    }
+
+    // The topbar's gas popup of a player in the ranking scene, and its first cell (gas x10).
+    private static GasCell OpenGas(string userID, string name, int gas, out ServerState.PlayerData player)
+    {
+        player = Player(userID, name, 1, gas);
+        GameWorld.LoginToLobby(userID, name);
+        Scene_Lobby.Get().OnClickRanking();
+        Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 3000), "no topbar");
+        Engine.RunFrames(5);
+        Topbar.Get().OnClickCashCharge();
+        Engine.RunFrames(2);
+        return UnityEngine.Object.FindObjectsOfType<GasCell>().First(c => c.name == "cells0");
+    }
+
+    [Fact]
+    public void GasForMoneyFailsUnpaid()
+    {
+        ServerState.PlayerData player;
+        GasCell cell = OpenGas("lab-gas", "LabGas", 0, out player);
+        cell.OnClickBuy();
+        Engine.RunFrames(30);
+        Assert.Null(UnityIAPManager.Get().GetCurrentPurchasingProductId());
+        Assert.False(Singleton<PopupManager>.Get().Contains(PopupManager.Type.Popup_Loading));
+        Assert.Equal(0, player.cashMoney);
+        Assert.Equal(0, GameManager.Get().myPlayer.tplayer.@private.cashMoney);
+        CloseGas();
+    }
+
+    // Closes the gas popup as the player leaves it (a popup left open keeps listening after the game
+    // is started again in the next test).
+    private static void CloseGas()
+    {
+        foreach (Popup_Gas popup in UnityEngine.Object.FindObjectsOfType<Popup_Gas>().Where(p => p.isOpen))
+        {
+            popup.Close();
+        }
+    }
+
+    [Fact]
+    public void GasForMoneyPaidByTheTestIsCreditedAndGiftedToTheChosenFriend()
+    {
+        using (TestClient friend = TestClient.Login("lab-friend", "pw-friend", "LabFriend"))
+        {
+            UnityEngine.Purchasing.UnityPurchasing.SetPaidForTest(true);
+            AndroidInAppPurchaseManager.SetPaidForTest(true);
+            try
+            {
+                ServerState.PlayerData player;
+                GasCell cell = OpenGas("lab-paid", "LabPaid", 0, out player);
+                cell.OnClickBuy();
+                Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 10, 300), "the gas was not credited");
+                Assert.Equal(10, player.cashMoney);
+
+                // The friend list as the game keeps it from the friends' answer: the two are friends.
+                sylefen.GetFriendsResult friends = new sylefen.GetFriendsResult();
+                lock (Program.State)
+                {
+                    friends.players.Add(Program.State.ToTPlayer(Program.State.players[friend.playerID], false));
+                }
+                friends.players[0].friend = new sylefen.TPlayerFriend { biFriend = true };
+                GameManager.Get().myPlayer.handleGetFriendsResult(friends);
+
+                cell.OnClickGift();
+                Popup_ChooseUser choose = UnityEngine.Object.FindObjectsOfType<Popup_ChooseUser>().Single(p => p.isOpen);
+                UnityEngine.Object.FindObjectsOfType<Popup_ChooseUser_Cell>().Single(c => c.tPlayer != null && c.tPlayer.id == friend.playerID).OnClickCell();
+                choose.transform.Find("_okButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+                sylefen.PlayerUpdated gifted = friend.WaitFor<sylefen.PlayerUpdated>(sylefen.Packet.Type.PLAYER_UPDATED);
+                Assert.Equal(10, gifted.player.@private.cashMoney);
+                Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("AlertGiftItem"), 300), GameWorld.PopupMessage());
+                Assert.False(AndroidIAPManager.Get().isWaitingForServerValidation);
+                Assert.Equal(10, player.cashMoney);
+            }
+            finally
+            {
+                CloseGas();
+                UnityEngine.Purchasing.UnityPurchasing.SetPaidForTest(false);
+                AndroidInAppPurchaseManager.SetPaidForTest(false);
+            }
+        }
     }
 }

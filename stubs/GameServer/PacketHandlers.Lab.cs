@@ -33,6 +33,7 @@ public partial class PacketHandlers
 
     private static XmlDocument _itemTable;
     private static Dictionary<int, ResourceLab> _labTable;
+    private static int _labLevelLimit = -1;
     private static readonly Random _labRandom = new Random();
 
     partial void RegisterLab()
@@ -41,6 +42,8 @@ public partial class PacketHandlers
         Register<LabRequest>(Packet.Type.LabRequest, HandleLabRequest);
         Register<CashLimit>(Packet.Type.CASH_LIMIT, HandleCashLimit);
         Register<GiftItem>(Packet.Type.GIFT_ITEM, HandleGiftItem);
+        // Gas can be given (GameManager.CanGiftCash): the login's key values, kept with the ranking flags.
+        _state.rankingFlags["canGiftCash"] = true;
         if (!_handlers.ContainsKey(Packet.Type.BUY_ITEM))
         {
             // Until the shop's BUY_ITEM handler (PacketHandlers.Shop.cs) is there: minerals and gas only.
@@ -97,7 +100,12 @@ public partial class PacketHandlers
             default: rightState = false; break;
         }
         bool upgrade = type == LabRequest.Type.UPGRADING || type == LabRequest.Type.UPGRADE_IMMEDIATELY;
-        if (!rightState)
+        if (player.level < LabLevelLimit())
+        {
+            status = LAB_LEVEL_LOW;
+            message = string.Format("Level {0} or higher is needed for the lab.", LabLevelLimit());
+        }
+        else if (!rightState)
         {
             status = LAB_NOT_NOW;
             message = "The lab cannot do that now.";
@@ -199,7 +207,7 @@ public partial class PacketHandlers
         List<int> notOwned = new List<int>();
         foreach (XmlNode item in ItemTable().SelectNodes("/Items/Item[Laboratory]"))
         {
-            int level = ItemInt(item, "Laboratory/Level");
+            int level = TableInt(item, "Laboratory/Level");
             if (level >= lab.skinLevelFrom && level <= lab.skinLevelTo)
             {
                 int id = int.Parse(item.Attributes["ID"].Value);
@@ -221,7 +229,7 @@ public partial class PacketHandlers
     private int LabSkinPrice(ServerState.PlayerData player)
     {
         XmlNode item = FindTableItem(player.labItemID);
-        return (int)Math.Round(ItemInt(item, "Laboratory/Price") * (1 - player.labDiscount));
+        return (int)Math.Round(TableInt(item, "Laboratory/Price") * (1 - player.labDiscount));
     }
 
     private TLab ToTLab(ServerState.PlayerData player, long now)
@@ -259,7 +267,7 @@ public partial class PacketHandlers
         result.itemID = request.dataID;
         if (Constants.ItemID.IsMineral(request.dataID))
         {
-            int price = ItemInt(item, "CashPrice");
+            int price = TableInt(item, "CashPrice");
             if (item == null || price <= 0)
             {
                 result.status = MONEY_NOT_FOR_SALE;
@@ -273,7 +281,7 @@ public partial class PacketHandlers
             else
             {
                 player.cashMoney -= price;
-                player.gameMoney += ItemInt(item, "Param1");
+                player.gameMoney += TableInt(item, "Param1");
                 result.status = SUCCESS;
             }
         }
@@ -335,7 +343,7 @@ public partial class PacketHandlers
             result.status = MONEY_NOT_FOR_SALE;
             result.message = "This item cannot be bought with money.";
         }
-        else if (CashSpentThisMonth(player) + ItemFloat(item, "RealPrice") > CASH_LIMIT_PER_MONTH)
+        else if (CashSpentThisMonth(player) + TableFloat(item, "RealPrice") > CASH_LIMIT_PER_MONTH)
         {
             result.status = MONEY_CASH_LIMIT;
             result.message = "The monthly purchase limit is reached.";
@@ -382,9 +390,9 @@ public partial class PacketHandlers
             message = "This purchase was already credited.";
             return MONEY_RECEIPT_USED;
         }
-        player.cashMoney += ItemInt(item, "Param1");
+        player.cashMoney += TableInt(item, "Param1");
         CashSpentThisMonth(player);
-        player.cashSpent += ItemFloat(item, "RealPrice");
+        player.cashSpent += TableFloat(item, "RealPrice");
         message = null;
         return SUCCESS;
     }
@@ -444,6 +452,16 @@ public partial class PacketHandlers
         return found;
     }
 
+    // The level the lab opens at (Data/Tutorials.xml, as ResourceLevelLimit reads it).
+    private static int LabLevelLimit()
+    {
+        if (_labLevelLimit < 0)
+        {
+            _labLevelLimit = TableInt(LoadTable("Data/Tutorials").DocumentElement, "LevelLimit/Lab");
+        }
+        return _labLevelLimit;
+    }
+
     private static XmlDocument LoadTable(string path)
     {
         XmlDocument table = new XmlDocument();
@@ -451,13 +469,13 @@ public partial class PacketHandlers
         return table;
     }
 
-    private static int ItemInt(XmlNode item, string path)
+    private static int TableInt(XmlNode item, string path)
     {
         XmlNode node = item == null ? null : item.SelectSingleNode(path);
         return node == null ? 0 : int.Parse(node.InnerText);
     }
 
-    private static float ItemFloat(XmlNode item, string path)
+    private static float TableFloat(XmlNode item, string path)
     {
         XmlNode node = item == null ? null : item.SelectSingleNode(path);
         return node == null ? 0f : float.Parse(node.InnerText, System.Globalization.CultureInfo.InvariantCulture);
