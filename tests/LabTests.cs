@@ -79,8 +79,8 @@ public class LabTests
         Yes(LocalizerUtility.Localized("Scene_Lab_Research_Renew_Confirm"));
         Assert.True(Engine.RunUntil(() => player.cashMoney == 1, 300));
         skin = player.labItemID;
-        Engine.RunFrames(150);
-        Assert.Equal(ResourceManager.Get().getItemByID(skin).name, Label("_skinName"));
+        Assert.True(Engine.RunUntil(() => GameWorld.Find("_researchButton").GetComponent<UIImageButton>().isEnabled
+            && Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), "the new skin was not shown");
         int price = (int)Math.Round(ResourceManager.Get().getItemByID(skin).labPrice * (1 - player.labDiscount));
         // Buy it for minerals (the discount is the server's).
         lab.OnClickBuySkin();

@@ -13,8 +13,7 @@ public class UICenterOnChild : MonoBehaviour
     {
         get
         {
-            Transform above = gameObject.transform.parent;
-            UIScrollView view = above != null ? NGUITools.FindInParents<UIScrollView>(above.gameObject) : null;
+            UIScrollView view = Above();
             return view != null ? view : Beside();
         }
     }
@@ -29,13 +28,27 @@ public class UICenterOnChild : MonoBehaviour
         }
     }
 
+    // The scroll view above it (found without making blank objects above take one).
+    private UIScrollView Above()
+    {
+        for (Transform t = gameObject.transform.parent; t != null; t = t.parent)
+        {
+            UIScrollView[] views = t.gameObject.GetComponents<UIScrollView>();
+            if (views.Length > 0)
+            {
+                return views[0];
+            }
+        }
+        return null;
+    }
+
     // A scene that is not written holds its fields side by side: one with no rows of its own and no
     // scroll view above it works on the scroll view beside it.
     private UIScrollView Beside()
     {
         Transform t = gameObject.transform;
         Transform above = t.parent;
-        if (above == null || t.childCount > 0 || NGUITools.FindInParents<UIScrollView>(above.gameObject) != null)
+        if (above == null || t.childCount > 0 || Above() != null)
         {
             return null;
         }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using sylefen;
 
-[RequireComponent(typeof(UIPanel))]
 public class Scene_Lab : Scene_Base
 {
     private const string LAB_STATE_KEY = "lab_state";
