@@ -52,6 +52,14 @@ public class ServerState
         public List<TEmblem> emblems = new List<TEmblem>();
         public Dictionary<int, int> emblemProgress = new Dictionary<int, int>();
         public int emblemID = -1;
+        // The skin lab (PacketHandlers.Lab.cs): the skin researched (0: none), when the research, the
+        // upgrade or the time to buy the researched skin ends (unix seconds, the server's own clock),
+        // the skin's discount (0.1: 10%); the money spent on gas this month (CASH_LIMIT) and its month.
+        public int labItemID;
+        public long labCompleteAt;
+        public float labDiscount;
+        public float cashSpent;
+        public int cashSpentMonth;
         // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
         public int eventValue;
@@ -225,6 +233,8 @@ public class ServerState
     // The clans by ID (PacketHandlers.Social.cs).
     public readonly Dictionary<long, Clan> clans = new Dictionary<long, Clan>();
     public long nextClanID = 1;
+    // Billing receipts (transaction IDs) already credited (PacketHandlers.Lab.cs: gas bought or gifted).
+    public readonly HashSet<string> usedReceipts = new HashSet<string>();
     // Rankings: the records above; the ranking menus the login opens (LoginResult.keyValues as
     // GameManager reads them), the ladder's state as Scene_Ranking reads it (LoginResult.openLadderState:
     // 0 closed, 1 open) and season; the clan area's clan by id (name and marks for the clan ladder).
