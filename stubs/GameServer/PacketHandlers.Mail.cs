@@ -123,7 +123,7 @@ public partial class PacketHandlers
     // A cube: three skins of the item table to pick one from; kept until picked (REQ_CUBESKIN_SELECT).
     private TGacha2 NewCube(ServerState.PlayerData player)
     {
-        List<ServerState.TableItem> skins = ServerState.ItemTable().FindAll(item => item.unitID > 0);
+        List<ServerState.TableItem> skins = ServerState.ItemTable().FindAll(item => item.unitID > 0 && item.type.EndsWith("skin"));
         Random random = new Random();
         while (skins.Count > 3)
         {

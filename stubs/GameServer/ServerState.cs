@@ -685,7 +685,7 @@ public class ServerState
     // cube of three skins to pick from and, when another single player exists, that one's confession.
     private void AddWelcomePosts(PlayerData player)
     {
-        List<TableItem> skins = ItemTable().FindAll(item => item.unitID > 0);
+        List<TableItem> skins = ItemTable().FindAll(item => item.unitID > 0 && item.type.EndsWith("skin"));
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! 500 gold for you.", 500, 0, 0);
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! Minerals for you.", 0, Constants.ItemID.MINERAL, 5);
         if (skins.Count > 0)
