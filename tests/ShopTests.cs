@@ -117,6 +117,7 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Top<Popup_Cube>() == null, 300), "the cube was not answered");
         Assert.True(Me.hasInfiniteItem(chosen), "the chosen skin is not kept");
         Assert.Empty(player.cubeOffers);
+        Assert.Equal(chosen, player.cubeSave.pickedItemID);
 
         shop.BuyItemDefault(ResourceManager.Get().getItemByID(AWESOME_BOX));
         Assert.True(Engine.RunUntil(() => Top<Popup_AwesomeBox>() != null, 300), "no awesome box popup");
@@ -139,10 +140,21 @@ public class ShopTests
     }
 
     [Fact]
-    public void APetIsBoughtSummonedRenamedAndColouredAndARideIsMountedAndLeft()
+    public void ThePlayerIsRenamedAPetIsBoughtSummonedRenamedAndColouredAndARideIsMountedAndLeft()
     {
         ServerState.PlayerData player = NewPlayer("shop-pet", "ShopPet");
+        player.cashMoney = 30;
         Scene_Shop shop = OpenShop("shop-pet", "ShopPet");
+
+        // The player's own new name: the shop checks it (NAME_CHECK), the mail area's RENAME takes it.
+        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.RENAME), 30, ResourceItem.PriceType.Gas);
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        TypeAndOk("ShopRenamed");
+        Assert.True(Engine.RunUntil(() => Top<Popup_TwoBtn>() != null, 300), "the name was not checked");
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.tplayer.@public.name == "ShopRenamed", 300), "the player was not renamed");
+        Assert.Equal(0, player.cashMoney);
+
         shop.OnClickMenu((int)Scene_Shop.Menu.CLUB);
         shop.OnClickTab((int)Scene_Shop.ClubTab.PET);
 

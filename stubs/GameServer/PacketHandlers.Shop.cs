@@ -379,6 +379,11 @@ public partial class PacketHandlers
             if (type == GACHA_CUBE)
             {
                 player.cubeOffers.Add(new List<int>(gacha.itemID));
+                if (player.cubeSave == null || player.cubeSave.pickedItemID != -1)
+                {
+                    // what the next login offers again while it is not picked (LoginResult.cubeSave)
+                    player.cubeSave = new TCubeSave { pickedItemID = -1, itemID1 = gacha.itemID[0], itemID2 = gacha.itemID[1], itemID3 = gacha.itemID[2] };
+                }
             }
             result.gachas2.Add(gacha);
         }
@@ -419,7 +424,8 @@ public partial class PacketHandlers
         }
     }
 
-    // The skin chosen from an awesome cube's three becomes the player's for ever.
+    // The skin chosen from an awesome cube's three (bought, or the cube still to pick from the post box
+    // or the last login: cubeSave) becomes the player's for ever.
     private void HandleSelectCubeSkin(Connection connection, RequestSelectCubeSkin request)
     {
         ServerState.PlayerData player = connection.player;
@@ -429,8 +435,11 @@ public partial class PacketHandlers
         }
         ResultSelectCubeSkin result = new ResultSelectCubeSkin();
         List<int> offer = player.cubeOffers.Find(o => o.Contains(request.itemID));
+        TCubeSave save = player.cubeSave;
+        bool saved = save != null && save.pickedItemID == -1
+            && (save.itemID1 == request.itemID || save.itemID2 == request.itemID || save.itemID3 == request.itemID);
         ShopTable.Item item = ShopTable.Get(request.itemID);
-        if (offer == null || item == null)
+        if ((offer == null && !saved) || item == null)
         {
             result.status = SHOP_INVALID;
             result.message = "That skin is not one the cube offered.";
@@ -438,6 +447,10 @@ public partial class PacketHandlers
         else
         {
             player.cubeOffers.Remove(offer);
+            if (saved)
+            {
+                save.pickedItemID = request.itemID;
+            }
             Give(player, item, -1, 1);
             result.status = SUCCESS;
             result.message = item.name + " is yours for ever.";
