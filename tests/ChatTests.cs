@@ -294,8 +294,16 @@ public class ChatTests
         Assert.True(Engine.RunUntil(() => me.refuseInviteRoom && me.refuseAddFriend, 300), "the server did not keep the options");
         Assert.False(setting.invitePushButton.Value);
 
-        setting.OnFriendRequestAllowOn();
-        Assert.True(Engine.RunUntil(() => !me.refuseAddFriend, 300));
+        // The friends area's add-friend answer honours the option.
+        using (TestClient asker = TestClient.Login("chat-asker", "pw-asker", "ChatAsker"))
+        {
+            asker.Send(Packet.Type.ADD_FRIEND, new AddFriend { name = "ChatPrivate" });
+            Assert.Equal("ChatPrivate does not accept friend requests.", asker.WaitFor<AddFriendResult>(Packet.Type.ADD_FRIEND_RESULT).message);
+            setting.OnFriendRequestAllowOn();
+            Assert.True(Engine.RunUntil(() => !me.refuseAddFriend, 300));
+            asker.Send(Packet.Type.ADD_FRIEND, new AddFriend { name = "ChatPrivate" });
+            Assert.Equal(0, asker.WaitFor<AddFriendResult>(Packet.Type.ADD_FRIEND_RESULT).status);
+        }
         Assert.True(me.refuseInviteRoom);
         setting.OnInvitePushOn();
     }

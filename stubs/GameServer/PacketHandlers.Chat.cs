@@ -22,6 +22,7 @@ public partial class PacketHandlers
     // WhisperBlockManager.Option flags.
     private const int WHISPER_BLOCK_ANY = 1;
     private const int WHISPER_BLOCK_CLAN = 2;
+    private const int WHISPER_BLOCK_FRIEND = 4;
 
     private const int CHAT_NOT_FOUND = -9;
     private const int CHAT_ALREADY_DONE = -10;
@@ -152,6 +153,8 @@ public partial class PacketHandlers
         Console.WriteLine("SAY whisper " + sender.name + " -> " + target.name);
     }
 
+    // The target's own block list, or the target's options: every whisper, a mutual friend's, a clan member's
+    // (the couple option waits for couples in the stand-in's state).
     private static bool ChatBlocksWhisper(ServerState.PlayerData target, ServerState.PlayerData sender)
     {
         if (target.whisperBlocked.Contains(sender.id))
@@ -159,6 +162,10 @@ public partial class PacketHandlers
             return true;
         }
         if ((target.whisperOptionFlag & WHISPER_BLOCK_ANY) != 0)
+        {
+            return true;
+        }
+        if ((target.whisperOptionFlag & WHISPER_BLOCK_FRIEND) != 0 && target.friendIDs.Contains(sender.id) && sender.friendIDs.Contains(target.id))
         {
             return true;
         }
