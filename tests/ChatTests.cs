@@ -72,6 +72,40 @@ public class ChatTests
     }
 
     [Fact]
+    public void ClanChatReachesTheClanOnly()
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            if (Program.State.FindAccount(0, "chat-owl") == null)
+            {
+                Program.State.CreateAccount(0, "chat-owl", "pw-chat-owl", "ChatOwl", "chat-owl@example.com", "device");
+            }
+            Program.State.FindAccount(0, "chat-owl").player.level = 3;     // old enough to join a clan
+        }
+        GameWorld.LoginToLobby("chat-owl", "ChatOwl");
+        using (TestClient chief = TestClient.Login("chat-chief", "pw-chief", "ChatChief"))
+        using (TestClient stranger = TestClient.Login("chat-stranger", "pw-stranger", "ChatStranger"))
+        {
+            // The chief's clan invites the player, who says yes to the alert.
+            chief.Send(Packet.Type.CREATE_CLAN, new CreateClan { name = "Chat Owls" });
+            Assert.Equal(0, chief.WaitFor<CreateClanResult>(Packet.Type.CREATE_CLAN_RESULT).status);
+            chief.Send(Packet.Type.INVITE_CLAN, new InviteClan { userName = "ChatOwl" });
+            Assert.True(Engine.RunUntil(() => Alert("ChatChief invites you to the clan Chat Owls.") != null, 300), "no invitation");
+            Alert("ChatChief invites you to the clan Chat Owls.").onOK();
+            Assert.True(Engine.RunUntil(() => Program.State.FindAccount(0, "chat-owl").player.clanID != 0, 300), "not in the clan");
+
+            SelectMode(ChattingManager.Type.Clan);
+            TypeChat("_input", "owls unite");
+            Chat.OnSubmitChatting();
+            Assert.Equal((int)ChattingManager.Type.Clan, chief.WaitFor<Say>(Packet.Type.SAY, s => s.text == "owls unite").type);
+            chief.Send(Packet.Type.SAY, new Say { type = (int)ChattingManager.Type.Clan, text = "hoot" });
+            Assert.True(Engine.RunUntil(() => ChatShows("hoot"), 300), "the chief's line did not show");
+            Assert.False(stranger.Got(Packet.Type.SAY));
+        }
+    }
+
+    [Fact]
     public void MegaphoneCostsGasAndIsRefusedForWantOfIt()
     {
         GameWorld.StartServer();
