@@ -46,7 +46,7 @@ public class RoomTests
         {
             Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest1", "Quick");
             lobby.SendGetRoomsPacket(false);
-            Engine.RunFrames(10);
+            Assert.True(Engine.RunUntil(() => RoomList(lobby) != null && RoomList(lobby).Exists(r => r.id == host.roomID), 3000), "the room list did not come");
             lobby.onClickRoomCell(Constants.RoomJoinID.FAST_JOIN_ID);       // OnClickPublicJoin
             lobby.publicJoinPanel.OnClickCell(JoinCells(lobby).First(c => c.categoryInfo.name == "IndividualMode"));
             lobby.publicJoinPanel.OnClickCell(JoinCells(lobby).Single(c => c.categoryInfo.isJoin && c.categoryInfo.mode == 2));
@@ -292,5 +292,12 @@ public class RoomTests
         {
             return Program.State.channels.SelectMany(c => c.rooms).FirstOrDefault(r => r.id == roomID);
         }
+    }
+
+    // The lobby's room list as the last GET_ROOMS_RESULT left it.
+    private static System.Collections.Generic.List<TRoomStub> RoomList(Scene_Lobby lobby)
+    {
+        return (System.Collections.Generic.List<TRoomStub>)typeof(Scene_Lobby)
+            .GetField("trooms", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(lobby);
     }
 }

@@ -372,6 +372,7 @@ public partial class PacketHandlers
                 result.notices.Add(tnotice);
             }
             result.dayContinued = account.player.dayContinued;
+            result.optionFlag = account.player.whisperOptionFlag;
             AddMailLoginValues(account.player, result);
             _state.AddRankingSettings(result);
         }
