@@ -1,6 +1,7 @@
 // Game server stand-in (the game's server is not rebuilt): what the client fetches over HTTP, on
 // http://127.0.0.1:PORT/ (Constants.UPDATE_URL_PREFIX, setting GAME_HTTP_URL):
-//   GET  serverlist            ServerManager's channel list (JSON), from the state's channels
+//   GET  serverlist            ServerManager's channel list (JSON), from the state's channels, each
+//                              with the port it listens on
 //   POST report                ExceptionHandler's reports, kept in the state
 //   GET  notice/FILE           the notice images named in LoginResult.notices (from notices/)
 //   GET  FOLDER/AssetHash.txt  "bundle:md5_size" for each bundle the folder's manifest lists
@@ -111,7 +112,7 @@ public class HttpServer
                 server["name"] = channel.name;
                 server["type"] = channel.type;
                 server["address"] = "127.0.0.1";
-                server["port"] = _state.tcpPort;
+                server["port"] = channel.port;
                 server["userCount"] = channel.online.Count;
                 server["maxUserCount"] = channel.maxUserCount;
                 list.Add(server);

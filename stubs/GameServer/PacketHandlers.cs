@@ -17,6 +17,7 @@ public partial class PacketHandlers
     public const int INVALID_INPUT = -5;
     public const int NO_SESSION = -6;
     public const int CHANNEL_FULL = -7;
+    public const int NO_CHANNEL = -8;
 
     private const int ACCOUNT_GUEST = 4;
 
@@ -96,11 +97,12 @@ public partial class PacketHandlers
         }
         lock (_state)
         {
-            if (connection.player != null)
+            // A player who logged in again on another connection (a channel change) stays there.
+            if (connection.player != null && FindConnection(connection.player.id) == null)
             {
                 _state.LeaveChannel(connection.player);
-                connection.player = null;
             }
+            connection.player = null;
         }
     }
 
@@ -161,6 +163,9 @@ public partial class PacketHandlers
                 break;
             case Packet.Type.GET_ROOMS:
                 HandleGetRooms(connection, Utility.GetExtensible<GetRooms>(packet));
+                break;
+            case Packet.Type.JOIN_EVENT:
+                HandleJoinEvent(connection, Utility.GetExtensible<JoinEvent>(packet));
                 break;
             default:
                 Action<Connection, Packet> handler;
@@ -310,7 +315,8 @@ public partial class PacketHandlers
         string userID = ServerCrypto.AESDecryptWithSession(request.userID, connection.sessionKey);
         string password = ServerCrypto.AESDecryptWithSession(request.password, connection.sessionKey);
         ServerState.Account account = userID == null ? null : _state.FindAccount(request.accountType, userID);
-        ServerState.Channel channel = _state.channels[0];
+        // The channel whose port the client connected to (the one it chose from the server list).
+        ServerState.Channel channel = _state.GetChannel(connection.channelID) ?? _state.channels[0];
 
         if (userID == null || password == null)
         {
@@ -337,6 +343,12 @@ public partial class PacketHandlers
             if (connection.player != null && connection.player != account.player)
             {
                 _state.LeaveChannel(connection.player);
+            }
+            // The player's earlier connection (the channel left on a change) ends its session.
+            Connection earlier;
+            while ((earlier = FindConnection(account.player.id)) != null && earlier != connection)
+            {
+                earlier.player = null;
             }
             connection.player = account.player;
             _state.EnterChannel(account.player, channel);
@@ -368,8 +380,9 @@ public partial class PacketHandlers
                 result.notices.Add(tnotice);
             }
             result.dayContinued = account.player.dayContinued;
+            AddLobbyInfo(result, account.player);
         }
-        Console.WriteLine("LOGIN " + userID + ": " + result.status);
+        Console.WriteLine("LOGIN " + userID + " to " + channel.name + (request.changeChannel ? " (channel change)" : "") + ": " + result.status);
         connection.Send(Packet.Type.LOGIN_RESULT, result);
 
         if (result.status == SUCCESS)
@@ -378,9 +391,87 @@ public partial class PacketHandlers
         }
     }
 
+    // What the lobby shows after login: the attendance event, the hot time, the ladder season, the
+    // first cross-promotion the player has not joined (Scene_Notice's event panel) and the events joined.
+    private void AddLobbyInfo(LoginResult result, ServerState.PlayerData player)
+    {
+        result.keyValues.Add(KeyValue("currentAttendance", _state.attendanceID.ToString()));
+        result.keyValues.Add(KeyValue("Personal_Ladder_Enabled", (_state.ladderSeason > 0).ToString()));
+        result.keyValues.Add(KeyValue("Plaza_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));
+        result.hottimeFrom = _state.hotTimeFrom;
+        result.hottimeTo = _state.hotTimeTo;
+        result.hottimeEXPRatio = _state.hotTimeEXPRatio;
+        result.hottimeGoldRatio = _state.hotTimeGoldRatio;
+        result.hottimeComment = _state.hotTimeComment;
+        result.ladderSeason = _state.ladderSeason;
+        result.joinedEvents.AddRange(player.joinedEvents);
+        foreach (ServerState.CrossPromotion promotion in _state.crossPromotions)
+        {
+            result.crossRewardAppIDs.Add(promotion.packageID);
+            if (result.noticeEvent == null && !player.joinedEvents.Contains(promotion.id))
+            {
+                TNoticeEvent noticeEvent = new TNoticeEvent();
+                noticeEvent.id = promotion.id;
+                noticeEvent.packageID = promotion.packageID;
+                noticeEvent.imageURL = _state.NoticeFileUrl(promotion.imageFile);
+                noticeEvent.linkURL = "market://details?id=" + promotion.packageID;     // the store page (opened, not fetched)
+                noticeEvent.buttonLabel = promotion.buttonLabel;
+                result.noticeEvent = noticeEvent;
+            }
+        }
+    }
+
+    // An item's name in the game's Items.xml.
+    private static string ItemName(int itemID)
+    {
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/Items").text);
+        System.Xml.XmlNode name = doc.SelectSingleNode("//Item[@ID='" + itemID + "']/Name");
+        return name == null ? "item " + itemID : name.InnerText;
+    }
+
+    private static TKeyValue KeyValue(string key, string value)
+    {
+        TKeyValue keyValue = new TKeyValue();
+        keyValue.key = key;
+        keyValue.value = value;
+        return keyValue;
+    }
+
     #endregion
 
     #region Lobby
+
+    // A cross-promotion's app was installed: its reward once, the player updated, and an alert saying so.
+    private void HandleJoinEvent(Connection connection, JoinEvent request)
+    {
+        ServerState.PlayerData player = connection.player;
+        if (player == null)
+        {
+            return;
+        }
+        ServerState.CrossPromotion promotion = _state.crossPromotions.Find(p => p.id == request.name || p.packageID == request.name);
+        Alert alert = new Alert();
+        if (promotion == null)
+        {
+            alert.text = "There is no event " + request.name + ".";
+        }
+        else if (player.joinedEvents.Contains(promotion.id))
+        {
+            alert.text = "You already received the reward of this event.";
+        }
+        else
+        {
+            player.joinedEvents.Add(promotion.id);
+            _state.AddItem(player, promotion.rewardItemID, promotion.rewardCount);
+            PlayerUpdated updated = new PlayerUpdated();
+            updated.player = _state.ToTPlayer(player, true);
+            connection.Send(Packet.Type.PLAYER_UPDATED, updated);
+            alert.text = string.Format("Thank you for installing {0}: {1} x {2} received.", promotion.buttonLabel.Replace("Install ", string.Empty), promotion.rewardCount, ItemName(promotion.rewardItemID));
+        }
+        Console.WriteLine("JOIN_EVENT " + request.name + ": " + alert.text);
+        connection.Send(Packet.Type.ALERT, alert);
+    }
 
     // The channel's rooms; a room the client already has (oldRooms) comes without the parts it keeps.
     private void HandleGetRooms(Connection connection, GetRooms request)

@@ -2,7 +2,8 @@
 // client's code run. TCP on 127.0.0.1 (first argument, default 8283) with GameClient's framing:
 // a big-endian int32 length, then the protobuf sylefen.Packet bytes XOR-ed with 0x78, read and written
 // with the game's own Utility.SerializePacket/DeserializePacket/convertEndian. HTTP (server list, patch
-// files, notice images, reports) on a second port (second argument, default 8284).
+// files, notice images, reports) on a second port (second argument, default 8284). The first channel
+// listens on the TCP port, the other channels on ports of their own that the server list names.
 //   dotnet run --project stubs/GameServer -- 8283 8284
 using System;
 using System.IO;
@@ -34,11 +35,35 @@ public static class Program
         TcpListener listener = new TcpListener(IPAddress.Loopback, tcpPort);
         listener.Start();
         Console.WriteLine("GameServer stand-in listening on 127.0.0.1:{0} (TCP) and http://127.0.0.1:{1}/", tcpPort, httpPort);
+        lock (state)
+        {
+            foreach (ServerState.Channel channel in state.channels)
+            {
+                if (channel.port != tcpPort)
+                {
+                    // A port the system picks, free on this machine.
+                    TcpListener other = new TcpListener(IPAddress.Loopback, 0);
+                    other.Start();
+                    channel.port = ((IPEndPoint)other.LocalEndpoint).Port;
+                    Console.WriteLine("{0} listening on 127.0.0.1:{1}", channel.name, channel.port);
+                    int id = channel.id;
+                    Thread thread = new Thread(() => Accept(other, handlers, id));
+                    thread.IsBackground = true;
+                    thread.Start();
+                }
+            }
+        }
+        Accept(listener, handlers, state.channels[0].id);
+    }
 
+    // Each connection to a channel's port is a player of that channel.
+    private static void Accept(TcpListener listener, PacketHandlers handlers, int channelID)
+    {
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();
             Connection connection = new Connection(client, handlers);
+            connection.channelID = channelID;
             Thread thread = new Thread(connection.Run);
             thread.IsBackground = true;
             thread.Start();
@@ -59,6 +84,8 @@ public class Connection
     public byte[] sessionKey;
     public ServerState.PlayerData player;
     public long lastClientTime;
+    // The channel whose port the client connected to.
+    public int channelID;
 
     public Connection(TcpClient client, PacketHandlers handlers)
     {

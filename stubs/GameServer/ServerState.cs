@@ -42,6 +42,12 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // The lobby's: the personal ladder (score this season and the last one's score and rank, 0: none)
+        // and the cross-promotion events whose reward the player got (LoginResult.joinedEvents).
+        public int ladderScore;
+        public int oldLadderScore;
+        public int oldLadderRank;
+        public List<string> joinedEvents = new List<string>();
     }
 
     public class Channel
@@ -50,6 +56,9 @@ public class ServerState
         public string name;
         public int type;
         public int maxUserCount;
+        // The TCP port the channel listens on (the client picks a channel by the server list's address
+        // and port); 0 until its listener is started.
+        public int port;
         public List<int> modes = new List<int>();
         public List<Room> rooms = new List<Room>();
         public List<long> online = new List<long>();
@@ -75,6 +84,18 @@ public class ServerState
         public string imageFile;
     }
 
+    // A cross-promotion (Scene_Notice's event panel): another app to install; the game sends JOIN_EVENT
+    // with its id once that app is installed, and the player gets the reward once.
+    public class CrossPromotion
+    {
+        public string id;
+        public string packageID;
+        public string imageFile;
+        public string buttonLabel;
+        public int rewardItemID;
+        public int rewardCount;
+    }
+
     public const int START_LEVEL = 1;
     public const int START_GAME_MONEY = 1000;
     public const int START_MINERALS = 10;
@@ -86,6 +107,16 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // The lobby's: the cross-promotions, the hot time (Unix seconds; exp and gold multiplied by the
+    // ratios in between), the ladder season and the attendance event shown after login.
+    public readonly List<CrossPromotion> crossPromotions = new List<CrossPromotion>();
+    public long hotTimeFrom;
+    public long hotTimeTo;
+    public float hotTimeEXPRatio = 1.5f;
+    public float hotTimeGoldRatio = 2f;
+    public string hotTimeComment = "Evening hot time: more exp and gold from every game.";
+    public int ladderSeason;
+    public int attendanceID;
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;
@@ -96,12 +127,14 @@ public class ServerState
         this.tcpPort = tcpPort;
         this.httpPort = httpPort;
 
-        // One channel on this server's port (the client picks a channel by address and port).
+        // The first channel on this server's port (the client picks a channel by address and port);
+        // a second game channel and the plaza (type 2) each on a port of their own (Program.Main).
         Channel channel = new Channel();
         channel.id = 1;
         channel.name = "Channel 1";
         channel.type = 0;
         channel.maxUserCount = 500;
+        channel.port = tcpPort;
         channel.modes.Add((int)Constants.ModeID.INFECTION);
         channel.modes.Add((int)Constants.ModeID.BOMB);
         channel.modes.Add((int)Constants.ModeID.DEFENSE);
@@ -110,6 +143,22 @@ public class ServerState
         channel.modes.Add((int)Constants.ModeID.SNOW_FIGHT);
         channel.modes.Add((int)Constants.ModeID.ESCAPE);
         channels.Add(channel);
+
+        Channel second = new Channel();
+        second.id = 2;
+        second.name = "Channel 2";
+        second.type = 0;
+        second.maxUserCount = 500;
+        second.modes.AddRange(channel.modes);
+        channels.Add(second);
+
+        Channel plaza = new Channel();
+        plaza.id = 3;
+        plaza.name = "Plaza";
+        plaza.type = Constants.ChannelType.PLAZA;
+        plaza.maxUserCount = 200;
+        plaza.modes.Add((int)Constants.ModeID.PLAZA);
+        channels.Add(plaza);
 
         Notice text = new Notice();
         text.id = 1;
@@ -123,6 +172,37 @@ public class ServerState
         image.text = "Notice image";
         image.imageFile = "notice_1.png";
         notices.Add(image);
+
+        CrossPromotion promotion = new CrossPromotion();
+        promotion.id = "com.example.samplebox";
+        promotion.packageID = "com.example.samplebox";
+        promotion.imageFile = "notice_1.png";
+        promotion.buttonLabel = "Install Sample Box";
+        promotion.rewardItemID = Constants.ItemID.MINERAL;
+        promotion.rewardCount = 30;
+        crossPromotions.Add(promotion);
+
+        // Hot time every evening, 19:00 to 23:00 (UTC).
+        DateTime today = DateTime.UtcNow.Date;
+        hotTimeFrom = new DateTimeOffset(today.AddHours(19)).ToUnixTimeSeconds();
+        hotTimeTo = new DateTimeOffset(today.AddHours(23)).ToUnixTimeSeconds();
+
+        // The last ladder season and the first attendance event of the game's tables.
+        ladderSeason = LastID("Global/us/LadderTier", "//Season", "No");
+        attendanceID = LastID("Global/us/Attendance", "//Attendance", "ID");
+    }
+
+    // The largest ID (attribute) of the nodes of a game table under Resources (0: none).
+    private static int LastID(string table, string xpath, string attribute)
+    {
+        int last = 0;
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>(table).text);
+        foreach (System.Xml.XmlNode node in doc.SelectNodes(xpath))
+        {
+            last = Math.Max(last, int.Parse(node.Attributes[attribute].Value));
+        }
+        return last;
     }
 
     public Account FindAccount(int accountType, string userID)
@@ -269,6 +349,13 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
+        pub.ladderScore = player.ladderScore;
+        TLadder ladder = new TLadder();
+        ladder.currentLadderScore = player.ladderScore;
+        ladder.currentLadderRank = LadderRank(player);
+        ladder.oldLadderScore = player.oldLadderScore;
+        ladder.oldLadderRank = player.oldLadderRank;
+        pub.ladder = ladder;
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -319,8 +406,32 @@ public class ServerState
         return rank;
     }
 
+    // 1 + the number of players with a higher ladder score this season; -1 (out of rank) without a score.
+    public int LadderRank(PlayerData player)
+    {
+        if (player.ladderScore <= 0)
+        {
+            return -1;
+        }
+        int rank = 1;
+        foreach (PlayerData other in players.Values)
+        {
+            if (other.ladderScore > player.ladderScore)
+            {
+                rank++;
+            }
+        }
+        return rank;
+    }
+
     public string NoticeImageUrl(Notice notice)
     {
         return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, notice.imageFile);
+    }
+
+    // A file of the notices folder on this server's HTTP port.
+    public string NoticeFileUrl(string file)
+    {
+        return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, file);
     }
 }

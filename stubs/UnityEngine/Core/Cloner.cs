@@ -239,7 +239,9 @@ namespace UnityEngine
             path.Add(behaviour);
             foreach (FieldInfo f in OwnFields(type))
             {
-                if (IsEngineType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null)
+                // A [HideInInspector] field is set by the code at run time: a scene holds none.
+                if (IsEngineType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null
+                    || f.IsDefined(typeof(HideInInspector), true))
                 {
                     continue;
                 }
@@ -293,6 +295,18 @@ namespace UnityEngine
             path.Remove(behaviour);
         }
 
+        private static bool IsPopupPanel(Type ft)
+        {
+            for (Type t = ft; t != null; t = t.BaseType)
+            {
+                if (t.Name == "PopupPanel")
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private static bool IsBlankable(Type ft)
         {
             return ft == typeof(GameObject) || (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && !ft.Name.StartsWith("Scene_"));
@@ -310,6 +324,11 @@ namespace UnityEngine
             if (ft == typeof(GameObject))
             {
                 return child;
+            }
+            if (IsPopupPanel(ft))
+            {
+                // A scene holds its popup panels (the game's PopupPanel) closed until the code opens them.
+                child.SetActive(false);
             }
             Component c = child.AddComponent(ft);
             MonoBehaviour mb = c as MonoBehaviour;

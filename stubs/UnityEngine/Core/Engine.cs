@@ -163,6 +163,8 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(sceneName);
                 go._sceneHandle = scene.handle;
+                // The scene's root is not written either: it takes the components asked of it (UIPanel, ...).
+                go._blank = true;
                 go._isPrefab = true;
                 MonoBehaviour b = (MonoBehaviour)go.AddComponent(type);
                 Cloner.FillBlankFields(b);

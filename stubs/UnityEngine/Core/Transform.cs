@@ -123,6 +123,13 @@ namespace UnityEngine
 
         public Transform GetChild(int index)
         {
+            // A blank placeholder (a scene or prefab part not written) has the children a script asks of it.
+            while (_gameObject._blank && index >= _children.Count)
+            {
+                GameObject child = new GameObject(name + _children.Count);
+                child._blank = true;
+                child._transform.SetParent(this, false);
+            }
             return _children[index];
         }
 
