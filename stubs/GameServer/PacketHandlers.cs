@@ -380,6 +380,7 @@ public partial class PacketHandlers
                 result.notices.Add(tnotice);
             }
             result.dayContinued = account.player.dayContinued;
+            _state.AddRankingSettings(result);
             AddLobbyInfo(result, account.player);
         }
         Console.WriteLine("LOGIN " + userID + " to " + channel.name + (request.changeChannel ? " (channel change)" : "") + ": " + result.status);
@@ -391,19 +392,17 @@ public partial class PacketHandlers
         }
     }
 
-    // What the lobby shows after login: the attendance event, the hot time, the ladder season, the
+    // What the lobby shows after login: the attendance event, the hot time, the
     // first cross-promotion the player has not joined (Scene_Notice's event panel) and the events joined.
     private void AddLobbyInfo(LoginResult result, ServerState.PlayerData player)
     {
         result.keyValues.Add(KeyValue("currentAttendance", _state.attendanceID.ToString()));
-        result.keyValues.Add(KeyValue("Personal_Ladder_Enabled", (_state.ladderSeason > 0).ToString()));
         result.keyValues.Add(KeyValue("Plaza_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));
         result.hottimeFrom = _state.hotTimeFrom;
         result.hottimeTo = _state.hotTimeTo;
         result.hottimeEXPRatio = _state.hotTimeEXPRatio;
         result.hottimeGoldRatio = _state.hotTimeGoldRatio;
         result.hottimeComment = _state.hotTimeComment;
-        result.ladderSeason = _state.ladderSeason;
         result.joinedEvents.AddRange(player.joinedEvents);
         foreach (ServerState.CrossPromotion promotion in _state.crossPromotions)
         {

@@ -42,9 +42,11 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
-        // The lobby's: the personal ladder (score this season and the last one's score and rank, 0: none)
-        // and the cross-promotion events whose reward the player got (LoginResult.joinedEvents).
+        // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
+        public int eventValue;
+        // The lobby's: the last ladder season's score and rank (0: none) and the cross-promotion events
+        // whose reward the player got (LoginResult.joinedEvents).
         public int oldLadderScore;
         public int oldLadderRank;
         public List<string> joinedEvents = new List<string>();
@@ -84,6 +86,27 @@ public class ServerState
         public string imageFile;
     }
 
+    // Rankings (ranking_v5.php): a Defense2/Heroes story record (idx: the story map, as Scene_Ranking
+    // asks for it; the team, the round reached, the score) and a single story time (idx: 10000 +
+    // episode), each with when it was made (the last month's winner is the best of the month before).
+    public class StoryRecord
+    {
+        public int idx;
+        public List<long> players = new List<long>();
+        public int round;
+        public int score;
+        public DateTime at;
+    }
+
+    public class SingleStoryRecord
+    {
+        public int idx;
+        public long playerID;
+        public float time;
+        public int modeType;
+        public DateTime at;
+    }
+
     // A cross-promotion (Scene_Notice's event panel): another app to install; the game sends JOIN_EVENT
     // with its id once that app is installed, and the player gets the reward once.
     public class CrossPromotion
@@ -107,15 +130,23 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // Rankings: the records above; the ranking menus the login opens (LoginResult.keyValues as
+    // GameManager reads them), the ladder's state as Scene_Ranking reads it (LoginResult.openLadderState:
+    // 0 closed, 1 open) and season; the clan area's clan by id (name and marks for the clan ladder).
+    public readonly List<StoryRecord> storyRecords = new List<StoryRecord>();
+    public readonly List<SingleStoryRecord> singleStoryRecords = new List<SingleStoryRecord>();
+    public readonly Dictionary<string, bool> rankingFlags = new Dictionary<string, bool> { { "eventRankingEnabled", true } };
+    public int openLadderState;
+    public int ladderSeason = 1;
+    public Func<long, TClan> clanOf = id => null;
     // The lobby's: the cross-promotions, the hot time (Unix seconds; exp and gold multiplied by the
-    // ratios in between), the ladder season and the attendance event shown after login.
+    // ratios in between), and the attendance event shown after login.
     public readonly List<CrossPromotion> crossPromotions = new List<CrossPromotion>();
     public long hotTimeFrom;
     public long hotTimeTo;
     public float hotTimeEXPRatio = 1.5f;
     public float hotTimeGoldRatio = 2f;
     public string hotTimeComment = "Evening hot time: more exp and gold from every game.";
-    public int ladderSeason;
     public int attendanceID;
 
     private long _nextPlayerID = 1000;
@@ -187,8 +218,7 @@ public class ServerState
         hotTimeFrom = new DateTimeOffset(today.AddHours(19)).ToUnixTimeSeconds();
         hotTimeTo = new DateTimeOffset(today.AddHours(23)).ToUnixTimeSeconds();
 
-        // The last ladder season and the first attendance event of the game's tables.
-        ladderSeason = LastID("Global/us/LadderTier", "//Season", "No");
+        // The last attendance event of the game's table.
         attendanceID = LastID("Global/us/Attendance", "//Attendance", "ID");
     }
 
@@ -349,13 +379,11 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
-        pub.ladderScore = player.ladderScore;
-        TLadder ladder = new TLadder();
-        ladder.currentLadderScore = player.ladderScore;
-        ladder.currentLadderRank = LadderRank(player);
-        ladder.oldLadderScore = player.oldLadderScore;
-        ladder.oldLadderRank = player.oldLadderRank;
-        pub.ladder = ladder;
+        pub.ladder = new TLadder();     // rankings: the ladder score and its rank
+        pub.ladder.currentLadderScore = player.ladderScore;
+        pub.ladder.currentLadderRank = LadderRank(player);
+        pub.ladder.oldLadderScore = player.oldLadderScore;
+        pub.ladder.oldLadderRank = player.oldLadderRank;
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -367,6 +395,7 @@ public class ServerState
             priv.baseEXP = ExpForLevel(player.level);
             priv.maxEXP = ExpForLevel(player.level + 1);
             priv.rank = Rank(player);
+            priv.eventValue = player.eventValue;
             foreach (TItem item in player.items)
             {
                 TItem copy = new TItem();
@@ -406,13 +435,9 @@ public class ServerState
         return rank;
     }
 
-    // 1 + the number of players with a higher ladder score this season; -1 (out of rank) without a score.
+    // Rankings: 1 + the number of players ahead by ladder score.
     public int LadderRank(PlayerData player)
     {
-        if (player.ladderScore <= 0)
-        {
-            return -1;
-        }
         int rank = 1;
         foreach (PlayerData other in players.Values)
         {
@@ -422,6 +447,20 @@ public class ServerState
             }
         }
         return rank;
+    }
+
+    // Rankings: the ranking menus, the ladder's state and season the login tells the game.
+    public void AddRankingSettings(LoginResult result)
+    {
+        foreach (KeyValuePair<string, bool> flag in rankingFlags)
+        {
+            TKeyValue keyValue = new TKeyValue();
+            keyValue.key = flag.Key;
+            keyValue.value = flag.Value ? "true" : "false";
+            result.keyValues.Add(keyValue);
+        }
+        result.openLadderState = openLadderState;
+        result.ladderSeason = ladderSeason;
     }
 
     public string NoticeImageUrl(Notice notice)
