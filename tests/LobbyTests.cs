@@ -29,19 +29,15 @@ public class LobbyTests
     public void EachSideSceneOpensFromTheLobbyAndGoesBack()
     {
         Login("lobby-sides", "Rover", 1);
-        (string, Action, int)[] sides =
-        {
-            ("Scene_Shop", () => Scene_Lobby.Get().OnClickShop(), (int)sylefen.Scene.SHOP),
-            ("Scene_Lab", () => Scene_Lobby.Get().OnClickLab(), (int)sylefen.Scene.LAB),
-            ("Scene_Friend", () => Scene_Lobby.Get().OnClickFriend(), (int)sylefen.Scene.FRIEND),
-            ("Scene_Ranking", () => Scene_Lobby.Get().OnClickRanking(), (int)sylefen.Scene.RANKING),
-            ("Scene_Setting", () => Scene_Lobby.Get().onClickSetting(), (int)sylefen.Scene.SETTING),
-            ("Scene_Setting", () => Topbar.Get().OnClickSetting(), (int)sylefen.Scene.SETTING),
-        };
-        foreach ((string scene, Action click, int sceneID) in sides)
-        {
-            GoAndBack(scene, click, sceneID);
-        }
+        GoAndBack("Scene_Shop", () => Scene_Lobby.Get().OnClickShop(), (int)sylefen.Scene.SHOP, () => Topbar.Get().OnClickBackBtn());
+        GoAndBack("Scene_Lab", () => Scene_Lobby.Get().OnClickLab(), (int)sylefen.Scene.LAB);
+        GoAndBack("Scene_Ranking", () => Scene_Lobby.Get().OnClickRanking(), (int)sylefen.Scene.RANKING);
+        GoAndBack("Scene_Setting", () => Scene_Lobby.Get().onClickSetting(), (int)sylefen.Scene.SETTING);
+        // The uGUI scenes' top bar opens the settings too.
+        Scene_Lobby.Get().OnClickShop();
+        Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 300));
+        GoAndBack("Scene_Setting", () => Topbar.Get().OnClickSetting(), (int)sylefen.Scene.SETTING);
+        GoAndBack("Scene_Friend", () => Scene_Lobby.Get().OnClickFriend(), (int)sylefen.Scene.FRIEND, () => Panel_TopBar.Get().OnClickBackBtn());
 
         // Below their levels the collection and the clan only say so.
         Scene_Lobby.Get().OnClickCollection();
@@ -119,10 +115,9 @@ public class LobbyTests
         Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
 
         lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => ServerManager.Get().ServerMap.Count >= 3, 300), "no server list");
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
         Assert.Equal(Constants.ChannelType.PLAZA, GameManager.Get().curPLAZAServer.type);
-        ServerManager.Server second = ServerManager.Get().ServerMap[2];
-        lobby.changeChannelPannel.OnClickChannel(second);
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.name == "Channel 2").OnClickCell();
         lobby.changeChannelPannel.OnClickLogin();
         Assert.True(Engine.RunUntil(() => GameManager.Get().channel.serverID == 2, 600), "the channel did not change");
         Engine.RunFrames(5);
@@ -143,7 +138,7 @@ public class LobbyTests
         Scene_Lobby lobby = Login("lobby-refused", "Knocker", 1);
         Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
         lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => ServerManager.Get().ServerMap.Count >= 3, 300), "no server list");
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
 
         ServerManager.Server closed = new ServerManager.Server { id = 99, name = "Channel 99", address = "127.0.0.1", port = ClosedPort(), maxUserCount = 500 };
         lobby.changeChannelPannel.OnClickChannel(closed);
@@ -185,7 +180,7 @@ public class LobbyTests
         Popup_Ladder ladder = UnityEngine.Object.FindObjectOfType<Popup_Ladder>();
         Assert.Equal(LocalizerUtility.Localized("Silver"), ladder.currentTierName.text);
         Assert.Equal(string.Format(LocalizerUtility.Localized("ScoreFormat"), 1500), ladder.currentTierScore.text);
-        Assert.Equal(string.Format(LocalizerUtility.Localized("RankPlace"), 2), ladder.currentTierRank.text);
+        Assert.Equal(string.Format(LocalizerUtility.Localized("RankPlace"), Program.State.LadderRank(player)), ladder.currentTierRank.text);
         Singleton<PopupManager>.Get().Close(ladder);
 
         lobby.OnClickHotTimeBtn();
@@ -238,13 +233,13 @@ public class LobbyTests
     }
 
     // Clicks the side scene's button, checks that the scene came and told the server, and goes back.
-    private static void GoAndBack(string scene, Action click, int sceneID)
+    private static void GoAndBack(string scene, Action click, int sceneID, Action back = null)
     {
         click();
         Assert.True(Engine.RunUntil(() => GameManager.Get().currentScene != null && GameManager.Get().currentScene.GetType().Name == scene, 300), scene + " did not open");
         Engine.RunFrames(10);
         Assert.Equal(sceneID, GameManager.Get().myPlayer == null ? -1 : Program.State.players[GameManager.Get().myPlayer.id].scene);
-        GameManager.Get().currentScene.OnBack();
+        (back ?? GameManager.Get().currentScene.OnBack)();
         Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && SceneManager.GetActiveScene().name == "Scene_Lobby", 300), "no way back from " + scene);
         Engine.RunFrames(5);
     }

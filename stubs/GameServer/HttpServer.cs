@@ -1,7 +1,7 @@
 // Game server stand-in (the game's server is not rebuilt): what the client fetches over HTTP, on
 // http://127.0.0.1:PORT/ (Constants.UPDATE_URL_PREFIX, setting GAME_HTTP_URL):
 //   GET  serverlist            ServerManager's channel list (JSON), from the state's channels, each
-//                              with the port it listens on
+//                              with the port it listens on and its load
 //   POST report                ExceptionHandler's reports, kept in the state
 //   GET  notice/FILE           the notice images named in LoginResult.notices (from notices/)
 //   GET  FOLDER/AssetHash.txt  "bundle:md5_size" for each bundle the folder's manifest lists
@@ -121,7 +121,10 @@ public class HttpServer
                 server["type"] = channel.type;
                 server["address"] = "127.0.0.1";
                 server["port"] = channel.port;
-                server["userCount"] = channel.online.Count;
+                // The load in tenths of the capacity, as a channel list shows it (ServerManager sends a
+                // new player to the least loaded channel: the first while all are about as quiet).
+                int tenth = Math.Max(1, channel.maxUserCount / 10);
+                server["userCount"] = channel.online.Count / tenth * tenth;
                 server["maxUserCount"] = channel.maxUserCount;
                 list.Add(server);
             }

@@ -262,7 +262,9 @@ public class GameClient : sylefen.EventDispatcher
             }
             finally
             {
-                wait.Close();
+                // .NET 에서는 이 대기 핸들을 다른 연결과 함께 쓸 수 있어 닫지 않고, 연결을 끝낸다.
+                if (client != null)
+                    client.EndConnect(result);
             }
 
 
