@@ -316,7 +316,7 @@ public partial class PacketHandlers
         string password = ServerCrypto.AESDecryptWithSession(request.password, connection.sessionKey);
         ServerState.Account account = userID == null ? null : _state.FindAccount(request.accountType, userID);
         // The channel whose port the client connected to (the one it chose from the server list).
-        ServerState.Channel channel = _state.GetChannel(connection.channelID) ?? _state.channels[0];
+        ServerState.Channel channel = _state.channels.Find(c => c.port == connection.LocalPort) ?? _state.channels[0];
 
         if (userID == null || password == null)
         {

@@ -2,8 +2,7 @@
 // client's code run. TCP on 127.0.0.1 (first argument, default 8283) with GameClient's framing:
 // a big-endian int32 length, then the protobuf sylefen.Packet bytes XOR-ed with 0x78, read and written
 // with the game's own Utility.SerializePacket/DeserializePacket/convertEndian. HTTP (server list, patch
-// files, notice images, reports) on a second port (second argument, default 8284). The first channel
-// listens on the TCP port, the other channels on ports of their own that the server list names.
+// files, notice images, reports) on a second port (second argument, default 8284).
 //   dotnet run --project stubs/GameServer -- 8283 8284
 using System;
 using System.IO;
@@ -18,6 +17,32 @@ public static class Program
     // The running server's state (for the tests that start it in their own process).
     public static ServerState State;
 
+    // The channels after the first listen on ports the system picks (the server list names them); a
+    // connection's channel is the one whose port it came to (Connection.LocalPort).
+    private static void OpenChannels(ServerState state, PacketHandlers handlers)
+    {
+        foreach (ServerState.Channel channel in state.channels)
+        {
+            if (channel.port != state.tcpPort)
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                channel.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Console.WriteLine("{0} listening on 127.0.0.1:{1}", channel.name, channel.port);
+                Thread thread = new Thread(() =>
+                {
+                    while (true)
+                    {
+                        Connection connection = new Connection(listener.AcceptTcpClient(), handlers);
+                        new Thread(connection.Run) { IsBackground = true }.Start();
+                    }
+                });
+                thread.IsBackground = true;
+                thread.Start();
+            }
+        }
+    }
+
     public static void Main(string[] args)
     {
         int tcpPort = args.Length > 0 ? int.Parse(args[0]) : 8283;
@@ -28,6 +53,7 @@ public static class Program
         State = state;
         ServerCrypto crypto = new ServerCrypto(Path.Combine(dir, "packet_key_private.txt"));
         PacketHandlers handlers = new PacketHandlers(state, crypto);
+        OpenChannels(state, handlers);
 
         HttpServer http = new HttpServer(state, Path.Combine(dir, "patch"), Path.Combine(dir, "notices"));
         http.Start();
@@ -35,35 +61,11 @@ public static class Program
         TcpListener listener = new TcpListener(IPAddress.Loopback, tcpPort);
         listener.Start();
         Console.WriteLine("GameServer stand-in listening on 127.0.0.1:{0} (TCP) and http://127.0.0.1:{1}/", tcpPort, httpPort);
-        lock (state)
-        {
-            foreach (ServerState.Channel channel in state.channels)
-            {
-                if (channel.port != tcpPort)
-                {
-                    // A port the system picks, free on this machine.
-                    TcpListener other = new TcpListener(IPAddress.Loopback, 0);
-                    other.Start();
-                    channel.port = ((IPEndPoint)other.LocalEndpoint).Port;
-                    Console.WriteLine("{0} listening on 127.0.0.1:{1}", channel.name, channel.port);
-                    int id = channel.id;
-                    Thread thread = new Thread(() => Accept(other, handlers, id));
-                    thread.IsBackground = true;
-                    thread.Start();
-                }
-            }
-        }
-        Accept(listener, handlers, state.channels[0].id);
-    }
 
-    // Each connection to a channel's port is a player of that channel.
-    private static void Accept(TcpListener listener, PacketHandlers handlers, int channelID)
-    {
         while (true)
         {
             TcpClient client = listener.AcceptTcpClient();
             Connection connection = new Connection(client, handlers);
-            connection.channelID = channelID;
             Thread thread = new Thread(connection.Run);
             thread.IsBackground = true;
             thread.Start();
@@ -84,8 +86,6 @@ public class Connection
     public byte[] sessionKey;
     public ServerState.PlayerData player;
     public long lastClientTime;
-    // The channel whose port the client connected to.
-    public int channelID;
 
     public Connection(TcpClient client, PacketHandlers handlers)
     {
@@ -155,6 +155,12 @@ public class Connection
         packet.type = type;
         Utility.AppendValue(packet, message);
         Send(packet);
+    }
+
+    // The server's port the client connected to (which channel it chose).
+    public int LocalPort
+    {
+        get { return ((IPEndPoint)_client.Client.LocalEndPoint).Port; }
     }
 
     private static byte[] Xor(byte[] bytes)

@@ -121,12 +121,12 @@ namespace UnityEngine
             Engine.Refresh(_gameObject);
         }
 
+        // A blank placeholder (a scene part that is not written) asked for a child it lacks gets blank ones.
         public Transform GetChild(int index)
         {
-            // A blank placeholder (a scene or prefab part not written) has the children a script asks of it.
             while (_gameObject._blank && index >= _children.Count)
             {
-                GameObject child = new GameObject(name + _children.Count);
+                GameObject child = new GameObject(name + "_" + _children.Count);
                 child._blank = true;
                 child._transform.SetParent(this, false);
             }

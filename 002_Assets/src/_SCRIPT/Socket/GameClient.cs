@@ -262,9 +262,9 @@ public class GameClient : sylefen.EventDispatcher
             }
             finally
             {
-                // .NET 에서는 이 대기 핸들을 다른 연결과 함께 쓸 수 있어 닫지 않고, 연결을 끝낸다.
-                if (client != null)
-                    client.EndConnect(result);
+                // 바로 끝난 접속의 핸들은 .NET 이 모든 끝난 작업에 함께 쓰는 것 (닫으면 다음 접속이 실패한다)
+                if (!result.CompletedSynchronously)
+                    wait.Close();
             }
 
 
