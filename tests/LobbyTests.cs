@@ -20,7 +20,7 @@ public class LobbyTests
         {
             lock (Logged)
             {
-                Logged.Add(type + ": " + condition);
+                Logged.Add(type + ": " + condition + (type == LogType.Exception ? "\n" + stack : string.Empty));
             }
         };
     }
@@ -237,8 +237,10 @@ public class LobbyTests
     {
         click();
         Assert.True(Engine.RunUntil(() => GameManager.Get().currentScene != null && GameManager.Get().currentScene.GetType().Name == scene, 300), scene + " did not open");
-        Engine.RunFrames(10);
-        Assert.Equal(sceneID, GameManager.Get().myPlayer == null ? -1 : Program.State.players[GameManager.Get().myPlayer.id].scene);
+        // The player waits for what the scene asked the server (its loading alert) before going back.
+        Engine.RunFrames(2);
+        Assert.True(Engine.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Any(a => a.IsLoading), 300), scene + " kept loading");
+        Assert.Equal(sceneID, Program.State.players[GameManager.Get().myPlayer.id].scene);
         (back ?? GameManager.Get().currentScene.OnBack)();
         Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && SceneManager.GetActiveScene().name == "Scene_Lobby", 300), "no way back from " + scene);
         Engine.RunFrames(5);
@@ -296,7 +298,8 @@ public class LobbyTests
     {
         lock (Logged)
         {
-            Assert.DoesNotContain(Logged, l => l.StartsWith(LogType.Exception + ":"));
+            string[] exceptions = Logged.Where(l => l.StartsWith(LogType.Exception + ":")).ToArray();
+            Assert.True(exceptions.Length == 0, string.Join("\n", exceptions));
         }
     }
 }
