@@ -17,7 +17,6 @@ public partial class PacketHandlers
     public const int INVALID_INPUT = -5;
     public const int NO_SESSION = -6;
     public const int CHANNEL_FULL = -7;
-    public const int NO_CHANNEL = -8;
 
     private const int ACCOUNT_GUEST = 4;
 
@@ -97,12 +96,15 @@ public partial class PacketHandlers
         }
         lock (_state)
         {
-            // A player who logged in again on another connection (a channel change) stays there.
-            if (connection.player != null && FindConnection(connection.player.id) == null)
+            if (connection.player != null)
             {
-                _state.LeaveChannel(connection.player);
+                LeaveRoomOnClose(connection);
+                if (!connection.game)
+                {
+                    _state.LeaveChannel(connection.player);
+                }
+                connection.player = null;
             }
-            connection.player = null;
         }
     }
 
@@ -344,11 +346,16 @@ public partial class PacketHandlers
             {
                 _state.LeaveChannel(connection.player);
             }
-            // The player's earlier connection (the channel left on a change) ends its session.
-            Connection earlier;
-            while ((earlier = FindConnection(account.player.id)) != null && earlier != connection)
+            // The player's earlier lobby connection (the channel left on a change) ends its session.
+            lock (_connections)
             {
-                earlier.player = null;
+                foreach (Connection earlier in _connections)
+                {
+                    if (earlier != connection && !earlier.game && earlier.player == account.player)
+                    {
+                        earlier.player = null;
+                    }
+                }
             }
             connection.player = account.player;
             _state.EnterChannel(account.player, channel);
@@ -509,6 +516,7 @@ public partial class PacketHandlers
                 {
                     publicRoom = new TPublicRoom();
                     publicRoom.mode = room.mode;
+                    publicRoom.fastJoinID = -1000 - room.mode;      // JOIN_ROOM id of a quick join (PacketHandlers.Rooms.cs)
                     publicRooms[room.mode] = publicRoom;
                     result.publicRooms.Add(publicRoom);
                 }
