@@ -68,7 +68,7 @@ public class LobbyTests
             player.dayContinued = 2;
             player.joinedEvents.Clear();
         }
-        Logged.Clear();
+        ClearLog();
         GameWorld.BootToLogin(true);
         GameWorld.Type("_panelZHLogin/_id", "lobby-notice");
         GameWorld.Type("_panelZHLogin/_password", "pw-lobby-notice");
@@ -85,7 +85,10 @@ public class LobbyTests
         // sends JOIN_EVENT (as Scene_Base.checkNoticeEventReward does) and the reward comes once.
         Assert.True(notice.adPanel.gameObject.activeSelf);
         notice.OnGetReward();
-        Assert.Contains(Logged, l => l.Contains("Application.OpenURL: market://details?id=" + GameManager.Get().loginResult.noticeEvent.packageID));
+        lock (Logged)
+        {
+            Assert.Contains(Logged, l => l.Contains("Application.OpenURL: market://details?id=" + GameManager.Get().loginResult.noticeEvent.packageID));
+        }
         int minerals = Minerals();
         JoinEvent(GameManager.Get().loginResult.noticeEvent.id);
         Assert.True(Engine.RunUntil(() => Minerals() == minerals + 30, 300), "no reward");
@@ -123,7 +126,7 @@ public class LobbyTests
         Engine.RunFrames(5);
 
         Assert.Equal("Channel 2", lobby.channelLabel.text);
-        Assert.Contains(string.Format(LocalizerUtility.Localized("NowChannel"), "Channel 2"), Shown(lobby.changeChannelPannel) ? NowChannelLabel(lobby) : string.Empty);
+        Assert.Contains(string.Format(LocalizerUtility.Localized("NowChannel"), "Channel 2"), Label(lobby.changeChannelPannel, "nowChannelLabel"));
         Assert.False(ChangeChannelManager.Get().isChangeChannel);
         ServerState.PlayerData player = Program.State.FindAccount(0, "lobby-channel").player;
         Assert.Equal(2, player.channelID);
@@ -167,6 +170,7 @@ public class LobbyTests
             Program.State.hotTimeFrom = now.AddHours(-1).ToUnixTimeSeconds();
             Program.State.hotTimeTo = now.AddHours(1).ToUnixTimeSeconds();
         }
+        ClearLog();
         Scene_Lobby lobby = GameWorld.LoginToLobby("lobby-profile", "Profiler");
 
         Panel_Player panel = lobby.playerPanel;
@@ -214,10 +218,7 @@ public class LobbyTests
     {
         GameWorld.StartServer();
         Player(userID, name, level);
-        lock (Logged)
-        {
-            Logged.Clear();
-        }
+        ClearLog();
         return GameWorld.LoginToLobby(userID, name);
     }
 
@@ -270,11 +271,6 @@ public class LobbyTests
         return GameWorld.PopupMessage() ?? AlertMessage();
     }
 
-    private static string NowChannelLabel(Scene_Lobby lobby)
-    {
-        return Label(lobby.changeChannelPannel, "nowChannelLabel");
-    }
-
     private static string Label(Component owner, string field)
     {
         return ((UILabel)owner.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(owner)).text;
@@ -292,6 +288,14 @@ public class LobbyTests
         int port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
         return port;
+    }
+
+    private static void ClearLog()
+    {
+        lock (Logged)
+        {
+            Logged.Clear();
+        }
     }
 
     private static void AssertNoException()

@@ -236,7 +236,7 @@ public class ServerState
         promotion.rewardCount = 30;
         crossPromotions.Add(promotion);
 
-        // Hot time every evening, 19:00 to 23:00 (UTC).
+        // Hot time this evening (the day the server starts), 19:00 to 23:00 UTC.
         DateTime today = DateTime.UtcNow.Date;
         hotTimeFrom = new DateTimeOffset(today.AddHours(19)).ToUnixTimeSeconds();
         hotTimeTo = new DateTimeOffset(today.AddHours(23)).ToUnixTimeSeconds();
