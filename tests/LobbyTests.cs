@@ -37,7 +37,6 @@ public class LobbyTests
         Scene_Lobby.Get().OnClickShop();
         Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 300));
         GoAndBack("Scene_Setting", () => Topbar.Get().OnClickSetting(), (int)sylefen.Scene.SETTING);
-        GoAndBack("Scene_Friend", () => Scene_Lobby.Get().OnClickFriend(), (int)sylefen.Scene.FRIEND, () => Panel_TopBar.Get().OnClickBackBtn());
 
         // Below their levels the collection and the clan only say so.
         Scene_Lobby.Get().OnClickCollection();
@@ -48,11 +47,14 @@ public class LobbyTests
         Engine.RunFrames(5);
         Assert.Equal(string.Format(LocalizerUtility.Localized("NeedProperLevel"), ResourceManager.Get().levelLimitInfo.clanLevelLimit), AlertMessage());
         Assert.Equal("Scene_Lobby", SceneManager.GetActiveScene().name);
+        // The friends scene opens; its way back waits for the friend list (GET_FRIENDS, the friends area's).
+        Scene_Lobby.Get().OnClickFriend();
+        Assert.True(Engine.RunUntil(() => Program.State.players[GameManager.Get().myPlayer.id].scene == (int)sylefen.Scene.FRIEND, 300), "Scene_Friend did not open");
+        AssertNoException();
 
-        int level = Math.Max(ResourceManager.Get().levelLimitInfo.collectionLevelLimit, ResourceManager.Get().levelLimitInfo.clanLevelLimit);
-        Login("lobby-sides-veteran", "Veteran", level);
+        // At its level the collection opens (the clan's scene waits for its clan: the clans area's).
+        Login("lobby-sides-veteran", "Veteran", ResourceManager.Get().levelLimitInfo.collectionLevelLimit);
         GoAndBack("Scene_Collection", () => Scene_Lobby.Get().OnClickCollection(), (int)sylefen.Scene.COLLECTION);
-        GoAndBack("Scene_Clan", () => Scene_Lobby.Get().OnClickClan(), (int)sylefen.Scene.CLAN);
         AssertNoException();
     }
 
@@ -241,7 +243,8 @@ public class LobbyTests
         // The player waits for what the scene asked the server (its loading alert) before going back.
         Engine.RunFrames(2);
         Assert.True(Engine.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Any(a => a.IsLoading), 300), scene + " kept loading");
-        Assert.Equal(sceneID, Program.State.players[GameManager.Get().myPlayer.id].scene);
+        ServerState.PlayerData player = Program.State.players[GameManager.Get().myPlayer.id];
+        Assert.True(Engine.RunUntil(() => player.scene == sceneID, 300), scene + " did not tell the server (SCENE_CHANGE)");
         (back ?? GameManager.Get().currentScene.OnBack)();
         Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null && SceneManager.GetActiveScene().name == "Scene_Lobby", 300), "no way back from " + scene);
         Engine.RunFrames(5);

@@ -1,5 +1,6 @@
 // Stands in for NGUI's UICenterOnChild (NGUI by Tasharen Entertainment): not NGUI's code.
 // Sits on the content of a scroll view and centers the scroll view on one of its children at once.
+// A blank one beside a scroll view (a scene that is not written) centers that scroll view's rows.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -12,9 +13,54 @@ public class UICenterOnChild : MonoBehaviour
     {
         get
         {
-            Transform above = gameObject.transform.parent;
-            return above != null ? NGUITools.FindInParents<UIScrollView>(above.gameObject) : null;
+            UIScrollView view = Above();
+            return view != null ? view : Beside();
         }
+    }
+
+    // The transform whose children are the rows: its own, or the rows of the scroll view beside it.
+    private Transform rows
+    {
+        get
+        {
+            UIDraggablePanel2 beside = Beside() as UIDraggablePanel2;
+            return beside != null && beside.Grid != null ? beside.Grid.transform : gameObject.transform;
+        }
+    }
+
+    // The scroll view above it (found without making blank objects above take one).
+    private UIScrollView Above()
+    {
+        for (Transform t = gameObject.transform.parent; t != null; t = t.parent)
+        {
+            UIScrollView[] views = t.gameObject.GetComponents<UIScrollView>();
+            if (views.Length > 0)
+            {
+                return views[0];
+            }
+        }
+        return null;
+    }
+
+    // A scene that is not written holds its fields side by side: one with no rows of its own and no
+    // scroll view above it works on the scroll view beside it.
+    private UIScrollView Beside()
+    {
+        Transform t = gameObject.transform;
+        Transform above = t.parent;
+        if (above == null || t.childCount > 0 || Above() != null)
+        {
+            return null;
+        }
+        for (int i = 0; i < above.childCount; i++)
+        {
+            UIScrollView[] views = above.GetChild(i).gameObject.GetComponents<UIScrollView>();
+            if (views.Length > 0)
+            {
+                return views[0];
+            }
+        }
+        return null;
     }
 
     // Centers on the active child nearest to the middle of the scroll view's clip region.
@@ -24,7 +70,7 @@ public class UICenterOnChild : MonoBehaviour
         Vector3 center = ClipCenter(view);
         Transform nearest = null;
         float best = float.MaxValue;
-        Transform t = gameObject.transform;
+        Transform t = rows;
         for (int i = 0; i < t.childCount; i++)
         {
             Transform child = t.GetChild(i);
