@@ -47,14 +47,14 @@ public class LobbyTests
         Engine.RunFrames(5);
         Assert.Equal(string.Format(LocalizerUtility.Localized("NeedProperLevel"), ResourceManager.Get().levelLimitInfo.clanLevelLimit), AlertMessage());
         Assert.Equal("Scene_Lobby", SceneManager.GetActiveScene().name);
-        // The friends scene opens; its way back waits for the friend list (GET_FRIENDS, the friends area's).
-        Scene_Lobby.Get().OnClickFriend();
-        Assert.True(Engine.RunUntil(() => Program.State.players[GameManager.Get().myPlayer.id].scene == (int)sylefen.Scene.FRIEND, 300), "Scene_Friend did not open");
+        GoAndBack("Scene_Friend", () => Scene_Lobby.Get().OnClickFriend(), (int)sylefen.Scene.FRIEND, () => Panel_TopBar.Get().OnClickBackBtn());
         AssertNoException();
 
-        // At its level the collection opens (the clan's scene waits for its clan: the clans area's).
-        Login("lobby-sides-veteran", "Veteran", ResourceManager.Get().levelLimitInfo.collectionLevelLimit);
+        // At their levels they open.
+        int level = Math.Max(ResourceManager.Get().levelLimitInfo.collectionLevelLimit, ResourceManager.Get().levelLimitInfo.clanLevelLimit);
+        Login("lobby-sides-veteran", "Veteran", level);
         GoAndBack("Scene_Collection", () => Scene_Lobby.Get().OnClickCollection(), (int)sylefen.Scene.COLLECTION);
+        GoAndBack("Scene_Clan", () => Scene_Lobby.Get().OnClickClan(), (int)sylefen.Scene.CLAN);
         AssertNoException();
     }
 

@@ -387,6 +387,7 @@ public partial class PacketHandlers
                 result.notices.Add(tnotice);
             }
             result.dayContinued = account.player.dayContinued;
+            AddMailLoginValues(account.player, result);
             _state.AddRankingSettings(result);
             AddLobbyInfo(result, account.player);
         }

@@ -42,6 +42,24 @@ public class ServerState
         public bool refuseInviteRoom;
         public long clanID;
         public long roomID = -1;
+        // Friends and emblems (PacketHandlers.Social.cs): the players this one asked to be friends
+        // (friends once both asked), the comment friends see, the player who recommended this one
+        // (0: none yet), the emblems earned, the challenges' progress by emblem ID (what a round
+        // counts) and the emblem worn (-1: none).
+        public List<long> friendIDs = new List<long>();
+        public string friendComment = string.Empty;
+        public long recommenderID;
+        public List<TEmblem> emblems = new List<TEmblem>();
+        public Dictionary<int, int> emblemProgress = new Dictionary<int, int>();
+        public int emblemID = -1;
+        // The skin lab (PacketHandlers.Lab.cs): the skin researched (0: none), when the research, the
+        // upgrade or the time to buy the researched skin ends (unix seconds, the server's own clock),
+        // the skin's discount (0.1: 10%); the money spent on gas this month (CASH_LIMIT) and its month.
+        public int labItemID;
+        public long labCompleteAt;
+        public float labDiscount;
+        public float cashSpent;
+        public int cashSpentMonth;
         // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
         public int eventValue;
@@ -50,6 +68,70 @@ public class ServerState
         public int oldLadderScore;
         public int oldLadderRank;
         public List<string> joinedEvents = new List<string>();
+        // Mail and lobby events: a name the server marks bad (the player must rename at login), the
+        // couple (0: none), the cube whose skin is still to pick (REQ_CUBESKIN_SELECT sets
+        // pickedItemID), entries per lobby event (event type -> count per set), Valentine minerals and
+        // the Valentine reward steps already given.
+        public bool badName;
+        public long coupleID;
+        public TCubeSave cubeSave;
+        public Dictionary<int, int[]> lobbyEventEntries = new Dictionary<int, int[]>();
+        public int valentineMinerals;
+        public int valentineRewards;
+        // Chat and settings (PacketHandlers.Chat.cs): the whisper options (WhisperBlockManager.Option
+        // flags), the players whose whispers this one blocks, the rooms this one reported.
+        public int whisperOptionFlag;
+        public List<long> whisperBlocked = new List<long>();
+        public List<long> reportedRooms = new List<long>();
+        // The shop's: the equipped skins (unit IDs, the item table's free skins at first) and arrow, the
+        // avatar slots by ResourceItem.AccType (-1: none), name color, pets, rides, closets (one at
+        // first), upgrade levels, gacha mileages and the awesome cubes' offers not chosen yet.
+        public int humanAvatarID = ShopTable.FreeSkin(ResourceItem.Type.HUMAN_SKIN);
+        public int oniAvatarID = ShopTable.FreeSkin(ResourceItem.Type.ONI_SKIN);
+        public int arrowAvatarID = Constants.ItemID.DEFAULT_ARROW_SKIN;
+        public List<int> avatarIDs = new List<int> { -1, -1, -1, -1, -1 };
+        public int nameColor;
+        public List<TPet> pets = new List<TPet>();
+        public List<TRide> rides = new List<TRide>();
+        public List<TCloset> closets = new List<TCloset> { ShopTable.EmptyCloset(1) };
+        public int expBonusLevel;
+        public int mineralBonusLevel;
+        public int criticalBonusLevel;
+        public int chatMacroSlotLevel;
+        public int closetSlotLevel;
+        public int mileage;
+        public int eventMileage;
+        public int nameTagMileage;
+        public List<TEventItem> eventItems = new List<TEventItem>();
+        public List<List<int>> cubeOffers = new List<List<int>>();
+    }
+
+    // Mail: a coupon the server knows (its code, the item it gives once to each player, who used it).
+    public class Coupon
+    {
+        public string code;
+        public int itemID;
+        public int count;
+        public List<long> usedBy = new List<long>();
+    }
+
+    // Chat and room reports (PacketHandlers.Chat.cs), kept for the operators.
+    public class ChatReportEntry
+    {
+        public long reporterID;
+        public long reportedID;
+        public int reason;
+        public string comment;
+        public List<TChatReport> chats = new List<TChatReport>();
+    }
+
+    public class RoomReportEntry
+    {
+        public long reporterID;
+        public long roomID;
+        public string roomName;
+        public int reason;
+        public string comment;
     }
 
     public class Channel
@@ -94,6 +176,26 @@ public class ServerState
         public Dictionary<long, bool> kickVotes = new Dictionary<long, bool>();
         public Dictionary<long, HashSet<long>> mutes = new Dictionary<long, HashSet<long>>();   // who blocks whose chat
         public List<long> invited = new List<long>();   // invited players enter without the password (C2S_SEND_INVITE_ROOM adds them)
+    }
+
+    // A clan (PacketHandlers.Social.cs): its master, admins and members with what each deposited, the
+    // players invited who have not answered yet, the room for members, its money, mark and comment.
+    public class Clan
+    {
+        public long id;
+        public string name;
+        public long ownerID;
+        public List<long> subOwnerIDs = new List<long>();
+        public List<long> members = new List<long>();
+        public Dictionary<long, int> deposits = new Dictionary<long, int>();
+        public List<long> invited = new List<long>();
+        public int maxPlayers;
+        public int gameMoney;
+        public string comment = string.Empty;
+        public int mark0ID = -1;
+        public long mark0Color;
+        public int mark1ID = -1;
+        public long mark1Color;
     }
 
     public class Notice
@@ -148,6 +250,11 @@ public class ServerState
     public readonly List<Channel> channels = new List<Channel>();
     public readonly List<Notice> notices = new List<Notice>();
     public readonly List<string> reports = new List<string>();
+    // The clans by ID (PacketHandlers.Social.cs).
+    public readonly Dictionary<long, Clan> clans = new Dictionary<long, Clan>();
+    public long nextClanID = 1;
+    // Billing receipts (transaction IDs) already credited (PacketHandlers.Lab.cs: gas bought or gifted).
+    public readonly HashSet<string> usedReceipts = new HashSet<string>();
     // Rankings: the records above; the ranking menus the login opens (LoginResult.keyValues as
     // GameManager reads them), the ladder's state as Scene_Ranking reads it (LoginResult.openLadderState:
     // 0 closed, 1 open) and season; the clan area's clan by id (name and marks for the clan ladder).
@@ -171,10 +278,20 @@ public class ServerState
     public string gameAddress = "127.0.0.1";
     public int gamePort;
     public long nextRoomID = 1;
+    // Chat and room reports (PacketHandlers.Chat.cs).
+    public readonly List<ChatReportEntry> chatReports = new List<ChatReportEntry>();
+    public readonly List<RoomReportEntry> roomReports = new List<RoomReportEntry>();
 
     private long _nextPlayerID = 1000;
     private long _nextItemID = 1;
     private int _nextGuest = 1;
+
+    // Mail and lobby events: the coupons (and the anniversary password) the server knows, the Halloween
+    // raid boss's hit points, the next post's ID.
+    public readonly Dictionary<string, Coupon> coupons = new Dictionary<string, Coupon>(StringComparer.OrdinalIgnoreCase);
+    public int halloweenBossMaxHP = 1000000;
+    public int halloweenBossHP = 1000000;
+    private int _nextPostID = 1;
 
     public ServerState(int tcpPort, int httpPort)
     {
@@ -243,6 +360,9 @@ public class ServerState
 
         // The last attendance event of the game's table.
         attendanceID = LastID("Global/us/Attendance", "//Attendance", "ID");
+
+        AddCoupon("WELCOME2026", Constants.ItemID.MINERAL, 30);
+        AddCoupon("HAPPY4TH", 5024, 3);
     }
 
     // The largest ID (attribute) of the nodes of a game table under Resources (0: none).
@@ -256,6 +376,21 @@ public class ServerState
             last = Math.Max(last, int.Parse(node.Attributes[attribute].Value));
         }
         return last;
+    }
+
+    // Mail: a coupon that gives count of the item once to each player.
+    public void AddCoupon(string code, int itemID, int count)
+    {
+        Coupon coupon = new Coupon();
+        coupon.code = code;
+        coupon.itemID = itemID;
+        coupon.count = count;
+        coupons[code] = coupon;
+    }
+
+    public int NewPostID()
+    {
+        return _nextPostID++;
     }
 
     public Account FindAccount(int accountType, string userID)
@@ -313,6 +448,7 @@ public class ServerState
         player.level = START_LEVEL;
         player.gameMoney = START_GAME_MONEY;
         AddItem(player, Constants.ItemID.MINERAL, START_MINERALS);
+        AddWelcomePosts(player);
         players[player.id] = player;
 
         Account account = new Account();
@@ -402,11 +538,19 @@ public class ServerState
         pub.lastConnectedAt = player.lastConnectedAt;
         pub.nowAccess = player.channelID != -1;
         pub.ladderMarkID = -1;          // no ladder mark yet
+        PlayerData couple;
+        pub.coupleName = players.TryGetValue(player.coupleID, out couple) ? couple.name : string.Empty;
         pub.ladder = new TLadder();     // rankings: the ladder score and its rank
         pub.ladder.currentLadderScore = player.ladderScore;
         pub.ladder.currentLadderRank = LadderRank(player);
         pub.ladder.oldLadderScore = player.oldLadderScore;
         pub.ladder.oldLadderRank = player.oldLadderRank;
+        pub.humanAvatarID = player.humanAvatarID;
+        pub.oniAvatarID = player.oniAvatarID;
+        pub.arrowAvatarID = player.arrowAvatarID;
+        pub.chatBalloonAvatarID = player.avatarIDs[(int)ResourceItem.AccType.CHAT_BALLOON];
+        pub.nameTagAvatarID = player.avatarIDs[(int)ResourceItem.AccType.NAME_TAG];
+        pub.nameColor = player.nameColor;
         tplayer.@public = pub;
 
         if (withPrivate)
@@ -428,14 +572,81 @@ public class ServerState
                 copy.untilAt = item.untilAt;
                 priv.items.Add(copy);
             }
-            // Equipped avatar slots (wing, skin, aura, ...): nothing equipped.
-            for (int i = 0; i < 4; ++i)
-            {
-                priv.avatarIDs.Add(-1);
-            }
+            // What the shop keeps: equipped avatar slots, pets, rides, closets, upgrades, mileages.
+            priv.avatarIDs.AddRange(player.avatarIDs);
+            priv.pets.AddRange(player.pets);
+            priv.rides.AddRange(player.rides);
+            priv.closets.AddRange(player.closets);
+            priv.eventItems.AddRange(player.eventItems);
+            priv.expBonusLevel = player.expBonusLevel;
+            priv.mineralBonusLevel = player.mineralBonusLevel;
+            priv.criticalBonusLevel = player.criticalBonusLevel;
+            priv.chatMacroSlotLevel = player.chatMacroSlotLevel;
+            priv.closetSlotLevel = player.closetSlotLevel;
+            priv.mileage = player.mileage;
+            priv.eventMileage = player.eventMileage;
+            priv.nameTagMileage = player.nameTagMileage;
             tplayer.@private = priv;
         }
+        AddClanAndEmblems(player, tplayer);
         return tplayer;
+    }
+
+    // The player's clan (name and mark) and worn emblem, and to the player the emblems earned and the
+    // challenges under way (createdAt -1, progress out of the goal in Emblems.xml).
+    private void AddClanAndEmblems(PlayerData player, TPlayer tplayer)
+    {
+        Clan clan;
+        tplayer.@public.emblemID = player.emblemID;
+        if (clans.TryGetValue(player.clanID, out clan))
+        {
+            tplayer.@public.clanID = clan.id;
+            tplayer.@public.clanName = clan.name;
+            tplayer.@public.clanMark0ID = clan.mark0ID;
+            tplayer.@public.clanMark0Color = clan.mark0Color;
+            tplayer.@public.clanMark1ID = clan.mark1ID;
+            tplayer.@public.clanMark1Color = clan.mark1Color;
+        }
+        if (tplayer.@private == null)
+        {
+            return;
+        }
+        foreach (TEmblem emblem in player.emblems)
+        {
+            tplayer.@private.emblems.Add(emblem);
+        }
+        foreach (KeyValuePair<int, int> goal in EmblemGoals)
+        {
+            if (player.emblems.Exists(e => e.dataID == goal.Key))
+            {
+                continue;
+            }
+            TEmblem challenge = new TEmblem();
+            challenge.dataID = goal.Key;
+            challenge.createdAt = -1;
+            player.emblemProgress.TryGetValue(goal.Key, out int progress);
+            challenge.currValue = Math.Min(progress, goal.Value);
+            challenge.condValue = goal.Value;
+            tplayer.@private.emblems.Add(challenge);
+        }
+    }
+
+    // The challenges of the game's Emblems.xml and the count each asks for (its Goal).
+    public static readonly Dictionary<int, int> EmblemGoals = ReadEmblemGoals();
+
+    private static Dictionary<int, int> ReadEmblemGoals()
+    {
+        Dictionary<int, int> goals = new Dictionary<int, int>();
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/Emblems").text);
+        foreach (System.Xml.XmlNode node in doc.SelectNodes("//Emblem"))
+        {
+            if (node["Goal"] != null)
+            {
+                goals[int.Parse(node.Attributes["ID"].Value)] = int.Parse(node["Goal"].InnerText);
+            }
+        }
+        return goals;
     }
 
     // Total exp at which a level starts: 100, 300, 600, ... more for each level.
@@ -495,5 +706,109 @@ public class ServerState
     public string NoticeFileUrl(string file)
     {
         return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, file);
+    }
+
+    // Mail and lobby events: an item of the game's table (Data/Items.xml, read with the game's own
+    // Utility.LoadResource) as the server needs it.
+    public class TableItem
+    {
+        public int id;
+        public string name;
+        public string type;
+        public int unitID;
+        public int price;
+        public int cashPrice;
+        public bool countable;
+    }
+
+    private static List<TableItem> _itemTable;
+
+    public static List<TableItem> ItemTable()
+    {
+        if (_itemTable == null)
+        {
+            List<TableItem> table = new List<TableItem>();
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.LoadXml(Utility.LoadResource<string>("Data/Items.xml"));
+            foreach (System.Xml.XmlNode node in doc.SelectNodes("//Item"))
+            {
+                TableItem item = new TableItem();
+                item.id = int.Parse(node.Attributes["ID"].Value);
+                item.name = Utility.GetChildText(node, "Name", string.Empty);
+                item.type = Utility.GetChildText(node, "Type", string.Empty);
+                item.unitID = int.Parse(Utility.GetChildText(node, "UnitID", "-1"));
+                item.price = int.Parse(Utility.GetChildText(node, "Price", "0"));
+                item.cashPrice = int.Parse(Utility.GetChildText(node, "CashPrice", "0"));
+                item.countable = Utility.GetChildText(node, "Countable", "false") == "true";
+                table.Add(item);
+            }
+            _itemTable = table;
+        }
+        return _itemTable;
+    }
+
+    public static TableItem FindTableItem(int id)
+    {
+        return ItemTable().Find(item => item.id == id);
+    }
+
+    // Mail: gives an item: a countable one by count, any other for count days (one more use of the
+    // same kind adds to it).
+    public void GiveItem(PlayerData player, int dataID, int count)
+    {
+        TableItem tableItem = FindTableItem(dataID);
+        bool countable = tableItem == null || tableItem.countable;
+        AddItem(player, dataID, countable ? count : 1);
+        TItem item = player.items.Find(i => i.dataID == dataID);
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        long until = Math.Max(item.untilAt, now);
+        item.untilAt = countable ? Math.Max(until, now + 365L * 24 * 3600) : until + count * 24L * 3600;
+    }
+
+    // Mail: the posts a new player finds in the post box, one of each type the post box cell
+    // dispatches on (PostBoxCellType): gold, an item, an awesome pack (a skin for days), a name tag, a
+    // cube of three skins to pick from and, when another single player exists, that one's confession.
+    private void AddWelcomePosts(PlayerData player)
+    {
+        List<TableItem> skins = ItemTable().FindAll(item => item.unitID > 0);
+        AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! 500 gold for you.", 500, 0, 0);
+        AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! Minerals for you.", 0, Constants.ItemID.MINERAL, 5);
+        if (skins.Count > 0)
+        {
+            AddPost(player, (int)PostBoxCellType.AWESOME_PACK, "An awesome pack for you.", 0, skins[skins.Count - 1].id, 30);
+        }
+        AddPost(player, (int)PostBoxCellType.NAME_TAG, "A name tag for you.", 0, Constants.ItemID.ITEM_NICK_COLORING, 30);
+        if (skins.Count >= 3)
+        {
+            AddPost(player, (int)PostBoxCellType.AWESOME_CUBE, "An awesome cube: pick one of three skins.", 0, -1, 0);
+        }
+        PlayerData from = null;
+        foreach (PlayerData other in players.Values)
+        {
+            if (other.coupleID == 0 && (from == null || other.id > from.id))
+            {
+                from = other;
+            }
+        }
+        if (from != null)
+        {
+            TPost confession = AddPost(player, (int)PostBoxCellType.COUPLE_CONFESSION, from.name + " confesses to you.", 0, 0, 0);
+            confession.fromPlayerID = from.id;
+            confession.fromPlayerName = from.name;
+        }
+    }
+
+    public TPost AddPost(PlayerData player, int type, string message, int gold, int itemID, int itemCount)
+    {
+        TPost post = new TPost();
+        post.postID = NewPostID();
+        post.type = type;
+        post.message = message;
+        post.gold = gold;
+        post.itemID = itemID;
+        post.itemCount = itemCount;
+        post.untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 30L * 24 * 3600;
+        player.posts.Add(post);
+        return post;
     }
 }

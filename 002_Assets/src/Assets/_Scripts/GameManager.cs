@@ -393,7 +393,7 @@ public class GameManager : EventDispatcher
 		}
 	}
 	
-	private int _chatReportCount = 10;
+	private int _chatReportCount = 0;
 	public int ChatReportCount
 	{
 		get {
@@ -750,6 +750,7 @@ public class GameManager : EventDispatcher
 		
 		myPlayer = new MyPlayer();
 		myPlayer.HandleLoginResult(loginResult);
+		WhisperBlockManager.@get().LoadOptions();
 
 		if(pushToken != null)
 			handlePushToken(pushToken);
