@@ -63,6 +63,11 @@ public class ServerState
         // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
         public int eventValue;
+        // The lobby's: the last ladder season's score and rank (0: none) and the cross-promotion events
+        // whose reward the player got (LoginResult.joinedEvents).
+        public int oldLadderScore;
+        public int oldLadderRank;
+        public List<string> joinedEvents = new List<string>();
         // Mail and lobby events: a name the server marks bad (the player must rename at login), the
         // couple (0: none), the cube whose skin is still to pick (REQ_CUBESKIN_SELECT sets
         // pickedItemID), entries per lobby event (event type -> count per set), Valentine minerals and
@@ -135,6 +140,9 @@ public class ServerState
         public string name;
         public int type;
         public int maxUserCount;
+        // The TCP port the channel listens on (the client picks a channel by the server list's address
+        // and port); 0 until its listener is started.
+        public int port;
         public List<int> modes = new List<int>();
         public List<Room> rooms = new List<Room>();
         public List<long> online = new List<long>();
@@ -219,6 +227,18 @@ public class ServerState
         public DateTime at;
     }
 
+    // A cross-promotion (Scene_Notice's event panel): another app to install; the game sends JOIN_EVENT
+    // with its id once that app is installed, and the player gets the reward once.
+    public class CrossPromotion
+    {
+        public string id;
+        public string packageID;
+        public string imageFile;
+        public string buttonLabel;
+        public int rewardItemID;
+        public int rewardCount;
+    }
+
     public const int START_LEVEL = 1;
     public const int START_GAME_MONEY = 1000;
     public const int START_MINERALS = 10;
@@ -244,6 +264,15 @@ public class ServerState
     public int openLadderState;
     public int ladderSeason = 1;
     public Func<long, TClan> clanOf = id => null;
+    // The lobby's: the cross-promotions, the hot time (Unix seconds; exp and gold multiplied by the
+    // ratios in between), and the attendance event shown after login.
+    public readonly List<CrossPromotion> crossPromotions = new List<CrossPromotion>();
+    public long hotTimeFrom;
+    public long hotTimeTo;
+    public float hotTimeEXPRatio = 1.5f;
+    public float hotTimeGoldRatio = 2f;
+    public string hotTimeComment = "Evening hot time: more exp and gold from every game.";
+    public int attendanceID;
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";
@@ -269,12 +298,14 @@ public class ServerState
         this.tcpPort = tcpPort;
         this.httpPort = httpPort;
 
-        // One channel on this server's port (the client picks a channel by address and port).
+        // The first channel on this server's port (the client picks a channel by address and port);
+        // a second game channel and the plaza (type 2) each on a port of their own (Program.Main).
         Channel channel = new Channel();
         channel.id = 1;
         channel.name = "Channel 1";
         channel.type = 0;
         channel.maxUserCount = 500;
+        channel.port = tcpPort;
         channel.modes.Add((int)Constants.ModeID.INFECTION);
         channel.modes.Add((int)Constants.ModeID.BOMB);
         channel.modes.Add((int)Constants.ModeID.DEFENSE);
@@ -283,6 +314,22 @@ public class ServerState
         channel.modes.Add((int)Constants.ModeID.SNOW_FIGHT);
         channel.modes.Add((int)Constants.ModeID.ESCAPE);
         channels.Add(channel);
+
+        Channel second = new Channel();
+        second.id = 2;
+        second.name = "Channel 2";
+        second.type = 0;
+        second.maxUserCount = 500;
+        second.modes.AddRange(channel.modes);
+        channels.Add(second);
+
+        Channel plaza = new Channel();
+        plaza.id = 3;
+        plaza.name = "Plaza";
+        plaza.type = Constants.ChannelType.PLAZA;
+        plaza.maxUserCount = 200;
+        plaza.modes.Add((int)Constants.ModeID.PLAZA);
+        channels.Add(plaza);
 
         Notice text = new Notice();
         text.id = 1;
@@ -297,8 +344,38 @@ public class ServerState
         image.imageFile = "notice_1.png";
         notices.Add(image);
 
+        CrossPromotion promotion = new CrossPromotion();
+        promotion.id = "com.example.samplebox";
+        promotion.packageID = "com.example.samplebox";
+        promotion.imageFile = "notice_1.png";
+        promotion.buttonLabel = "Install Sample Box";
+        promotion.rewardItemID = Constants.ItemID.MINERAL;
+        promotion.rewardCount = 30;
+        crossPromotions.Add(promotion);
+
+        // Hot time this evening (the day the server starts), 19:00 to 23:00 UTC.
+        DateTime today = DateTime.UtcNow.Date;
+        hotTimeFrom = new DateTimeOffset(today.AddHours(19)).ToUnixTimeSeconds();
+        hotTimeTo = new DateTimeOffset(today.AddHours(23)).ToUnixTimeSeconds();
+
+        // The last attendance event of the game's table.
+        attendanceID = LastID("Global/us/Attendance", "//Attendance", "ID");
+
         AddCoupon("WELCOME2026", Constants.ItemID.MINERAL, 30);
         AddCoupon("HAPPY4TH", 5024, 3);
+    }
+
+    // The largest ID (attribute) of the nodes of a game table under Resources (0: none).
+    private static int LastID(string table, string xpath, string attribute)
+    {
+        int last = 0;
+        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>(table).text);
+        foreach (System.Xml.XmlNode node in doc.SelectNodes(xpath))
+        {
+            last = Math.Max(last, int.Parse(node.Attributes[attribute].Value));
+        }
+        return last;
     }
 
     // Mail: a coupon that gives count of the item once to each player.
@@ -466,6 +543,8 @@ public class ServerState
         pub.ladder = new TLadder();     // rankings: the ladder score and its rank
         pub.ladder.currentLadderScore = player.ladderScore;
         pub.ladder.currentLadderRank = LadderRank(player);
+        pub.ladder.oldLadderScore = player.oldLadderScore;
+        pub.ladder.oldLadderRank = player.oldLadderRank;
         pub.humanAvatarID = player.humanAvatarID;
         pub.oniAvatarID = player.oniAvatarID;
         pub.arrowAvatarID = player.arrowAvatarID;
@@ -621,6 +700,12 @@ public class ServerState
     public string NoticeImageUrl(Notice notice)
     {
         return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, notice.imageFile);
+    }
+
+    // A file of the notices folder on this server's HTTP port.
+    public string NoticeFileUrl(string file)
+    {
+        return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, file);
     }
 
     // Mail and lobby events: an item of the game's table (Data/Items.xml, read with the game's own
