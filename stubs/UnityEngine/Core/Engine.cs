@@ -60,6 +60,8 @@ namespace UnityEngine
         }
 
         // Runs frames until done() answers true (checked before each frame); false when maxFrames ran out.
+        // Each frame also waits a few real milliseconds, so answers from other threads and processes
+        // (the network) come in as they would between a game's frames.
         public static bool RunUntil(Func<bool> done, int maxFrames)
         {
             for (int i = 0; i < maxFrames; i++)
@@ -69,7 +71,7 @@ namespace UnityEngine
                     return true;
                 }
                 Frame();
-                Thread.Sleep(1);
+                Thread.Sleep(3);
             }
             return done();
         }
