@@ -78,6 +78,7 @@ public class SocialTests
             scene.OnFriendRequestListMenu();
             Object.FindObjectsOfType<FriendRequestCell>().First(c => c.name.text.Contains("SocialRyo")).OnAccept();
             Assert.True(AlertShown("SocialRyo is now your friend."));
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendRequestCell>().Length == 1, 300));
             Object.FindObjectsOfType<FriendRequestCell>().Single().OnAccept();
             Assert.True(AlertShown("SocialAoi is now your friend."));
             scene.OnFriendListMenu();
@@ -144,6 +145,11 @@ public class SocialTests
             Answer(null);
             Assert.True(AlertShown("The clan mark was changed."));
             Assert.True(Engine.RunUntil(() => me.tclan.name == "Social Wolves" && me.tclan.mark0ID == 1, 300));
+            scene.OnClickIncreaseMembers();
+            Answer(null);
+            Assert.True(AlertShown(LocalizerUtility.Localized("AlertBuyItem")));
+            Assert.True(Engine.RunUntil(() => me.tclan.maxPlayers == 15, 300));
+            Assert.Equal(9000 - 100 - 500, me.tplayer.@private.gameMoney);
 
             scene.OnClickSetMemberAsAdmin();
             ClickClanMember("SocialSora");
