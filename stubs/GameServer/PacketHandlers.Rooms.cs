@@ -59,6 +59,11 @@ public partial class PacketHandlers
             result.status = INVALID_INPUT;
             result.message = "Please enter a room name.";
         }
+        else if (channel.type == Constants.ChannelType.PLAZA)
+        {
+            result.status = INVALID_INPUT;
+            result.message = "Rooms cannot be made in the plaza channel.";
+        }
         else if (!channel.modes.Contains(request.mode))
         {
             result.status = INVALID_INPUT;
@@ -119,7 +124,7 @@ public partial class PacketHandlers
         else
         {
             room = channel.rooms.Find(r => r.id == request.roomID);
-            bool invited = request.joinByInvite && room != null && room.tokens.ContainsKey(player.id);
+            bool invited = request.joinByInvite && room != null && room.invited.Contains(player.id);
             if (room == null)
             {
                 result.status = NO_ROOM;
@@ -235,6 +240,7 @@ public partial class PacketHandlers
         }
         room.tokens.Remove(player.id);
         connection.player = player;
+        connection.roomID = room.id;
 
         JoinRoomResult result = new JoinRoomResult();
         result.status = SUCCESS;
@@ -256,10 +262,14 @@ public partial class PacketHandlers
         }
     }
 
-    // The game connection closed: its player is out of the room. The lobby connection closed: out of the room too.
+    // The game connection closed: its player is out of its room (unless already in another). The lobby
+    // connection closed: out of any room too.
     private void LeaveRoomOnClose(Connection connection)
     {
-        LeaveRoom(connection.player);
+        if (!connection.game || connection.player.roomID == connection.roomID)
+        {
+            LeaveRoom(connection.player);
+        }
     }
 
     // Out of the room; the master passes to the next player, an empty room is gone; the others see UNIT_LEFT

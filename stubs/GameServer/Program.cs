@@ -74,8 +74,9 @@ public class Connection
     public byte[] sessionKey;
     public ServerState.PlayerData player;
     public long lastClientTime;
-    // A connection to the game port: its player (set by LOGIN_GAME) is in a room, not in the lobby.
+    // A connection to the game port: its player (set by LOGIN_GAME) is in that room, not in the lobby.
     public bool game;
+    public long roomID = -1;
 
     public Connection(TcpClient client, PacketHandlers handlers)
     {
@@ -120,9 +121,10 @@ public class Connection
         }
     }
 
+    // Ends the connection after what was sent (its read loop then ends and closes it).
     public void Close()
     {
-        _client.Close();
+        _client.Client.Shutdown(SocketShutdown.Both);
     }
 
     public void Send(Packet packet)
