@@ -45,6 +45,12 @@ public class ServerState
         // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
         public int eventValue;
+        // The round: what the player's rounds added up to (each round's exp and gold go to exp and
+        // gameMoney): onis caught, humans caught, rounds survived as a human, rounds played.
+        public int oniKill;
+        public int humanKill;
+        public int survival;
+        public int roundsPlayed;
     }
 
     public class Channel
@@ -117,6 +123,55 @@ public class ServerState
         public DateTime at;
     }
 
+    // The round (PacketHandlers.Round.cs): a room's round from START_GAME to the result, its field (the
+    // map's file: start points, map objects, item tiles by tile) and each player's part in it.
+    public class Round
+    {
+        public long roomID;
+        public int fieldID;
+        public int mapID;
+        public string mapName;
+        public bool smallMap;                // MOVE positions as int16 (MapData.isSmallMap)
+        public int state;                    // the room's state while the round runs (2, 3, 5, 6)
+        public DateTime stateAt;             // when that state began
+        public float seconds;                // the round's time (the map's Time, else the mode's PlayTime)
+        public List<RoundObject> objects = new List<RoundObject>();
+        public Dictionary<long, int> tiles = new Dictionary<long, int>();      // tile x * 65536 + tile y -> item tile id
+        public Dictionary<long, RoundPlayer> players = new Dictionary<long, RoundPlayer>();
+        public HashSet<long> welcomed = new HashSet<long>();                 // got WELCOME_FIELD (players and observers)
+        public HashSet<long> inScene = new HashSet<long>();                  // seen in Scene_Game at a tick before
+        public HashSet<long> reported = new HashSet<long>();                 // reporter * 1000000 + reported
+        public Dictionary<long, bool> mapVotes = new Dictionary<long, bool>();
+    }
+
+    public class RoundObject
+    {
+        public string name;
+        public int x;
+        public int y;
+    }
+
+    public class RoundPlayer
+    {
+        public long id;
+        public int enemyTag;
+        public int dataID;
+        public float x;
+        public float y;
+        public float dirX;
+        public float dirY = 1;
+        public int state;
+        public bool fieldDone;               // WELCOME_FIELD_DONE came
+        public bool caught;
+        public int oniKill;
+        public int humanKill;
+        public int survival;
+        public int weaponLevel;
+        public bool duringCloset;
+        public bool closedResult;            // CLOSE_POPUP_RESULT came
+        public TPlayerGameResult result;
+    }
+
     public const int START_LEVEL = 1;
     public const int START_GAME_MONEY = 1000;
     public const int START_MINERALS = 10;
@@ -137,6 +192,8 @@ public class ServerState
     public int openLadderState;
     public int ladderSeason = 1;
     public Func<long, TClan> clanOf = id => null;
+    // The round: each room's round by room id, while it runs.
+    public readonly Dictionary<long, Round> rounds = new Dictionary<long, Round>();
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";

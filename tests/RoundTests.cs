@@ -1,0 +1,229 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using sylefen;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The round: the game (the room's master, a human) and a second player (the oni, on the lobby and the
+// game port) play the plain mode (1, the first of GameModes.xml with no event of its own) to the result.
+public class RoundTests
+{
+    private const int MODE = 1;
+
+    [Fact]
+    public void PlayARoundTheFieldMovesSkillsAndTheCatch()
+    {
+        using (Oni oni = MakeRoom("round-play", "Runner", "round-oni1", "Chaser"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+            Assert.Equal(ServerRound(me.id).mapID, game.terrain.dataID);
+            Assert.True(Constants.EnemyTag.IsHuman(me.unitInfo.enemyTag));
+            MovableUnit chaser = game.GetUnitByID(oni.playerID);
+            Assert.Equal(Constants.EnemyTag.ENEMY, chaser.unitInfo.enemyTag);
+
+            // The game walks right: the oni sees the move.
+            Vector2 from = me.gamePosition;
+            game.OnPressWayButton(2);
+            Assert.True(Engine.RunUntil(() => me.gamePosition.x > from.x, 120), "the player did not move");
+            game.OnReleaseWayButton(2);
+            TMove seen = null;
+            Assert.True(Engine.RunUntil(() => (seen = TakeMove(oni, me.id) ?? seen) != null && seen.positionX > from.x, 300), "the oni did not see the move");
+
+            // The oni walks: the game sees its unit move.
+            Vector2 at = chaser.gamePosition;
+            oni.Move(at.x - 64, at.y, -1, 0);
+            Assert.True(Engine.RunUntil(() => chaser.gamePosition.x < at.x - 1, 300), "the game did not see the oni move");
+
+            // The oni's skill reaches the game.
+            oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 100, arrowSkinID = 500, position = { chaser.gamePosition.x, chaser.gamePosition.y }, direction = { 1, 0 } });
+            Assert.True(Engine.RunUntil(() => game.shotSkills.ContainsKey(oni.playerID), 300), "the game did not see the oni's skill");
+
+            // The oni catches the game's player: both see it, the round ends.
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me.id } });
+            Assert.True(Engine.RunUntil(() => me.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 300), "the game's player was not caught");
+            UnitUpdated caught = oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.enemyTag == Constants.EnemyTag.ENEMY);
+            Assert.Equal(107, caught.unit.@base.dataID);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+        }
+    }
+
+    // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
+    private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(0));
+        lobby.createNameLabel.value = name + "'s round";
+        lobby.OnPostCreateRoom();
+        if (Alert() != null)
+        {
+            Alert().onCancel();                     // the mode's cut scene: "play the game"
+        }
+        // The waiting room: its field loads on the scene's blank player unit, then the scene is as its file holds it.
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
+        SceneFileState(Scene_Game.Get());
+        Assert.Equal(MODE, GameManager.Get().room.mode);
+        Oni oni = new Oni(oniID, oniName, ServerRoomOf(GameManager.Get().myPlayer.id).id);
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 2, 300), "the oni did not come in");
+        return oni;
+    }
+
+    // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
+    private static Scene_Game StartRound(Oni oni)
+    {
+        Scene_Game game = Scene_Game.Get();
+        game.OnClickStartGame();
+        oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w =>
+        {
+            oni.fieldID = w.field.id;
+            oni.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = w.field.id });
+            return true;
+        });
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.Game && game.player != null
+            && game.GetUnitByID(oni.playerID)?.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 600), "the round did not begin");
+        Engine.RunFrames(5);
+        return game;
+    }
+
+    // What the scene file holds and the stand-in's blanks do not: no player unit, no block picker (the game
+    // makes them), the NPC dialog and the revive panel (and its prefab) hidden.
+    private static void SceneFileState(Scene_Game game)
+    {
+        UnityEngine.Object.Destroy(game.player.gameObject);
+        game.player = null;
+        game.npcDialog.HideDialog();
+        Utility.SetActive(game.respawnAooni, false);
+        Utility.SetActive(game.respawnAooniPrefab, false);
+        game.selectBlockPanel = null;
+    }
+
+    private static TMove TakeMove(Oni oni, long unitID)
+    {
+        MultiUnitMove moves = oni.game.Take<MultiUnitMove>(Packet.Type.MULTI_UNIT_MOVE);
+        return moves?.moves.Select(m => Utility.ParseMovePacket(true, m)).LastOrDefault(m => m.id == unitID);
+    }
+
+    // The second player: logged in on the lobby and in the room on the game port.
+    private sealed class Oni : IDisposable
+    {
+        public readonly TestClient lobby;
+        public readonly Peer game;
+        public long playerID { get { return lobby.playerID; } }
+        public int fieldID;
+
+        public Oni(string userID, string name, long roomID)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            Assert.Equal(0, joined.status);
+            game = new Peer(joined.port);
+            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = playerID, roomID = roomID, token = joined.token });
+            Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+            game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
+            WelcomeField waiting = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
+            game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = waiting.field.id });
+        }
+
+        public void Move(float x, float y, float dirX, float dirY)
+        {
+            Packet packet = new Packet { type = Packet.Type.MOVE, move = Utility.MakeMovePacket(true, playerID, x, y, dirX, dirY, fieldID, (int)UnitState.MOVING, 200) };
+            game.Send(packet);
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            lobby.Dispose();
+        }
+    }
+
+    // TestClient on the game port (its constructor takes the port), with the calls the round needs.
+    private sealed class Peer : IDisposable
+    {
+        private readonly TestClient _client;
+
+        public Peer(int port)
+        {
+            _client = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { port }, null);
+        }
+
+        public void Send(Packet.Type type, ProtoBuf.IExtensible message)
+        {
+            _client.Send(type, message);
+        }
+
+        // A packet without a message of its own (MOVE carries its bytes in the packet).
+        public void Send(Packet packet)
+        {
+            SendRaw(packet);
+        }
+
+        public T WaitFor<T>(Packet.Type type, Func<T, bool> match = null) where T : class, ProtoBuf.IExtensible
+        {
+            return _client.WaitFor(type, match);
+        }
+
+        public T Take<T>(Packet.Type type) where T : class, ProtoBuf.IExtensible
+        {
+            return (T)typeof(TestClient).GetMethod("Take", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(typeof(T))
+                .Invoke(_client, new object[] { type, null });
+        }
+
+        public bool Got(Packet.Type type)
+        {
+            return _client.Got(type);
+        }
+
+        private void SendRaw(Packet packet)
+        {
+            System.Net.Sockets.NetworkStream stream = (System.Net.Sockets.NetworkStream)typeof(TestClient)
+                .GetField("_stream", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_client);
+            byte[] bytes = Utility.SerializePacket(packet);
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bytes[i] ^= 0x78;
+            }
+            lock (stream)
+            {
+                System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
+                writer.Write(Utility.convertEndian(bytes.Length));
+                writer.Write(bytes);
+                writer.Flush();
+            }
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+        }
+    }
+
+    // The alert on top (Panel_Alert and its kinds), or null.
+    private static Panel_Alert Alert()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+    }
+
+    private static ServerState.Room ServerRoomOf(long playerID)
+    {
+        lock (Program.State)
+        {
+            long roomID = Program.State.players[playerID].roomID;
+            return Program.State.channels.SelectMany(c => c.rooms).FirstOrDefault(r => r.id == roomID);
+        }
+    }
+
+    private static ServerState.Round ServerRound(long playerID)
+    {
+        lock (Program.State)
+        {
+            ServerState.Round round;
+            Program.State.rounds.TryGetValue(Program.State.players[playerID].roomID, out round);
+            return round;
+        }
+    }
+}
