@@ -50,6 +50,52 @@ public class RoundTests
         }
     }
 
+    [Fact]
+    public void ResultsThreeRoundsInARoomAndBackToTheWaitingRoom()
+    {
+        using (Oni oni = MakeRoom("round-results", "Survivor", "round-oni2", "Hunter"))
+        {
+            long me = GameManager.Get().myPlayer.id;
+            int exp = Record(me).exp;
+            int oniGold = Record(oni.playerID).gameMoney;
+            for (int run = 0; run < 3; run++)
+            {
+                Scene_Game game = StartRound(oni);
+                oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me } });
+                Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result popup");
+                Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
+
+                // The individual panel with the server's values; the server's records grew by them.
+                TPlayerGameResult mine = GameManager.Get().room.myTPlayer.gameResult;
+                Assert.True(Field<Panel_IndividualResult>(popup, "_panelIndividualResult").gameObject.activeSelf);
+                Assert.Equal(string.Format(LocalizerUtility.Localized("Rank"), 2), Field<UnityEngine.UI.Text>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_rankText").text);
+                Assert.Equal("+" + mine.exp, Field<GameObject>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_expLight").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal(exp + mine.exp, Record(me).exp);
+                exp += mine.exp;
+                Assert.Equal(run + 1, Record(oni.playerID).humanKill);
+
+                // Not a user-made map: the vote is refused.
+                oni.game.Send(Packet.Type.USER_MAP_VOTE, new VoteCustomMap { value = true });
+                Assert.Equal("There is no map to vote on.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
+
+                // Continue (the last run: the popup continues by itself after its time), the oni closes too: waiting again.
+                if (run < 2)
+                {
+                    popup.OnClickContinue();
+                }
+                Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") == null, 1200), "the result stayed");
+                oni.game.Send(Packet.Type.CLOSE_POPUP_RESULT, new ClosePopupResult());
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.STATE_BEFORE_START && game.terrain.dataID == 101, 600), "not back to the waiting room");
+                oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID == 101);
+            }
+            Assert.True(Record(oni.playerID).gameMoney > oniGold);
+            Assert.Equal(3, Record(me).roundsPlayed);
+
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+        }
+    }
+
     // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
     private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
     {
@@ -78,6 +124,10 @@ public class RoundTests
         game.OnClickStartGame();
         oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w =>
         {
+            if (w.field.dataID >= 100)
+            {
+                return false;
+            }
             oni.fieldID = w.field.id;
             oni.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = w.field.id });
             return true;
@@ -199,6 +249,19 @@ public class RoundTests
         public void Dispose()
         {
             _client.Dispose();
+        }
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    private static ServerState.PlayerData Record(long playerID)
+    {
+        lock (Program.State)
+        {
+            return Program.State.players[playerID];
         }
     }
 

@@ -121,8 +121,15 @@ namespace UnityEngine
             Engine.Refresh(_gameObject);
         }
 
+        // A blank placeholder asked for a child it lacks gets blank ones, as it takes the components asked of it.
         public Transform GetChild(int index)
         {
+            while (_gameObject._blank && index >= _children.Count && index >= 0)
+            {
+                GameObject child = new GameObject(name + "_" + _children.Count);
+                child._blank = true;
+                child._transform.SetParent(this, false);
+            }
             return _children[index];
         }
 
