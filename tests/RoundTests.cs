@@ -96,6 +96,78 @@ public class RoundTests
         }
     }
 
+    [Fact]
+    public void RoomActionsDuringPlay()
+    {
+        using (Oni oni = MakeRoom("round-actions", "Actor", "round-oni3", "Stalker"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+
+            // Report the oni; then nobody is left to report.
+            Popup_Report report = Popup_Report.Show(Popup_Report.ReportType.RESULT_REPORT, GameManager.Get().room.playerList);
+            report.OnClickOk();
+            UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("ReportPlayerSuccess"), 300), "no report answer");
+            Assert.Contains(Program.State.reports, r => r.StartsWith("player " + me.id + " reported player " + oni.playerID));
+            Assert.Null(Popup_Report.Show(Popup_Report.ReportType.RESULT_REPORT, GameManager.Get().room.playerList));
+            Assert.Equal(LocalizerUtility.Localized("ThereIsNoPlayersToReport"), GameWorld.PopupMessage());
+
+            // The oni emotes with the default action; an action it lacks is refused.
+            oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7000 });
+            Assert.Equal(oni.playerID, oni.game.WaitFor<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
+            oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7001 });
+            Assert.Equal("You do not have that action.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
+
+            // The game revives the downed oni (custom event 16 to the others).
+            game.respawnAooni.gameObject.SetActive(true);
+            game.respawnAooni.StartTouch((int)oni.playerID, 5f, 1);
+            game.respawnAooni.OnTouchUI();
+            Assert.Equal(oni.playerID, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 16).@params[0]);
+
+            // The NPC's dialog and the answer; the upgrade NPC and the upgrade.
+            me.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("DIALOG_2"));
+            Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled && game.npcDialog.contentLabel.text == "Do you want to leave the tutorial?", 300), "no dialog");
+            game.npcDialog.DialogSelect(1);
+            Assert.True(Engine.RunUntil(() => ServerRound(me.id).players[me.id].dialogAction == "NextStep", 300), "the answer did not reach the server");
+            me.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("UPGRADE"));
+            Assert.True(Engine.RunUntil(() => game.upgradePanel.gameObject.activeSelf, 300), "no upgrade panel");
+            game.DoUpgrade();
+            Assert.True(Engine.RunUntil(() => Field<int>(game, "_upgradeResult") == 1, 300), "no upgrade result");
+
+            // Item tiles: the key's action switches it for everyone; the oni pushes the box one tile on.
+            MapData.MapObject key = game.terrain.mapData.GetObjectByName("obj_2");
+            me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(key.x, key.y)));
+            Assert.Equal(2, oni.game.WaitFor<EventTrigger>(Packet.Type.EVENT_TRIGGER).tileIDs.Single());
+            MapData.MapObject box = game.terrain.mapData.GetObjectByName("obj_1");
+            oni.game.Send(Packet.Type.MOVE_ITEMTILE_REQUEST, new MoveItemtileRequest { position = { box.x, box.y }, direction = { 1, 0 } });
+            Assert.True(Engine.RunUntil(() => game.terrain.GetItemTile(new Vector2(box.x + 32, box.y))?.data.id == 1, 300), "the box did not move");
+
+            // The closet effect shows on the game's unit for the others.
+            game.SendUseClosetEffect(true);
+            Assert.Equal(1, oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.duringCloset == 1).unit.duringCloset);
+        }
+    }
+
+    [Fact]
+    public void ASkillAttackThatMissesCatchesNobody()
+    {
+        using (Oni oni = MakeRoom("round-miss", "Dodger", "round-oni4", "Archer"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+            oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 2, arrowSkinID = 500, position = { 0, 0 }, direction = { 1, 0 } });
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 2 });
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 2, unitIDs = { oni.playerID } });
+            Assert.True(Engine.RunUntil(() => game.shotSkills.ContainsKey(oni.playerID), 300), "the game did not see the shot");
+            Engine.RunFrames(60);
+            Assert.True(Constants.EnemyTag.IsHuman(me.unitInfo.enemyTag));
+            Assert.Equal(Room.State.Game, GameManager.Get().room.state);
+            Assert.False(ServerRound(me.id).players[me.id].caught);
+            Assert.False(oni.game.Got(Packet.Type.UNIT_ATTACKED));
+        }
+    }
+
     // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
     private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
     {

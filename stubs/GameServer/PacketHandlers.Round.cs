@@ -698,6 +698,7 @@ public partial class PacketHandlers
             return;
         }
         string action = ((XmlElement)selections[request.selection]).GetAttribute("Action");
+        Me(round, connection).dialogAction = action;
         Console.WriteLine("Dialog " + request.targetID + ": " + connection.player.name + " chose " + action);
         Packet hide = new Packet();
         hide.type = Packet.Type.HIDE_DIALOG;

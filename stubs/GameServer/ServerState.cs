@@ -169,6 +169,7 @@ public class ServerState
         public int weaponLevel;
         public bool duringCloset;
         public bool closedResult;            // CLOSE_POPUP_RESULT came
+        public string dialogAction;          // the action of the last NPC dialog answer (Dialogs.xml)
         public TPlayerGameResult result;
     }
 
