@@ -93,6 +93,7 @@ public class RoundTests
 
             Scene_Game.Get().OnClickLeaveRoom();
             Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+            Assert.Null(ServerRoomOf(me));
         }
     }
 
@@ -146,6 +147,12 @@ public class RoundTests
             // The closet effect shows on the game's unit for the others.
             game.SendUseClosetEffect(true);
             Assert.Equal(1, oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.duringCloset == 1).unit.duringCloset);
+
+            // The report's answers are closed as a player closes them.
+            while (UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Any(p => p.isOpen))
+            {
+                UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+            }
         }
     }
 
@@ -176,10 +183,7 @@ public class RoundTests
         Assert.True(lobby.SetCreateMode(0));
         lobby.createNameLabel.value = name + "'s round";
         lobby.OnPostCreateRoom();
-        if (Alert() != null)
-        {
-            Alert().onCancel();                     // the mode's cut scene: "play the game"
-        }
+        Alert().onCancel();                         // the mode's cut scene: "play the game"
         // The waiting room: its field loads on the scene's blank player unit, then the scene is as its file holds it.
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
         SceneFileState(Scene_Game.Get());

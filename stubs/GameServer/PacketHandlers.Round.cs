@@ -28,6 +28,9 @@ public partial class PacketHandlers
     private static readonly TimeSpan RESULT_TIME = TimeSpan.FromSeconds(35);    // Popup_GameResult continues by itself after 30 s
 
     private System.Threading.Timer _roundTimer;
+    // The game's tables and map files the round reads, read once when the server starts (the engine is not
+    // asked from the server's threads while the game runs).
+    private readonly Dictionary<string, XmlDocument> _tables = new Dictionary<string, XmlDocument>();
     private int _nextFieldID = 1;
 
     partial void RegisterRound()
@@ -52,6 +55,14 @@ public partial class PacketHandlers
         Register<DialogAnswer>(Packet.Type.DialogAnswer, HandleDialogAnswer);
         Register<WeaponUpgrade>(Packet.Type.UPGRADE_REQUEST, HandleUpgradeRequest);
         Register<UseClosetEffect>(Packet.Type.USE_CLOSET_EFFECT, HandleUseClosetEffect);
+        foreach (string table in new[] { "Data/Maps", "Data/GameModes", "Data/Skills", "Data/Units", "Data/Dialogs" })
+        {
+            GameTable(table);
+        }
+        foreach (XmlNode file in GameTable("Data/Maps").SelectNodes("//Map/File"))
+        {
+            GameTable(file.InnerText);
+        }
         _roundTimer = new System.Threading.Timer(_ => TickRounds(), null, 100, 100);
     }
 
@@ -173,10 +184,15 @@ public partial class PacketHandlers
         return 300;
     }
 
-    private static XmlDocument GameTable(string path)
+    private XmlDocument GameTable(string path)
     {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>(path).text);
+        XmlDocument doc;
+        if (!_tables.TryGetValue(path, out doc))
+        {
+            doc = new XmlDocument();
+            doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>(path).text);
+            _tables[path] = doc;
+        }
         return doc;
     }
 

@@ -160,24 +160,16 @@ namespace UnityEngine
             }
             if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type))
             {
-                // Built before it wakes, as a prefab's component comes with its fields (a renderer with its material).
-                foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                {
-                    if (req.m_Type0 != null)
-                    {
-                        GetComponent(req.m_Type0);
-                    }
-                }
-                Component added = AddComponentRaw(type);
+                Component added = AddComponent(type);
                 if (added is MonoBehaviour)
                 {
                     Cloner.FillAskedComponent((MonoBehaviour)added);
                 }
                 if (added is Renderer)
                 {
+                    // A prefab's renderer comes with its material.
                     ((Renderer)added).sharedMaterial = new Material(Shader.Find("Standard"));
                 }
-                Engine.Refresh(this, false);
                 return added;
             }
             return null;
