@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using sylefen;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The round: the game (the room's master, a human) and a second player (the oni, on the lobby and the
