@@ -388,6 +388,7 @@ public partial class PacketHandlers
             }
             result.dayContinued = account.player.dayContinued;
             result.optionFlag = account.player.whisperOptionFlag;
+            result.clan = _state.clanOf(account.player.clanID);
             AddMailLoginValues(account.player, result);
             _state.AddRankingSettings(result);
             AddLobbyInfo(result, account.player);

@@ -165,6 +165,11 @@ namespace UnityEngine
                 {
                     Cloner.FillAskedComponent((MonoBehaviour)added);
                 }
+                if (added is Renderer)
+                {
+                    // A prefab's renderer comes with its material.
+                    ((Renderer)added).sharedMaterial = new Material(Shader.Find("Standard"));
+                }
                 return added;
             }
             return null;
