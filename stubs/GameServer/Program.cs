@@ -19,6 +19,32 @@ public static class Program
     // The running server's state (for the tests that start it in their own process).
     public static ServerState State;
 
+    // The channels after the first listen on ports the system picks (the server list names them); a
+    // connection's channel is the one whose port it came to (Connection.LocalPort).
+    private static void OpenChannels(ServerState state, PacketHandlers handlers)
+    {
+        foreach (ServerState.Channel channel in state.channels)
+        {
+            if (channel.port != state.tcpPort)
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                channel.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Console.WriteLine("{0} listening on 127.0.0.1:{1}", channel.name, channel.port);
+                Thread thread = new Thread(() =>
+                {
+                    while (true)
+                    {
+                        Connection connection = new Connection(listener.AcceptTcpClient(), handlers);
+                        new Thread(connection.Run) { IsBackground = true }.Start();
+                    }
+                });
+                thread.IsBackground = true;
+                thread.Start();
+            }
+        }
+    }
+
     public static void Main(string[] args)
     {
         int tcpPort = args.Length > 0 ? int.Parse(args[0]) : 8283;
@@ -30,6 +56,7 @@ public static class Program
         State = state;
         ServerCrypto crypto = new ServerCrypto(Path.Combine(dir, "packet_key_private.txt"));
         PacketHandlers handlers = new PacketHandlers(state, crypto);
+        OpenChannels(state, handlers);
 
         HttpServer http = new HttpServer(state, Path.Combine(dir, "patch"), Path.Combine(dir, "notices"));
         http.Start();
@@ -152,6 +179,12 @@ public class Connection
         packet.type = type;
         Utility.AppendValue(packet, message);
         Send(packet);
+    }
+
+    // The server's port the client connected to (which channel it chose).
+    public int LocalPort
+    {
+        get { return ((IPEndPoint)_client.Client.LocalEndPoint).Port; }
     }
 
     private static byte[] Xor(byte[] bytes)

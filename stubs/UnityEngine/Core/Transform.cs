@@ -121,10 +121,10 @@ namespace UnityEngine
             Engine.Refresh(_gameObject);
         }
 
-        // A blank placeholder (a scene part that is not written) asked for a child it lacks gets blank ones.
+        // A blank placeholder asked for a child it lacks gets blank ones, as it takes the components asked of it.
         public Transform GetChild(int index)
         {
-            while (_gameObject._blank && index >= _children.Count)
+            while (_gameObject._blank && index >= _children.Count && index >= 0)
             {
                 GameObject child = new GameObject(name + "_" + _children.Count);
                 child._blank = true;
