@@ -285,14 +285,14 @@ public class LabTests
                 Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 10, 300), "the gas was not credited");
                 Assert.Equal(10, player.cashMoney);
 
-                // The friend list as the game keeps it from the friends' answer: the two are friends.
-                sylefen.GetFriendsResult friends = new sylefen.GetFriendsResult();
+                // The player had asked the friend, who accepts now: the game gets its friend list.
                 lock (Program.State)
                 {
-                    friends.players.Add(Program.State.ToTPlayer(Program.State.players[friend.playerID], false));
+                    player.friendIDs.Add(friend.playerID);
                 }
-                friends.players[0].friend = new sylefen.TPlayerFriend { biFriend = true };
-                GameManager.Get().myPlayer.handleGetFriendsResult(friends);
+                friend.Send(sylefen.Packet.Type.ADD_FRIEND, new sylefen.AddFriend { playerID = player.id });
+                Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tfriends != null
+                    && GameManager.Get().myPlayer.tfriends.Exists(f => f.id == friend.playerID && f.friend.biFriend), 300), "no friend list");
 
                 cell.OnClickGift();
                 Popup_ChooseUser choose = UnityEngine.Object.FindObjectsOfType<Popup_ChooseUser>().Single(p => p.isOpen);

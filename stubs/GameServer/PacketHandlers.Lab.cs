@@ -44,15 +44,6 @@ public partial class PacketHandlers
         Register<GiftItem>(Packet.Type.GIFT_ITEM, HandleGiftItem);
         // Gas can be given (GameManager.CanGiftCash): the login's key values, kept with the ranking flags.
         _state.rankingFlags["canGiftCash"] = true;
-        if (!_handlers.ContainsKey(Packet.Type.BUY_ITEM))
-        {
-            // Until the shop's BUY_ITEM handler (PacketHandlers.Shop.cs) is there: minerals and gas only.
-            Register<BuyItem>(Packet.Type.BUY_ITEM, (connection, request) =>
-            {
-                bool handled = false;
-                BuyMoneyItem(connection, request, ref handled);
-            });
-        }
     }
 
     #region Lab
