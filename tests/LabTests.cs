@@ -77,10 +77,14 @@ public class LabTests
         // Research again for gas: the new skin shows once the effect has run.
         lab.OnClickResearch();
         Yes(LocalizerUtility.Localized("Scene_Lab_Research_Renew_Confirm"));
-        Assert.True(Engine.RunUntil(() => player.cashMoney == 1, 300));
-        skin = player.labItemID;
-        Assert.True(Engine.RunUntil(() => GameWorld.Find("_researchButton").GetComponent<UIImageButton>().isEnabled
-            && Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), "the new skin was not shown");
+        UIImageButton research = GameWorld.Find("_researchButton").GetComponent<UIImageButton>();
+        Assert.True(Engine.RunUntil(() => !research.isEnabled, 300), "the effect did not start");
+        lock (Program.State)
+        {
+            Assert.Equal(1, player.cashMoney);
+            skin = player.labItemID;
+        }
+        Assert.True(Engine.RunUntil(() => research.isEnabled && Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), "the new skin was not shown");
         int price = (int)Math.Round(ResourceManager.Get().getItemByID(skin).labPrice * (1 - player.labDiscount));
         // Buy it for minerals (the discount is the server's).
         lab.OnClickBuySkin();
