@@ -77,10 +77,14 @@ public class LabTests
         // Research again for gas: the new skin shows once the effect has run.
         lab.OnClickResearch();
         Yes(LocalizerUtility.Localized("Scene_Lab_Research_Renew_Confirm"));
-        Assert.True(Engine.RunUntil(() => player.cashMoney == 1, 300));
-        skin = player.labItemID;
-        Assert.True(Engine.RunUntil(() => GameWorld.Find("_researchButton").GetComponent<UIImageButton>().isEnabled
-            && Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), "the new skin was not shown");
+        UIImageButton research = GameWorld.Find("_researchButton").GetComponent<UIImageButton>();
+        Assert.True(Engine.RunUntil(() => !research.isEnabled, 300), "the effect did not start");
+        lock (Program.State)
+        {
+            Assert.Equal(1, player.cashMoney);
+            skin = player.labItemID;
+        }
+        Assert.True(Engine.RunUntil(() => research.isEnabled && Label("_skinName") == ResourceManager.Get().getItemByID(skin).name, 300), "the new skin was not shown");
         int price = (int)Math.Round(ResourceManager.Get().getItemByID(skin).labPrice * (1 - player.labDiscount));
         // Buy it for minerals (the discount is the server's).
         lab.OnClickBuySkin();
@@ -285,14 +289,14 @@ public class LabTests
                 Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 10, 300), "the gas was not credited");
                 Assert.Equal(10, player.cashMoney);
 
-                // The friend list as the game keeps it from the friends' answer: the two are friends.
-                sylefen.GetFriendsResult friends = new sylefen.GetFriendsResult();
+                // The player had asked the friend, who accepts now: the game gets its friend list.
                 lock (Program.State)
                 {
-                    friends.players.Add(Program.State.ToTPlayer(Program.State.players[friend.playerID], false));
+                    player.friendIDs.Add(friend.playerID);
                 }
-                friends.players[0].friend = new sylefen.TPlayerFriend { biFriend = true };
-                GameManager.Get().myPlayer.handleGetFriendsResult(friends);
+                friend.Send(sylefen.Packet.Type.ADD_FRIEND, new sylefen.AddFriend { playerID = player.id });
+                Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tfriends != null
+                    && GameManager.Get().myPlayer.tfriends.Exists(f => f.id == friend.playerID && f.friend.biFriend), 300), "no friend list");
 
                 cell.OnClickGift();
                 Popup_ChooseUser choose = UnityEngine.Object.FindObjectsOfType<Popup_ChooseUser>().Single(p => p.isOpen);
