@@ -183,7 +183,7 @@ public class RoundTests
         lobby.createNameLabel.value = name + "'s round";
         lobby.OnPostCreateRoom();
         Alert().onCancel();                         // the mode's cut scene: "play the game"
-        // The waiting room: its field loads on the scene's blank player unit, then the scene is as its file holds it.
+        // The waiting room: its field loads, then the scene is as its file holds it.
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
         SceneFileState(Scene_Game.Get());
         Assert.Equal(MODE, GameManager.Get().room.mode);
@@ -213,12 +213,10 @@ public class RoundTests
         return game;
     }
 
-    // What the scene file holds and the stand-in's blanks do not: no player unit, no block picker (the game
-    // makes them), the NPC dialog and the revive panel (and its prefab) hidden.
+    // What the scene file holds and the stand-in's blanks do not: no block picker (the game makes it), the
+    // NPC dialog and the revive panel (and its prefab) hidden.
     private static void SceneFileState(Scene_Game game)
     {
-        UnityEngine.Object.Destroy(game.player.gameObject);
-        game.player = null;
         game.npcDialog.HideDialog();
         Utility.SetActive(game.respawnAooni, false);
         Utility.SetActive(game.respawnAooniPrefab, false);
