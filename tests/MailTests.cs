@@ -30,7 +30,7 @@ public class MailTests
             Assert.True(Engine.RunUntil(() => Open<Popup_NameTag>(typeof(Popup_NameTag)), 300), "no name tag");
             Get(PostBoxCellType.AWESOME_CUBE);
             Assert.True(Engine.RunUntil(() => Open<Popup_Cube>(typeof(Popup_Cube)), 300), "no cube");
-            Assert.Equal(-1, me.cubeSave.pickedItemID);
+            Assert.Single(me.cubeOffers);
 
             Get(PostBoxCellType.COUPLE_CONFESSION);
             Panel_Confession_UI confession = UnityEngine.Object.FindObjectsOfType<Panel_Confession_UI>().Single();
@@ -112,7 +112,7 @@ public class MailTests
             Program.State.GiveItem(account.player, 5016, 5);
             Program.State.GiveItem(account.player, 5024, 5);
             Program.State.GiveItem(account.player, Panel_HalloweenEntrance.TICKET_ID, 1);
-            account.player.cubeSave = new sylefen.TCubeSave { pickedItemID = -1, itemID1 = 107, itemID2 = 200, itemID3 = 201 };
+            account.player.cubeOffers.Add(new List<int> { 107, 200, 201 });
             account.player.valentineMinerals = 2500;
         }
         Scene_Lobby lobby = GameWorld.LoginToLobby("mail-event", "MailEvent");
@@ -122,7 +122,10 @@ public class MailTests
         Assert.True(Open<Popup_Cube>(typeof(Popup_Cube)), "no cube to pick");
         Popup_Cube cube = UnityEngine.Object.FindObjectsOfType<Popup_Cube>().Single(p => p.isOpen);
         Assert.Contains("Takuro", cube.transform.Find("_name2").GetComponent<Text>().text);
-        cube.ClosePopup();
+        cube.OnClickButton(2);
+        UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => !cube.isOpen && GameManager.Get().myPlayer.hasValidItem(201), 300), "the skin was not picked");
+        Assert.Empty(me.cubeOffers);
 
         // The 3rd anniversary: the prefab holds one cell per set.
         Panel_3rdAnniv anniv = lobby.annivPanel;

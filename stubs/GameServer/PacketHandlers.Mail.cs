@@ -31,14 +31,24 @@ public partial class PacketHandlers
         Register<CustomLobbyEvent>(Packet.Type.CUSTOM_LOBBY_EVENT, HandleCustomLobbyEvent);
     }
 
-    // What the login tells the client for this area: the forced rename and a cube still to pick.
+    // What the login tells the client for this area: the forced rename and a cube whose skin is still
+    // to pick (the shop's cube offers, which REQ_CUBESKIN_SELECT settles).
     private void AddMailLoginValues(ServerState.PlayerData player, LoginResult result)
     {
         TKeyValue badName = new TKeyValue();
         badName.key = "badNameChangeNeeded";
         badName.value = player.badName ? "true" : "false";
         result.keyValues.Add(badName);
-        result.cubeSave = player.cubeSave;
+        List<int> offer = player.cubeOffers.Find(o => o.Count >= 3);
+        if (offer != null)
+        {
+            TCubeSave save = new TCubeSave();
+            save.pickedItemID = -1;
+            save.itemID1 = offer[0];
+            save.itemID2 = offer[1];
+            save.itemID3 = offer[2];
+            result.cubeSave = save;
+        }
     }
 
     private void HandleRequestPostbox(Connection connection)
@@ -120,28 +130,23 @@ public partial class PacketHandlers
         SendMailPlayerUpdated(connection);
     }
 
-    // A cube: three skins of the item table to pick one from; kept until picked (REQ_CUBESKIN_SELECT).
+    // A cube: three skins of the item table to pick one from; offered until picked (REQ_CUBESKIN_SELECT).
     private TGacha2 NewCube(ServerState.PlayerData player)
     {
-        List<ServerState.TableItem> skins = ServerState.ItemTable().FindAll(item => item.unitID > 0);
+        List<ServerState.TableItem> skins = ServerState.ItemTable().FindAll(item => item.IsSkin());
         Random random = new Random();
         while (skins.Count > 3)
         {
             skins.RemoveAt(random.Next(skins.Count));
         }
         TGacha2 gacha = new TGacha2();
-        TCubeSave save = new TCubeSave();
-        save.pickedItemID = -1;
         for (int i = 0; i < skins.Count; ++i)
         {
             gacha.itemID.Add(skins[i].id);
             gacha.count.Add(3650);
             gacha.tier.Add(i);
         }
-        save.itemID1 = gacha.itemID[0];
-        save.itemID2 = gacha.itemID[1];
-        save.itemID3 = gacha.itemID[2];
-        player.cubeSave = save;
+        player.cubeOffers.Add(new List<int>(gacha.itemID));
         return gacha;
     }
 

@@ -64,12 +64,10 @@ public class ServerState
         public int ladderScore;
         public int eventValue;
         // Mail and lobby events: a name the server marks bad (the player must rename at login), the
-        // couple (0: none), the cube whose skin is still to pick (REQ_CUBESKIN_SELECT sets
-        // pickedItemID), entries per lobby event (event type -> count per set), Valentine minerals and
-        // the Valentine reward steps already given.
+        // couple (0: none), entries per lobby event (event type -> count per set), Valentine minerals
+        // and the Valentine reward steps already given.
         public bool badName;
         public long coupleID;
-        public TCubeSave cubeSave;
         public Dictionary<int, int[]> lobbyEventEntries = new Dictionary<int, int[]>();
         public int valentineMinerals;
         public int valentineRewards;
@@ -634,6 +632,12 @@ public class ServerState
         public int price;
         public int cashPrice;
         public bool countable;
+        public bool nameTag;            // one a name tag capsule gives (NameTagGacha)
+
+        public bool IsSkin()
+        {
+            return type == "oniskin" || type == "humanskin";
+        }
     }
 
     private static List<TableItem> _itemTable;
@@ -655,6 +659,7 @@ public class ServerState
                 item.price = int.Parse(Utility.GetChildText(node, "Price", "0"));
                 item.cashPrice = int.Parse(Utility.GetChildText(node, "CashPrice", "0"));
                 item.countable = Utility.GetChildText(node, "Countable", "false") == "true";
+                item.nameTag = node.SelectSingleNode("NameTagGacha") != null;
                 table.Add(item);
             }
             _itemTable = table;
@@ -685,14 +690,18 @@ public class ServerState
     // cube of three skins to pick from and, when another single player exists, that one's confession.
     private void AddWelcomePosts(PlayerData player)
     {
-        List<TableItem> skins = ItemTable().FindAll(item => item.unitID > 0);
+        List<TableItem> skins = ItemTable().FindAll(item => item.IsSkin());
+        TableItem nameTag = ItemTable().Find(item => item.nameTag);
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! 500 gold for you.", 500, 0, 0);
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! Minerals for you.", 0, Constants.ItemID.MINERAL, 5);
         if (skins.Count > 0)
         {
             AddPost(player, (int)PostBoxCellType.AWESOME_PACK, "An awesome pack for you.", 0, skins[skins.Count - 1].id, 30);
         }
-        AddPost(player, (int)PostBoxCellType.NAME_TAG, "A name tag for you.", 0, Constants.ItemID.ITEM_NICK_COLORING, 30);
+        if (nameTag != null)
+        {
+            AddPost(player, (int)PostBoxCellType.NAME_TAG, "A name tag for you.", 0, nameTag.id, 30);
+        }
         if (skins.Count >= 3)
         {
             AddPost(player, (int)PostBoxCellType.AWESOME_CUBE, "An awesome cube: pick one of three skins.", 0, -1, 0);
