@@ -286,7 +286,7 @@ public partial class PacketHandlers
         room.observers.Remove(player.id);
         room.tokens.Remove(player.id);
         room.kickVotes.Remove(player.id);
-        if (room.players.Count == 0 && room.observers.Count == 0)
+        if (room.players.Count == 0 && room.observers.Count == 0 && !room.isDefault)     // the plaza's room stays
         {
             _state.GetChannel(room.channelID).rooms.Remove(room);
             return;
@@ -629,6 +629,7 @@ public partial class PacketHandlers
         troom.curPlayersCount = room.players.Count;
         troom.secret = room.password;
         troom.allowObservation = room.allowObservation;
+        troom.isSubRoom = room.parentID != -1;     // a party tent or booth in the plaza (PacketHandlers.Plaza.cs)
         foreach (long id in room.players)
         {
             TPlayer tplayer = _state.ToTPlayer(_state.players[id], false);

@@ -94,6 +94,33 @@ public class ServerState
         public Dictionary<long, bool> kickVotes = new Dictionary<long, bool>();
         public Dictionary<long, HashSet<long>> mutes = new Dictionary<long, HashSet<long>>();   // who blocks whose chat
         public List<long> invited = new List<long>();   // invited players enter without the password (C2S_SEND_INVITE_ROOM adds them)
+        // Plaza area: a party tent's or booth's room inside the plaza room (parentID: that plaza room, -1: none);
+        // the item tiles put in a map maker or drawing room ("x,y" -> tile), the map slot and size chosen,
+        // whether others may decorate (drawing, custom event 73).
+        public long parentID = -1;
+        public Dictionary<string, TItemTile> itemTiles = new Dictionary<string, TItemTile>();
+        public int customSlot;
+        public int customSize = 1;
+        public bool decoratable;
+    }
+
+    // Plaza area: a map saved by the custom map maker (its owner's slot 0 ~ 2, the name given at the start)
+    // and a drawing submitted from a drawing room.
+    public class CustomMap
+    {
+        public long ownerID;
+        public int slot;
+        public string name;
+        public int size;
+        public List<TItemTile> tiles = new List<TItemTile>();
+    }
+
+    public class Drawing
+    {
+        public long playerID;
+        public string desc;
+        public List<TItemTile> tiles = new List<TItemTile>();
+        public DateTime at;
     }
 
     public class Notice
@@ -166,6 +193,12 @@ public class ServerState
     public float hotTimeGoldRatio = 2f;
     public string hotTimeComment = "Evening hot time: more exp and gold from every game.";
     public int attendanceID;
+
+    // Plaza area: the custom maps saved and the drawings submitted; the booth stamps of each player
+    // (booth mode -> games cleared), shown on the stamp card (custom event 81).
+    public readonly List<CustomMap> customMaps = new List<CustomMap>();
+    public readonly List<Drawing> drawings = new List<Drawing>();
+    public readonly Dictionary<long, Dictionary<int, int>> boothStamps = new Dictionary<long, Dictionary<int, int>>();
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";
