@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using sylefen;
@@ -33,6 +34,254 @@ public class PlazaTests
         Assert.Null(Field<Panel_PartyTentMaking>(game, "_partyTentPanel"));
     }
 
+
+    [Fact]
+    public void APartyTentIsPitchedInsideATentAreaAndLeftBackToThePlaza()
+    {
+        Scene_Game game = EnterPlaza("plaza-camper", "Camper");
+        EnterTentArea(game);
+        Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
+        Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
+        Assert.True(panel.gameObject.activeInHierarchy);
+        Assert.True(panel.SetCreateMode(Field<List<int>>(panel, "_partyModes").IndexOf((int)Constants.ModeID.FIND_PET)));
+        Field<UIInput>(panel, "_passwordInput").value = "camp";
+        panel.OnClickCreate();
+
+        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.FIND_PET && game.room.troom.isSubRoom, 300), "the tent's room did not come");
+        ServerState.Room tent = ServerRoom(GameManager.Get().myPlayer.id);
+        Assert.Equal(PlazaRoom().id, tent.parentID);
+        Assert.Equal("camp", tent.password);
+        Assert.Equal(GameManager.Get().myPlayer.id, game.room.troom.masterPlayerID);
+
+        // Leaving a tent is back in the plaza, not the lobby; the empty tent is gone.
+        game.OnClickLeaveRoom();
+        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 300), "not back in the plaza");
+        Assert.Same(game, Scene_Game.Get());
+        Assert.Null(ServerRoomByID(tent.id));
+    }
+
+    [Fact]
+    public void ALockedTentRefusesAWrongPasswordAndTakesTheRightOne()
+    {
+        using (PlazaGuest host = new PlazaGuest("plaza-host1", "TentKeeper"))
+        {
+            host.game.Send(Packet.Type.CREATE_SUBROOM, new CreateSubRoom { mode = (int)Constants.ModeID.NOMNOMNOM, name = "Secret tent", secret = "right", playerLimit = 4 });
+            Assert.True(host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).isSubRoom);
+            long tentID = ServerRoom(host.playerID).id;
+
+            Scene_Game game = EnterPlaza("plaza-knocker", "Knocker");
+            game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + tentID });
+            Assert.True(Engine.RunUntil(() => Alert() is Panel_Input_Alert, 300), "no password asked (custom event 34)");
+            ((Panel_Input_Alert)Alert()).text = "wrong";
+            Alert().onOK();
+            Assert.True(Engine.RunUntil(() => Alert() != null && Alert().messageLabel.text == "Wrong room password.", 300), "no refusal was shown");
+            Engine.RunFrames(10);
+            Assert.Equal((int)Constants.ModeID.PLAZA, game.room.mode);
+            Assert.Single(ServerRoomByID(tentID).players);
+
+            Alert().onClickConfirm();
+            game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + tentID });
+            Assert.True(Engine.RunUntil(() => Alert() is Panel_Input_Alert, 300), "no password asked");
+            ((Panel_Input_Alert)Alert()).text = "right";
+            Alert().onOK();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.NOMNOMNOM, 300), "the tent was not entered");
+            Assert.Equal("Knocker", host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED).unit.name);
+            Assert.Equal(2, ServerRoomByID(tentID).players.Count);
+        }
+    }
+
+    [Fact]
+    public void ABoothOpensItsLobbyWhereBoothsAreJoinedMadeAndPlayedWithTheStampCard()
+    {
+        using (PlazaGuest host = new PlazaGuest("plaza-host2", "Archer"))
+        {
+            host.game.Send(Packet.Type.CREATE_BOOTHROOM, new CreateBoothRoom { mode = (int)Constants.ModeID.BOOTH_MODE_ARCHERY, secret = "arrow", playerLimit = 4 });
+            Assert.True(host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).isSubRoom);
+            long boothID = ServerRoom(host.playerID).id;
+
+            // Touching the archery booth: its lobby lists the locked booth room (GET_ROOMS polling); the password joins it.
+            Scene_Game game = EnterPlaza("plaza-visitor", "Visitor");
+            TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_ARCHERY);
+            Assert.True(Engine.RunUntil(() => game.popupBoothLobby.rooms != null && game.popupBoothLobby.rooms.Any(r => r.id == boothID), 300), "the booth room is not listed");
+            BoothLobbyCell cell = game.popupBoothLobby.GetComponentsInChildren<BoothLobbyCell>().Single(c => Field<TRoomStub>(c, "_room").id == boothID);
+            Assert.Contains("(1/4)", Field<UnityEngine.UI.Text>(cell, "_roomInfoText").text);
+            cell.OnClick();
+            Popup_BoothInput input = UnityEngine.Object.FindObjectsOfType<Popup_BoothInput>().Single(p => p.isOpen);
+            Field<UnityEngine.UI.InputField>(input, "_inputField").text = "arrow";
+            input.OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.BOOTH_MODE_ARCHERY, 300), "the booth was not entered");
+            Assert.IsType<Mode45Manager_BOOTH_MODE_ARCHERY>(game.room.modeManager);
+            Assert.Equal("Visitor", host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED).unit.name);
+
+            // Back in the plaza, the baseball booth: a booth room of one's own, played: the notices count 3-2-1.
+            game.OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 300), "not back in the plaza");
+            TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_BASEBALL);
+            game.popupBoothLobby.OnClickCreateBoothRoom();
+            UnityEngine.Object.FindObjectsOfType<Popup_BoothRoomCreate>().Single(p => p.isOpen).OnClickOkButton();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.BOOTH_MODE_BASEBALL, 300), "the booth room was not made");
+            Assert.Equal(8, ServerRoom(GameManager.Get().myPlayer.id).maxPlayers);
+
+            game.OnClickStartGame();
+            System.Collections.Generic.HashSet<string> counts = new System.Collections.Generic.HashSet<string>();
+            Assert.True(Engine.RunUntil(() =>
+            {
+                System.Threading.Thread.Sleep(5);
+                Popup_BoothNotice notice = UnityEngine.Object.FindObjectsOfType<Popup_BoothNotice>().FirstOrDefault(p => p.isOpen);
+                UnityEngine.UI.Text count = notice == null ? null : Field<UnityEngine.UI.Text>(notice, "_countText");
+                if (count != null && count.gameObject.activeSelf)
+                {
+                    counts.Add(count.text);
+                }
+                return counts.Count == 3;
+            }, 2000), "the count was not shown: " + string.Join(",", counts));
+            Assert.Equal(new[] { "1", "2", "3" }, counts.OrderBy(c => c));
+
+            // The turn stamped the card (custom event 81): the stamp card shows the baseball booth's stamp.
+            Assert.True(Engine.RunUntil(() => Popup_BoothStamp.paramList != null && Popup_BoothStamp.paramList[1] > 0, 300), "no stamp");
+            game.OnClickBoothStampButton();
+            Popup_BoothStamp card = UnityEngine.Object.FindObjectsOfType<Popup_BoothStamp>().Single(p => p.isOpen);
+            Assert.True(Field<UnityEngine.UI.Image[]>(card, "_stamps")[1].gameObject.activeSelf);
+            Assert.False(Field<UnityEngine.UI.Image[]>(card, "_stamps")[0].gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void TheCustomMapMakerSavesTheMapAndPlaysItInACustomRoom()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("plaza-maker", "Maker");
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(Field<List<int>>(lobby, "_currentChannelModes").IndexOf(12)));
+        lobby.createNameLabel.value = "Box maze";
+        lobby.OnPostCreateRoom();
+        if (Alert() != null)
+        {
+            Alert().onCancel();                     // the mode's cut scene: "play the game"
+        }
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the map maker did not load");
+        Scene_Game game = Scene_Game.Get();
+        Assert.Equal(12, game.room.mode);
+        long me = GameManager.Get().myPlayer.id;
+
+        game.onClickCustom2();
+        Assert.True(Engine.RunUntil(() => ServerRoom(me).customSlot == 1, 300), "the slot was not chosen");
+        game.OnCustomSizeIncrease();
+        game.OnCustomSizeIncrease();
+        game.OnCustomSizeIncrease();
+        Assert.True(Engine.RunUntil(() => Alert() != null && Alert().messageLabel.text == "The map cannot be made any larger.", 300), "no refusal was shown");
+        Alert().onClickConfirm();
+        game.OnCustomSizeDecrease();
+        Assert.True(Engine.RunUntil(() => ServerRoom(me).customSize == 2, 300), "the size did not change");
+        game.PutItemTile(new Vector2(64, 96), 1);
+        Assert.True(Engine.RunUntil(() => ServerRoom(me).itemTiles.ContainsKey("2,3"), 300), "the tile was not put");
+        game.OnClickCustomSetting();
+        Assert.True(game.customSettingPanel.gameObject.activeInHierarchy);
+
+        game.OnCustomClickStartGame();
+        Panel_Input_Alert name = (Panel_Input_Alert)Alert();
+        Assert.Equal("Box maze", name.text);
+        name.text = "Maze of boxes";
+        name.onOK();
+        Assert.True(Engine.RunUntil(() => game.room.modeManager is ModeManagerCustom && game.mapNameLabel.text == "Maze of boxes", 300), "the custom room did not start");
+        Assert.Equal(Constants.MODE_CUSTOM_HIDE, game.room.mode);
+        ServerState.CustomMap map;
+        lock (Program.State)
+        {
+            map = Program.State.customMaps.Single(m => m.ownerID == me);
+        }
+        Assert.Equal(new object[] { "Maze of boxes", 1, 2, 1 }, new object[] { map.name, map.slot, map.size, map.tiles.Count });
+    }
+
+    [Fact]
+    public void InADrawingTentTheMasterLetsOthersDecorateSubmitsAndEndsTheGame()
+    {
+        Scene_Game game = EnterPlaza("plaza-painter", "Painter");
+        EnterTentArea(game);
+        Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
+        Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
+        Assert.True(panel.SetCreateMode(Field<List<int>>(panel, "_partyModes").IndexOf((int)Constants.ModeID.DRAWING_ITEMTILE)));
+        panel.OnClickCreate();
+        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE, 300), "the drawing tent did not come");
+        long tentID = ServerRoom(GameManager.Get().myPlayer.id).id;
+
+        using (PlazaGuest guest = new PlazaGuest("plaza-guest3", "Doodler"))
+        {
+            guest.game.Send(Packet.Type.EVENT_TOUCHED, new EventTouched { name = "TENT_" + tentID });
+            Assert.Equal((int)Constants.ModeID.DRAWING_ITEMTILE, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).mode);
+
+            game.OnClickStartGame();
+            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.DrawingPanel.gameObject.activeInHierarchy, 300), "the drawing did not start");
+
+            // Not yet let in: the guest's tile is refused; the guest cannot let others in either.
+            guest.game.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { tileID = 1, x = 3, y = 3 });
+            Assert.Equal("The room master has not let others decorate.", guest.game.WaitFor<Alert>(Packet.Type.ALERT).text);
+            guest.game.Send(Packet.Type.DRAWING_MODE_REQUEST, new DrawingModeRequest { type = 1 });
+            Assert.Equal("Only the room master can do that.", guest.game.WaitFor<Alert>(Packet.Type.ALERT).text);
+
+            game.DrawingPanel.OnClickTogleDecoratable();
+            Assert.True(Engine.RunUntil(() => game.DrawingPanel.decorable, 300), "custom event 73 did not come");
+            Assert.Equal(1, guest.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 73).@params[0]);
+            guest.game.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { tileID = 1, x = 3, y = 3 });
+            Assert.Equal(3, guest.game.WaitFor<PutItemTile>(Packet.Type.PUT_ITEM_TILE).x);
+
+            // The submission: empty and over 200 characters are refused by the panel.
+            game.DrawingPanel.OnClickSubmit();
+            Panel_SubmitDrawing submit = Field<Panel_SubmitDrawing>(game.DrawingPanel, "submitDrawingPanel");
+            UnityEngine.UI.InputField desc = Field<UnityEngine.UI.InputField>(submit, "_desc");
+            submit.OnClickSubmit();
+            Assert.Equal(LocalizerUtility.Localized("DrawingSubmitDescEmpty"), GameWorld.PopupMessage());
+            ClosePopups();
+            desc.text = new string('a', 201);
+            submit.OnClickSubmit();
+            Assert.Equal(LocalizerUtility.Localized("DrawingSubmitDescTooLong"), GameWorld.PopupMessage());
+            ClosePopups();
+            desc.text = "A tree in the snow";
+            submit.OnClickSubmit();
+            Assert.Equal(LocalizerUtility.Localized("SucceedSubmitDrawing"), GameWorld.PopupMessage());
+            ClosePopups();
+            Assert.True(Engine.RunUntil(() => Drawings().Any(d => d.desc == "A tree in the snow" && d.tiles.Count == 1), 300), "the drawing was not saved");
+
+            // The master's in-game exit returns everyone to waiting (END_GAME).
+            game.OnClickCustomExit();
+            Assert.Equal(LocalizerUtility.L("IngameReturnToWaiting"), GameWorld.PopupMessage());
+            UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => game.room.state == 0, 300), "the game did not end");
+            Assert.Equal(0, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED, r => r.state == 0).state);
+        }
+    }
+
+    // The second player: logged in, moved to the plaza channel (as its channel change would) and in the plaza room
+    // on the game port.
+    private sealed class PlazaGuest : IDisposable
+    {
+        public readonly TestClient lobby;
+        public readonly TestClient game;
+        public long playerID { get { return lobby.playerID; } }
+
+        public PlazaGuest(string userID, string name)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lock (Program.State)
+            {
+                Program.State.EnterChannel(Program.State.players[lobby.playerID], Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA));
+            }
+            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = PlazaRoom().id });
+            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            Assert.Equal(0, joined.status);
+            game = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { joined.port }, null);
+            game.playerID = lobby.playerID;
+            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = lobby.playerID, roomID = joined.roomID, token = joined.token });
+            Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+            game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            lobby.Dispose();
+        }
+    }
+
     // Field and scene helpers.
 
     // The game logs in, changes to the plaza channel and enters its plaza room from the room list.
@@ -62,6 +311,61 @@ public class PlazaTests
         lock (Program.State)
         {
             return Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA).rooms.Single(r => r.isDefault);
+        }
+    }
+
+    // The player walks into the plaza's tent area (the engine's trigger on the map's CAMPAREA).
+    private static void EnterTentArea(Scene_Game game)
+    {
+        GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
+        game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());
+        Assert.True(game.player.inTentArea, GameManager.Get().isLocked + " " + (area.GetComponent<BoxCollider2D>() == null) + " " + (area.GetComponent<MapObjectTrigger>() == null) + " " + game.player.isMe);
+    }
+
+    // The player touches a booth of the plaza's map; its lobby opens.
+    private static void TouchBooth(Scene_Game game, int mode)
+    {
+        MapData.MapObject booth = Field<MapData>(game.terrain, "_mapData").GetObjectByName("BOOTH_" + mode);
+        game.player.SendTouchMapObject(new Vector3(booth.x, booth.y), booth);
+        Assert.True(Engine.RunUntil(() => game.popupBoothLobby.isOpen && Field<int>(game.popupBoothLobby, "_mode") == mode, 300), "the booth lobby did not open");
+    }
+
+    // The alert on top (Panel_Alert and its kinds), or null.
+    private static Panel_Alert Alert()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+    }
+
+    private static void ClosePopups()
+    {
+        foreach (Popup_OneBtn popup in UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Where(p => p.isOpen))
+        {
+            popup.Close();
+        }
+        Engine.RunFrames(2);
+    }
+
+    private static ServerState.Drawing[] Drawings()
+    {
+        lock (Program.State)
+        {
+            return Program.State.drawings.ToArray();
+        }
+    }
+
+    private static ServerState.Room ServerRoom(long playerID)
+    {
+        lock (Program.State)
+        {
+            return ServerRoomByID(Program.State.players[playerID].roomID);
+        }
+    }
+
+    private static ServerState.Room ServerRoomByID(long roomID)
+    {
+        lock (Program.State)
+        {
+            return Program.State.channels.SelectMany(c => c.rooms).FirstOrDefault(r => r.id == roomID);
         }
     }
 

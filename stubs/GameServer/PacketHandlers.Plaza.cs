@@ -4,8 +4,9 @@
 // connection: ROOM_UPDATED with the room it is now in, then WELCOME_FIELD with that room's field. Touching the
 // plaza's map objects (EVENT_TOUCHED) opens them: "BOOTH_<mode>" the booth's lobby (BOOTH_LOBBY_OPEN),
 // "TENT_<room id>" the tent (a locked one asks for the password: custom event 34 -> JOIN_SECRET_SUB_ROOM).
-// A drawing room (mode 43) is also the custom map maker: the master picks a map slot and its size, players put
-// item tiles, START_GAME with a map name saves the map and plays it as a custom room (mode 13).
+// In the custom map maker (a room of mode 12 in the game channels) the master picks a map slot and its size and puts
+// item tiles; START_GAME with a map name saves the map and plays it as a custom room (mode 13). In a drawing room
+// (mode 43) the master lets the others decorate too, drawings are submitted, and the drawing game starts and ends.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +19,7 @@ public partial class PacketHandlers
 {
     private const int PLAZA_FIELD = 5100;               // Maps.xml: the plaza
     private const int TENT_FIELD = 5101;                // Maps.xml: a tent's, booth's or map maker's field
+    private const int MAP_MAKER_MODE = 12;              // Scene_Game's map maker panels (customMapPanel, selectMapPanel)
     private const int CUSTOM_EVENT_SECRET_SUB_ROOM = 34;
     private const int CUSTOM_EVENT_DECORATABLE = 73;
     private const int CUSTOM_EVENT_BOOTH_STAMPS = 81;
@@ -35,6 +37,10 @@ public partial class PacketHandlers
             if (channel.type == Constants.ChannelType.PLAZA)
             {
                 OpenPlaza(channel);
+            }
+            else if (!channel.modes.Contains(MAP_MAKER_MODE))
+            {
+                channel.modes.Add(MAP_MAKER_MODE);      // the custom map maker's rooms in the game channels
             }
         }
         Register<CreateSubRoom>(Packet.Type.CREATE_SUBROOM, HandleCreateSubRoom);
@@ -55,7 +61,7 @@ public partial class PacketHandlers
         {
             loginGame(c, p);
             ServerState.Room room = RoomOf(c);
-            if (room != null && c.game && c.roomID == room.id && Constants.Mode.IsPartyMode(room.mode))
+            if (room != null && c.game && c.roomID == room.id && (Constants.Mode.IsPartyMode(room.mode) || IsMakerRoom(room)))
             {
                 SendField(c, room);
                 SendBoothStamps(c);
@@ -269,12 +275,14 @@ public partial class PacketHandlers
 
     #region Booth games and the stamp card
 
-    // START_GAME in a booth: the player's turn, counted down 3-2-1 (SEND_SHOW_BOOTH_NOTICE_COUNT) to everyone in the
-    // booth; the turn stamps the player's card (custom event 81).
+    // START_GAME in a booth: the player's turn (BoothStateChanged READY), counted down 3-2-1 (SEND_SHOW_BOOTH_NOTICE_COUNT)
+    // to everyone in the booth, then START; the turn stamps the player's card (custom event 81).
     private void StartBoothTurn(Connection connection, ServerState.Room booth)
     {
         long roomID = booth.id;
-        for (int time = BOOTH_COUNT_FROM; time >= 1; time--)
+        long playerID = connection.player.id;
+        SendToRoom(booth, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = playerID, state = BoothModeManagerBase.State.READY }, -1);
+        for (int time = BOOTH_COUNT_FROM; time >= 0; time--)
         {
             int count = time;
             Task.Delay((BOOTH_COUNT_FROM - time) * 1000).ContinueWith(_ =>
@@ -282,9 +290,17 @@ public partial class PacketHandlers
                 lock (_state)
                 {
                     ServerState.Room room = FindRoom(roomID);
-                    if (room != null)
+                    if (room == null || !room.players.Contains(playerID))
+                    {
+                        return;
+                    }
+                    if (count > 0)
                     {
                         SendToRoom(room, Packet.Type.SEND_SHOW_BOOTH_NOTICE_COUNT, new SendShowBoothNoticeCount { time = count }, -1);
+                    }
+                    else
+                    {
+                        SendToRoom(room, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = playerID, state = BoothModeManagerBase.State.START }, -1);
                     }
                 }
             });
@@ -323,9 +339,14 @@ public partial class PacketHandlers
 
     #endregion
 
-    #region The custom map maker and drawing (mode 43)
+    #region The custom map maker (mode 12) and drawing (mode 43)
 
     private bool IsMakerRoom(ServerState.Room room)
+    {
+        return room != null && room.mode == MAP_MAKER_MODE;
+    }
+
+    private bool IsDrawingRoom(ServerState.Room room)
     {
         return room != null && room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE;
     }
@@ -379,7 +400,7 @@ public partial class PacketHandlers
     private void HandlePutItemTile(Connection connection, PutItemTile request)
     {
         ServerState.Room room = RoomOf(connection);
-        if (!IsMakerRoom(room))
+        if (!IsMakerRoom(room) && !IsDrawingRoom(room))
         {
             return;
         }
@@ -412,7 +433,7 @@ public partial class PacketHandlers
     private void HandleDrawingModeRequest(Connection connection, DrawingModeRequest request)
     {
         ServerState.Room room = RoomOf(connection);
-        if (!IsMakerRoom(room) || request.type != (int)Constants.Drawing.SUBMIT_DRAWING)
+        if (!IsDrawingRoom(room) || request.type != (int)Constants.Drawing.SUBMIT_DRAWING)
         {
             return;
         }
@@ -445,8 +466,8 @@ public partial class PacketHandlers
         }
     }
 
-    // START_GAME by the master: in a map maker with a map name the map is saved in the master's slot and played as a
-    // custom room (mode 13); without one the drawing game starts. In a booth it is the player's turn.
+    // START_GAME by the master: in the map maker the map is saved with its name in the master's slot and played as a
+    // custom room (mode 13); in a drawing room the drawing game starts. In a booth it is the player's turn.
     private bool HandlePlazaStartGame(Connection connection, StartGame request)
     {
         ServerState.Room room = RoomOf(connection);
@@ -455,7 +476,7 @@ public partial class PacketHandlers
             StartBoothTurn(connection, room);
             return true;
         }
-        if (!IsMakerRoom(room))
+        if (!IsMakerRoom(room) && !IsDrawingRoom(room))
         {
             return false;
         }
@@ -464,9 +485,9 @@ public partial class PacketHandlers
         {
             return true;
         }
-        if (!string.IsNullOrEmpty(request.fieldName))
+        if (IsMakerRoom(room))
         {
-            string name = request.fieldName.Trim();
+            string name = (request.fieldName ?? string.Empty).Trim();
             if (name.Length == 0)
             {
                 Refuse(connection, "Please enter a map name.");
@@ -497,7 +518,7 @@ public partial class PacketHandlers
     private bool HandlePlazaEndGame(Connection connection)
     {
         ServerState.Room room = RoomOf(connection);
-        if (!IsMakerRoom(room))
+        if (!IsDrawingRoom(room))
         {
             return false;
         }

@@ -703,6 +703,16 @@ public partial class Scene_Game : Scene_Base
 				popupBoothLobby.Initialize(mode);
 			}
 		}
+		else if (p.type == Packet.Type.BoothStateChanged)
+		{
+			BoothStateChanged boothStateChanged = Utility.GetExtensible<BoothStateChanged>(p);
+			BoothModeManagerBase boothModeManager = room.modeManager as BoothModeManagerBase;
+			if (boothModeManager != null)
+			{
+				boothModeManager.SetNowPlayingPlayer(boothStateChanged.playerID);
+				boothModeManager.HandleBeginModeState(boothStateChanged.state);
+			}
+		}
 		else if (p.type == Packet.Type.SEND_SHOW_BOOTH_NOTICE_COUNT)
 		{
 			SendShowBoothNoticeCount extensible50 = Utility.GetExtensible<SendShowBoothNoticeCount>(p);

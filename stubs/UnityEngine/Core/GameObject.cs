@@ -165,6 +165,10 @@ namespace UnityEngine
                 {
                     Cloner.FillAskedComponent((MonoBehaviour)added);
                 }
+                if (added is Renderer)
+                {
+                    ((Renderer)added).sharedMaterial = new Material(Shader.Find("Standard"));     // the missing art's blank material
+                }
                 return added;
             }
             return null;
