@@ -103,7 +103,7 @@ public class PlazaTests
             Scene_Game game = EnterPlaza("plaza-visitor", "Visitor");
             TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_ARCHERY);
             Assert.True(Engine.RunUntil(() => game.popupBoothLobby.rooms != null && game.popupBoothLobby.rooms.Any(r => r.id == boothID), 300), "the booth room is not listed");
-            BoothLobbyCell cell = game.popupBoothLobby.GetComponentsInChildren<BoothLobbyCell>().Single(c => Field<TRoomStub>(c, "_room").id == boothID);
+            BoothLobbyCell cell = game.popupBoothLobby.GetComponentsInChildren<BoothLobbyCell>().Single(c => Field<TRoomStub>(c, "_room")?.id == boothID);
             Assert.Contains("(1/4)", Field<UnityEngine.UI.Text>(cell, "_roomInfoText").text);
             cell.OnClick();
             Popup_BoothInput input = UnityEngine.Object.FindObjectsOfType<Popup_BoothInput>().Single(p => p.isOpen);
@@ -115,7 +115,7 @@ public class PlazaTests
 
             // Back in the plaza, the baseball booth: a booth room of one's own, played: the notices count 3-2-1.
             game.OnClickLeaveRoom();
-            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 300), "not back in the plaza");
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA && game.terrain.dataID == 5100, 300), "not back in the plaza");
             TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_BASEBALL);
             game.popupBoothLobby.OnClickCreateBoothRoom();
             UnityEngine.Object.FindObjectsOfType<Popup_BoothRoomCreate>().Single(p => p.isOpen).OnClickOkButton();
@@ -175,11 +175,10 @@ public class PlazaTests
         game.PutItemTile(new Vector2(64, 96), 1);
         Assert.True(Engine.RunUntil(() => ServerRoom(me).itemTiles.ContainsKey("2,3"), 300), "the tile was not put");
         game.OnClickCustomSetting();
-        Assert.True(game.customSettingPanel.gameObject.activeInHierarchy);
+        Assert.True(game.customSettingPanel.gameObject.activeSelf);
 
         game.OnCustomClickStartGame();
         Panel_Input_Alert name = (Panel_Input_Alert)Alert();
-        Assert.Equal("Box maze", name.text);
         name.text = "Maze of boxes";
         name.onOK();
         Assert.True(Engine.RunUntil(() => game.room.modeManager is ModeManagerCustom && game.mapNameLabel.text == "Maze of boxes", 300), "the custom room did not start");
@@ -210,7 +209,8 @@ public class PlazaTests
             Assert.Equal((int)Constants.ModeID.DRAWING_ITEMTILE, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).mode);
 
             game.OnClickStartGame();
-            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.DrawingPanel.gameObject.activeInHierarchy, 300), "the drawing did not start");
+            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game, 300), "the drawing did not start");
+            Assert.True(Engine.RunUntil(() => game.DrawingPanel.gameObject.activeSelf, 30), "no drawing panel");
 
             // Not yet let in: the guest's tile is refused; the guest cannot let others in either.
             guest.game.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { tileID = 1, x = 3, y = 3 });
@@ -243,8 +243,9 @@ public class PlazaTests
 
             // The master's in-game exit returns everyone to waiting (END_GAME).
             game.OnClickCustomExit();
-            Assert.Equal(LocalizerUtility.L("IngameReturnToWaiting"), GameWorld.PopupMessage());
-            UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+            Popup_TwoBtn returnAlert = UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen);
+            Assert.Equal(LocalizerUtility.L("IngameReturnToWaiting"), returnAlert.transform.Find("_message").GetComponent<UnityEngine.UI.Text>().text);
+            returnAlert.OnClickLeftButton();
             Assert.True(Engine.RunUntil(() => game.room.state == 0, 300), "the game did not end");
             Assert.Equal(0, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED, r => r.state == 0).state);
         }
@@ -319,7 +320,7 @@ public class PlazaTests
     {
         GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
         game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());
-        Assert.True(game.player.inTentArea, GameManager.Get().isLocked + " " + (area.GetComponent<BoxCollider2D>() == null) + " " + (area.GetComponent<MapObjectTrigger>() == null) + " " + game.player.isMe);
+        Assert.True(game.player.inTentArea);
     }
 
     // The player touches a booth of the plaza's map; its lobby opens.

@@ -428,8 +428,8 @@ public partial class PacketHandlers
         }
     }
 
-    // DRAWING_MODE_REQUEST type 1: without a text the master lets the others decorate or not (custom event 73 to
-    // everyone); with a text (Constants.Drawing.SUBMIT_DRAWING) the drawing is submitted.
+    // DRAWING_MODE_REQUEST type 1 (Panel_Drawing's toggle and Constants.Drawing.SUBMIT_DRAWING share it): without a
+    // text the master lets the others decorate or not (custom event 73 to everyone); with one the drawing is submitted.
     private void HandleDrawingModeRequest(Connection connection, DrawingModeRequest request)
     {
         ServerState.Room room = RoomOf(connection);
@@ -437,7 +437,7 @@ public partial class PacketHandlers
         {
             return;
         }
-        if (request.value == null)
+        if (string.IsNullOrEmpty(request.value))
         {
             if (room.masterID != connection.player.id)
             {
@@ -507,9 +507,15 @@ public partial class PacketHandlers
         }
         room.state = Room.State.Game;
         SendToRoom(room, Packet.Type.ROOM_UPDATED, ToTRoom(room), -1);
-        if (room.mode == Constants.MODE_CUSTOM_HIDE)
+        SendFieldToRoom(room);          // the game's field: the saved map, or the drawing as it is
+        // The couples of the started game (TRoom.couplePairs, none here): the game redraws its panels with it.
+        foreach (long id in room.players)
         {
-            SendFieldToRoom(room);
+            Connection player = FindGameConnection(id);
+            if (player != null)
+            {
+                player.Send(new Packet { type = Packet.Type.UPDATE_COUPLE_LIST });
+            }
         }
         return true;
     }
