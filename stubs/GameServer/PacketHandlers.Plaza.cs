@@ -556,6 +556,12 @@ public partial class PacketHandlers
 
     #region Fields
 
+    // The plaza's rooms (the plaza, its tents and booths) and the map maker's stand on the fields sent here, not the round's.
+    private bool OnPlazaField(ServerState.Room room)
+    {
+        return room.mode == (int)Constants.ModeID.PLAZA || room.parentID != -1 || IsMakerRoom(room) || room.mode == Constants.MODE_CUSTOM_HIDE;
+    }
+
     private void SendFieldToRoom(ServerState.Room room)
     {
         List<long> ids = new List<long>(room.players);

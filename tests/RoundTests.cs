@@ -1,0 +1,364 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using sylefen;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The round: the game (the room's master, a human) and a second player (the oni, on the lobby and the
+// game port) play the plain mode (1, the first of GameModes.xml with no event of its own) to the result.
+public class RoundTests
+{
+    private const int MODE = 1;
+
+    [Fact]
+    public void PlayARoundTheFieldMovesSkillsAndTheCatch()
+    {
+        using (Oni oni = MakeRoom("round-play", "Runner", "round-oni1", "Chaser"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+            Assert.Equal(ServerRound(me.id).mapID, game.terrain.dataID);
+            Assert.True(Constants.EnemyTag.IsHuman(me.unitInfo.enemyTag));
+            MovableUnit chaser = game.GetUnitByID(oni.playerID);
+            Assert.Equal(Constants.EnemyTag.ENEMY, chaser.unitInfo.enemyTag);
+
+            // The game walks right: the oni sees the move.
+            Vector2 from = me.gamePosition;
+            game.OnPressWayButton(2);
+            Assert.True(Engine.RunUntil(() => me.gamePosition.x > from.x, 120), "the player did not move");
+            game.OnReleaseWayButton(2);
+            TMove seen = null;
+            Assert.True(Engine.RunUntil(() => (seen = TakeMove(oni, me.id) ?? seen) != null && seen.positionX > from.x, 300), "the oni did not see the move");
+
+            // The oni walks: the game sees its unit move.
+            Vector2 at = chaser.gamePosition;
+            oni.Move(at.x - 64, at.y, -1, 0);
+            Assert.True(Engine.RunUntil(() => chaser.gamePosition.x < at.x - 1, 300), "the game did not see the oni move");
+
+            // The oni's skill reaches the game.
+            oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 100, arrowSkinID = 500, position = { chaser.gamePosition.x, chaser.gamePosition.y }, direction = { 1, 0 } });
+            Assert.True(Engine.RunUntil(() => game.shotSkills.ContainsKey(oni.playerID), 300), "the game did not see the oni's skill");
+
+            // The oni catches the game's player: both see it, the round ends.
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me.id } });
+            Assert.True(Engine.RunUntil(() => me.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 300), "the game's player was not caught");
+            UnitUpdated caught = oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.enemyTag == Constants.EnemyTag.ENEMY);
+            Assert.Equal(107, caught.unit.@base.dataID);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+        }
+    }
+
+    [Fact]
+    public void ResultsThreeRoundsInARoomAndBackToTheWaitingRoom()
+    {
+        using (Oni oni = MakeRoom("round-results", "Survivor", "round-oni2", "Hunter"))
+        {
+            long me = GameManager.Get().myPlayer.id;
+            int exp = Record(me).exp;
+            int oniGold = Record(oni.playerID).gameMoney;
+            for (int run = 0; run < 3; run++)
+            {
+                Scene_Game game = StartRound(oni);
+                oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me } });
+                Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result popup");
+                Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
+
+                // The individual panel with the server's values; the server's records grew by them.
+                TPlayerGameResult mine = GameManager.Get().room.myTPlayer.gameResult;
+                Assert.True(Field<Panel_IndividualResult>(popup, "_panelIndividualResult").gameObject.activeSelf);
+                Assert.Equal(string.Format(LocalizerUtility.Localized("Rank"), 2), Field<UnityEngine.UI.Text>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_rankText").text);
+                Assert.Equal("+" + mine.exp, Field<GameObject>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_expLight").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
+                Assert.Equal(exp + mine.exp, Record(me).exp);
+                exp += mine.exp;
+                Assert.Equal(run + 1, Record(oni.playerID).humanKill);
+
+                // Not a user-made map: the vote is refused.
+                oni.game.Send(Packet.Type.USER_MAP_VOTE, new VoteCustomMap { value = true });
+                Assert.Equal("There is no map to vote on.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
+
+                // Continue (the last run: the popup continues by itself after its time), the oni closes too: waiting again.
+                if (run < 2)
+                {
+                    popup.OnClickContinue();
+                }
+                Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") == null, 1200), "the result stayed");
+                oni.game.Send(Packet.Type.CLOSE_POPUP_RESULT, new ClosePopupResult());
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.STATE_BEFORE_START && game.terrain.dataID == 101, 600), "not back to the waiting room");
+                oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID == 101);
+            }
+            Assert.True(Record(oni.playerID).gameMoney > oniGold);
+            Assert.Equal(3, Record(me).roundsPlayed);
+
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+        }
+    }
+
+    [Fact]
+    public void RoomActionsDuringPlay()
+    {
+        using (Oni oni = MakeRoom("round-actions", "Actor", "round-oni3", "Stalker"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+
+            // Report the oni; then nobody is left to report.
+            Popup_Report report = Popup_Report.Show(Popup_Report.ReportType.RESULT_REPORT, GameManager.Get().room.playerList);
+            report.OnClickOk();
+            UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("ReportPlayerSuccess"), 300), "no report answer");
+            Assert.Contains(Program.State.reports, r => r.StartsWith("player " + me.id + " reported player " + oni.playerID));
+            Assert.Null(Popup_Report.Show(Popup_Report.ReportType.RESULT_REPORT, GameManager.Get().room.playerList));
+            Assert.Equal(LocalizerUtility.Localized("ThereIsNoPlayersToReport"), GameWorld.PopupMessage());
+
+            // The oni emotes with the default action; an action it lacks is refused.
+            oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7000 });
+            Assert.Equal(oni.playerID, oni.game.WaitFor<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
+            oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7001 });
+            Assert.Equal("You do not have that action.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
+
+            // The game revives the downed oni (custom event 16 to the others).
+            game.respawnAooni.gameObject.SetActive(true);
+            game.respawnAooni.StartTouch((int)oni.playerID, 5f, 1);
+            game.respawnAooni.OnTouchUI();
+            Assert.Equal(oni.playerID, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 16).@params[0]);
+
+            // The NPC's dialog and the answer; the upgrade NPC and the upgrade.
+            me.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("DIALOG_2"));
+            Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled && game.npcDialog.contentLabel.text == "Do you want to leave the tutorial?", 300), "no dialog");
+            game.npcDialog.DialogSelect(1);
+            Assert.True(Engine.RunUntil(() => ServerRound(me.id).players[me.id].dialogAction == "NextStep", 300), "the answer did not reach the server");
+            me.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("UPGRADE"));
+            Assert.True(Engine.RunUntil(() => game.upgradePanel.gameObject.activeSelf, 300), "no upgrade panel");
+            game.DoUpgrade();
+            Assert.True(Engine.RunUntil(() => Field<int>(game, "_upgradeResult") == 1, 300), "no upgrade result");
+
+            // Item tiles: the key's action switches it for everyone; the oni pushes the box one tile on.
+            MapData.MapObject key = game.terrain.mapData.GetObjectByName("obj_2");
+            me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(key.x, key.y)));
+            Assert.Equal(2, oni.game.WaitFor<EventTrigger>(Packet.Type.EVENT_TRIGGER).tileIDs.Single());
+            MapData.MapObject box = game.terrain.mapData.GetObjectByName("obj_1");
+            oni.game.Send(Packet.Type.MOVE_ITEMTILE_REQUEST, new MoveItemtileRequest { position = { box.x, box.y }, direction = { 1, 0 } });
+            Assert.True(Engine.RunUntil(() => game.terrain.GetItemTile(new Vector2(box.x + 32, box.y))?.data.id == 1, 300), "the box did not move");
+
+            // The closet effect shows on the game's unit for the others.
+            game.SendUseClosetEffect(true);
+            Assert.Equal(1, oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.duringCloset == 1).unit.duringCloset);
+        }
+    }
+
+    [Fact]
+    public void ASkillAttackThatMissesCatchesNobody()
+    {
+        using (Oni oni = MakeRoom("round-miss", "Dodger", "round-oni4", "Archer"))
+        {
+            Scene_Game game = StartRound(oni);
+            MyPlayerUnit me = game.player;
+            oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 2, arrowSkinID = 500, position = { 0, 0 }, direction = { 1, 0 } });
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 2 });
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 2, unitIDs = { oni.playerID } });
+            Assert.True(Engine.RunUntil(() => game.shotSkills.ContainsKey(oni.playerID), 300), "the game did not see the shot");
+            Engine.RunFrames(60);
+            Assert.True(Constants.EnemyTag.IsHuman(me.unitInfo.enemyTag));
+            Assert.Equal(Room.State.Game, GameManager.Get().room.state);
+            Assert.False(ServerRound(me.id).players[me.id].caught);
+            Assert.False(oni.game.Got(Packet.Type.UNIT_ATTACKED));
+        }
+    }
+
+    // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
+    private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(0));
+        lobby.createNameLabel.value = name + "'s round";
+        lobby.OnPostCreateRoom();
+        if (Alert() != null)
+        {
+            Alert().onCancel();                     // the mode's cut scene: "play the game"
+        }
+        // The waiting room: its field loads on the scene's blank player unit, then the scene is as its file holds it.
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
+        SceneFileState(Scene_Game.Get());
+        Assert.Equal(MODE, GameManager.Get().room.mode);
+        Oni oni = new Oni(oniID, oniName, ServerRoomOf(GameManager.Get().myPlayer.id).id);
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 2, 300), "the oni did not come in");
+        return oni;
+    }
+
+    // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
+    private static Scene_Game StartRound(Oni oni)
+    {
+        Scene_Game game = Scene_Game.Get();
+        game.OnClickStartGame();
+        oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w =>
+        {
+            if (w.field.dataID >= 100)
+            {
+                return false;
+            }
+            oni.fieldID = w.field.id;
+            oni.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = w.field.id });
+            return true;
+        });
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.Game && game.player != null
+            && game.GetUnitByID(oni.playerID)?.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 600), "the round did not begin");
+        Engine.RunFrames(5);
+        return game;
+    }
+
+    // What the scene file holds and the stand-in's blanks do not: no player unit, no block picker (the game
+    // makes them), the NPC dialog and the revive panel (and its prefab) hidden.
+    private static void SceneFileState(Scene_Game game)
+    {
+        UnityEngine.Object.Destroy(game.player.gameObject);
+        game.player = null;
+        game.npcDialog.HideDialog();
+        Utility.SetActive(game.respawnAooni, false);
+        Utility.SetActive(game.respawnAooniPrefab, false);
+        game.selectBlockPanel = null;
+    }
+
+    private static TMove TakeMove(Oni oni, long unitID)
+    {
+        MultiUnitMove moves = oni.game.Take<MultiUnitMove>(Packet.Type.MULTI_UNIT_MOVE);
+        return moves?.moves.Select(m => Utility.ParseMovePacket(true, m)).LastOrDefault(m => m.id == unitID);
+    }
+
+    // The second player: logged in on the lobby and in the room on the game port.
+    private sealed class Oni : IDisposable
+    {
+        public readonly TestClient lobby;
+        public readonly Peer game;
+        public long playerID { get { return lobby.playerID; } }
+        public int fieldID;
+
+        public Oni(string userID, string name, long roomID)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            Assert.Equal(0, joined.status);
+            game = new Peer(joined.port);
+            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = playerID, roomID = roomID, token = joined.token });
+            Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+            game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
+            WelcomeField waiting = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
+            game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = waiting.field.id });
+        }
+
+        public void Move(float x, float y, float dirX, float dirY)
+        {
+            Packet packet = new Packet { type = Packet.Type.MOVE, move = Utility.MakeMovePacket(true, playerID, x, y, dirX, dirY, fieldID, (int)UnitState.MOVING, 200) };
+            game.Send(packet);
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            lobby.Dispose();
+        }
+    }
+
+    // TestClient on the game port (its constructor takes the port), with the calls the round needs.
+    private sealed class Peer : IDisposable
+    {
+        private readonly TestClient _client;
+
+        public Peer(int port)
+        {
+            _client = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { port }, null);
+        }
+
+        public void Send(Packet.Type type, ProtoBuf.IExtensible message)
+        {
+            _client.Send(type, message);
+        }
+
+        // A packet without a message of its own (MOVE carries its bytes in the packet).
+        public void Send(Packet packet)
+        {
+            SendRaw(packet);
+        }
+
+        public T WaitFor<T>(Packet.Type type, Func<T, bool> match = null) where T : class, ProtoBuf.IExtensible
+        {
+            return _client.WaitFor(type, match);
+        }
+
+        public T Take<T>(Packet.Type type) where T : class, ProtoBuf.IExtensible
+        {
+            return (T)typeof(TestClient).GetMethod("Take", BindingFlags.Instance | BindingFlags.NonPublic).MakeGenericMethod(typeof(T))
+                .Invoke(_client, new object[] { type, null });
+        }
+
+        public bool Got(Packet.Type type)
+        {
+            return _client.Got(type);
+        }
+
+        private void SendRaw(Packet packet)
+        {
+            System.Net.Sockets.NetworkStream stream = (System.Net.Sockets.NetworkStream)typeof(TestClient)
+                .GetField("_stream", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_client);
+            byte[] bytes = Utility.SerializePacket(packet);
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bytes[i] ^= 0x78;
+            }
+            lock (stream)
+            {
+                System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
+                writer.Write(Utility.convertEndian(bytes.Length));
+                writer.Write(bytes);
+                writer.Flush();
+            }
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+        }
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    private static ServerState.PlayerData Record(long playerID)
+    {
+        lock (Program.State)
+        {
+            return Program.State.players[playerID];
+        }
+    }
+
+    // The alert on top (Panel_Alert and its kinds), or null.
+    private static Panel_Alert Alert()
+    {
+        return UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+    }
+
+    private static ServerState.Room ServerRoomOf(long playerID)
+    {
+        lock (Program.State)
+        {
+            long roomID = Program.State.players[playerID].roomID;
+            return Program.State.channels.SelectMany(c => c.rooms).FirstOrDefault(r => r.id == roomID);
+        }
+    }
+
+    private static ServerState.Round ServerRound(long playerID)
+    {
+        lock (Program.State)
+        {
+            ServerState.Round round;
+            Program.State.rounds.TryGetValue(Program.State.players[playerID].roomID, out round);
+            return round;
+        }
+    }
+}
