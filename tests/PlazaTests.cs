@@ -32,6 +32,13 @@ public class PlazaTests
         ui.OnClickTent();
         Assert.Contains(LocalizerUtility.L("NotInTentArea"), CenterLabel(game));
         Assert.Null(Field<Panel_PartyTentMaking>(game, "_partyTentPanel"));
+
+        // Who comes to the plaza is seen there.
+        using (PlazaGuest guest = new PlazaGuest("plaza-passer", "Passer"))
+        {
+            Assert.True(Engine.RunUntil(() => game.GetUnitByID(guest.playerID) != null, 300), "the other player is not seen");
+            Assert.Equal(2, game.room.troom.curPlayersCount);
+        }
     }
 
 
