@@ -201,19 +201,33 @@ public class PlazaTests
     [Fact]
     public void InADrawingTentTheMasterLetsOthersDecorateSubmitsAndEndsTheGame()
     {
-        Scene_Game game = EnterPlaza("plaza-painter", "Painter");
-        EnterTentArea(game);
-        Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
-        Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
-        Assert.True(panel.SetCreateMode(Field<List<int>>(panel, "_partyModes").IndexOf((int)Constants.ModeID.DRAWING_ITEMTILE)));
-        panel.OnClickCreate();
-        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE, 300), "the drawing tent did not come");
-        long tentID = ServerRoom(GameManager.Get().myPlayer.id).id;
-
         using (PlazaGuest guest = new PlazaGuest("plaza-guest3", "Doodler"))
         {
+            // In another's drawing game the in-game exit only leaves (IngameExitAlert), back to the plaza.
+            guest.game.Send(Packet.Type.CREATE_SUBROOM, new CreateSubRoom { mode = (int)Constants.ModeID.DRAWING_ITEMTILE, playerLimit = 4 });
+            guest.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
+            guest.game.Send(Packet.Type.START_GAME, new StartGame());
+            Scene_Game game = EnterPlaza("plaza-painter", "Painter");
+            game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + ServerRoom(guest.playerID).id });
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE && game.room.state == Room.State.Game, 300), "the drawing game was not entered");
+            game.OnClickCustomExit();
+            Popup_TwoBtn exitAlert = UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen);
+            Assert.Equal(LocalizerUtility.L("IngameExitAlert"), exitAlert.transform.Find("_message").GetComponent<UnityEngine.UI.Text>().text);
+            exitAlert.OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 300), "not back in the plaza");
+            guest.game.Send(Packet.Type.LEAVE_ROOM, new LeaveRoom());
+
+            // The game's own drawing tent; the guest comes in.
+            EnterTentArea(game);
+            Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
+            Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
+            Assert.True(panel.SetCreateMode(Field<List<int>>(panel, "_partyModes").IndexOf((int)Constants.ModeID.DRAWING_ITEMTILE)));
+            panel.OnClickCreate();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE && game.room.state == 0, 300), "the drawing tent did not come");
+            long tentID = ServerRoom(GameManager.Get().myPlayer.id).id;
+            Assert.True(Engine.RunUntil(() => ServerRoom(guest.playerID).mode == (int)Constants.ModeID.PLAZA, 300), "the guest did not leave");
             guest.game.Send(Packet.Type.EVENT_TOUCHED, new EventTouched { name = "TENT_" + tentID });
-            Assert.Equal((int)Constants.ModeID.DRAWING_ITEMTILE, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).mode);
+            Assert.True(Engine.RunUntil(() => ServerRoom(guest.playerID).id == tentID, 300), "the guest did not come in");
 
             game.OnClickStartGame();
             Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game, 300), "the drawing did not start");
@@ -254,7 +268,7 @@ public class PlazaTests
             Assert.Equal(LocalizerUtility.L("IngameReturnToWaiting"), returnAlert.transform.Find("_message").GetComponent<UnityEngine.UI.Text>().text);
             returnAlert.OnClickLeftButton();
             Assert.True(Engine.RunUntil(() => game.room.state == 0, 300), "the game did not end");
-            Assert.Equal(0, guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED, r => r.state == 0).state);
+            Assert.Equal(0, ServerRoomByID(tentID).state);
         }
     }
 
