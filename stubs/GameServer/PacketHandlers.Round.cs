@@ -411,7 +411,7 @@ public partial class PacketHandlers
                 {
                     foreach (ServerState.Room room in channel.rooms)
                     {
-                        if (!_state.rounds.ContainsKey(room.id) && room.state == Room.STATE_BEFORE_START)
+                        if (!_state.rounds.ContainsKey(room.id) && room.state == Room.STATE_BEFORE_START && !OnPlazaField(room))
                         {
                             _state.rounds[room.id] = NewWaitingField(room);
                         }
