@@ -1,0 +1,135 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using sylefen;
+using UnityEngine;
+using Xunit;
+
+// The game modes: each group of the issue played through one of its modes, from room creation in the lobby to the
+// result, with a second player (the newest player: the oni) on the lobby and the game port; the offline tutorials.
+public class ModeTests
+{
+    // Group one: the plain round with the mode's roles (2 BOMB): the mode's skills and music, the catch, the result.
+    [Fact]
+    public void BombPlainRoundWithTheModesRoles()
+    {
+        using (Second oni = MakeRoom("modes-bomb", "Bomber", (int)Constants.ModeID.BOMB, "modes-bomb2", "Fuse"))
+        {
+            Scene_Game game = StartRound(oni);
+            Assert.IsType<Mode2Manager_BOMB>(GameManager.Get().room.modeManager);
+            Assert.Equal(100, GameManager.Get().room.modeManager.GetSkills()[0].id);
+            Assert.Equal("BGM_TREASURE", GameManager.Get().room.modeManager.GetModeMusic(false));
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+        }
+    }
+
+    // A refused start: the master alone in the room (the server needs two players).
+    [Fact]
+    public void AModeStartWithTooFewPlayersIsRefused()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("modes-alone", "Loner");
+        Scene_Game game = CreateRoom(lobby, (int)Constants.ModeID.ICE, "Loner");
+        Assert.IsType<Mode19Manager_ICE>(GameManager.Get().room.modeManager);
+        game.OnClickStartGame();
+        Assert.True(Engine.RunUntil(() => AlertText() == "At least two players are needed to start.", 300), "no refusal");
+        Assert.Equal(Room.STATE_BEFORE_START, GameManager.Get().room.state);
+        game.OnClickLeaveRoom();
+        Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
+    }
+
+    // The room of that mode, made from the lobby by the game (the master); the second player joins it.
+    private static Second MakeRoom(string userID, string name, int mode, string secondID, string secondName)
+    {
+        Scene_Game game = CreateRoom(GameWorld.LoginToLobby(userID, name), mode, name);
+        Second second = new Second(secondID, secondName, ServerRoomID(GameManager.Get().myPlayer.id));
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 2, 300), "the second player did not come in");
+        return second;
+    }
+
+    private static Scene_Game CreateRoom(Scene_Lobby lobby, int mode, string name)
+    {
+        lobby.OnClickCreateRoom();
+        int index = ((System.Collections.Generic.List<int>)Field<object>(lobby, "_currentChannelModes")).IndexOf(mode);
+        Assert.True(lobby.SetCreateMode(index), "no mode " + mode + " to create");
+        lobby.createNameLabel.value = name + "'s room";
+        lobby.OnPostCreateRoom();
+        Panel_Alert cut = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+        if (cut != null)
+        {
+            cut.onCancel();                     // the mode's cut scene: "play the game"
+        }
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
+        Scene_Game game = Scene_Game.Get();
+        // What the scene file holds and the stand-in's blanks do not (as in RoundTests).
+        UnityEngine.Object.Destroy(game.player.gameObject);
+        game.player = null;
+        game.npcDialog.HideDialog();
+        Utility.SetActive(game.respawnAooni, false);
+        Utility.SetActive(game.respawnAooniPrefab, false);
+        game.selectBlockPanel = null;
+        Assert.Equal(mode, GameManager.Get().room.mode);
+        return game;
+    }
+
+    // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
+    private static Scene_Game StartRound(Second second)
+    {
+        Scene_Game game = Scene_Game.Get();
+        game.OnClickStartGame();
+        WelcomeField field = second.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
+        second.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.Game && game.player != null
+            && game.GetUnitByID(second.playerID) != null, 600), "the round did not begin");
+        Engine.RunFrames(5);
+        return game;
+    }
+
+    // The second player: logged in on the lobby and in the room on the game port.
+    private sealed class Second : IDisposable
+    {
+        public readonly TestClient lobby;
+        public readonly TestClient game;
+        public long playerID { get { return lobby.playerID; } }
+
+        public Second(string userID, string name, long roomID)
+        {
+            lobby = TestClient.Login(userID, "pw-" + userID, name);
+            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+            Assert.Equal(0, joined.status);
+            game = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { joined.port }, null);
+            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = playerID, roomID = roomID, token = joined.token });
+            Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+            game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
+            WelcomeField waiting = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
+            game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = waiting.field.id });
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+            lobby.Dispose();
+        }
+    }
+
+    // The alert on top (Panel_Alert and its kinds), or null.
+    private static string AlertText()
+    {
+        Panel_Alert alert = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+        return alert == null ? null : alert.messageLabel.text;
+    }
+
+    private static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    private static long ServerRoomID(long playerID)
+    {
+        lock (Program.State)
+        {
+            return Program.State.players[playerID].roomID;
+        }
+    }
+}
