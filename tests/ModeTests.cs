@@ -24,6 +24,29 @@ public class ModeTests
         }
     }
 
+    // The team rounds (23 SNOW_FIGHT): the teams and their scores in TRoom.scores, Panel_TeamResult with the winner.
+    [Fact]
+    public void SnowFightTeamRoundAndTheTeamResult()
+    {
+        using (Second blue = MakeRoom("modes-snow", "Red", (int)Constants.ModeID.SNOW_FIGHT, "modes-snow2", "Blue"))
+        {
+            Scene_Game game = StartRound(blue);
+            Room room = GameManager.Get().room;
+            Assert.IsType<Mode23Manager_SNOW_FIGHT>(room.modeManager);
+            Assert.Equal(new[] { 0, 0 }, room.troom.scores);
+            Assert.Equal(0, room.myTPlayer.game.team);
+            Assert.Equal("BGM_XMAS_NEW", room.modeManager.GetModeMusic(false));
+            blue.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
+            Panel_TeamResult team = Field<Panel_TeamResult>(popup, "_panelTeamResult");
+            Assert.True(team.gameObject.activeSelf);
+            Assert.Equal(new[] { 0, 1 }, room.troom.scores);
+            Assert.Equal(1, room.troom.winnerTeam);
+            Assert.True(Field<UnityEngine.UI.Image>(team, "_resultLoseMyRed").gameObject.activeSelf);
+        }
+    }
+
     // A refused start: the master alone in the room (the server needs two players).
     [Fact]
     public void AModeStartWithTooFewPlayersIsRefused()

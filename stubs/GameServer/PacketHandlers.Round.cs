@@ -886,6 +886,7 @@ public partial class PacketHandlers
             tplayer.game.survival = player.survival;
             tplayer.gameResult = player.result;
         }
+        ModeTRoom(room, round, troom);
         return troom;
     }
 
