@@ -47,6 +47,55 @@ public class ModeTests
         }
     }
 
+    // The custom-event modes (37 ESCAPE, from level 4): the escape panel (51) and each side's state (50), the catch.
+    [Fact]
+    public void EscapeTheModesEventsAndTheCatch()
+    {
+        Level("modes-escape", "Runaway", 4);
+        using (Second oni = MakeRoom("modes-escape", "Runaway", (int)Constants.ModeID.ESCAPE, "modes-escape2", "Seeker"))
+        {
+            Scene_Game game = StartRound(oni);
+            Assert.IsType<Mode37Manager_ESCAPE>(GameManager.Get().room.modeManager);
+            Assert.Equal(new[] { 1 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 51).@params);
+            Assert.Equal(new[] { 1, 1, 1 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 50).@params);
+            Assert.True(Engine.RunUntil(() => Field<GameObject>(game.escapePanel, "humanUI").activeSelf && !Field<GameObject>(game.escapePanel, "zombieUI").activeSelf, 300), "no human escape panel");
+            Assert.Equal("BGM_ESCAPE_HUMAN", GameManager.Get().room.modeManager.GetModeMusic(false));
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.Equal(new[] { 1, 0, 1 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 50).@params);
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+        }
+    }
+
+    // The Halloween raid (41): its ticket taken at the start, the boss's info (custom event 70) and the raid's result.
+    [Fact]
+    public void HalloweenRaidTicketBossInfoAndResult()
+    {
+        ServerState.PlayerData raider = Account("modes-raid", "Raider");
+        lock (Program.State)
+        {
+            Program.State.AddItem(raider, 6010, 1);     // the raid's pass (Scene_Lobby.TryJoinHallowinRaid)
+        }
+        using (Second oni = MakeRoom("modes-raid", "Raider", (int)Constants.ModeID.HOLLOWIN_RAID, "modes-raid2", "Pumpkin"))
+        {
+            Scene_Game game = Scene_Game.Get();
+            Assert.True(Engine.RunUntil(() => game.halloweenBossPanel != null && game.halloweenBossPanel.gameObject.activeSelf, 300), "no boss info");
+            long me = GameManager.Get().myPlayer.id;
+            lock (Program.State)
+            {
+                Program.State.AddItem(Program.State.players[me], Constants.ItemID.ACTION_TICKET, 1);
+                Program.State.AddItem(Program.State.players[oni.playerID], Constants.ItemID.ACTION_TICKET, 1);
+            }
+            StartRound(oni);
+            Assert.Equal(0, Ticket(me));
+            Assert.IsType<Mode41Manager_HALLOWEEN_RAID>(GameManager.Get().room.modeManager);
+            game.room.modeManager.OnClickSkipBtn();
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
+            Assert.True(Field<Panel_HalloweenRaidResult>(popup, "_panelHalloweenRaidResult").gameObject.activeSelf);
+        }
+    }
+
     // A refused start: the master alone in the room (the server needs two players).
     [Fact]
     public void AModeStartWithTooFewPlayersIsRefused()
@@ -77,6 +126,12 @@ public class ModeTests
         Assert.True(lobby.SetCreateMode(index), "no mode " + mode + " to create");
         lobby.createNameLabel.value = name + "'s room";
         lobby.OnPostCreateRoom();
+        if (mode == (int)Constants.ModeID.HOLLOWIN_RAID)
+        {
+            // The raid's entrance with the boss's state (the lobby event), then "go".
+            Assert.True(Engine.RunUntil(() => lobby.halloweenRaidInfoPanel.gameObject.activeSelf, 300), "no raid entrance");
+            lobby.OnClickGoHalloweenRaid();
+        }
         Panel_Alert cut = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().LastOrDefault(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
         if (cut != null)
         {
@@ -133,6 +188,32 @@ public class ModeTests
         {
             game.Dispose();
             lobby.Dispose();
+        }
+    }
+
+    // The account made with that level before its first login.
+    private static void Level(string userID, string name, int level)
+    {
+        Account(userID, name).level = level;
+    }
+
+    private static ServerState.PlayerData Account(string userID, string name)
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            ServerState.Account account = Program.State.FindAccount(0, userID)
+                ?? Program.State.CreateAccount(0, userID, "pw-" + userID, name, userID + "@example.com", "device");
+            return account.player;
+        }
+    }
+
+    private static int Ticket(long playerID)
+    {
+        lock (Program.State)
+        {
+            TItem ticket = Program.State.players[playerID].items.Find(i => i.dataID == Constants.ItemID.ACTION_TICKET);
+            return ticket == null ? 0 : ticket.count;
         }
     }
 

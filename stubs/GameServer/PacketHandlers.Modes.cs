@@ -1,14 +1,87 @@
 // Game server stand-in (the game's server is not rebuilt): each game mode's own events.
 // The plain round (PacketHandlers.Round.cs) serves every mode; here is what a mode's client code waits for beside it,
-// computed from the room and its round: the teams and their scores of the team modes (TRoom.scores, winnerTeam).
+// computed from the room and its round: the tickets a mode's start takes, the teams and their scores (TRoom.scores,
+// winnerTeam), the mode's custom events at its states (a timer looks at each round's state) and the answers to the
+// custom events a mode's client sends (the rest is relayed to the room as the rooms area does).
 using System;
 using System.Collections.Generic;
 using sylefen;
 
 public partial class PacketHandlers
 {
+    // Custom events (Scene_Game.HandleFireCustomEvent)
+    private const int EVENT_ESCAPE_STATE = 50;          // human {0, 3 key / 2 exit}, oni {1, humans left, humans}
+    private const int EVENT_ESCAPE_UI = 51;             // {1 oni / 0 human}
+    private const int EVENT_RAID_SKIP = 69;             // Mode41Manager.OnClickSkipBtn: the boss intro skipped
+    private const int EVENT_RAID_INFO = 70;             // the raid boss {hp, maxHP}
+    private const int RAID_DAMAGE = 500;                // a human who holds out to the end hurts the boss this much
+    private const int LOBBY_EVENT_RAID = 3;             // Scene_Lobby.TryJoinHallowinRaid: the boss {hp, maxHP} before entering
+
+    private System.Threading.Timer _modesTimer;
+
     partial void RegisterModes()
     {
+        Register<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, HandleModeCustomEvent);
+        Register<StartGame>(Packet.Type.START_GAME, HandleModeStartGame);
+        Register<CustomLobbyEvent>(Packet.Type.CUSTOM_LOBBY_EVENT, HandleModeLobbyEvent);
+        _modesTimer = new System.Threading.Timer(_ => TickModes(), null, 100, 100);
+    }
+
+    // START_GAME: a ticket mode takes each player's tickets (Constants.Ticket), or is refused; then the plain round.
+    private void HandleModeStartGame(Connection connection, StartGame request)
+    {
+        ServerState.Room room = RoomOf(connection);
+        int need = room == null ? 0 : Constants.Ticket.GetNeedTicketCount(room.mode);
+        if (need > 0 && room.masterID == connection.player.id && room.state == 0 && room.players.Count >= 2)
+        {
+            int ticket = Constants.Ticket.GetModeTicketID(room.mode);
+            foreach (long id in room.players)
+            {
+                TItem owned = _state.players[id].items.Find(i => i.dataID == ticket);
+                if (owned == null || owned.count < need)
+                {
+                    Refuse(connection, _state.players[id].name + " has no ticket for this mode.");
+                    return;
+                }
+            }
+            foreach (long id in room.players)
+            {
+                _state.players[id].items.Find(i => i.dataID == ticket).count -= need;
+            }
+        }
+        HandleStartGame(connection, request);
+    }
+
+    // A mode's own custom events are answered here; the others go to the room (the rooms area's handler).
+    private void HandleModeCustomEvent(Connection connection, FireCustomEvent request)
+    {
+        ServerState.Room room = RoomOf(connection);
+        if (room != null && IsRaid(room.mode) && request.type == EVENT_RAID_INFO)
+        {
+            connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, RaidInfo());
+            return;
+        }
+        if (room != null && IsRaid(room.mode) && request.type == EVENT_RAID_SKIP)
+        {
+            Console.WriteLine("Raid " + room.id + ": " + connection.player.name + " skipped the boss intro");
+            return;
+        }
+        HandleFireCustomEvent(connection, request);
+    }
+
+    // The lobby's raid entrance (a player with the raid's pass) asks for the boss; the lobby's other events are not the modes'.
+    private void HandleModeLobbyEvent(Connection connection, CustomLobbyEvent request)
+    {
+        if (request.type != LOBBY_EVENT_RAID)
+        {
+            Console.WriteLine("Not handled by the stand-in: CUSTOM_LOBBY_EVENT " + request.type);
+            return;
+        }
+        CustomLobbyEvent answer = new CustomLobbyEvent();
+        answer.type = LOBBY_EVENT_RAID;
+        answer.@params.Add(_state.raidBossHP);
+        answer.@params.Add(ServerState.RAID_BOSS_MAX_HP);
+        connection.Send(Packet.Type.CUSTOM_LOBBY_EVENT, answer);
     }
 
     partial void ModeTRoom(ServerState.Room room, ServerState.Round round, TRoom troom);
@@ -20,6 +93,85 @@ public partial class PacketHandlers
         {
             TeamTRoom(room, round, troom);
         }
+        if (IsRaid(room.mode) && round.state >= Room.State.end)
+        {
+            // The raid's record: the round's damage to the boss (Panel_HalloweenRaidResult's team score).
+            TDefenseRecord record = new TDefenseRecord();
+            record.round = 1;
+            record.time = (float)(round.stateAt - ModeRoundOf(round).playedFrom).TotalSeconds;
+            record.score = RAID_DAMAGE * Humans(round);
+            record.mine = true;
+            troom.defenseRecords.Add(record);
+        }
+    }
+
+    // Each round's mode events at its state changes and catches.
+    private void TickModes()
+    {
+        lock (_state)
+        {
+            try
+            {
+                HashSet<int> fields = new HashSet<int>();
+                foreach (ServerState.Round round in _state.rounds.Values)
+                {
+                    fields.Add(round.fieldID);
+                }
+                foreach (int gone in new List<int>(_state.modeRounds.Keys))
+                {
+                    if (!fields.Contains(gone))
+                    {
+                        _state.modeRounds.Remove(gone);
+                    }
+                }
+                foreach (ServerState.Round round in new List<ServerState.Round>(_state.rounds.Values))
+                {
+                    ServerState.Room room = FindRoom(round.roomID);
+                    if (room != null)
+                    {
+                        TickMode(room, round);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Modes timer: " + e);
+            }
+        }
+    }
+
+    private void TickMode(ServerState.Room room, ServerState.Round round)
+    {
+        ServerState.ModeRound mode = ModeRoundOf(round);
+        bool playing = mode.state == Room.State.Game;
+        bool began = mode.state != round.state;
+        mode.state = round.state;
+        if (began && round.state == Room.State.Game)
+        {
+            mode.playedFrom = round.stateAt;
+        }
+        int humans = Humans(round);
+        bool caught = mode.humans != humans;
+        mode.humans = humans;
+        if (room.mode == (int)Constants.ModeID.ESCAPE && ((began && round.state == Room.State.Game) || (caught && playing)))
+        {
+            EscapeEvents(room, round, began && round.state == Room.State.Game);
+        }
+        if (IsRaid(room.mode) && began && round.state == Room.State.end)
+        {
+            _state.raidBossHP = Math.Max(0, _state.raidBossHP - RAID_DAMAGE * humans);
+            SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, RaidInfo(), -1);
+        }
+    }
+
+    private ServerState.ModeRound ModeRoundOf(ServerState.Round round)
+    {
+        ServerState.ModeRound mode;
+        if (!_state.modeRounds.TryGetValue(round.fieldID, out mode))
+        {
+            mode = _state.modeRounds[round.fieldID] = new ServerState.ModeRound();
+        }
+        return mode;
     }
 
     #region Team modes (23 SNOW_FIGHT, 25 PVP_CIVIL_WAR, 56 SOCCER)
@@ -49,4 +201,57 @@ public partial class PacketHandlers
     }
 
     #endregion
+
+    #region 37 ESCAPE
+
+    // At the start each player's escape panel (51) and state (50); after a catch the onis' count of humans left.
+    private void EscapeEvents(ServerState.Room room, ServerState.Round round, bool began)
+    {
+        foreach (ServerState.RoundPlayer player in round.players.Values)
+        {
+            Connection connection = FindGameConnection(player.id);
+            if (connection == null)
+            {
+                continue;
+            }
+            bool oni = !Constants.EnemyTag.IsHuman(player.enemyTag);
+            if (began)
+            {
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_ESCAPE_UI, oni ? 1 : 0));
+            }
+            if (oni)
+            {
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_ESCAPE_STATE, 1, Humans(round), round.players.Count - 1));
+            }
+            else if (began)
+            {
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_ESCAPE_STATE, 0, Mode37Manager_ESCAPE.KEY_FLAG));
+            }
+        }
+    }
+
+    #endregion
+
+    #region 41/57/58 HALLOWEEN_RAID
+
+    private static bool IsRaid(int mode)
+    {
+        return mode == (int)Constants.ModeID.HOLLOWIN_RAID || mode == (int)Constants.ModeID.HOLLOWIN_RAID_EASY
+            || mode == (int)Constants.ModeID.HOLLOWIN_RAID_HARD;
+    }
+
+    private FireCustomEvent RaidInfo()
+    {
+        return CustomEvent(EVENT_RAID_INFO, _state.raidBossHP, ServerState.RAID_BOSS_MAX_HP);
+    }
+
+    #endregion
+
+    private static FireCustomEvent CustomEvent(int type, params int[] values)
+    {
+        FireCustomEvent e = new FireCustomEvent();
+        e.type = type;
+        e.@params.AddRange(values);
+        return e;
+    }
 }

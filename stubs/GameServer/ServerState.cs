@@ -144,6 +144,14 @@ public class ServerState
         public Dictionary<long, bool> mapVotes = new Dictionary<long, bool>();
     }
 
+    // Modes: a round's part of its mode's events (PacketHandlers.Modes.cs).
+    public class ModeRound
+    {
+        public int state = -1;               // the round's state the mode's events were last sent for
+        public int humans = -1;              // the humans left when they were last told
+        public DateTime playedFrom;          // when the round's play (state 3) began
+    }
+
     public class RoundObject
     {
         public string name;
@@ -195,6 +203,10 @@ public class ServerState
     public Func<long, TClan> clanOf = id => null;
     // The round: each room's round by room id, while it runs.
     public readonly Dictionary<long, Round> rounds = new Dictionary<long, Round>();
+    // Modes: what each mode's events last told the round's field (by field id), and the Halloween raid's boss.
+    public readonly Dictionary<int, ModeRound> modeRounds = new Dictionary<int, ModeRound>();
+    public const int RAID_BOSS_MAX_HP = 10000;
+    public int raidBossHP = RAID_BOSS_MAX_HP;
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";
@@ -223,6 +235,9 @@ public class ServerState
         channel.modes.Add((int)Constants.ModeID.ZOMBIE_RESCUE);
         channel.modes.Add((int)Constants.ModeID.SNOW_FIGHT);
         channel.modes.Add((int)Constants.ModeID.ESCAPE);
+        // Modes: the event modes a room of which the lobby makes.
+        channel.modes.Add((int)Constants.ModeID.HOLLOWIN_RAID);
+        channel.modes.Add((int)Constants.ModeID.NOMNOMNOM);
         channels.Add(channel);
 
         Notice text = new Notice();
