@@ -73,7 +73,8 @@ public class ModeTests
         ServerState.PlayerData raider = Account("modes-raid", "Raider");
         lock (Program.State)
         {
-            Program.State.AddItem(raider, 6010, 1);     // the raid's pass (Scene_Lobby.TryJoinHallowinRaid)
+            Program.State.AddItem(raider, 6010, 1);     // the raid's pass for a day (Scene_Lobby.TryJoinHallowinRaid)
+            raider.items.Find(i => i.dataID == 6010).untilAt = (long)Utility.getTime() + 86400;
         }
         using (Second oni = MakeRoom("modes-raid", "Raider", (int)Constants.ModeID.HOLLOWIN_RAID, "modes-raid2", "Pumpkin"))
         {
