@@ -97,6 +97,49 @@ public class ModeTests
         }
     }
 
+    // The offline tutorials: the lobby's first room of 20 asks to play the in-game tutorial (mode 100, no server): its steps
+    // run on the tutorial's map, and the skip button returns to the lobby.
+    [Fact]
+    public void InfectionTutorialRunsItsStepsAndTheSkipReturnsToTheLobby()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("modes-tutorial", "Pupil");
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(((System.Collections.Generic.List<int>)Field<object>(lobby, "_currentChannelModes")).IndexOf((int)Constants.ModeID.ZOMBIE_RESCUE)));
+        lobby.OnPostCreateRoom();
+        Scene_Game game = Tutorial();
+        ModeManager_Tutorial_Infection tutorial = (ModeManager_Tutorial_Infection)game.room.modeManager;
+        MapData mapData = game.terrain.mapData;
+        string[] triggers = { "TRIGGER_MOVE", "TRIGGER_HIDE", "TRIGGER_SHOOT" };
+        int trigger = 0;
+        // Played as a player plays it: the guide's lines tapped, the marked places reached, the animations' end events;
+        // up to the practice arrow (step 9), whose shot unit the engine stand-in cannot build (see the report).
+        for (int i = 0; i < 100 && Field<int>(tutorial, "_step") < 9; i++)
+        {
+            int step = Field<int>(tutorial, "_step");
+            if (game.npcDialog.isActiveAndEnabled)
+            {
+                game.npcDialog.OnClick();                                   // the player taps the guide's line
+            }
+            else if ((step == 2 || step == 7) && game.controller.activeSelf)
+            {
+                game.player.SendTouchMapObject(Vector3.zero, mapData.GetObjectByName(triggers[trigger++]));
+            }
+            else
+            {
+                game.HandleClientGameEvent(Constants.ClientGameEvent.ANIMATION_END, new string[0]);   // the animation's end event
+            }
+            Engine.RunFrames(3);
+        }
+        Assert.Equal(9, Field<int>(tutorial, "_step"));
+        Assert.Equal(2, trigger);
+        Assert.Equal(954, Field<ResourceSkill[]>(game, "skills")[0].id);
+        Assert.True(game.skillButtons[0].isActiveAndEnabled);
+
+        // The skip button: back to the lobby.
+        game.OnClickSkipCredits();
+        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the skip did not return to the lobby");
+    }
+
     // A refused start: the master alone in the room (the server needs two players).
     [Fact]
     public void AModeStartWithTooFewPlayersIsRefused()
@@ -190,6 +233,25 @@ public class ModeTests
             game.Dispose();
             lobby.Dispose();
         }
+    }
+
+    // The tutorial's question: "play the tutorial"; its scene with the tutorial's map.
+    private static Scene_Game Tutorial()
+    {
+        Panel_Alert ask = UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "");
+        ask.onOK();
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().terrain.dataID == 6000, 3000), "the tutorial did not load");
+        Scene_Game game = Scene_Game.Get();
+        Assert.IsType<ModeManager_Tutorial_Infection>(game.room.modeManager);
+        game.npcDialog.HideDialog();                    // hidden in the scene file, as the revive panel
+        Utility.SetActive(game.respawnAooni, false);
+        Engine.RunFrames(5);
+        return game;
+    }
+
+    private static bool InLobby()
+    {
+        return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Scene_Lobby" && Scene_Lobby.Get() != null;
     }
 
     // The account made with that level before its first login.

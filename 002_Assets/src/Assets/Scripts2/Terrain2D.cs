@@ -643,7 +643,7 @@ public class Terrain2D : MonoBehaviour {
                 if (result) {
                     PutItemTile(new Vector2(mapObject.x, mapObject.y), tileId, false);
                 }
-            } else if (offlineManager != null) {
+            } else if (offlineManager != null && (mapObject.name.StartsWith("NPC") || mapObject.name.StartsWith("ENEMY"))) {
                 if (createNPC && mapObject.name.StartsWith("NPC")) {
                     int resourceNPCID = int.Parse(mapObject.name.Substring(3));
                     ResourceUnit resource = ResourceManager.Get().getUnitByID(resourceNPCID);
