@@ -235,9 +235,8 @@ public class ServerState
         channel.modes.Add((int)Constants.ModeID.ZOMBIE_RESCUE);
         channel.modes.Add((int)Constants.ModeID.SNOW_FIGHT);
         channel.modes.Add((int)Constants.ModeID.ESCAPE);
-        // Modes: the event modes a room of which the lobby makes.
+        // Modes: the Halloween raid, an event mode a room of which the lobby makes.
         channel.modes.Add((int)Constants.ModeID.HOLLOWIN_RAID);
-        channel.modes.Add((int)Constants.ModeID.NOMNOMNOM);
         channels.Add(channel);
 
         Notice text = new Notice();
