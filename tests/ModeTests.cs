@@ -21,6 +21,7 @@ public class ModeTests
             Assert.Equal("BGM_TREASURE", GameManager.Get().room.modeManager.GetModeMusic(false));
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Leave();
         }
     }
 
@@ -44,6 +45,7 @@ public class ModeTests
             Assert.Equal(new[] { 0, 1 }, room.troom.scores);
             Assert.Equal(1, room.troom.winnerTeam);
             Assert.True(Field<UnityEngine.UI.Image>(team, "_resultLoseMyRed").gameObject.activeSelf);
+            Leave();
         }
     }
 
@@ -63,6 +65,7 @@ public class ModeTests
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.Equal(new[] { 1, 0, 1 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 50).@params);
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Leave();
         }
     }
 
@@ -94,6 +97,7 @@ public class ModeTests
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
             Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
             Assert.True(Field<Panel_HalloweenRaidResult>(popup, "_panelHalloweenRaidResult").gameObject.activeSelf);
+            Leave();
         }
     }
 
@@ -247,6 +251,13 @@ public class ModeTests
         Utility.SetActive(game.respawnAooni, false);
         Engine.RunFrames(5);
         return game;
+    }
+
+    // The game leaves the room (no room of these tests is left on the server for the others).
+    private static void Leave()
+    {
+        Scene_Game.Get().OnClickLeaveRoom();
+        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the lobby did not load");
     }
 
     private static bool InLobby()

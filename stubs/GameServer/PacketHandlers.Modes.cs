@@ -93,13 +93,15 @@ public partial class PacketHandlers
         {
             TeamTRoom(room, round, troom);
         }
-        if (IsRaid(room.mode) && round.state >= Room.State.end)
+        bool defense = room.mode == (int)Constants.ModeID.DEFENSE || room.mode == (int)Constants.ModeID.DEFENSE_2;
+        if ((IsRaid(room.mode) || defense) && round.state >= Room.State.end)
         {
-            // The raid's record: the round's damage to the boss (Panel_HalloweenRaidResult's team score).
+            // The defense's record (Panel_DefenseResult: the stage reached, the time held) and the raid's (the round's
+            // damage to the boss, Panel_HalloweenRaidResult's team score): the plain round is one stage.
             TDefenseRecord record = new TDefenseRecord();
             record.round = 1;
             record.time = (float)(round.stateAt - ModeRoundOf(round).playedFrom).TotalSeconds;
-            record.score = RAID_DAMAGE * Humans(round);
+            record.score = IsRaid(room.mode) ? RAID_DAMAGE * Humans(round) : Humans(round);
             record.mine = true;
             troom.defenseRecords.Add(record);
         }
