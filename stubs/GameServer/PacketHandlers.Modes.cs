@@ -2,7 +2,8 @@
 // The plain round (PacketHandlers.Round.cs) serves every mode; here is what a mode's client code waits for beside it,
 // computed from the room and its round: the tickets a mode's start takes, the teams and their scores (TRoom.scores,
 // winnerTeam), the mode's custom events at its states (a timer looks at each round's state) and the answers to the
-// custom events a mode's client sends (the rest is relayed to the room as the rooms area does).
+// custom events a mode's client sends (the rest is relayed to the room as the rooms area does). The Halloween raid's boss
+// is the lobby event's (PacketHandlers.Mail.cs, ServerState.halloweenBossHP).
 using System;
 using System.Collections.Generic;
 using sylefen;
@@ -14,8 +15,7 @@ public partial class PacketHandlers
     private const int EVENT_ESCAPE_UI = 51;             // {1 oni / 0 human}
     private const int EVENT_RAID_SKIP = 69;             // Mode41Manager.OnClickSkipBtn: the boss intro skipped
     private const int EVENT_RAID_INFO = 70;             // the raid boss {hp, maxHP}
-    private const int RAID_DAMAGE = 500;                // a human who holds out to the end hurts the boss this much
-    private const int LOBBY_EVENT_RAID = 3;             // Scene_Lobby.TryJoinHallowinRaid: the boss {hp, maxHP} before entering
+    private const int RAID_DAMAGE = 50000;              // a human who holds out to the end hurts the boss this much
 
     private System.Threading.Timer _modesTimer;
 
@@ -23,7 +23,6 @@ public partial class PacketHandlers
     {
         Register<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, HandleModeCustomEvent);
         Register<StartGame>(Packet.Type.START_GAME, HandleModeStartGame);
-        Register<CustomLobbyEvent>(Packet.Type.CUSTOM_LOBBY_EVENT, HandleModeLobbyEvent);
         _modesTimer = new System.Threading.Timer(_ => TickModes(), null, 100, 100);
     }
 
@@ -67,21 +66,6 @@ public partial class PacketHandlers
             return;
         }
         HandleFireCustomEvent(connection, request);
-    }
-
-    // The lobby's raid entrance (a player with the raid's pass) asks for the boss; the lobby's other events are not the modes'.
-    private void HandleModeLobbyEvent(Connection connection, CustomLobbyEvent request)
-    {
-        if (request.type != LOBBY_EVENT_RAID)
-        {
-            Console.WriteLine("Not handled by the stand-in: CUSTOM_LOBBY_EVENT " + request.type);
-            return;
-        }
-        CustomLobbyEvent answer = new CustomLobbyEvent();
-        answer.type = LOBBY_EVENT_RAID;
-        answer.@params.Add(_state.raidBossHP);
-        answer.@params.Add(ServerState.RAID_BOSS_MAX_HP);
-        connection.Send(Packet.Type.CUSTOM_LOBBY_EVENT, answer);
     }
 
     partial void ModeTRoom(ServerState.Room room, ServerState.Round round, TRoom troom);
@@ -161,7 +145,7 @@ public partial class PacketHandlers
         }
         if (IsRaid(room.mode) && began && round.state == Room.State.end)
         {
-            _state.raidBossHP = Math.Max(0, _state.raidBossHP - RAID_DAMAGE * humans);
+            _state.halloweenBossHP = Math.Max(0, _state.halloweenBossHP - RAID_DAMAGE * humans);
             SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, RaidInfo(), -1);
         }
     }
@@ -244,7 +228,7 @@ public partial class PacketHandlers
 
     private FireCustomEvent RaidInfo()
     {
-        return CustomEvent(EVENT_RAID_INFO, _state.raidBossHP, ServerState.RAID_BOSS_MAX_HP);
+        return CustomEvent(EVENT_RAID_INFO, _state.halloweenBossHP, _state.halloweenBossMaxHP);
     }
 
     #endregion
