@@ -63,12 +63,6 @@ public class ServerState
         // Rankings (ranking_v5.php): the personal ladder score and the event value.
         public int ladderScore;
         public int eventValue;
-        // The round: what the player's rounds added up to (each round's exp and gold go to exp and
-        // gameMoney): onis caught, humans caught, rounds survived as a human, rounds played.
-        public int oniKill;
-        public int humanKill;
-        public int survival;
-        public int roundsPlayed;
         // The lobby's: the last ladder season's score and rank (0: none) and the cross-promotion events
         // whose reward the player got (LoginResult.joinedEvents).
         public int oldLadderScore;
