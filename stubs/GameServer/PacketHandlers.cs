@@ -36,8 +36,8 @@ public partial class PacketHandlers
         RegisterLab();
         RegisterRooms();
         RegisterRound();
-        RegisterPlaza();
         RegisterModes();
+        RegisterPlaza();            // the plaza's rooms first, then the modes' handlers it wraps
     }
 
     // Each area's file registers its handlers here.
