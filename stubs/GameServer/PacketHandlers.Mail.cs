@@ -115,7 +115,7 @@ public partial class PacketHandlers
             else if (post.itemID > 0)
             {
                 _state.GiveItem(player, post.itemID, post.itemCount);
-                ServerState.TableItem item = ServerState.FindTableItem(post.itemID);
+                ShopTable.Item item = ShopTable.Get(post.itemID);
                 received.Add((item != null ? item.name : "item " + post.itemID) + " x" + post.itemCount);
                 if (post.type != (int)PostBoxCellType.NORMAL)
                 {
@@ -133,7 +133,7 @@ public partial class PacketHandlers
     // A cube: three skins of the item table to pick one from; offered until picked (REQ_CUBESKIN_SELECT).
     private TGacha2 NewCube(ServerState.PlayerData player)
     {
-        List<ServerState.TableItem> skins = ServerState.ItemTable().FindAll(item => item.IsSkin());
+        List<ShopTable.Item> skins = ShopTable.All().FindAll(item => ResourceItem.Type.IsSkin(item.type));
         Random random = new Random();
         while (skins.Count > 3)
         {
@@ -219,7 +219,7 @@ public partial class PacketHandlers
         {
             coupon.usedBy.Add(player.id);
             _state.GiveItem(player, coupon.itemID, coupon.count);
-            ServerState.TableItem item = ServerState.FindTableItem(coupon.itemID);
+            ShopTable.Item item = ShopTable.Get(coupon.itemID);
             result.status = SUCCESS;
             result.message = "Coupon " + coupon.code + ": you received " + (item != null ? item.name : "item " + coupon.itemID) + " x" + coupon.count + ".";
         }
@@ -242,7 +242,7 @@ public partial class PacketHandlers
         RenameResult result = new RenameResult();
         string name = request.name == null ? string.Empty : request.name.Trim();
         TItem held = player.items.Find(i => i.dataID == Constants.ItemID.RENAME && i.count > 0);
-        ServerState.TableItem price = ServerState.FindTableItem(Constants.ItemID.RENAME);
+        ShopTable.Item price = ShopTable.Get(Constants.ItemID.RENAME);
         if (name.Length == 0)
         {
             result.status = INVALID_INPUT;

@@ -871,6 +871,12 @@ public static class ShopTable
         return Items().TryGetValue(id, out item) ? item : null;
     }
 
+    // Every item of the table, in its order.
+    public static List<Item> All()
+    {
+        return new List<Item>(Items().Values);
+    }
+
     // The items that the table marks for a pack (AwesomePackInfo, InfiniteSkinPack, ...).
     public static List<Item> Pool(string flag)
     {

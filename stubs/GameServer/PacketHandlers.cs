@@ -433,10 +433,8 @@ public partial class PacketHandlers
     // An item's name in the game's Items.xml.
     private static string ItemName(int itemID)
     {
-        System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-        doc.LoadXml(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Data/Items").text);
-        System.Xml.XmlNode name = doc.SelectSingleNode("//Item[@ID='" + itemID + "']/Name");
-        return name == null ? "item " + itemID : name.InnerText;
+        ShopTable.Item item = ShopTable.Get(itemID);
+        return item == null ? "item " + itemID : item.name;
     }
 
     private static TKeyValue KeyValue(string key, string value)

@@ -810,62 +810,11 @@ public class ServerState
         return string.Format("http://127.0.0.1:{0}/notice/{1}", httpPort, file);
     }
 
-    // Mail and lobby events: an item of the game's table (Data/Items.xml, read with the game's own
-    // Utility.LoadResource) as the server needs it.
-    public class TableItem
-    {
-        public int id;
-        public string name;
-        public string type;
-        public int unitID;
-        public int price;
-        public int cashPrice;
-        public bool countable;
-        public bool nameTag;            // one a name tag capsule gives (NameTagGacha)
-
-        public bool IsSkin()
-        {
-            return type == "oniskin" || type == "humanskin";
-        }
-    }
-
-    private static List<TableItem> _itemTable;
-
-    public static List<TableItem> ItemTable()
-    {
-        if (_itemTable == null)
-        {
-            List<TableItem> table = new List<TableItem>();
-            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.LoadXml(Utility.LoadResource<string>("Data/Items.xml"));
-            foreach (System.Xml.XmlNode node in doc.SelectNodes("//Item"))
-            {
-                TableItem item = new TableItem();
-                item.id = int.Parse(node.Attributes["ID"].Value);
-                item.name = Utility.GetChildText(node, "Name", string.Empty);
-                item.type = Utility.GetChildText(node, "Type", string.Empty);
-                item.unitID = int.Parse(Utility.GetChildText(node, "UnitID", "-1"));
-                item.price = int.Parse(Utility.GetChildText(node, "Price", "0"));
-                item.cashPrice = int.Parse(Utility.GetChildText(node, "CashPrice", "0"));
-                item.countable = Utility.GetChildText(node, "Countable", "false") == "true";
-                item.nameTag = node.SelectSingleNode("NameTagGacha") != null;
-                table.Add(item);
-            }
-            _itemTable = table;
-        }
-        return _itemTable;
-    }
-
-    public static TableItem FindTableItem(int id)
-    {
-        return ItemTable().Find(item => item.id == id);
-    }
-
     // Mail: gives an item: a countable one by count, any other for count days (one more use of the
     // same kind adds to it).
     public void GiveItem(PlayerData player, int dataID, int count)
     {
-        TableItem tableItem = FindTableItem(dataID);
+        ShopTable.Item tableItem = ShopTable.Get(dataID);
         bool countable = tableItem == null || tableItem.countable;
         AddItem(player, dataID, countable ? count : 1);
         TItem item = player.items.Find(i => i.dataID == dataID);
@@ -879,8 +828,8 @@ public class ServerState
     // cube of three skins to pick from and, when another single player exists, that one's confession.
     private void AddWelcomePosts(PlayerData player)
     {
-        List<TableItem> skins = ItemTable().FindAll(item => item.IsSkin());
-        TableItem nameTag = ItemTable().Find(item => item.nameTag);
+        List<ShopTable.Item> skins = ShopTable.All().FindAll(item => ResourceItem.Type.IsSkin(item.type));
+        ShopTable.Item nameTag = ShopTable.Pool("NameTagGacha").Find(item => true);
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! 500 gold for you.", 500, 0, 0);
         AddPost(player, (int)PostBoxCellType.NORMAL, "Welcome! Minerals for you.", 0, Constants.ItemID.MINERAL, 5);
         if (skins.Count > 0)
