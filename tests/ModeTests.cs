@@ -7,7 +7,7 @@ using Xunit;
 
 // The game modes: each group of the issue played through one of its modes, from room creation in the lobby to the
 // result, with a second player (the newest player: the oni) on the lobby and the game port; the offline tutorials.
-public class ModeTests
+public partial class ModeTests
 {
     // Group one: the plain round with the mode's roles (2 BOMB): the mode's skills and music, the catch, the result.
     [Fact]

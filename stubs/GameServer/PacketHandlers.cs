@@ -37,7 +37,11 @@ public partial class PacketHandlers
         RegisterRooms();
         RegisterRound();
         RegisterModes();
+        RegisterStory();
+        RegisterDefense();
+        RegisterEventModes();
         RegisterPlaza();            // the plaza's rooms first, then the modes' handlers it wraps
+        RegisterBooth();
     }
 
     // Each area's file registers its handlers here.
@@ -50,6 +54,10 @@ public partial class PacketHandlers
     partial void RegisterRound();
     partial void RegisterPlaza();
     partial void RegisterModes();
+    partial void RegisterStory();
+    partial void RegisterDefense();
+    partial void RegisterEventModes();
+    partial void RegisterBooth();
 
     // BUY_ITEM is the shop's (PacketHandlers.Shop.cs): its handler first offers the request to these,
     // the money area's minerals and gas (PacketHandlers.Lab.cs) and the clan's items (PacketHandlers.Social.cs).

@@ -415,6 +415,14 @@ public class ServerState
         channel.modes.Add((int)Constants.ModeID.ESCAPE);
         // Modes: the Halloween raid, an event mode a room of which the lobby makes.
         channel.modes.Add((int)Constants.ModeID.HOLLOWIN_RAID);
+        // Modes: the other game modes a room of which the lobby makes.
+        foreach (Constants.ModeID mode in new[] { Constants.ModeID.INFECTION_HARDCORE, Constants.ModeID.ONE_VS_ONE_2,
+            Constants.ModeID.DEFENSE_2, Constants.ModeID.PVP_CIVIL_WAR, Constants.ModeID.CAMP_RACE, Constants.ModeID.CA_BOMBERMAN,
+            Constants.ModeID.NOMNOMNOM, Constants.ModeID.FIND_PET, Constants.ModeID.BATTLE_GROUND, Constants.ModeID.CAMP_MAZE,
+            Constants.ModeID.INFECTION_HORROR_2, Constants.ModeID.RESCUE, Constants.ModeID.SOCCER })
+        {
+            channel.modes.Add((int)mode);
+        }
         channels.Add(channel);
 
         Channel second = new Channel();
