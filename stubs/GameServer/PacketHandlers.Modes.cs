@@ -77,6 +77,10 @@ public partial class PacketHandlers
         {
             TeamTRoom(room, round, troom);
         }
+        if (room.mode == (int)Constants.ModeID.ESCAPE)
+        {
+            EscapeTRoom(troom);
+        }
         bool defense = room.mode == (int)Constants.ModeID.DEFENSE || room.mode == (int)Constants.ModeID.DEFENSE_2;
         if ((IsRaid(room.mode) || defense) && round.state >= Room.State.end)
         {
@@ -214,6 +218,13 @@ public partial class PacketHandlers
                 connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_ESCAPE_STATE, 0, Mode37Manager_ESCAPE.KEY_FLAG));
             }
         }
+    }
+
+    // The field's item tiles are live in the round: the key (the map's "Key" tile) and the exit (Mode37Manager_ESCAPE.EXIT_TILE)
+    // that only a human with the key walks in (Terrain2D.IsCollideWith); PacketHandlers.EventModes.cs answers their actions.
+    private static void EscapeTRoom(TRoom troom)
+    {
+        troom.enableItemTile = true;
     }
 
     #endregion

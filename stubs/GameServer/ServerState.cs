@@ -298,6 +298,14 @@ public class ServerState
         public int state = -1;               // the round's state the mode's events were last sent for
         public int humans = -1;              // the humans left when they were last told
         public DateTime playedFrom;          // when the round's play (state 3) began
+        // Event modes (PacketHandlers.EventModes.cs): the round's state they last began, ESCAPE's key holders and escaped
+        // humans, NOMNOMNOM's hunt as last told (the humans in order), RESCUE's picked roles, CAMP_MAZE's pets on the field.
+        public int eventState = -1;
+        public HashSet<long> keys = new HashSet<long>();
+        public HashSet<long> escaped = new HashSet<long>();
+        public string hunt = "";
+        public Dictionary<long, int> roles = new Dictionary<long, int>();
+        public Dictionary<long, RoundObject> pets = new Dictionary<long, RoundObject>();
     }
 
     public class RoundObject

@@ -1,0 +1,37 @@
+using sylefen;
+using UnityEngine;
+using Xunit;
+
+// The event modes' other path (37 ESCAPE): the key and the exit tile.
+public partial class ModeTests
+{
+    // The human takes the map's key (50 {0, EXIT_FLAG}): the exit tile 6411 opens for that human (Terrain2D's
+    // Mode37HaveKey); walking in, the human escapes out of reach and, no human being left on the field, comes first.
+    [Fact]
+    public void EscapeTheKeyOpensTheExitAndTheHumanEscapes()
+    {
+        Level("events-escape", "Houdini", 4);
+        using (Second oni = MakeRoom("events-escape", "Houdini", (int)Constants.ModeID.ESCAPE, "events-escape2", "Warden"))
+        {
+            Scene_Game game = StartRound(oni);
+            Mode37Manager_ESCAPE escape = (Mode37Manager_ESCAPE)game.room.modeManager;
+            MyPlayerUnit me = game.player;
+            MapData.MapObject key = game.terrain.mapData.GetObjectByName("obj_2");
+            MapData.MapObject exit = game.terrain.mapData.GetObjectByName("obj_6411");
+            Assert.True(game.room.troom.enableItemTile);
+            Assert.True(game.terrain.IsCollideWith(me, exit.x / 32, exit.y / 32), "the exit is open without the key");
+
+            me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(key.x, key.y)));
+            Assert.True(Engine.RunUntil(() => escape.playerHasKey, 300), "no key");
+            Assert.Equal("BGM_EP3_STAGE1", escape.GetModeMusic(false));
+            Assert.False(game.terrain.IsCollideWith(me, exit.x / 32, exit.y / 32), "the key did not open the exit");
+
+            me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(exit.x, exit.y)));
+            Assert.True(Engine.RunUntil(() => me.Contains(UnitState.CLEARED), 300), "the human did not escape");
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Assert.Equal(1, game.room.myTPlayer.gameResult.rank);
+            Assert.Equal(1, game.room.myTPlayer.game.survival);
+            Leave();
+        }
+    }
+}
