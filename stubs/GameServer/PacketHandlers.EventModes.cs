@@ -10,8 +10,9 @@
 //   on the field the round ends.
 // - 42 CAMP_MAZE: the maze's lost pets (Units.xml item units) on the free START points; a player who touches one takes it
 //   as a tail pet (74 {player, pet}) and it leaves the field.
-// - 55 RESCUE: the roles to pick (84 {0, roles...}, Panel_RescueSelect); a pick (84 {1, role} / {2, role, spawn}) is taken
-//   for the others (84 {1, role}); a zombie's spawn point (PLG_N) moves its unit there.
+// - 55 RESCUE: the humans and the zombies are the round's two teams; each side's roles to pick (84 {0, roles...},
+//   Panel_RescueSelect); a pick (84 {1, role} a human / {2, role, spawn} a zombie) is taken for the side's others
+//   (84 {1, role}); a zombie's spawn point (the map's PLG_N) moves its unit there.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -28,7 +29,8 @@ public partial class PacketHandlers
     private const int MAX_SPEED_STACK = 5;              // Scene_Game.HandleFireCustomEvent 45: five stack marks
     private const int MAZE_PET_UNIT = 1522;             // Units.xml: the maze's lost pet (an item unit a touch takes)
     private const long MAZE_PET_IDS = 1000000000L;      // the pets' unit ids: this + field id * 100 + n
-    private static readonly int[] RESCUE_ROLES = { 1, 2, 3 };   // the roles the select panel offers (rescue_mode_N)
+    private static readonly int[] RESCUE_HUMAN_ROLES = { 1, 2, 3 };    // the roles the select panel offers (rescue_mode_N)
+    private static readonly int[] RESCUE_ZOMBIE_ROLES = { 4, 5, 6 };
 
     private System.Threading.Timer _eventModesTimer;
     private int _escapeKeyTile = -1;
@@ -82,7 +84,7 @@ public partial class PacketHandlers
                     }
                     else if (room.mode == (int)Constants.ModeID.RESCUE && began)
                     {
-                        SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, RescueRoles(), -1);
+                        SendRescueRoles(round);
                     }
                 }
             }
@@ -295,14 +297,39 @@ public partial class PacketHandlers
 
     #region 55 RESCUE: the roles
 
-    private static FireCustomEvent RescueRoles()
+    // The round's sides are teams (Panel_RescueSelect: the human team is (round + 1) % 2), the zombies the other.
+    private static void RescueTRoom(TRoom troom)
     {
-        FireCustomEvent roles = CustomEvent(EVENT_RESCUE, 0);
-        roles.@params.AddRange(RESCUE_ROLES);
-        return roles;
+        foreach (TPlayer tplayer in troom.players)
+        {
+            if (tplayer.game != null)
+            {
+                tplayer.game.team = (troom.round + (Constants.EnemyTag.IsHuman(tplayer.game.role) ? 1 : 0)) % 2;
+            }
+        }
     }
 
-    // A pick: {1, role} (a human) or {2, role, spawn point} (a zombie); a role picked once is taken for the others.
+    private static int[] RescueRolesOf(ServerState.RoundPlayer player)
+    {
+        return Constants.EnemyTag.IsHuman(player.enemyTag) ? RESCUE_HUMAN_ROLES : RESCUE_ZOMBIE_ROLES;
+    }
+
+    // Each side's roles to pick.
+    private void SendRescueRoles(ServerState.Round round)
+    {
+        foreach (ServerState.RoundPlayer player in round.players.Values)
+        {
+            Connection connection = FindGameConnection(player.id);
+            if (connection != null)
+            {
+                FireCustomEvent roles = CustomEvent(EVENT_RESCUE, 0);
+                roles.@params.AddRange(RescueRolesOf(player));
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, roles);
+            }
+        }
+    }
+
+    // A pick: {1, role} (a human) or {2, role, spawn point} (a zombie); a role picked once is taken for the side's others.
     private bool HandleRescuePick(Connection connection, FireCustomEvent request)
     {
         ServerState.Round round = RoundOf(connection);
@@ -315,7 +342,7 @@ public partial class PacketHandlers
         int pick = request.@params.Count >= 2 ? request.@params[0] : -1;
         int role = pick > 0 ? request.@params[1] : -1;
         ServerState.ModeRound mode = ModeRoundOf(round);
-        if ((pick != 1 && pick != 2) || Array.IndexOf(RESCUE_ROLES, role) < 0 || round.state != Room.State.Game)
+        if (pick != (Constants.EnemyTag.IsHuman(me.enemyTag) ? 1 : 2) || Array.IndexOf(RescueRolesOf(me), role) < 0 || round.state != Room.State.Game)
         {
             Refuse(connection, "There is no such role to pick now.");
             return true;
@@ -330,7 +357,14 @@ public partial class PacketHandlers
         }
         mode.roles[me.id] = role;
         Console.WriteLine("RESCUE " + room.id + ": " + me.id + " picked role " + role);
-        SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_RESCUE, 1, role), me.id);
+        foreach (ServerState.RoundPlayer mate in round.players.Values)
+        {
+            Connection mateConnection = mate.id == me.id || mate.enemyTag != me.enemyTag ? null : FindGameConnection(mate.id);
+            if (mateConnection != null)
+            {
+                mateConnection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_RESCUE, 1, role));
+            }
+        }
         ServerState.RoundObject spawn = pick == 2 && request.@params.Count >= 3
             ? round.objects.Find(o => o.name == "PLG_" + request.@params[2]) : null;
         if (spawn != null)

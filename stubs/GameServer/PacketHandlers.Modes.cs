@@ -81,6 +81,10 @@ public partial class PacketHandlers
         {
             EscapeTRoom(troom);
         }
+        if (room.mode == (int)Constants.ModeID.RESCUE)
+        {
+            RescueTRoom(troom);             // PacketHandlers.EventModes.cs
+        }
         bool defense = room.mode == (int)Constants.ModeID.DEFENSE || room.mode == (int)Constants.ModeID.DEFENSE_2;
         if ((IsRaid(room.mode) || defense) && round.state >= Room.State.end)
         {
