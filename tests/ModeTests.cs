@@ -102,11 +102,11 @@ public partial class ModeTests
     }
 
     // The offline tutorials: the lobby's first room of 20 asks to play the in-game tutorial (mode 100, no server): its steps
-    // run on the tutorial's map, and the skip button returns to the lobby.
+    // run on the tutorial's map to the zombie's turn, whose end takes the player back to the lobby.
     [Fact]
-    public void InfectionTutorialRunsItsStepsAndTheSkipReturnsToTheLobby()
+    public void InfectionTutorialRunsItsStepsToTheEndAndBackToTheLobby()
     {
-        Scene_Lobby lobby = GameWorld.LoginToLobby("modes-tutorial", "Pupil");
+        Scene_Lobby lobby = GameWorld.LoginToLobby("tutorial-infection", "Pupil");
         lobby.OnClickCreateRoom();
         Assert.True(lobby.SetCreateMode(((System.Collections.Generic.List<int>)Field<object>(lobby, "_currentChannelModes")).IndexOf((int)Constants.ModeID.ZOMBIE_RESCUE)));
         lobby.OnPostCreateRoom();
@@ -114,34 +114,36 @@ public partial class ModeTests
         ModeManager_Tutorial_Infection tutorial = (ModeManager_Tutorial_Infection)game.room.modeManager;
         MapData mapData = game.terrain.mapData;
         string[] triggers = { "TRIGGER_MOVE", "TRIGGER_HIDE", "TRIGGER_SHOOT" };
-        int trigger = 0;
-        // Played as a player plays it: the guide's lines tapped, the marked places reached, the animations' end events;
-        // up to the practice arrow (step 9), whose shot unit the engine stand-in cannot build (see the report).
-        for (int i = 0; i < 100 && Field<int>(tutorial, "_step") < 9; i++)
+        int trigger = 0, zombie = 0;
+        // Played as a player plays it: the guide's lines tapped, the marked places reached, the practice arrow shot,
+        // the animations' end events (ClientGameEventSender).
+        for (int i = 0; i < 200 && !InLobby(); i++)
         {
             int step = Field<int>(tutorial, "_step");
             if (game.npcDialog.isActiveAndEnabled)
             {
                 game.npcDialog.OnClick();                                   // the player taps the guide's line
             }
-            else if ((step == 2 || step == 7) && game.controller.activeSelf)
+            else if ((step == 2 || step == 7 || step == 14) && game.controller.activeSelf)
             {
                 game.player.SendTouchMapObject(Vector3.zero, mapData.GetObjectByName(triggers[trigger++]));
             }
+            else if (step == 9 && game.skillButtons[0].isActiveAndEnabled)
+            {
+                Assert.Equal(954, Field<ResourceSkill[]>(game, "skills")[0].id);
+                game.OnShotFirstSkill();                                    // the practice arrow
+            }
             else
             {
+                zombie = step == 23 ? game.player.unitInfo.@base.dataID : zombie;
                 game.HandleClientGameEvent(Constants.ClientGameEvent.ANIMATION_END, new string[0]);   // the animation's end event
             }
             Engine.RunFrames(3);
         }
-        Assert.Equal(9, Field<int>(tutorial, "_step"));
-        Assert.Equal(2, trigger);
-        Assert.Equal(954, Field<ResourceSkill[]>(game, "skills")[0].id);
-        Assert.True(game.skillButtons[0].isActiveAndEnabled);
-
-        // The skip button: back to the lobby.
-        game.OnClickSkipCredits();
-        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the skip did not return to the lobby");
+        Assert.Equal(3, trigger);
+        Assert.Equal(179, zombie);
+        Assert.Equal(24, Field<int>(tutorial, "_step"));
+        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the tutorial's end did not return to the lobby");
     }
 
     // A refused start: the master alone in the room (the server needs two players).

@@ -293,6 +293,11 @@ namespace UnityEngine
                     // A scene behaviour comes only with its scene (SceneManager.LoadScene), never as a blank.
                     continue;
                 }
+                else if (IsWorldSprite(behaviour.GetType(), path) && IsNamed(ft, "UIWidget"))
+                {
+                    // A unit's sprite draws with its SpriteRenderer, not with an NGUI widget.
+                    continue;
+                }
                 else if (IsBlankable(ft))
                 {
                     f.SetValue(behaviour, MakeBlank(behaviour, f.Name, ft, path, depth));
@@ -310,14 +315,27 @@ namespace UnityEngine
 
         private static bool IsPopupPanel(Type ft)
         {
+            return IsNamed(ft, "PopupPanel");
+        }
+
+        // The type or one of its bases has that name.
+        private static bool IsNamed(Type ft, string name)
+        {
             for (Type t = ft; t != null; t = t.BaseType)
             {
-                if (t.Name == "PopupPanel")
+                if (t.Name == name)
                 {
                     return true;
                 }
             }
             return false;
+        }
+
+        // The game's sprite player (GameSprite) as a part of a world unit (the game's UnitBase: units, shot
+        // skills): a prefab holds it on its own object drawn by a SpriteRenderer (the GameSprite adds it), no NGUI widget.
+        private static bool IsWorldSprite(Type ft, List<MonoBehaviour> path)
+        {
+            return ft.Name == "GameSprite" && path.Exists(b => IsNamed(b.GetType(), "UnitBase"));
         }
 
         private static bool IsBlankable(Type ft)
@@ -333,7 +351,7 @@ namespace UnityEngine
             child._isPrefab = true;
             child._transform.SetParent(behaviour.transform, false);
             child._isPrefab = false;
-            child._blank = true;
+            child._blank = !IsWorldSprite(ft, path);
             if (ft == typeof(GameObject))
             {
                 return child;

@@ -158,7 +158,8 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform)))
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform))
+                && !HoldsOtherKind(type))
             {
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)
@@ -173,6 +174,20 @@ namespace UnityEngine
                 return added;
             }
             return null;
+        }
+
+        // It holds a game behaviour of another kind of the same game base (an NPC unit asked for a player
+        // unit): a prefab is one kind, so it takes none.
+        private bool HoldsOtherKind(Type type)
+        {
+            for (Type t = type.BaseType; t != null && t.IsSubclassOf(typeof(MonoBehaviour)); t = t.BaseType)
+            {
+                if (t.Assembly != typeof(GameObject).Assembly && t.Assembly.GetName().Name != "Plugins" && _components.Exists(c => t.IsInstanceOfType(c) && !c._destroyed))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public T GetComponent<T>()

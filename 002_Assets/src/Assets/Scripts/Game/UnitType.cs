@@ -4,6 +4,6 @@ public enum UnitType
     PLAYER = 0,
     MONSTER = 1,
     NPC = 2,
-    NPC_ENEMY = 3,
-    NPC_FRIEND = 4,
+    NPC_ENEMY = MONSTER,    // ModeManager_Offline.CreateUnit: Scene_Game.CreateUnit makes them as MONSTER / NPC
+    NPC_FRIEND = NPC,
 }

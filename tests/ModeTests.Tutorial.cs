@@ -1,0 +1,51 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The offline story tutorial (mode 101, no server), reached as the game reaches it: the lobby's first room of 22.
+public partial class ModeTests
+{
+    // At home the player hits a role's switch: its training (the role's skill, its place, the guide's line), its goal and
+    // back home; the skip inside a training takes the player home; the exit's "yes" leaves for the lobby.
+    [Fact]
+    public void StoryTutorialRunsItsTrainingsAndTheExitReturnsToTheLobby()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("tutorial-story", "Trainee");
+        lobby.OnClickCreateRoom();
+        Assert.True(lobby.SetCreateMode(((System.Collections.Generic.List<int>)Field<object>(lobby, "_currentChannelModes")).IndexOf((int)Constants.ModeID.DEFENSE_2)));
+        lobby.OnPostCreateRoom();
+        UnityEngine.Object.FindObjectsOfType<Panel_Alert>().Last(a => a.gameObject.activeInHierarchy && a.messageLabel.text != "").onOK();
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().terrain.dataID == 6001, 3000), "the tutorial did not load");
+        Scene_Game game = Scene_Game.Get();
+        ModeManager_Tutorial_Story story = Assert.IsType<ModeManager_Tutorial_Story>(game.room.modeManager);
+        Utility.SetActive(game.respawnAooni, false);                // hidden in the scene file
+        Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled, 300), "no opening line");
+        game.npcDialog.OnClick();
+        int[] switches = { 1011, 1011, 1012, 1013, 1014 };     // archer (its first training skipped), medic, chairman, fireman
+        int[] skills = { 1000, 1000, 1030, 1010, 1021 };
+        for (int i = 0; i < switches.Length; i++)
+        {
+            // The player's shot hits the switch (ShotSkillUnit.OnShot's call; the data's basic shot 100 does not fly).
+            story.HandleUnitAttacked(game.player, game.GetUnitByDataID(switches[i]), 100);
+            Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled && game.controller.activeSelf, 300), "no training");
+            Assert.Equal(skills[i], Field<ResourceSkill[]>(game, "skills")[0].id);
+            game.npcDialog.OnClick();
+            if (i == 0)
+            {
+                game.OnClickSkipCredits();                          // the skip button
+            }
+            else
+            {
+                game.player.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("GOAL_" + (switches[i] - 1010)));
+                Assert.True(game.npcDialog.isActiveAndEnabled, "no goal line");
+                game.npcDialog.OnClick();                           // its action: back home
+            }
+            Assert.True(Engine.RunUntil(() => Field<object>(story, "_curStage").ToString() == "NULL" && game.controller.activeSelf, 300), "not back home");
+        }
+        Assert.Equal(4, Field<System.Collections.IList>(story, "_clearsStage").Count);
+
+        game.player.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("EXIT"));
+        game.npcDialog.DialogSelect(0);                             // "leave the training yard?" yes
+        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the exit did not return to the lobby");
+    }
+}
