@@ -77,13 +77,17 @@ public partial class PacketHandlers
         {
             TeamTRoom(room, round, troom);
         }
+        if (room.mode == (int)Constants.ModeID.DEFENSE_2)
+        {
+            Defense2Part(room, troom);          // the roles and the stage (PacketHandlers.Defense.cs)
+        }
         bool defense = room.mode == (int)Constants.ModeID.DEFENSE || room.mode == (int)Constants.ModeID.DEFENSE_2;
         if ((IsRaid(room.mode) || defense) && round.state >= Room.State.end)
         {
             // The defense's record (Panel_DefenseResult: the stage reached, the time held) and the raid's (the round's
-            // damage to the boss, Panel_HalloweenRaidResult's team score): the plain round is one stage.
+            // damage to the boss, Panel_HalloweenRaidResult's team score): the plain round is one stage (DEFENSE_2: its stage).
             TDefenseRecord record = new TDefenseRecord();
-            record.round = 1;
+            record.round = Math.Max(1, troom.round);
             record.time = (float)(round.stateAt - ModeRoundOf(round).playedFrom).TotalSeconds;
             record.score = IsRaid(room.mode) ? RAID_DAMAGE * Humans(round) : Humans(round);
             record.mine = true;

@@ -300,6 +300,24 @@ public class ServerState
         public DateTime playedFrom;          // when the round's play (state 3) began
     }
 
+    // Defense: a DEFENSE round's switches (Mode6Manager_DEFENSE reads the units tagged 1000 ~ 1004), unit id -> hit points.
+    public class DefenseRound
+    {
+        public int state = -1;               // the round's state last seen
+        public Dictionary<long, int> switches = new Dictionary<long, int>();
+    }
+
+    // Defense: a DEFENSE_2 room's roles (Panel_EP4RoleSelect, custom events 84 / 89) and the stage its round plays.
+    public class DefenseRoles
+    {
+        public bool selecting;               // the room is choosing its roles (TRoom.State.READY_IN_ROOM)
+        public DateTime selectFrom;
+        public Dictionary<long, int> roles = new Dictionary<long, int>();     // player id -> role (1 ~ 14)
+        public HashSet<long> ready = new HashSet<long>();
+        public int stage;                    // the stage of the round (TRoom.round), 0 before the first
+        public bool begun;                   // the round's stage begin (state 4) was sent
+    }
+
     public class RoundObject
     {
         public string name;
@@ -373,6 +391,9 @@ public class ServerState
     public readonly Dictionary<long, Round> rounds = new Dictionary<long, Round>();
     // Modes: what each mode's events last told the round's field (by field id).
     public readonly Dictionary<int, ModeRound> modeRounds = new Dictionary<int, ModeRound>();
+    // Defense: each DEFENSE round's switches (by field id) and each DEFENSE_2 room's role choice (by room id).
+    public readonly Dictionary<int, DefenseRound> defenseRounds = new Dictionary<int, DefenseRound>();
+    public readonly Dictionary<long, DefenseRoles> defenseRoles = new Dictionary<long, DefenseRoles>();
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";

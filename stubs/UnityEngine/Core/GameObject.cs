@@ -158,7 +158,8 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform)))
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform))
+                && !HoldsSibling(type))
             {
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)
@@ -173,6 +174,23 @@ namespace UnityEngine
                 return added;
             }
             return null;
+        }
+
+        // A blank that already is one kind of a script (a script class under MonoBehaviour) is not also another kind
+        // of it: asked for a sibling type (another subclass of that script class) it has none, as the prefab has none.
+        private bool HoldsSibling(Type type)
+        {
+            foreach (Component c in _components)
+            {
+                for (Type b = c.GetType().BaseType; b != null && b != typeof(MonoBehaviour) && typeof(MonoBehaviour).IsAssignableFrom(b); b = b.BaseType)
+                {
+                    if (b.IsAssignableFrom(type))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
         }
 
         public T GetComponent<T>()
