@@ -27,6 +27,8 @@ public partial class ModeTests
             oni.game.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = CustomEvent.Type.ROLE_SELECT, @params = { 1, 2, (int)oni.playerID } });
             Assert.Equal(new[] { 1, 2, (int)oni.playerID }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 89).@params);
             Assert.True(Engine.RunUntil(() => buttons[1].IsSelected && game.room.myTPlayer.game.role == 1, 300), "the roles were not shown");
+            Assert.Equal("selected", Field<string>(game.GetUnitByDataID(2201), "_specialActionName"));    // the role's statue
+            Assert.Equal("down_idle", Field<string>(game.GetUnitByDataID(2203), "_specialActionName"));
             panel.OnClickReady();
             Assert.Equal(new[] { 3, 1 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 89).@params);
             oni.game.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = CustomEvent.Type.ROLE_SELECT, @params = { 3, 2 } });

@@ -3,7 +3,7 @@
 // put on the field when the play begins (MULTI_UNIT_JOINED) and hurt by the oni's touch (UNIT_ATTACKED); all broken ends
 // the round. 22 DEFENSE_2: START_GAME first has the room choose its roles (state 1, READY_IN_ROOM: custom event 89 {0}
 // opens Panel_EP4RoleSelect; ROLE_SELECT (84) {1, role, id} picks or drops a role, {3, role} is ready; each answered to
-// the room with 89 {1, role, id} / {2, role} / {3, role}), then the plain round is the stage (TRoom.round): once its field
+// the room with 89 {1, role, id} / {2, role} / {3, role}; the role statues of the waiting field show the choice), then the plain round is the stage (TRoom.round): once its field
 // is loaded the stage begins (state 4, READY_IN_GAME_BEGIN) before the play; the intro's skip (SKIP_ANIM) ends the
 // animation for the room (custom event 61); at its end the story result (Panel_StoryModeResult: the stage and the roles).
 // The raid's easy and hard rooms (57, 58) are modes of the game channels that list the raid.
@@ -17,6 +17,7 @@ public partial class PacketHandlers
     private const int SWITCH_COUNT = 5;
     private const int SWITCH_TOUCH_DAMAGE = 20;         // the oni's touch (no damage of its own in Skills.xml) on a switch
     private const long SWITCH_ID_BASE = 2000000000L;    // switch unit ids: base + field id * 10 + i (player ids are far below)
+    private const long STATUE_ID_BASE = 2100000000L;   // role statue unit ids: base + field id * 100 + i
     private const int EVENT_SKIP_ANIM = (int)CustomEventType_Room.SKIP_ANIM;
     private const int EVENT_END_ANIMATION = 61;         // Scene_Game.HandleFireCustomEvent: EndAnimation
     private const int EVENT_DF2_ROLE = 89;              // Mode22Manager_DEFENSE_2: {0 list, 1 selected, 2 deselected, 3 ready}
@@ -197,9 +198,51 @@ public partial class PacketHandlers
         roles.begun = false;
         room.state = TRoom.State.READY_IN_ROOM;
         Console.WriteLine("Defense2 " + room.id + ": choosing the roles");
+        RoleStatues(room);
         SendToRoom(room, Packet.Type.ROOM_UPDATED, Defense2TRoom(room), -1);
         SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_DF2_ROLE, Mode22Manager_DEFENSE_2.CustomEventType.ROLE_LIST), -1);
         return true;
+    }
+
+    // The role statues (Units.xml 2200 + role, type 5: Mode22Manager_DEFENSE_2 shows each role's choice on them) in a row
+    // near the bottom of the waiting field.
+    private void RoleStatues(ServerState.Room room)
+    {
+        ServerState.Round field;
+        if (!_state.rounds.TryGetValue(room.id, out field))
+        {
+            return;
+        }
+        System.Xml.XmlElement map = (System.Xml.XmlElement)GameTable(GameTable("Data/Maps").SelectSingleNode("//Map[@ID='" + field.mapID + "']/File").InnerText).SelectSingleNode("//Map");
+        int width = int.Parse(map.GetAttribute("width")) * Constants.TILE_SIZE;
+        int y = (int.Parse(map.GetAttribute("height")) - 3) * Constants.TILE_SIZE;
+        List<int> statues = new List<int>();
+        foreach (System.Xml.XmlElement row in GameTable("Data/Units").SelectNodes("//Unit"))
+        {
+            int dataID = int.Parse(row.GetAttribute("ID"));
+            if (Constants.DF2_Role_Select_DataID.IsDF2RoleUnit(dataID))
+            {
+                statues.Add(dataID);
+            }
+        }
+        MultiUnitJoined joined = new MultiUnitJoined();
+        for (int i = 0; i < statues.Count; i++)
+        {
+            TUnit unit = new TUnit();
+            unit.id = STATUE_ID_BASE + field.fieldID * 100L + i;
+            unit.playerID = -1;
+            unit.type = (int)UnitType.OBJECT;
+            unit.fieldID = field.fieldID;
+            unit.hp = unit.maxHP = 100;
+            unit.position.Add(width * (i + 1) / (statues.Count + 1));
+            unit.position.Add(y);
+            unit.direction.Add(0);
+            unit.direction.Add(1);
+            unit.@base = new TUnitBase();
+            unit.@base.dataID = statues[i];
+            joined.units.Add(unit);
+        }
+        SendToRoom(room, Packet.Type.MULTI_UNIT_JOINED, joined, -1);
     }
 
     private ServerState.DefenseRoles Defense2Roles(ServerState.Room room)

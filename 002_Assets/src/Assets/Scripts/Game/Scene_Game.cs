@@ -835,6 +835,7 @@ public partial class Scene_Game
         {
             case UnitType.MONSTER:
             case UnitType.NPC:
+            case UnitType.OBJECT:
                 if (ResourceUnit.IsTinyFish(tUnit.@base.dataID))
                 {
                     var go = Instantiate(tinyFishPrefab);

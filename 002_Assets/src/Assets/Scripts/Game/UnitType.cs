@@ -6,4 +6,5 @@ public enum UnitType
     NPC = 2,
     NPC_ENEMY = 3,
     NPC_FRIEND = 4,
+    OBJECT = 5,
 }
