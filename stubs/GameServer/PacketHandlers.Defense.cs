@@ -3,9 +3,10 @@
 // put on the field when the play begins (MULTI_UNIT_JOINED) and hurt by the oni's touch (UNIT_ATTACKED); all broken ends
 // the round. 22 DEFENSE_2: START_GAME first has the room choose its roles (state 1, READY_IN_ROOM: custom event 89 {0}
 // opens Panel_EP4RoleSelect; ROLE_SELECT (84) {1, role, id} picks or drops a role, {3, role} is ready; each answered to
-// the room with 89 {1, role, id} / {2, role} / {3, role}; the role statues of the waiting field show the choice), then the plain round is the stage (TRoom.round): once its field
-// is loaded the stage begins (state 4, READY_IN_GAME_BEGIN) before the play; the intro's skip (SKIP_ANIM) ends the
-// animation for the room (custom event 61); at its end the story result (Panel_StoryModeResult: the stage and the roles).
+// the room with 89 {1, role, id} / {2, role} / {3, role}; the role statues of the waiting field show the choice), then
+// the plain round is the stage (TRoom.round, the next one each start): once its field is loaded the stage begins (state
+// 4, READY_IN_GAME_BEGIN) before the play; the intro's skip (SKIP_ANIM) ends the animation for the room (custom event
+// 61); at its end the story result (Panel_StoryModeResult: the stage and the roles).
 // The raid's easy and hard rooms (57, 58) are modes of the game channels that list the raid.
 using System;
 using System.Collections.Generic;
