@@ -6,4 +6,5 @@ public enum UnitType
     NPC = 2,
     NPC_ENEMY = MONSTER,    // ModeManager_Offline.CreateUnit: Scene_Game.CreateUnit makes them as MONSTER / NPC
     NPC_FRIEND = NPC,
+    OBJECT = 5,
 }
