@@ -10,6 +10,8 @@ using Xunit;
 public class RoundTests
 {
     private const int MODE = 1;
+    private const int PUPPY = 1700;         // Items.xml: a pet
+    private const int BICYCLE = 1800;       // Items.xml: a ride
 
     [Fact]
     public void PlayARoundTheFieldMovesSkillsAndTheCatch()
@@ -44,6 +46,12 @@ public class RoundTests
             // The oni's skill reaches the game.
             oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 100, arrowSkinID = 500, position = { chaser.gamePosition.x, chaser.gamePosition.y }, direction = { 1, 0 } });
             Assert.True(Engine.RunUntil(() => game.shotSkills.ContainsKey(oni.playerID), 300), "the game did not see the oni's skill");
+
+            // A buff on the oni's unit and its end reach the game (the client reads BUFF_*; only CancelBuff sends one).
+            oni.game.Send(Packet.Type.BUFF_ADDED, new BuffAdded { unitID = oni.playerID, buffID = 1, time = 30 });
+            Assert.True(Engine.RunUntil(() => chaser.HasBuff(1), 300), "the game did not see the oni's buff");
+            oni.game.Send(Packet.Type.BUFF_REMOVED, new BuffRemoved { unitID = oni.playerID, buffID = 1 });
+            Assert.True(Engine.RunUntil(() => !chaser.HasBuff(1), 300), "the oni's buff did not end");
 
             // The oni catches the game's player: both see it, the round ends.
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me.id } });
@@ -161,6 +169,111 @@ public class RoundTests
     }
 
     [Fact]
+    public void TimeUpTheSurvivorsResultItsSongpyunAndTheOniAsAFriend()
+    {
+        using (Oni oni = MakeRoom("round-timeup", "Hider", "round-oni5", "Seeker"))
+        {
+            long me = GameManager.Get().myPlayer.id;
+            int survived = Record(me).survival;
+            SongpyunPrefab();
+            lock (Program.State)
+            {
+                Program.State.songpyunEvent = true;
+                Record(me).songpyun = 45;
+            }
+            try
+            {
+                Scene_Game game = StartRound(oni);
+                // The round's time runs out (the server's clock of the round moved on by its time): nobody was caught.
+                lock (Program.State)
+                {
+                    ServerRound(me).stateAt = DateTime.UtcNow.AddSeconds(-ServerRound(me).seconds);
+                }
+                Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result popup");
+                TPlayer mine = GameManager.Get().room.myTPlayer;
+                Assert.Equal((1, 1), (mine.game.survival, mine.gameResult.rank));
+                Assert.Equal(survived + 1, Record(me).survival);
+
+                // The songpyun of the Chuseok event: 20 more (10, 10 for surviving), past 50: its reward by post.
+                Assert.True(Engine.RunUntil(() => game.songpyunPanel != null && game.songpyunPanel.gameObject.activeSelf, 300), "no songpyun panel");
+                Assert.Equal(string.Format(LocalizerUtility.Localized("get_songpyun"), 20), Field<UnityEngine.UI.Text>(game.songpyunPanel, "title").text);
+                Assert.True(Field<GameObject>(game.songpyunPanel, "topAlarm").activeSelf);
+                Assert.Equal(65, Record(me).songpyun);
+                Assert.Contains(Record(me).posts, p => p.itemID == 1071);
+                Assert.Equal(new[] { 10, 10, 0 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 93).@params);
+
+                // The oni as a friend, from the result (Popup_AddFriend); then nobody is left to ask.
+                Field<Popup_GameResult>(game, "popupGameResult").OnClickAddFriend();
+                UnityEngine.Object.FindObjectsOfType<AddFriendCell>().Single(c => Field<TPlayer>(c, "_tPlayer")?.id == oni.playerID).OnClickAddFriend();
+                UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().Last(p => p.isOpen).OnClickLeftButton();
+                Assert.True(Engine.RunUntil(() => GameWorld.PopupMessage() == LocalizerUtility.Localized("AddFriendComplete"), 300), "no friend answer");
+                Assert.Contains(oni.playerID, Record(me).friendIDs);
+                Assert.Null(Popup_AddFriend.Show(GameManager.Get().room.playerList));
+                Assert.Equal(LocalizerUtility.Localized("ThereIsNoPlayersToInvite"), GameWorld.PopupMessage());
+            }
+            finally
+            {
+                lock (Program.State)
+                {
+                    Program.State.songpyunEvent = false;
+                }
+            }
+        }
+    }
+
+    [Fact]
+    public void PetsAndRidesInARoomAreSeenByTheOthers()
+    {
+        // What the shop left: the puppy summoned and the player on the bicycle.
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            ServerState.PlayerData tamer = Program.State.CreateAccount(0, "round-pets", "pw-round-pets", "Tamer", "round-pets@example.com", "device").player;
+            tamer.pets.Add(new TPet { unitID = PUPPY, name = "Bobby", master = tamer.id, state = TPet.TState.SUMMONED });
+            Program.State.AddItem(tamer, BICYCLE, 1);
+            tamer.items.Find(i => i.dataID == BICYCLE).untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400L;
+            tamer.rides.Add(new TRide { unitID = BICYCLE, masterID = tamer.id, state = TRide.TState.SUMMONED });
+        }
+        using (Oni oni = MakeRoom("round-pets", "Tamer", "round-oni6", "Watcher"))
+        {
+            Scene_Game game = Scene_Game.Get();
+            MyPlayerUnit me = game.player;
+            Assert.True(Engine.RunUntil(() => me.pet != null && me.vehicle != null, 300), "no pet or ride in the room");
+
+            // The pet says hello and is fed: the room sees its emotion and its closeness.
+            me.pet.OnHello();
+            Assert.Equal((int)PetUnit.PetEmotion.Hello, oni.game.WaitFor<PetUpdated>(Packet.Type.PET_UPDATED, u => u.pet.master == me.id).action);
+            Assert.True(Engine.RunUntil(() => me.pet.petState == PetUnit.PetState.Motion, 300), "the pet showed no emotion");
+            float fedAt = me.lastPetFeedAt;
+            me.pet.SendFeedRequest();
+            Assert.True(Engine.RunUntil(() => me.lastPetFeedAt > fedAt && me.pet.closenessLevel == 1, 300), "the pet was not fed");
+            Assert.Equal(1, oni.game.WaitFor<PetUpdated>(Packet.Type.PET_UPDATED, u => u.action == -1).pet.closenessLevel);
+
+            // Off the ride and the pet sent back (the room's buttons): the others see the unit without them.
+            game.OffRide();
+            Assert.True(Engine.RunUntil(() => me.vehicle == null && GameManager.Get().myPlayer.tplayer.@private.rides[0].state == 0, 300), "still on the ride");
+            oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.ride == null && u.unit.pet != null);
+            game.PetUnsummon();
+            Assert.True(Engine.RunUntil(() => !Utility.IsActive(me.pet), 300), "the pet stayed");
+            oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.pet == null);
+        }
+
+        // The room's ride panel (RidePrefab) is the plaza's (Panel_PlazaUI): the bicycle loaded and unloaded there.
+        Scene_Game plaza = EnterPlaza("round-pets", "Tamer");
+        using (Oni guest = new Oni("round-oni7", "Walker", PlazaRoomID(), true))
+        {
+            Field<Panel_PlazaUI>(plaza, "_plazaUIPanel").OnClickRide();
+            UnityEngine.Object.FindObjectsOfType<RidePrefab>().Single(r => r.gameObject.activeInHierarchy).OnClickLoad();
+            Assert.True(Engine.RunUntil(() => plaza.player.vehicle != null && GameManager.Get().myPlayer.tplayer.@private.rides[0].state == TRide.TState.SUMMONED, 300), "not on the ride");
+            guest.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == plaza.player.id && u.unit.ride?.unitID == BICYCLE);
+            Field<Panel_PlazaUI>(plaza, "_plazaUIPanel").OnClickRide();
+            UnityEngine.Object.FindObjectsOfType<RidePrefab>().Single(r => r.gameObject.activeInHierarchy).OnClickUnLoad();
+            Assert.True(Engine.RunUntil(() => plaza.player.vehicle == null, 300), "still on the ride");
+            guest.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == plaza.player.id && u.unit.ride == null);
+        }
+    }
+
+    [Fact]
     public void ASkillAttackThatMissesCatchesNobody()
     {
         using (Oni oni = MakeRoom("round-miss", "Dodger", "round-oni4", "Archer"))
@@ -197,6 +310,34 @@ public class RoundTests
         return oni;
     }
 
+    // The game logs in, changes to the plaza channel and enters its plaza room from the room list.
+    private static Scene_Game EnterPlaza(string userID, string name)
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
+        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
+        lobby.OnClickChannelChangeBtn();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
+        lobby.changeChannelPannel.OnClickLogin();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
+        Engine.RunFrames(5);
+        lobby = Scene_Lobby.Get();
+        lobby.SendGetRoomsPacket(false);
+        Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == PlazaRoomID()) == true, 300), "the plaza is not listed");
+        lobby.onClickRoomCell(PlazaRoomID());
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
+        Engine.RunFrames(5);
+        return Scene_Game.Get();
+    }
+
+    private static long PlazaRoomID()
+    {
+        lock (Program.State)
+        {
+            return Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA).rooms.Single(r => r.isDefault).id;
+        }
+    }
+
     // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
     private static Scene_Game StartRound(Oni oni)
     {
@@ -226,6 +367,26 @@ public class RoundTests
         Utility.SetActive(game.respawnAooni, false);
         Utility.SetActive(game.respawnAooniPrefab, false);
         game.selectBlockPanel = null;
+        game.songpyunPanel = null;
+    }
+
+    // What Panel_Songpyun's prefab holds and the stand-in's blank does not: a row per reward count (11), each with its
+    // icon and name in its dot circle and its count.
+    private static void SongpyunPrefab()
+    {
+        Panel_Songpyun prefab = Resources.Load<GameObject>("Panel_Songpyun").GetComponent<Panel_Songpyun>();
+        GameObject[] rows = new GameObject[11];
+        for (int i = 0; i < rows.Length; i++)
+        {
+            rows[i] = new GameObject("Reward" + i);
+            rows[i].transform.SetParent(prefab.transform, false);
+            GameObject circle = new GameObject("DotCircle");
+            circle.transform.SetParent(rows[i].transform, false);
+            new GameObject("Reward").AddComponent<UnityEngine.UI.Image>().transform.SetParent(circle.transform, false);
+            new GameObject("Name").AddComponent<UnityEngine.UI.Text>().transform.SetParent(circle.transform, false);
+            new GameObject("Count").AddComponent<UnityEngine.UI.Text>().transform.SetParent(rows[i].transform, false);
+        }
+        typeof(Panel_Songpyun).GetField("rewardList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, rows);
     }
 
     private static TMove TakeMove(Oni oni, long unitID)
@@ -242,9 +403,16 @@ public class RoundTests
         public long playerID { get { return lobby.playerID; } }
         public int fieldID;
 
-        public Oni(string userID, string name, long roomID)
+        public Oni(string userID, string name, long roomID, bool plaza = false)
         {
             lobby = TestClient.Login(userID, "pw-" + userID, name);
+            if (plaza)
+            {
+                lock (Program.State)
+                {
+                    Program.State.EnterChannel(Program.State.players[playerID], Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA));
+                }
+            }
             lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
             JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
             Assert.Equal(0, joined.status);

@@ -607,6 +607,7 @@ public partial class PacketHandlers
         unit.position.Add(64 + (index / 8) * 48);
         unit.direction.Add(0);
         unit.direction.Add(1);
+        PetAndRide(unit, player, true);     // the round's (PacketHandlers.Round.cs): the summoned pet and the loaded ride
         return unit;
     }
 

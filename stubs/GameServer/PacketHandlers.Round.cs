@@ -26,6 +26,10 @@ public partial class PacketHandlers
     private static readonly TimeSpan READY_WAIT = TimeSpan.FromSeconds(10);     // most time waiting for WELCOME_FIELD_DONE
     private static readonly TimeSpan END_TIME = TimeSpan.FromSeconds(1);        // state 5 before the result
     private static readonly TimeSpan RESULT_TIME = TimeSpan.FromSeconds(35);    // Popup_GameResult continues by itself after 30 s
+    private const int SONGPYUN_EVENT = 93;       // Scene_Game.HandleFireCustomEvent: Panel_Songpyun.Init(now, added, reward)
+    // The songpyun counts Panel_Songpyun shows a reward at and each reward as it names it (an item, else gas) that comes by post.
+    private static readonly int[,] SONGPYUN_REWARDS = { { 50, 1071, 0 }, { 100, 0, 5 }, { 150, 1071, 0 }, { 200, 0, 5 }, { 250, 1012, 0 },
+        { 300, 1071, 0 }, { 400, 0, 10 }, { 500, 5019, 0 }, { 600, 0, 10 }, { 700, 1071, 0 }, { 800, 1072, 0 } };
 
     private System.Threading.Timer _roundTimer;
     // The game's tables and map files the round reads, read once when the server starts (the engine is not
@@ -40,8 +44,9 @@ public partial class PacketHandlers
         _handlers[Packet.Type.MOVE] = HandleMove;
         Register<ShotSkill>(Packet.Type.SHOT_SKILL, HandleShotSkill);
         Register<StopSkill>(Packet.Type.STOP_SKILL, (c, m) => RelayInRound(c, Packet.Type.STOP_SKILL, m));
-        Register<BuffAdded>(Packet.Type.BUFF_ADDED, (c, m) => RelayInRound(c, Packet.Type.BUFF_ADDED, m));
-        Register<BuffRemoved>(Packet.Type.BUFF_REMOVED, (c, m) => RelayInRound(c, Packet.Type.BUFF_REMOVED, m));
+        // A buff on the sender's own unit (MovableUnit.CancelBuff sends its BUFF_REMOVED): shown to the others.
+        Register<BuffAdded>(Packet.Type.BUFF_ADDED, (c, m) => { m.unitID = c.player.id; RelayInRound(c, Packet.Type.BUFF_ADDED, m); });
+        Register<BuffRemoved>(Packet.Type.BUFF_REMOVED, (c, m) => { m.unitID = c.player.id; RelayInRound(c, Packet.Type.BUFF_REMOVED, m); });
         Register<SkillAttacked>(Packet.Type.SKILL_ATTACKED, HandleSkillAttacked);
         Register<UnitAttacked>(Packet.Type.UNIT_ATTACKED, HandleUnitAttacked);
         Register<SelfAttacked>(Packet.Type.ON_SELF_ATTACKED, HandleSelfAttacked);
@@ -484,6 +489,16 @@ public partial class PacketHandlers
         else if (round.state == Room.State.end && inState >= END_TIME)
         {
             SetRoundState(room, round, Room.State.shutdown);
+            GiveSongpyun(round);
+            // The result's Popup_AddFriend asks GameManager.IsMyFriendPlayer: each player's friend list (Scene_Base reads it).
+            foreach (long id in round.players.Keys)
+            {
+                Connection connection = FindGameConnection(id);
+                if (connection != null)
+                {
+                    SendFriends(connection);
+                }
+            }
         }
         else if (round.state == Room.State.shutdown)
         {
@@ -555,6 +570,43 @@ public partial class PacketHandlers
         }
         Console.WriteLine("Round " + room.id + " ended: " + Humans(round) + " human(s) left");
         SetRoundState(room, round, Room.State.end);
+    }
+
+    // The Chuseok event, while it runs: each player's result brings songpyun (10, 10 more for surviving, 5 a catch); a
+    // reward count reached sends its reward by post; custom event 93 tells the player (Panel_Songpyun).
+    private void GiveSongpyun(ServerState.Round round)
+    {
+        if (!_state.songpyunEvent)
+        {
+            return;
+        }
+        foreach (ServerState.RoundPlayer player in round.players.Values)
+        {
+            ServerState.PlayerData data = _state.players[player.id];
+            int added = 10 + 10 * player.survival + 5 * player.humanKill;
+            int reward = 0;
+            for (int i = 0; i < SONGPYUN_REWARDS.GetLength(0); i++)
+            {
+                if (data.songpyun < SONGPYUN_REWARDS[i, 0] && data.songpyun + added >= SONGPYUN_REWARDS[i, 0])
+                {
+                    int itemID = SONGPYUN_REWARDS[i, 1];
+                    _state.AddPost(data, (int)PostBoxCellType.NORMAL, "Songpyun reward: " + SONGPYUN_REWARDS[i, 0] + " songpyun.", 0,
+                        itemID, itemID > 0 ? 1 : 0).cash = SONGPYUN_REWARDS[i, 2];
+                    reward++;
+                }
+            }
+            data.songpyun += added;
+            Connection connection = FindGameConnection(player.id);
+            if (connection != null)
+            {
+                FireCustomEvent songpyun = new FireCustomEvent();
+                songpyun.type = SONGPYUN_EVENT;
+                songpyun.@params.Add(data.songpyun);
+                songpyun.@params.Add(added);
+                songpyun.@params.Add(reward);
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, songpyun);
+            }
+        }
     }
 
     private void SetRoundState(ServerState.Room room, ServerState.Round round, int state)
@@ -863,7 +915,41 @@ public partial class PacketHandlers
         XmlNode row = GameTable("Data/Units").SelectSingleNode("//Unit[@ID='" + player.dataID + "']");
         unit.hp = unit.maxHP = int.Parse(row.SelectSingleNode("HP").InnerText);
         unit.moveSpeed = unit.maxSpeed = int.Parse(row.SelectSingleNode("MoveSpeed").InnerText);
+        PetAndRide(unit, data, round.state == Room.STATE_BEFORE_START);
         return unit;
+    }
+
+    // The summoned pet follows the player; the loaded ride carries the player (out of a round's play).
+    private static void PetAndRide(TUnit unit, ServerState.PlayerData data, bool onRide)
+    {
+        TPet pet = data.pets.Find(p => p.state == TPet.TState.SUMMONED);
+        if (pet != null)
+        {
+            unit.pet = new TPet { unitID = pet.unitID, name = pet.name, nameColor = pet.nameColor, state = pet.state, master = data.id, closenessLevel = pet.closenessLevel };
+        }
+        TRide ride = data.rides.Find(r => r.state == TRide.TState.SUMMONED);
+        if (ride != null && onRide)
+        {
+            unit.ride = new TRide { unitID = ride.unitID, masterID = data.id, state = ride.state };
+        }
+    }
+
+    // The player's pet or ride changed (PacketHandlers.Shop.cs): the room (a round's field or the plaza's) sees the unit again.
+    private void RoundUnitChanged(Connection connection)
+    {
+        ServerState.Room room = RoomOf(connection);
+        ServerState.Round round = RoundOf(connection);
+        ServerState.RoundPlayer me = round == null ? null : Me(round, connection);
+        if (me != null)
+        {
+            SendUnitUpdated(room, round, me, false);
+        }
+        else if (room != null && OnPlazaField(room))
+        {
+            UnitUpdated updated = new UnitUpdated();
+            updated.unit = PlacedUnit(connection.player, room);
+            SendToRoom(room, Packet.Type.UNIT_UPDATED, updated, -1);
+        }
     }
 
     private TUnit ObserverUnit(ServerState.Round round, long id)

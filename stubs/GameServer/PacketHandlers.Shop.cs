@@ -23,6 +23,8 @@ public partial class PacketHandlers
     private const int GACHA_CUBE = 4;
     private const int GACHA_EVENT = 5;
     private const int AWESOME_BOX = 1065;
+    private const int PET_RESULT_FED = 2;          // Scene_Game reads PET_RESULT type 2 as the pet fed (PetUnit.Feed)
+    private const int MAX_PET_CLOSENESS = 5;        // PetUnit.ShowEmotionAccordingCloseness: levels 0 ~ 5
 
     private readonly Random _shopRandom = new Random();
 
@@ -586,6 +588,8 @@ public partial class PacketHandlers
 
     #region Pets and rides
 
+    // Summons a pet or sends it back (the shop's and the room's UNSUMMON: PetRequest's 3, Constants.Pet's 2); the summoned
+    // pet's emotion (EMOTION) or meal (FEED, a closeness level up) is shown to the player's room (PET_UPDATED).
     private void HandlePetRequest(Connection connection, PetRequest request)
     {
         ServerState.PlayerData player = connection.player;
@@ -597,14 +601,27 @@ public partial class PacketHandlers
         result.type = request.type;
         result.param1 = request.param1;
         TPet pet = player.pets.Find(p => p.unitID == request.param1);
+        TPet summoned = player.pets.Find(p => p.state == TPet.TState.SUMMONED);
+        bool unsummon = request.type == (int)PetRequest.PacketType.UNSUMMON || request.type == (int)Constants.Pet.REQ_UNSUMMON;
         if (request.type == (int)PetRequest.PacketType.SUMMON && pet != null)
         {
             player.pets.ForEach(p => p.state = 0);
             pet.state = TPet.TState.SUMMONED;
         }
-        else if (request.type == (int)PetRequest.PacketType.UNSUMMON && player.pets.Exists(p => p.state == TPet.TState.SUMMONED))
+        else if (unsummon && summoned != null)
         {
             player.pets.ForEach(p => p.state = 0);
+            result.type = (int)PetRequest.PacketType.UNSUMMON;
+        }
+        else if (request.type == (int)PetRequest.Type.EMOTION && summoned != null)
+        {
+            PetUpdatedInRoom(connection, summoned, request.param1);
+        }
+        else if (request.type == (int)PetRequest.Type.FEED && summoned != null)
+        {
+            summoned.closenessLevel = Math.Min(MAX_PET_CLOSENESS, summoned.closenessLevel + 1);
+            result.type = PET_RESULT_FED;
+            PetUpdatedInRoom(connection, summoned, -1);
         }
         else
         {
@@ -615,8 +632,25 @@ public partial class PacketHandlers
         {
             result.player = _state.ToTPlayer(player, true);
         }
+        if (result.status == SUCCESS && (request.type == (int)PetRequest.PacketType.SUMMON || unsummon))
+        {
+            RoundUnitChanged(connection);       // first: the room's PET_RESULT shows the summon on the pet that came
+        }
         connection.Send(Packet.Type.PET_RESULT, result);
         PlayerUpdated(connection, result.status);
+    }
+
+    // The pet (its closeness) and its action (-1: none) to everyone in the player's room (Scene_Game: PetUnit.ShowEmotion).
+    private void PetUpdatedInRoom(Connection connection, TPet pet, int action)
+    {
+        ServerState.Room room = RoomOf(connection);
+        if (room != null)
+        {
+            PetUpdated updated = new PetUpdated();
+            updated.pet = new TPet { unitID = pet.unitID, name = pet.name, nameColor = pet.nameColor, state = pet.state, master = connection.player.id, closenessLevel = pet.closenessLevel };
+            updated.action = action;
+            SendToRoom(room, Packet.Type.PET_UPDATED, updated, -1);
+        }
     }
 
     // A new name for a pet, at the price of the pet rename item.
@@ -728,6 +762,10 @@ public partial class PacketHandlers
         }
         connection.Send(Packet.Type.RIDE_RESULT, result);
         PlayerUpdated(connection, result.status);
+        if (result.status == SUCCESS)
+        {
+            RoundUnitChanged(connection);
+        }
     }
 
     #endregion

@@ -76,6 +76,8 @@ public class ServerState
         public Dictionary<int, int[]> lobbyEventEntries = new Dictionary<int, int[]>();
         public int valentineMinerals;
         public int valentineRewards;
+        // The round: the songpyun of the Chuseok event (Panel_Songpyun, custom event 93) the player has gathered.
+        public int songpyun;
         // Chat and settings (PacketHandlers.Chat.cs): the whisper options (WhisperBlockManager.Option
         // flags), the players whose whispers this one blocks, the rooms this one reported.
         public int whisperOptionFlag;
@@ -392,6 +394,8 @@ public class ServerState
     public int halloweenBossMaxHP = 1000000;
     public int halloweenBossHP = 1000000;
     private int _nextPostID = 1;
+    // The round: the Chuseok event runs (each round's result gives songpyun, custom event 93); off until it is turned on.
+    public bool songpyunEvent;
 
     public ServerState(int tcpPort, int httpPort)
     {

@@ -507,6 +507,7 @@ public partial class Scene_Game
         poolShotSkillUnit = PathologicalGames.PoolManager.Pools["ShotSkillUnit"];
         poolSprites = PathologicalGames.PoolManager.Pools["Sprites"];
         poolChatBalloons = PathologicalGames.PoolManager.Pools["ChatBalloon"];
+        poolRide = PathologicalGames.PoolManager.Pools["Ride"];
         InitChatBalloonPool(poolChatBalloons);
 
         if (threeHeadZombieObject != null)
