@@ -45,8 +45,8 @@ public partial class PacketHandlers
         Register<ShotSkill>(Packet.Type.SHOT_SKILL, HandleShotSkill);
         Register<StopSkill>(Packet.Type.STOP_SKILL, (c, m) => RelayInRound(c, Packet.Type.STOP_SKILL, m));
         // A buff on the sender's own unit (MovableUnit.CancelBuff sends its BUFF_REMOVED): shown to the others.
-        Register<BuffAdded>(Packet.Type.BUFF_ADDED, (c, m) => { m.unitID = c.player.id; RelayInRound(c, Packet.Type.BUFF_ADDED, m); });
-        Register<BuffRemoved>(Packet.Type.BUFF_REMOVED, (c, m) => { m.unitID = c.player.id; RelayInRound(c, Packet.Type.BUFF_REMOVED, m); });
+        Register<BuffAdded>(Packet.Type.BUFF_ADDED, (c, m) => { m.unitID = c.player != null ? c.player.id : -1; RelayInRound(c, Packet.Type.BUFF_ADDED, m); });
+        Register<BuffRemoved>(Packet.Type.BUFF_REMOVED, (c, m) => { m.unitID = c.player != null ? c.player.id : -1; RelayInRound(c, Packet.Type.BUFF_REMOVED, m); });
         Register<SkillAttacked>(Packet.Type.SKILL_ATTACKED, HandleSkillAttacked);
         Register<UnitAttacked>(Packet.Type.UNIT_ATTACKED, HandleUnitAttacked);
         Register<SelfAttacked>(Packet.Type.ON_SELF_ATTACKED, HandleSelfAttacked);
