@@ -300,7 +300,7 @@ public partial class PacketHandlers
                     }
                     else
                     {
-                        SendToRoom(room, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = playerID, state = BoothModeManagerBase.State.START }, -1);
+                        SendToRoom(room, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = playerID, state = BoothModeManagerBase.State.START, time = BOOTH_TURN_SECONDS }, -1);
                     }
                 }
             });
@@ -595,6 +595,7 @@ public partial class PacketHandlers
                 welcome.units.Add(PlacedUnit(_state.players[id], room));
             }
         }
+        BoothFieldUnits(room, welcome);     // a booth's own units (PacketHandlers.Booth.cs)
         connection.Send(Packet.Type.WELCOME_FIELD, welcome);
     }
 

@@ -189,6 +189,11 @@ public class ServerState
         public int customSlot;
         public int customSize = 1;
         public bool decoratable;
+        // Booth area: a booth room's turn (one player at a time): whose it is (-1: nobody, WAITING), its number (a
+        // timer of an ended turn does nothing), and whether its result is decided (BoothModeManagerBase.State 3 ~ 5).
+        public long boothPlayerID = -1;
+        public int boothTurn;
+        public bool boothDecided;
     }
 
     // Plaza area: a map saved by the custom map maker (its owner's slot 0 ~ 2, the name given at the start)

@@ -710,6 +710,7 @@ public partial class Scene_Game : Scene_Base
 			if (boothModeManager != null)
 			{
 				boothModeManager.SetNowPlayingPlayer(boothStateChanged.playerID);
+				boothModeManager.gameTimer = boothStateChanged.time;
 				boothModeManager.HandleBeginModeState(boothStateChanged.state);
 			}
 		}

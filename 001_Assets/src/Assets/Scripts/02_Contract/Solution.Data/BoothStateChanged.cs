@@ -14,6 +14,7 @@ namespace sylefen
         
         private long _playerID;
         private int _state;
+        private float _time;
         private IExtension extensionObject;
         [DefaultValue(0)]
         [global::ProtoBuf.ProtoMember(1, IsRequired=false, Name=@"playerID", DataFormat=global::ProtoBuf.DataFormat.TwosComplement)]
@@ -39,6 +40,19 @@ namespace sylefen
             set
             {
                 this._state = value;
+            }
+        }
+        [DefaultValue(0f)]
+        [global::ProtoBuf.ProtoMember(3, IsRequired=false, Name=@"time", DataFormat=global::ProtoBuf.DataFormat.FixedSize)]
+        public float time
+        {
+            get
+            {
+                return this._time;
+            }
+            set
+            {
+                this._time = value;
             }
         }
 
