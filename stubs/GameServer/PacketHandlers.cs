@@ -416,6 +416,7 @@ public partial class PacketHandlers
     {
         result.keyValues.Add(KeyValue("currentAttendance", _state.attendanceID.ToString()));
         result.keyValues.Add(KeyValue("Plaza_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));
+        result.keyValues.Add(KeyValue("Clan_Room_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));   // the clan room is in the plaza channel
         result.hottimeFrom = _state.hotTimeFrom;
         result.hottimeTo = _state.hotTimeTo;
         result.hottimeEXPRatio = _state.hotTimeEXPRatio;
@@ -532,6 +533,12 @@ public partial class PacketHandlers
                 publicRoom.roomCount++;
             }
         }
+        // The clan room's row (Scene_Lobby.onClickRoomCell finds the clan cell's room here; JOIN_ROOM CLAN_ROOM_ID).
+        TRoomStub clanRoom = new TRoomStub();
+        clanRoom.id = Constants.RoomJoinID.CLAN_ROOM_ID;
+        clanRoom.mode = (int)Constants.ModeID.CLAN_ROOM;
+        clanRoom.isDefault = true;
+        result.rooms.Add(clanRoom);
         connection.Send(Packet.Type.GET_ROOMS_RESULT, result);
     }
 

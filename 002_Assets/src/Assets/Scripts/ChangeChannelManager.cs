@@ -52,8 +52,21 @@ public class ChangeChannelManager
             return;
         }
 
-        ServerManager.Server server;
-        if (!ServerManager.Get().ServerMap.TryGetValue(followRoom.serverID, out server))
+        ServerManager.Server server = null;
+        if (followRoom.followRoomType == FollowRoomType.TYPE)
+        {
+            // 그 종류 (type) 의 채널로: 클랜 방은 광장 채널에 있다.
+            foreach (ServerManager.Server candidate in ServerManager.Get().ServerMap.Values)
+            {
+                if (candidate.type == followRoom.type && server == null)
+                    server = candidate;
+            }
+        }
+        else
+        {
+            ServerManager.Get().ServerMap.TryGetValue(followRoom.serverID, out server);
+        }
+        if (server == null)
         {
             GameManager.Get().savedFollowRoom = null;
             Popup_OneBtn.Show(LocalizerUtility.Localized("FailedConnect"));

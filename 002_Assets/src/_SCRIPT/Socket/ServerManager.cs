@@ -94,6 +94,8 @@ public class ServerManager
             server.userCount = node["userCount"].AsInt;
             server.maxUserCount = node["maxUserCount"].AsInt;
             servers[server.id] = server;
+            if (server.type == 2)
+                GameManager.Get().curPLAZAServer = server;
         }
         _serverMap = servers;
     }
