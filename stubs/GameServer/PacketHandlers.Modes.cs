@@ -24,6 +24,7 @@ public partial class PacketHandlers
         Register<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, HandleModeCustomEvent);
         Register<StartGame>(Packet.Type.START_GAME, HandleModeStartGame);
         _modesTimer = new System.Threading.Timer(_ => TickModes(), null, 100, 100);
+        RegisterBomberman();
     }
 
     // START_GAME: a ticket mode takes each player's tickets (Constants.Ticket), or is refused; then the plain round.
@@ -229,6 +230,78 @@ public partial class PacketHandlers
     private FireCustomEvent RaidInfo()
     {
         return CustomEvent(EVENT_RAID_INFO, _state.halloweenBossHP, _state.halloweenBossMaxHP);
+    }
+
+    #endregion
+
+    #region 34 CA_BOMBERMAN
+
+    private const int EVENT_BOMB = 20;                  // the bomb's indicator on the unit {unit id} (MovableUnit.ReadyToBomb)
+
+    // The oni's hit (its touch or skill, or a human running into it: ON_SELF_ATTACKED) on a human is a bomb: the bomb's
+    // indicator on that human (custom event 20) and its stun (CA_STUN); the next hit on the stunned human catches it
+    // (ModeRules.Catches).
+    private void RegisterBomberman()
+    {
+        First(Packet.Type.SKILL_ATTACKED, (c, p) =>
+        {
+            SkillAttacked request = Utility.GetExtensible<SkillAttacked>(p);
+            ServerState.Round round = BombermanRound(c);
+            ServerState.RoundPlayer attacker = round == null ? null : Me(round, c);
+            if (attacker == null)
+            {
+                return false;
+            }
+            foreach (long id in request.unitIDs)
+            {
+                ServerState.RoundPlayer attacked;
+                if (round.players.TryGetValue(id, out attacked))
+                {
+                    BombermanHit(round, attacker, attacked, request.skillID);
+                }
+            }
+            return true;
+        });
+        First(Packet.Type.ON_SELF_ATTACKED, (c, p) =>
+        {
+            SelfAttacked request = Utility.GetExtensible<SelfAttacked>(p);
+            ServerState.Round round = BombermanRound(c);
+            ServerState.RoundPlayer me = round == null ? null : Me(round, c);
+            ServerState.RoundPlayer attacker;
+            if (me == null || !round.players.TryGetValue(request.AttackerID, out attacker))
+            {
+                return false;
+            }
+            BombermanHit(round, attacker, me, request.skillID);
+            return true;
+        });
+    }
+
+    // The sender's round while a CA_BOMBERMAN round plays, or null.
+    private ServerState.Round BombermanRound(Connection connection)
+    {
+        ServerState.Round round = RoundOf(connection);
+        ServerState.Room room = round == null ? null : FindRoom(round.roomID);
+        return room != null && room.mode == (int)Constants.ModeID.CA_BOMBERMAN && round.state == Room.State.Game ? round : null;
+    }
+
+    private void BombermanHit(ServerState.Round round, ServerState.RoundPlayer attacker, ServerState.RoundPlayer attacked, int skillID)
+    {
+        if (attacker.enemyTag == attacked.enemyTag || attacked.caught)
+        {
+            return;
+        }
+        bool bomb = attacker.enemyTag == Constants.EnemyTag.ENEMY && Constants.EnemyTag.IsHuman(attacked.enemyTag)
+            && !ModeRules.Stunned(attacked) && !ModeRules.Stunned(attacker);
+        Attacked(round, attacker, attacked, skillID);
+        if (bomb)
+        {
+            ServerState.Room room = FindRoom(round.roomID);
+            attacked.state |= (int)UnitState.CA_STUN;
+            Console.WriteLine("Bomberman " + room.id + ": " + attacker.id + " bombed " + attacked.id);
+            SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_BOMB, (int)attacked.id), -1);
+            SendUnitUpdated(room, round, attacked, false);
+        }
     }
 
     #endregion

@@ -505,7 +505,7 @@ public partial class PacketHandlers
     private void BeginPlay(ServerState.Room room, ServerState.Round round)
     {
         ServerState.RoundPlayer oni = ModeRules.Oni(room, round);
-        oni.enemyTag = Constants.EnemyTag.ENEMY;
+        oni.enemyTag = ModeRules.OniTag(room.mode);
         oni.dataID = ONI_UNIT;
         ServerState.RoundObject start = StartPoint(round, 0);
         oni.x = start.x;
@@ -915,10 +915,28 @@ public partial class PacketHandlers
             return round.players[room.players.FindLast(id => round.players.ContainsKey(id))];
         }
 
+        // The oni's enemy tag: 38 FIND_PET's seeker is the pets' master (Mode38Manager_FIND_PET: enemyTag 0 the master,
+        // 1 the pets, the humans).
+        public static int OniTag(int mode)
+        {
+            return mode == (int)Constants.ModeID.FIND_PET ? 0 : Constants.EnemyTag.ENEMY;
+        }
+
         // The plain round: the oni's touch or skill catches a human; a human's skill on the oni catches nobody.
+        // 34 CA_BOMBERMAN: only a human in a bomb's stun (Mode34Manager_CA_BOMBERMAN.IsTouchable) is caught; the hit on
+        // one who is not stunned is the bomb (PacketHandlers.Modes.cs).
         public static bool Catches(int mode, ServerState.RoundPlayer attacker, ServerState.RoundPlayer attacked)
         {
-            return attacker.enemyTag == Constants.EnemyTag.ENEMY && Constants.EnemyTag.IsHuman(attacked.enemyTag) && !attacked.caught;
+            if (mode == (int)Constants.ModeID.CA_BOMBERMAN && (!Stunned(attacked) || Stunned(attacker)))
+            {
+                return false;
+            }
+            return attacker.enemyTag == OniTag(mode) && Constants.EnemyTag.IsHuman(attacked.enemyTag) && !attacked.caught;
+        }
+
+        public static bool Stunned(ServerState.RoundPlayer player)
+        {
+            return (player.state & (int)UnitState.CA_STUN) != 0;
         }
     }
 
