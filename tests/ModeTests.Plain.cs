@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using sylefen;
 using UnityEngine;
@@ -26,6 +29,74 @@ public partial class ModeTests
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
             Leave();
+        }
+    }
+
+    // 38 FIND_PET (a party tent pitched in the plaza): the seeker is the pets' master (enemy tag 0, Mode38Manager_FIND_PET),
+    // the humans are its pets (tag 1, moving left and right only); the master's hit catches a pet.
+    [Fact]
+    public void FindPetTheSeekerIsThePetsMasterAndCatchesThePet()
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby("plain-pet", "Pet");
+        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
+        lobby.OnClickChannelChangeBtn();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
+        lobby.changeChannelPannel.OnClickLogin();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
+        long plazaID = Plaza().rooms.Single(r => r.isDefault).id;
+        Scene_Lobby.Get().SendGetRoomsPacket(false);
+        Assert.True(Engine.RunUntil(() => Field<List<TRoomStub>>(Scene_Lobby.Get(), "trooms")?.Any(r => r.id == plazaID) == true, 300), "the plaza is not listed");
+        Scene_Lobby.Get().onClickRoomCell(plazaID);
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
+        Scene_Game game = Scene_Game.Get();
+        GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
+        game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());       // the tent area
+        Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
+        Panel_PartyTentMaking tent = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
+        Assert.True(tent.SetCreateMode(Field<List<int>>(tent, "_partyModes").IndexOf((int)Constants.ModeID.FIND_PET)));
+        tent.OnClickCreate();
+        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.FIND_PET && game.room.troom.isSubRoom, 300), "no tent");
+        using (TestClient login = TestClient.Login("plain-pet2", "pw-plain-pet2", "Master"))
+        using (TestClient master = InPlazaRoom(login, ServerRoomID(GameManager.Get().myPlayer.id)))
+        {
+            Assert.True(Engine.RunUntil(() => game.room.playerList.Count == 2, 300), "the master did not come in");
+            game.OnClickStartGame();
+            WelcomeField field = master.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
+            master.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
+            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(login.playerID)?.unitInfo.enemyTag == 0, 600), "no master");
+            Assert.Equal(Constants.EnemyTag.HUMAN, game.player.unitInfo.enemyTag);
+            Assert.Equal(2, game.room.modeManager.GetAvailableMove().Length);
+            master.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            game.OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 600), "not back in the plaza");
+        }
+    }
+
+    // The logged-in second player moved to the plaza channel (as its channel change would) and in that room on the game
+    // port, in its waiting field.
+    private static TestClient InPlazaRoom(TestClient login, long roomID)
+    {
+        lock (Program.State)
+        {
+            Program.State.EnterChannel(Program.State.players[login.playerID], Plaza());
+        }
+        login.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+        JoinRoomResult joined = login.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+        TestClient game = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { joined.port }, null);
+        game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = login.playerID, roomID = roomID, token = joined.token });
+        Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
+        game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
+        game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD).field.id });
+        return game;
+    }
+
+    private static ServerState.Channel Plaza()
+    {
+        lock (Program.State)
+        {
+            return Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA);
         }
     }
 }
