@@ -63,6 +63,8 @@ public partial class PacketHandlers
     // the money area's minerals and gas (PacketHandlers.Lab.cs) and the clan's items (PacketHandlers.Social.cs).
     partial void BuyMoneyItem(Connection connection, BuyItem request, ref bool handled);
     partial void BuyClanItem(Connection connection, BuyItem request, ref bool handled);
+    // GET_ROOMS: the default rooms an area lists (the single story's, PacketHandlers.Story.cs).
+    partial void AddDefaultRooms(ServerState.Channel channel, GetRoomsResult result);
 
     private void Register<T>(Packet.Type type, Action<Connection, T> handler) where T : class, ProtoBuf.IExtensible
     {
@@ -531,6 +533,10 @@ public partial class PacketHandlers
                 }
                 publicRoom.roomCount++;
             }
+        }
+        if (channel != null)
+        {
+            AddDefaultRooms(channel, result);
         }
         connection.Send(Packet.Type.GET_ROOMS_RESULT, result);
     }

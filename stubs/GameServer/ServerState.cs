@@ -109,6 +109,8 @@ public class ServerState
         public int humanKill;
         public int survival;
         public int roundsPlayed;
+        // The single story (PacketHandlers.Story.cs): each episode's save and best record (episode -> story).
+        public Dictionary<int, StorySave> storySaves = new Dictionary<int, StorySave>();
     }
 
     // Mail: a coupon the server knows (its code, the item it gives once to each player, who used it).
@@ -292,6 +294,38 @@ public class ServerState
         public Dictionary<long, bool> mapVotes = new Dictionary<long, bool>();
     }
 
+    // The single story (PacketHandlers.Story.cs): a player's episode: the save (the map and its checkpoint level, the
+    // time played, trophies and story items at the save; normalQuit: left from the menu, loaded free) and the best clear.
+    public class StorySave
+    {
+        public bool hasSave;
+        public int mapID;
+        public int level = -1;
+        public float playTime;
+        public int trophy;
+        public bool normalQuit;
+        public Dictionary<int, int> items = new Dictionary<int, int>();
+        public bool cleared;
+        public float bestTime;
+        public int bestTrophy;
+    }
+
+    // The single story: a story room's play (one player): the episode's field and level, when the play began (with the
+    // time of a loaded save), trophies and items found, whether the player is dead.
+    public class StoryRun
+    {
+        public int episode;
+        public int level = -1;
+        public Round round;
+        public DateTime playedFrom;
+        public float savedTime;
+        public int trophy;
+        public HashSet<string> found = new HashSet<string>();
+        public Dictionary<int, int> items = new Dictionary<int, int>();
+        public bool dead;
+        public bool cleared;
+    }
+
     // Modes: a round's part of its mode's events (PacketHandlers.Modes.cs).
     public class ModeRound
     {
@@ -373,6 +407,8 @@ public class ServerState
     public readonly Dictionary<long, Round> rounds = new Dictionary<long, Round>();
     // Modes: what each mode's events last told the round's field (by field id).
     public readonly Dictionary<int, ModeRound> modeRounds = new Dictionary<int, ModeRound>();
+    // The single story: each story room's play by room id, while it runs.
+    public readonly Dictionary<long, StoryRun> storyRuns = new Dictionary<long, StoryRun>();
 
     // Rooms area: the game server's address on this machine and the game port it listens on (Program.Main).
     public string gameAddress = "127.0.0.1";

@@ -14,8 +14,10 @@ namespace UnityEngine
         internal bool _dontDestroyOnLoad;
         // A prefab (or an object being built by the stand-in) is kept out of the life cycle.
         internal bool _isPrefab;
-        // A blank placeholder for a prefab that is not written: asked for a component it lacks, it gets one.
+        // A blank placeholder for a prefab that is not written: asked for a component it lacks, it gets one
+        // (but a component no prefab holds: the game's code adds it itself when the object has none).
         internal bool _blank;
+        private static readonly HashSet<string> AddedByCodeOnly = new HashSet<string> { "CopiedGameSprite" };
         // The scene a root object belongs to (SceneManager's handle).
         internal int _sceneHandle;
         private string _tag = "Untagged";
@@ -158,7 +160,8 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform)))
+            if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform))
+                && !AddedByCodeOnly.Contains(type.Name))
             {
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using System.Linq;
+using sylefen;
+using UnityEngine;
+using Xunit;
+
+// 39 SINGLE_STORY: the single story from the lobby's single-story cell, one player in a room of its own.
+public partial class ModeTests
+{
+    // The cell, the episode chosen (SET_GAME_SETTING), a new game (START_GAME{isSingleStart}), the meal battle (its intro,
+    // the win: custom event 60), a save (64), back to waiting from the menu (65), the save loaded, a fall (66) and the
+    // retry for gas (GIVE_ASK 0 → ASK_QUESTION → ANSWER_QUESTION), the exit: Panel_SingleStoryResult, and back.
+    [Fact]
+    public void SingleStoryFromTheLobbysCellToItsResultAndBack()
+    {
+        ServerState.PlayerData olivia = Account("story-olivia", "Olivia");
+        lock (Program.State)
+        {
+            olivia.cashMoney = 30;                      // gas for a retry
+        }
+        Scene_Game game = StoryRoom("story-olivia", "Olivia");
+        Mode39Manager_SINGLE_STORY story = Assert.IsType<Mode39Manager_SINGLE_STORY>(game.room.modeManager);
+
+        // The book: episode 2 chosen.
+        game.singleStoryStartPanel.OnClickBook();
+        game.singleStoryModeSelectPanel.OnClickEpisode(SingleStoryConstants.Episode.OLIVIA_EP2);
+        game.singleStoryModeSelectPanel.OnClickSelectEpisode();
+        Assert.True(Engine.RunUntil(() => story.GetModeInfo().episode == 1 && game.room.troom.selectedMap == 7100, 300), "no episode 2");
+        Assert.True(game.singleStoryStartPanel.gameObject.activeSelf);
+
+        // A new game: the meal battle's intro, skipped; the battle won; its win animation to its end.
+        game.singleStoryStartPanel.OnClickSingleStartGame();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.playingAnimation != null, 600), "the episode did not begin");
+        Assert.Equal(1027, game.playingAnimation.id);
+        story.OnClickSkipBtn();
+        MiniGame_MealBattle battle = Field<MiniGame_MealBattle>(story, "_mealBattle");
+        Assert.True(battle.IsPlaying);
+        game.Win();
+        Assert.True(Engine.RunUntil(() => game.playingAnimation != null && game.playingAnimation.id == 1029, 300), "no win animation");
+        game.HandleClientGameEvent(Constants.ClientGameEvent.ANIMATION_END, new string[0]);
+        Assert.True(battle.IsWin == true && !battle.IsPlaying);
+
+        // The checkpoint saves (64); the menu's "to the waiting room" (65).
+        Touch(game, "CHECKPOINT_1");
+        Assert.True(Engine.RunUntil(() => story.GetModeInfo().hasSaveData, 300), "no save");
+        game.OnClickSingleMenu();
+        Field<SinglePanelObject>(game.SingleGamePanelPanel, "_menu").OnClickGoToWaitingRoom();
+        Assert.Equal("Go back to the waiting room? Your game stays saved.", AlertText());
+        Last<Panel_Alert>().onOK();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.STATE_BEFORE_START && story.GetModeInfo().normalQuit, 600), "not back to waiting");
+
+        // The save loaded (free after the menu): on its checkpoint, no meal battle.
+        game.singleStoryStartPanel.OnClickSingleLoadGame();
+        Field<SinglePanelObject>(game.SingleGamePanelPanel, "_normalQuitLoad").OnClickNormalQuitLoadStart();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.player != null, 600), "the save did not load");
+        Engine.RunFrames(5);
+        Assert.True(game.playingAnimation == null && !battle.IsPlaying);
+
+        // A fall: the retry panel; the retry for the charm's price in gas, asked and answered.
+        game.player.SendSelfAttacked(null, 200);
+        SinglePanelObject retry = Field<SinglePanelObject>(game.SingleGamePanelPanel, "_costNeedLoad");
+        Assert.True(Engine.RunUntil(() => retry.isActiveAndEnabled, 300), "no retry panel");
+        Assert.Equal(10, story.GetModeInfo().needGasAmount);
+        retry.OnClickLoadPanelRetry();
+        Assert.True(Engine.RunUntil(() => AlertText() == "Retry from the save for 10 gas?", 300), "no question");
+        Last<Panel_Alert>().onOK();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 20, 300), "no gas taken");
+
+        // The exit: the result, then back to waiting and to the lobby.
+        Touch(game, "EXIT");
+        Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+        Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
+        Assert.True(Field<Panel_SingleStoryResult>(popup, "_panelSingleStoryResult").gameObject.activeSelf);
+        Assert.True(story.episodeRecordDic[1].hasCleared);
+        popup.OnClickContinue();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.STATE_BEFORE_START, 600), "not back to waiting");
+        Leave();
+    }
+
+    // The retry with too little gas: the game's NotCompatible, then the gas shop (Popup_Gas); quit (GIVE_ASK 1) instead.
+    [Fact]
+    public void SingleStoryRetryWithoutGasIsRefused()
+    {
+        Scene_Game game = StoryRoom("story-nogas", "Penny");
+        Mode39Manager_SINGLE_STORY story = Assert.IsType<Mode39Manager_SINGLE_STORY>(game.room.modeManager);
+        game.singleStoryStartPanel.OnClickSingleStartGame();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7000 && game.player != null, 600), "the episode did not begin");
+        game.player.SendSelfAttacked(null, 200);
+        SinglePanelObject retry = Field<SinglePanelObject>(game.SingleGamePanelPanel, "_costNeedLoad");
+        Assert.True(Engine.RunUntil(() => retry.isActiveAndEnabled, 300), "no retry panel");
+        retry.OnClickLoadPanelRetry();
+        Popup_OneBtn refusal = Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen);
+        Assert.Equal("Not enough gas.", Field<UnityEngine.UI.Text>(refusal, "_message").text);
+        refusal.OnClickButton();
+        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Popup_Gas>().Any(p => p.isOpen), 300), "no gas shop");
+
+        retry.OnClickMultiFunctionCancel();             // "quit"
+        Assert.True(Engine.RunUntil(() => AlertText() != null && AlertText().StartsWith("Quit the game?"), 300), "no question");
+        Last<Panel_Alert>().onOK();
+        Assert.True(Engine.RunUntil(() => game.room.state == Room.STATE_BEFORE_START, 600), "not back to waiting");
+        Assert.False(story.GetModeInfo().hasSaveData);
+        Leave();
+    }
+
+    // The lobby's single-story cell (the default room GET_ROOMS lists): the story's waiting room.
+    private static Scene_Game StoryRoom(string userID, string name)
+    {
+        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
+        Assert.True(Engine.RunUntil(() => Field<List<TRoomStub>>(lobby, "trooms") != null
+            && Field<List<TRoomStub>>(lobby, "trooms").Exists(r => r.id == Constants.RoomJoinID.SINGLE_STORY), 300), "no single-story cell");
+        lobby.onClickRoomCell(Constants.RoomJoinID.SINGLE_STORY);
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0
+            && Scene_Game.Get().singleStoryStartPanel != null, 3000), "the story's waiting room did not load");
+        Scene_Game game = Scene_Game.Get();
+        // What the scene file holds and the stand-in's blanks do not (as in CreateRoom).
+        Object.Destroy(game.player.gameObject);
+        game.player = null;
+        game.npcDialog.HideDialog();
+        Utility.SetActive(game.black, false);           // the fade's black, shown only while fading
+        Utility.SetActive(game.respawnAooni, false);
+        Utility.SetActive(game.respawnAooniPrefab, false);
+        game.selectBlockPanel = null;
+        Assert.True(Engine.RunUntil(() => ((Mode39Manager_SINGLE_STORY)game.room.modeManager).episodeRecordDic.Count > 0, 600), "no story state");
+        return game;
+    }
+
+    // The player walks onto the field's object of that name.
+    private static void Touch(Scene_Game game, string name)
+    {
+        game.player.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName(name));
+    }
+
+    private static T Last<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().Last(p => p.gameObject.activeInHierarchy);
+    }
+}
