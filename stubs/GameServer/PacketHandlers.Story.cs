@@ -401,7 +401,7 @@ public partial class PacketHandlers
         }
         else
         {
-            Console.WriteLine("Story room " + room.id + ": custom event " + request.type + " (nothing to answer)");
+            return false;                               // relayed as any room's (nobody else is in a story room)
         }
         return true;
     }
