@@ -32,6 +32,7 @@ public partial class ModeTests
         game.singleStoryStartPanel.OnClickSingleStartGame();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.playingAnimation != null, 600), "the episode did not begin");
         Assert.Equal(1027, game.playingAnimation.id);
+        Assert.Equal("BGM_OLIVIA_EP2", story.GetModeMusic(false));
         story.OnClickSkipBtn();
         MiniGame_MealBattle battle = Field<MiniGame_MealBattle>(story, "_mealBattle");
         Assert.True(battle.IsPlaying);
@@ -42,7 +43,7 @@ public partial class ModeTests
 
         // The checkpoint saves (64); the menu's "to the waiting room" (65).
         Touch(game, "CHECKPOINT_1");
-        Assert.True(Engine.RunUntil(() => story.GetModeInfo().hasSaveData, 300), "no save");
+        Assert.True(Engine.RunUntil(() => story.GetModeInfo().hasSaveData && game.SingleSaveData.gameObject.activeSelf, 300), "no save");
         game.OnClickSingleMenu();
         Field<SinglePanelObject>(game.SingleGamePanelPanel, "_menu").OnClickGoToWaitingRoom();
         Assert.Equal("Go back to the waiting room? Your game stays saved.", AlertText());
@@ -51,6 +52,7 @@ public partial class ModeTests
 
         // The save loaded (free after the menu): on its checkpoint, no meal battle.
         game.singleStoryStartPanel.OnClickSingleLoadGame();
+        Assert.Equal("Olivia Ep.2", Field<UILabel>(game.singleGameLoadData, "mapName").text);     // Panel_LoadData
         Field<SinglePanelObject>(game.SingleGamePanelPanel, "_normalQuitLoad").OnClickNormalQuitLoadStart();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.player != null, 600), "the save did not load");
         Engine.RunFrames(5);
