@@ -33,7 +33,7 @@ public partial class ModeTests
     }
 
     // 38 FIND_PET (a party tent pitched in the plaza): the seeker is the pets' master (enemy tag 0, Mode38Manager_FIND_PET),
-    // the humans are its pets (tag 1, moving left and right only); the master's hit catches a pet.
+    // the others are its pets (tag 1, moving left and right only); the master's hit catches a pet.
     [Fact]
     public void FindPetTheSeekerIsThePetsMasterAndCatchesThePet()
     {
@@ -65,7 +65,7 @@ public partial class ModeTests
             WelcomeField field = master.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
             master.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
             Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(login.playerID)?.unitInfo.enemyTag == 0, 600), "no master");
-            Assert.Equal(Constants.EnemyTag.HUMAN, game.player.unitInfo.enemyTag);
+            Assert.Equal(1, game.player.unitInfo.enemyTag);
             Assert.Equal(2, game.room.modeManager.GetAvailableMove().Length);
             master.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");

@@ -389,12 +389,12 @@ public partial class PacketHandlers
         }
     }
 
-    private static int Humans(ServerState.Round round)
+    private int Humans(ServerState.Round round)
     {
         int humans = 0;
         foreach (ServerState.RoundPlayer player in round.players.Values)
         {
-            if (Constants.EnemyTag.IsHuman(player.enemyTag))
+            if (ModeRules.Prey(FindRoom(round.roomID)?.mode ?? 0, player))
             {
                 humans++;
             }
@@ -528,6 +528,7 @@ public partial class PacketHandlers
         SetRoundState(room, round, Room.State.Game);
         foreach (ServerState.RoundPlayer player in round.players.Values)
         {
+            player.enemyTag = player == oni ? oni.enemyTag : ModeRules.PreyTag(room.mode);     // 38 FIND_PET: the pets
             SendUnitUpdated(room, round, player, false);
         }
         UnitSpawned spawned = new UnitSpawned();
@@ -545,7 +546,7 @@ public partial class PacketHandlers
         List<ServerState.RoundPlayer> ranked = new List<ServerState.RoundPlayer>(round.players.Values);
         foreach (ServerState.RoundPlayer player in ranked)
         {
-            player.survival = Constants.EnemyTag.IsHuman(player.enemyTag) ? 1 : 0;
+            player.survival = ModeRules.Prey(room.mode, player) ? 1 : 0;
         }
         ranked.Sort((a, b) => a.survival != b.survival ? b.survival - a.survival : b.humanKill - a.humanKill);
         for (int i = 0; i < ranked.Count; i++)
@@ -1002,10 +1003,22 @@ public partial class PacketHandlers
         }
 
         // The oni's enemy tag: 38 FIND_PET's seeker is the pets' master (Mode38Manager_FIND_PET: enemyTag 0 the master,
-        // 1 the pets, the humans).
+        // 1 the pets).
         public static int OniTag(int mode)
         {
             return mode == (int)Constants.ModeID.FIND_PET ? 0 : Constants.EnemyTag.ENEMY;
+        }
+
+        // The others' tag, the oni's prey: the humans; 38 FIND_PET: the master's pets (1).
+        public static int PreyTag(int mode)
+        {
+            return mode == (int)Constants.ModeID.FIND_PET ? 1 : Constants.EnemyTag.HUMAN;
+        }
+
+        // Not caught yet (a human caught becomes an oni; a pet found keeps its tag).
+        public static bool Prey(int mode, ServerState.RoundPlayer player)
+        {
+            return player.enemyTag == PreyTag(mode) && !player.caught;
         }
 
         // The plain round: the oni's touch or skill catches a human; a human's skill on the oni catches nobody.
@@ -1017,7 +1030,7 @@ public partial class PacketHandlers
             {
                 return false;
             }
-            return attacker.enemyTag == OniTag(mode) && Constants.EnemyTag.IsHuman(attacked.enemyTag) && !attacked.caught;
+            return attacker.enemyTag == OniTag(mode) && Prey(mode, attacked);
         }
 
         public static bool Stunned(ServerState.RoundPlayer player)

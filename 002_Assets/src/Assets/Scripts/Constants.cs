@@ -396,9 +396,9 @@ public static class Constants
 
     public static class EnemyTag
     {
-        public const int HUMAN = 1;
-        public const int ZOMBIE = 2;
-        public const int ENEMY = 3;
+        public const int HUMAN = 0; // Mode19Manager_ICE: tag 0 thaws a frozen ally, tag 1 freezes
+        public const int ZOMBIE = 1; // MovableUnit 2561: a human is infected by tag 1; Scene_Game 85: aooni music unless tag 1
+        public const int ENEMY = 1; // the oni, as ZOMBIE: MyPlayerUnit catches with ENEMY, ModeManagerBase warns of ZOMBIE
 
         public static bool IsHuman(int enemyTag)
         {
