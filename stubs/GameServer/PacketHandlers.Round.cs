@@ -488,9 +488,8 @@ public partial class PacketHandlers
         }
         else if (round.state == Room.State.end && inState >= END_TIME)
         {
-            SetRoundState(room, round, Room.State.shutdown);
-            GiveSongpyun(round);
-            // The result's Popup_AddFriend asks GameManager.IsMyFriendPlayer: each player's friend list (Scene_Base reads it).
+            // The result's Popup_AddFriend asks GameManager.IsMyFriendPlayer: each player's friend list (Scene_Base reads it)
+            // before the result.
             foreach (long id in round.players.Keys)
             {
                 Connection connection = FindGameConnection(id);
@@ -499,6 +498,8 @@ public partial class PacketHandlers
                     SendFriends(connection);
                 }
             }
+            SetRoundState(room, round, Room.State.shutdown);
+            GiveSongpyun(round);
         }
         else if (round.state == Room.State.shutdown)
         {

@@ -492,8 +492,7 @@ public class ServerState
         // Modes: the other game modes a room of which the lobby makes.
         foreach (Constants.ModeID mode in new[] { Constants.ModeID.INFECTION_HARDCORE, Constants.ModeID.ONE_VS_ONE_2,
             Constants.ModeID.DEFENSE_2, Constants.ModeID.PVP_CIVIL_WAR, Constants.ModeID.CAMP_RACE, Constants.ModeID.CA_BOMBERMAN,
-            Constants.ModeID.NOMNOMNOM, Constants.ModeID.FIND_PET, Constants.ModeID.BATTLE_GROUND, Constants.ModeID.CAMP_MAZE,
-            Constants.ModeID.INFECTION_HORROR_2, Constants.ModeID.RESCUE, Constants.ModeID.SOCCER })
+            Constants.ModeID.BATTLE_GROUND, Constants.ModeID.CAMP_MAZE, Constants.ModeID.INFECTION_HORROR_2, Constants.ModeID.RESCUE })
         {
             channel.modes.Add((int)mode);
         }
