@@ -64,8 +64,8 @@ public partial class ModeTests
             game.OnClickStartGame();
             WelcomeField field = master.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
             master.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
-            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(login.playerID)?.unitInfo.enemyTag == 0, 600), "no master");
-            Assert.Equal(1, game.player.unitInfo.enemyTag);
+            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(login.playerID)?.unitInfo.enemyTag == 0
+                && game.player.unitInfo.enemyTag == 1, 600), "no master and pet");
             Assert.Equal(2, game.room.modeManager.GetAvailableMove().Length);
             master.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
