@@ -2,11 +2,12 @@ using sylefen;
 using UnityEngine;
 using Xunit;
 
-// The event modes' other path (37 ESCAPE): the key and the exit tile.
+// The event modes' other path (37 ESCAPE): the key and the exit tile, the oni's smell item.
 public partial class ModeTests
 {
     // The human takes the map's key (50 {0, EXIT_FLAG}): the exit tile 6411 opens for that human (Terrain2D's
     // Mode37HaveKey); walking in, the human escapes out of reach and, no human being left on the field, comes first.
+    // The oni who walks over the smell item picks it up (it leaves the field) and smells the human (44 {human, seconds}).
     [Fact]
     public void EscapeTheKeyOpensTheExitAndTheHumanEscapes()
     {
@@ -20,6 +21,12 @@ public partial class ModeTests
             MapData.MapObject exit = game.terrain.mapData.GetObjectByName("obj_6411");
             Assert.True(game.room.troom.enableItemTile);
             Assert.True(game.terrain.IsCollideWith(me, exit.x / 32, exit.y / 32), "the exit is open without the key");
+
+            MapData.MapObject smell = game.terrain.mapData.GetObjectByName("obj_6412");
+            Assert.NotNull(game.terrain.GetItemTile(new Vector2(smell.x, smell.y)));
+            oni.game.Send(Packet.Type.EVENT_TOUCHED, new EventTouched { name = "ITEMTILE_6412", position = { smell.x, smell.y }, fieldID = game.terrain.fieldID });
+            Assert.Equal(new[] { (int)me.id, 10 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 44).@params);
+            Assert.True(Engine.RunUntil(() => game.terrain.GetItemTile(new Vector2(smell.x, smell.y)) == null, 300), "the smell item stayed on the field");
 
             me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(key.x, key.y)));
             Assert.True(Engine.RunUntil(() => escape.playerHasKey, 300), "no key");

@@ -7,7 +7,8 @@
 //   stack (45) grows with the humans eaten.
 // - 37 ESCAPE: the map's key tile (ItemTiles.xml "Key") gives the human the key (50 {0, EXIT_FLAG}); a human with the key
 //   at the exit tile (Mode37Manager_ESCAPE.EXIT_TILE) escapes: out of reach (CLEARED), a survivor; when no human is left
-//   on the field the round ends.
+//   on the field the round ends. The oni who walks over the map's smell item (ItemTiles.xml "Smell") picks it up: it smells
+//   each human still on the field for a while (44 {human, seconds}, Mode37Manager_ESCAPE.AddSmellTarget).
 // - 42 CAMP_MAZE: the maze's lost pets (Units.xml item units) on the free START points; a player who touches one takes it
 //   as a tail pet (74 {player, pet}) and it leaves the field.
 // - 55 RESCUE: the humans and the zombies are the round's two teams; each side's roles to pick (84 {0, roles...},
@@ -21,11 +22,12 @@ using sylefen;
 public partial class PacketHandlers
 {
     private const int EVENT_NOM_HUNT = 43;              // {predator, prey} (Mode36Manager_NOMNOMNOM.SetPreyPredator)
-    private const int EVENT_SMELL = 44;                 // {target, seconds} (Mode36.UseSmellItem)
+    private const int EVENT_SMELL = 44;                 // {target, seconds} (Mode36.UseSmellItem, Mode37.AddSmellTarget)
     private const int EVENT_NOM_SPEED = 45;             // {stacks} (Scene_Game.NNNSpeedStack)
     private const int EVENT_MAZE_PET = 74;              // {player, pet unit} (Mode42Manager_CAMP_MAZE.CreateTailPet)
     private const int EVENT_RESCUE = 84;                // {0, roles...} / {1, role} / {2, role, spawn} (Mode55Manager_RESCUE)
     private const int SMELL_SECONDS = 10;
+    private const int SMELL_ITEM_SECONDS = 10;          // how long ESCAPE's smell item shows the oni each human (Panel_Smell)
     private const int MAX_SPEED_STACK = 5;              // Scene_Game.HandleFireCustomEvent 45: five stack marks
     private const int MAZE_PET_UNIT = 1522;             // Units.xml: the maze's lost pet (an item unit a touch takes)
     private const long MAZE_PET_IDS = 1000000000L;      // the pets' unit ids: this + field id * 100 + n
@@ -34,6 +36,7 @@ public partial class PacketHandlers
 
     private System.Threading.Timer _eventModesTimer;
     private int _escapeKeyTile = -1;
+    private int _escapeSmellTile = -1;
 
     partial void RegisterEventModes()
     {
@@ -43,8 +46,13 @@ public partial class PacketHandlers
             {
                 _escapeKeyTile = int.Parse(tile.GetAttribute("ID"));
             }
+            else if (tile.SelectSingleNode("Name").InnerText == "Smell")
+            {
+                _escapeSmellTile = int.Parse(tile.GetAttribute("ID"));
+            }
         }
         First(Packet.Type.REQUEST_ITEMTILE_ACTION, (c, p) => HandleEscapeTile(c, Utility.GetExtensible<RequestItemTileAction>(p)));
+        First(Packet.Type.EVENT_TOUCHED, (c, p) => HandleEscapeSmell(c, Utility.GetExtensible<EventTouched>(p)));
         First(Packet.Type.SKILL_ATTACKED, (c, p) => HandleEventModeAttacked(c, Utility.GetExtensible<SkillAttacked>(p)));
         First(Packet.Type.ON_SELF_ATTACKED, (c, p) => HandleEscapedSelfAttacked(c));
         First(Packet.Type.FIRE_CUSTOM_EVENT, (c, p) => HandleRescuePick(c, Utility.GetExtensible<FireCustomEvent>(p)));
@@ -186,6 +194,34 @@ public partial class PacketHandlers
         if (Humans(round) == mode.escaped.Count)
         {
             EndRound(room, round);
+        }
+        return true;
+    }
+
+    // The oni walks over the smell item (MyPlayerUnit.CheckItemTiles: EVENT_TOUCHED): picked up, it leaves the field and
+    // smells each human still on the field for the oni. A human walking over it: the plain round's touch.
+    private bool HandleEscapeSmell(Connection connection, EventTouched request)
+    {
+        ServerState.Round round = RoundOf(connection);
+        ServerState.RoundPlayer me = round == null ? null : Me(round, connection);
+        ServerState.Room room = me == null ? null : FindRoom(round.roomID);
+        int x = request.position.Count < 2 ? -1 : (int)request.position[0] / Constants.TILE_SIZE;
+        int y = request.position.Count < 2 ? -1 : (int)request.position[1] / Constants.TILE_SIZE;
+        int tileID;
+        if (room == null || room.mode != (int)Constants.ModeID.ESCAPE || round.state != Room.State.Game || Constants.EnemyTag.IsHuman(me.enemyTag)
+            || request.name != "ITEMTILE_" + _escapeSmellTile || !round.tiles.TryGetValue(TileKey(x, y), out tileID) || tileID != _escapeSmellTile)
+        {
+            return false;
+        }
+        round.tiles.Remove(TileKey(x, y));
+        SendToRoom(room, Packet.Type.PUT_ITEM_TILE, new PutItemTile { x = x, y = y, tileID = -1, scaleX = -1, scaleY = -1 }, -1);
+        Console.WriteLine("ESCAPE " + room.id + ": " + me.id + " picked up the smell item");
+        foreach (ServerState.RoundPlayer human in round.players.Values)
+        {
+            if (ModeRules.Prey(room.mode, human) && !ModeRoundOf(round).escaped.Contains(human.id))
+            {
+                connection.Send(Packet.Type.FIRE_CUSTOM_EVENT, CustomEvent(EVENT_SMELL, (int)human.id, SMELL_ITEM_SECONDS));
+            }
         }
         return true;
     }
