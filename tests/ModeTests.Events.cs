@@ -28,7 +28,9 @@ public partial class ModeTests
             Assert.Equal(new[] { (int)me.id, 10 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 44).@params);
             Assert.True(Engine.RunUntil(() => game.terrain.GetItemTile(new Vector2(smell.x, smell.y)) == null, 300), "the smell item stayed on the field");
 
-            me.SendRequestItemTileAction(game.terrain.GetItemTile(new Vector2(key.x, key.y)));
+            me.gamePosition = new Vector2(key.x, key.y);                        // the human walks onto the key (CheckItemTiles)
+            typeof(MyPlayerUnit).GetMethod("SendTouchItemTile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(me, new object[] { game.terrain.GetItemTile(new Vector2(key.x, key.y)) });
             Assert.True(Engine.RunUntil(() => escape.playerHasKey, 300), "no key");
             Assert.Equal("BGM_EP3_STAGE1", escape.GetModeMusic(false));
             Assert.False(game.terrain.IsCollideWith(me, exit.x / 32, exit.y / 32), "the key did not open the exit");

@@ -52,7 +52,7 @@ public partial class PacketHandlers
             }
         }
         First(Packet.Type.REQUEST_ITEMTILE_ACTION, (c, p) => HandleEscapeTile(c, Utility.GetExtensible<RequestItemTileAction>(p)));
-        First(Packet.Type.EVENT_TOUCHED, (c, p) => HandleEscapeSmell(c, Utility.GetExtensible<EventTouched>(p)));
+        First(Packet.Type.EVENT_TOUCHED, (c, p) => HandleEscapeSmell(c, Utility.GetExtensible<EventTouched>(p)) || HandleEscapeKeyTouched(c, Utility.GetExtensible<EventTouched>(p)));
         First(Packet.Type.SKILL_ATTACKED, (c, p) => HandleEventModeAttacked(c, Utility.GetExtensible<SkillAttacked>(p)));
         First(Packet.Type.ON_SELF_ATTACKED, (c, p) => HandleEscapedSelfAttacked(c));
         First(Packet.Type.FIRE_CUSTOM_EVENT, (c, p) => HandleRescuePick(c, Utility.GetExtensible<FireCustomEvent>(p)));
@@ -196,6 +196,13 @@ public partial class PacketHandlers
             EndRound(room, round);
         }
         return true;
+    }
+
+    // The key is an activatable tile: the human walking over it touches it (MyPlayerUnit.CheckItemTiles: EVENT_TOUCHED).
+    private bool HandleEscapeKeyTouched(Connection connection, EventTouched request)
+    {
+        return request.name == "ITEMTILE_" + _escapeKeyTile && request.position.Count >= 2 && HandleEscapeTile(connection,
+            new RequestItemTileAction { name = request.name, position = { (int)request.position[0], (int)request.position[1] } });
     }
 
     // The oni walks over the smell item (MyPlayerUnit.CheckItemTiles: EVENT_TOUCHED): picked up, it leaves the field and
