@@ -10,7 +10,8 @@ using Xunit;
 public partial class ModeTests
 {
     // 50 CHEERLEADING: the turn with its time, the dance missed (custom event 77 with its result code to the other
-    // player), the fail's actions and notice, and the booth free again; the other's start waits for its turn.
+    // player), the fail's actions and notice, and the booth free again. The turn begins as the game enters the free booth;
+    // the other's start waits for its turn, which comes after WAITING.
     [Fact]
     public void CheerleadingBoothTurnToItsResult()
     {
@@ -21,11 +22,9 @@ public partial class ModeTests
         using (TestClient guest = BoothGuest("booth-fan", "Fan", ServerRoomID(GameManager.Get().myPlayer.id), out guestLobby))
         using (guestLobby)
         {
-            game.OnClickStartGame();
-            Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.READY, 300), "no READY");
+            Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.START && cheer.gameTimer > 0, 3000), "no START");
             guest.Send(Packet.Type.START_GAME, new StartGame());
             Assert.Equal("Cheer is playing: please wait for your turn.", guest.WaitFor<Alert>(Packet.Type.ALERT).text);
-            Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.START && cheer.gameTimer > 0, 3000), "no START");
 
             // The player does not follow the dance: the manager reports it (77: not moved, the move), the other sees it.
             FireCustomEvent missed = guest.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 77);
@@ -36,6 +35,7 @@ public partial class ModeTests
             Assert.Equal(string.Format(LocalizerUtility.Localized("BoothNotice_Fail"), "Cheer"), Field<UnityEngine.UI.Text>(Notice(PopupManager.Type.Popup_BoothNoticeFail), "_text").text);
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.WAITING && game.controller.activeSelf, 3000), "not back to WAITING");
             Assert.Equal(BoothModeManagerBase.State.WAITING, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == 0).state);
+            guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == BoothModeManagerBase.State.READY && s.playerID == guest.playerID);   // then the next player's turn
         }
     }
 

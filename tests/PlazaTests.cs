@@ -117,10 +117,11 @@ public class PlazaTests
             Field<UnityEngine.UI.InputField>(input, "_inputField").text = "arrow";
             input.OnClickLeftButton();
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.BOOTH_MODE_ARCHERY, 300), "the booth was not entered");
-            Assert.IsType<Mode45Manager_BOOTH_MODE_ARCHERY>(game.room.modeManager);
+            Mode45Manager_BOOTH_MODE_ARCHERY archery = Assert.IsType<Mode45Manager_BOOTH_MODE_ARCHERY>(game.room.modeManager);
+            Assert.True(Engine.RunUntil(() => archery.state == BoothModeManagerBase.State.READY, 300), "no turn on entering the free booth");
             Assert.Equal("Visitor", host.game.WaitFor<UnitJoined>(Packet.Type.UNIT_JOINED).unit.name);
 
-            // Back in the plaza, the baseball booth: a booth room of one's own, played: the notices count 3-2-1.
+            // Back in the plaza, the baseball booth: a booth room of one's own, its turn begun on entering: the notices count 3-2-1.
             game.OnClickLeaveRoom();
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA && game.terrain.dataID == 5100, 300), "not back in the plaza");
             TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_BASEBALL);
@@ -129,7 +130,6 @@ public class PlazaTests
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.BOOTH_MODE_BASEBALL, 300), "the booth room was not made");
             Assert.Equal(8, ServerRoom(GameManager.Get().myPlayer.id).maxPlayers);
 
-            game.OnClickStartGame();
             System.Collections.Generic.HashSet<string> counts = new System.Collections.Generic.HashSet<string>();
             Assert.True(Engine.RunUntil(() =>
             {
@@ -144,12 +144,12 @@ public class PlazaTests
             }, 2000), "the count was not shown: " + string.Join(",", counts));
             Assert.Equal(new[] { "1", "2", "3" }, counts.OrderBy(c => c));
 
-            // The turn stamped the card (custom event 81): the stamp card shows the baseball booth's stamp.
+            // The turns stamped the card (custom event 81): the baseball booth's and the archery booth's (entered while free).
             Assert.True(Engine.RunUntil(() => Popup_BoothStamp.paramList != null && Popup_BoothStamp.paramList[1] > 0, 300), "no stamp");
             game.OnClickBoothStampButton();
             Popup_BoothStamp card = UnityEngine.Object.FindObjectsOfType<Popup_BoothStamp>().Single(p => p.isOpen);
             Assert.True(Field<UnityEngine.UI.Image[]>(card, "_stamps")[1].gameObject.activeSelf);
-            Assert.False(Field<UnityEngine.UI.Image[]>(card, "_stamps")[0].gameObject.activeSelf);
+            Assert.True(Field<UnityEngine.UI.Image[]>(card, "_stamps")[0].gameObject.activeSelf);
         }
     }
 

@@ -1,9 +1,10 @@
 // Game server stand-in (the game's server is not rebuilt): the plaza's booth games (modes 45 ~ 54, BoothModeManagerBase).
-// A booth room (PacketHandlers.Plaza.cs: CREATE_BOOTHROOM / C2S_JOIN_BOOTH_ROOM) plays one player at a time: START_GAME
-// takes the turn when nobody has it (READY, the 3-2-1 count and START with the turn's time: the Plaza's StartBoothTurn),
-// else it is refused. The booth's rules are not rebuilt: the turn ends by its timer (RESULT_FAIL_TIMEOUT) or by what the
-// mode's client reports (cheerleading's custom event 77 and its result codes); then the result's actions
-// (SEND_SHOW_BOOTH_ACTION 1, 2), the result (RESULT_SUCCESS / RESULT_FAIL) and back to WAITING for the next player.
+// A booth room (PacketHandlers.Plaza.cs: CREATE_BOOTHROOM / C2S_JOIN_BOOTH_ROOM) plays one player at a time: entering a
+// free booth (WELCOME_FIELD_DONE) or START_GAME takes the turn when nobody has it (READY, the 3-2-1 count and START with the
+// turn's time: the Plaza's StartBoothTurn), else START_GAME is refused; after each turn the next player in join order has
+// it. The booth's rules are not rebuilt: the turn ends by its timer (RESULT_FAIL_TIMEOUT) or by what the mode's client
+// reports (cheerleading's custom event 77 and its result codes); then the result's actions (SEND_SHOW_BOOTH_ACTION 1, 2),
+// the result (RESULT_SUCCESS / RESULT_FAIL) and back to WAITING for the next player.
 using System;
 using System.Threading.Tasks;
 using sylefen;
@@ -13,6 +14,7 @@ public partial class PacketHandlers
     private const int BOOTH_TURN_SECONDS = 20;          // a turn's play time (BoothStateChanged.time: the manager's gameTimer)
     private const int BOOTH_ACTION_MS = 1000;           // the result's actions, a second apart
     private const int BOOTH_NOTICE_MS = 3000;           // the result's notice (Popup_BoothNoticeClear / Fail, 3 s), then WAITING
+    private const int BOOTH_NEXT_TURN_MS = 3000;        // WAITING shown this long, then the next player's turn
     private const int CUSTOM_EVENT_CHEERLEADING = 77;   // Mode50Manager_BOOTH_MODE_CHEERLEADING: {result, action} / {END}
     private const int CHEER_CORRECT = 1;                // its ResultType.SAME_SKILL_CORRECT: the turn goes on
     private const int CHEER_END = 100;                  // its ResultType.END_CHEERLEADING: danced to the end
@@ -25,6 +27,8 @@ public partial class PacketHandlers
     partial void RegisterBooth()
     {
         First(Packet.Type.START_GAME, (c, p) => HandleBoothStart(c));
+        // The game never sends START_GAME in a booth (Scene_Game hides the button): entering a free booth begins one's turn.
+        First(Packet.Type.WELCOME_FIELD_DONE, (c, p) => { BoothTurnIfFree(RoomOf(c), c); return false; });
         First(Packet.Type.FIRE_CUSTOM_EVENT, (c, p) => HandleBoothCustomEvent(c, Utility.GetExtensible<FireCustomEvent>(p)));
         // Out of a booth during one's turn: the booth is free at once (a closed connection's turn ends at its next timer).
         Action<Connection, Packet> leave = _handlers[Packet.Type.LEAVE_ROOM];
@@ -59,6 +63,22 @@ public partial class PacketHandlers
             Refuse(connection, booth.boothPlayerID == connection.player.id ? "It is already your turn." : playing + " is playing: please wait for your turn.");
             return true;
         }
+        BeginBoothTurn(connection, booth);
+        return true;
+    }
+
+    // The turn of a player who entered a free booth, or of the next one after a turn.
+    private void BoothTurnIfFree(ServerState.Room booth, Connection connection)
+    {
+        if (IsBooth(booth) && connection != null && (booth.boothPlayerID == -1 || !booth.players.Contains(booth.boothPlayerID)))
+        {
+            BeginBoothTurn(connection, booth);
+        }
+    }
+
+    // The player's turn: READY, the count and START (the Plaza's StartBoothTurn), then the turn's timers.
+    private void BeginBoothTurn(Connection connection, ServerState.Room booth)
+    {
         booth.boothPlayerID = connection.player.id;
         booth.boothTurn++;
         booth.boothDecided = false;
@@ -72,7 +92,6 @@ public partial class PacketHandlers
             }
         });
         BoothLater(booth, (BOOTH_COUNT_FROM + BOOTH_TURN_SECONDS) * 1000, room => EndBoothTurn(room, BoothModeManagerBase.State.RESULT_FAIL_TIMEOUT));
-        return true;
     }
 
     // Cheerleading's custom event 77 from the player whose turn it is: a correct move goes to the others in the booth
@@ -138,12 +157,27 @@ public partial class PacketHandlers
         SendToRoom(booth, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = booth.boothPlayerID, state = state }, -1);
     }
 
-    // Back to WAITING (the turn's player is named: the manager resets what it showed for that player).
+    // Back to WAITING (the turn's player is named: the manager resets what it showed for that player); after a pause the
+    // next player in the booth's join order after that one (wrapping around; the same one when alone) has the turn.
     private void FreeBooth(ServerState.Room booth)
     {
         SendBoothState(booth, BoothModeManagerBase.State.WAITING);
+        long last = booth.boothPlayerID;
         booth.boothPlayerID = -1;
         booth.boothDecided = false;
+        long roomID = booth.id;
+        int turn = booth.boothTurn;
+        Task.Delay(BOOTH_NEXT_TURN_MS).ContinueWith(_ =>
+        {
+            lock (_state)
+            {
+                ServerState.Room room = FindRoom(roomID);
+                if (room != null && room.boothTurn == turn && room.players.Count > 0)
+                {
+                    BoothTurnIfFree(room, FindGameConnection(room.players[(room.players.IndexOf(last) + 1) % room.players.Count]));
+                }
+            }
+        });
     }
 
     // Runs later under the state's lock while the booth is on this turn; a turn whose player left ends at once (WAITING).
