@@ -91,6 +91,33 @@ public static class GameWorld
         return Scene_Lobby.Get();
     }
 
+    // The game logs in, changes to the plaza channel and enters its plaza room from the room list.
+    public static Scene_Game EnterPlaza(string userID, string name)
+    {
+        Scene_Lobby lobby = LoginToLobby(userID, name);
+        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
+        lobby.OnClickChannelChangeBtn();
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
+        lobby.changeChannelPannel.OnClickLogin();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
+        Engine.RunFrames(5);
+
+        long plazaID;
+        lock (Program.State)
+        {
+            plazaID = Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA).rooms.Single(r => r.isDefault).id;
+        }
+        lobby = Scene_Lobby.Get();
+        lobby.SendGetRoomsPacket(false);
+        System.Reflection.FieldInfo trooms = typeof(Scene_Lobby).GetField("trooms", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+        Assert.True(Engine.RunUntil(() => (trooms.GetValue(lobby) as System.Collections.Generic.List<sylefen.TRoomStub>)?.Any(r => r.id == plazaID) == true, 300), "the plaza is not listed");
+        lobby.onClickRoomCell(plazaID);
+        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
+        Engine.RunFrames(5);
+        return Scene_Game.Get();
+    }
+
     public static Transform Find(string path)
     {
         Transform root = UnityEngine.Object.FindObjectsOfType<Transform>()

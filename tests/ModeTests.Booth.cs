@@ -42,20 +42,7 @@ public partial class ModeTests
     // The game enters the plaza (channel change, the plaza room), touches the booth and makes a booth room of its own.
     private static Scene_Game Booth(string userID, string name, int mode)
     {
-        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
-        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
-        lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
-        lobby.changeChannelPannel.OnClickLogin();
-        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
-        lobby = Scene_Lobby.Get();
-        lobby.SendGetRoomsPacket(false);
-        long plazaID = PlazaID();
-        Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == plazaID) == true, 300), "the plaza is not listed");
-        lobby.onClickRoomCell(plazaID);
-        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
-        Scene_Game game = Scene_Game.Get();
+        Scene_Game game = GameWorld.EnterPlaza(userID, name);
         MapData.MapObject booth = game.terrain.mapData.GetObjectByName("BOOTH_" + mode);
         game.player.SendTouchMapObject(new Vector3(booth.x, booth.y), booth);
         Assert.True(Engine.RunUntil(() => game.popupBoothLobby.isOpen, 300), "the booth lobby did not open");

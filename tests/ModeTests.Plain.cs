@@ -37,19 +37,7 @@ public partial class ModeTests
     [Fact]
     public void FindPetTheSeekerIsThePetsMasterAndCatchesThePet()
     {
-        Scene_Lobby lobby = GameWorld.LoginToLobby("plain-pet", "Pet");
-        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
-        lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
-        lobby.changeChannelPannel.OnClickLogin();
-        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
-        long plazaID = Plaza().rooms.Single(r => r.isDefault).id;
-        Scene_Lobby.Get().SendGetRoomsPacket(false);
-        Assert.True(Engine.RunUntil(() => Field<List<TRoomStub>>(Scene_Lobby.Get(), "trooms")?.Any(r => r.id == plazaID) == true, 300), "the plaza is not listed");
-        Scene_Lobby.Get().onClickRoomCell(plazaID);
-        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
-        Scene_Game game = Scene_Game.Get();
+        Scene_Game game = GameWorld.EnterPlaza("plain-pet", "Pet");
         GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
         game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());       // the tent area
         Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();

@@ -13,7 +13,7 @@ public class PlazaTests
     [Fact]
     public void ThePlazaChannelsRoomOpensThePlazaUIWithItsRules()
     {
-        Scene_Game game = EnterPlaza("plaza-walker", "Walker");
+        Scene_Game game = GameWorld.EnterPlaza("plaza-walker", "Walker");
         Assert.Equal((int)Constants.ModeID.PLAZA, game.room.mode);
         Assert.IsType<Mode18Manager_PLAZA>(game.room.modeManager);
         Assert.Equal("Plaza", game.plazaMapNameLabel.text);
@@ -45,7 +45,7 @@ public class PlazaTests
     [Fact]
     public void APartyTentIsPitchedInsideATentAreaAndLeftBackToThePlaza()
     {
-        Scene_Game game = EnterPlaza("plaza-camper", "Camper");
+        Scene_Game game = GameWorld.EnterPlaza("plaza-camper", "Camper");
         EnterTentArea(game);
         Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
         Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
@@ -76,7 +76,7 @@ public class PlazaTests
             Assert.True(host.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED).isSubRoom);
             long tentID = ServerRoom(host.playerID).id;
 
-            Scene_Game game = EnterPlaza("plaza-knocker", "Knocker");
+            Scene_Game game = GameWorld.EnterPlaza("plaza-knocker", "Knocker");
             game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + tentID });
             Assert.True(Engine.RunUntil(() => Alert() is Panel_Input_Alert, 300), "no password asked (custom event 34)");
             ((Panel_Input_Alert)Alert()).text = "wrong";
@@ -107,7 +107,7 @@ public class PlazaTests
             long boothID = ServerRoom(host.playerID).id;
 
             // Touching the archery booth: its lobby lists the locked booth room (GET_ROOMS polling); the password joins it.
-            Scene_Game game = EnterPlaza("plaza-visitor", "Visitor");
+            Scene_Game game = GameWorld.EnterPlaza("plaza-visitor", "Visitor");
             TouchBooth(game, (int)Constants.ModeID.BOOTH_MODE_ARCHERY);
             Assert.True(Engine.RunUntil(() => game.popupBoothLobby.rooms != null && game.popupBoothLobby.rooms.Any(r => r.id == boothID), 300), "the booth room is not listed");
             BoothLobbyCell cell = game.popupBoothLobby.GetComponentsInChildren<BoothLobbyCell>().Single(c => Field<TRoomStub>(c, "_room")?.id == boothID);
@@ -207,7 +207,7 @@ public class PlazaTests
             guest.game.Send(Packet.Type.CREATE_SUBROOM, new CreateSubRoom { mode = (int)Constants.ModeID.DRAWING_ITEMTILE, playerLimit = 4 });
             guest.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
             guest.game.Send(Packet.Type.START_GAME, new StartGame());
-            Scene_Game game = EnterPlaza("plaza-painter", "Painter");
+            Scene_Game game = GameWorld.EnterPlaza("plaza-painter", "Painter");
             game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + ServerRoom(guest.playerID).id });
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE && game.room.state == Room.State.Game, 300), "the drawing game was not entered");
             game.OnClickCustomExit();
@@ -305,28 +305,6 @@ public class PlazaTests
     }
 
     // Field and scene helpers.
-
-    // The game logs in, changes to the plaza channel and enters its plaza room from the room list.
-    private static Scene_Game EnterPlaza(string userID, string name)
-    {
-        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
-        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
-        lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
-        lobby.changeChannelPannel.OnClickLogin();
-        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
-        Engine.RunFrames(5);
-
-        long plazaID = PlazaRoom().id;
-        lobby = Scene_Lobby.Get();
-        lobby.SendGetRoomsPacket(false);
-        Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == plazaID) == true, 300), "the plaza is not listed");
-        lobby.onClickRoomCell(plazaID);
-        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
-        Engine.RunFrames(5);
-        return Scene_Game.Get();
-    }
 
     private static ServerState.Room PlazaRoom()
     {

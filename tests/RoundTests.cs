@@ -259,7 +259,7 @@ public class RoundTests
         }
 
         // The room's ride panel (RidePrefab) is the plaza's (Panel_PlazaUI): the bicycle loaded and unloaded there.
-        Scene_Game plaza = EnterPlaza("round-pets", "Tamer");
+        Scene_Game plaza = GameWorld.EnterPlaza("round-pets", "Tamer");
         using (Oni guest = new Oni("round-oni7", "Walker", PlazaRoomID(), true))
         {
             Field<Panel_PlazaUI>(plaza, "_plazaUIPanel").OnClickRide();
@@ -308,26 +308,6 @@ public class RoundTests
         Oni oni = new Oni(oniID, oniName, ServerRoomOf(GameManager.Get().myPlayer.id).id);
         Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 2, 300), "the oni did not come in");
         return oni;
-    }
-
-    // The game logs in, changes to the plaza channel and enters its plaza room from the room list.
-    private static Scene_Game EnterPlaza(string userID, string name)
-    {
-        Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
-        Assert.True(Engine.RunUntil(() => ChangeChannelManager.channelMoveCoolTime < 0, 1000));
-        lobby.OnClickChannelChangeBtn();
-        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.type == Constants.ChannelType.PLAZA).OnClickCell();
-        lobby.changeChannelPannel.OnClickLogin();
-        Assert.True(Engine.RunUntil(() => GameManager.Get().channel.type == Constants.ChannelType.PLAZA && Scene_Lobby.Get() != null, 600), "the channel did not change");
-        Engine.RunFrames(5);
-        lobby = Scene_Lobby.Get();
-        lobby.SendGetRoomsPacket(false);
-        Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == PlazaRoomID()) == true, 300), "the plaza is not listed");
-        lobby.onClickRoomCell(PlazaRoomID());
-        Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null, 3000), "the plaza did not load");
-        Engine.RunFrames(5);
-        return Scene_Game.Get();
     }
 
     private static long PlazaRoomID()
