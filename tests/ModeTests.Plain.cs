@@ -45,46 +45,19 @@ public partial class ModeTests
         Assert.True(tent.SetCreateMode(Field<List<int>>(tent, "_partyModes").IndexOf((int)Constants.ModeID.FIND_PET)));
         tent.OnClickCreate();
         Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.FIND_PET && game.room.troom.isSubRoom, 300), "no tent");
-        using (TestClient login = TestClient.Login("plain-pet2", "pw-plain-pet2", "Master"))
-        using (TestClient master = InPlazaRoom(login, ServerRoomID(GameManager.Get().myPlayer.id)))
+        using (Second master = new Second("plain-pet2", "Master", ServerRoomID(GameManager.Get().myPlayer.id), true))
         {
             Assert.True(Engine.RunUntil(() => game.room.playerList.Count == 2, 300), "the master did not come in");
             game.OnClickStartGame();
-            WelcomeField field = master.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
-            master.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
-            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(login.playerID)?.unitInfo.enemyTag == 0
+            WelcomeField field = master.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
+            master.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
+            Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.GetUnitByID(master.playerID)?.unitInfo.enemyTag == 0
                 && game.player.unitInfo.enemyTag == 1, 600), "no master and pet");
             Assert.Equal(2, game.room.modeManager.GetAvailableMove().Length);
-            master.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            master.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
             game.OnClickLeaveRoom();
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 600), "not back in the plaza");
-        }
-    }
-
-    // The logged-in second player moved to the plaza channel (as its channel change would) and in that room on the game
-    // port, in its waiting field.
-    private static TestClient InPlazaRoom(TestClient login, long roomID)
-    {
-        lock (Program.State)
-        {
-            Program.State.EnterChannel(Program.State.players[login.playerID], Plaza());
-        }
-        login.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
-        JoinRoomResult joined = login.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
-        TestClient game = (TestClient)Activator.CreateInstance(typeof(TestClient), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { joined.port }, null);
-        game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = login.playerID, roomID = roomID, token = joined.token });
-        Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
-        game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
-        game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD).field.id });
-        return game;
-    }
-
-    private static ServerState.Channel Plaza()
-    {
-        lock (Program.State)
-        {
-            return Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA);
         }
     }
 }

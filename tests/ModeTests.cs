@@ -220,9 +220,17 @@ public partial class ModeTests
         public readonly TestClient game;
         public long playerID { get { return lobby.playerID; } }
 
-        public Second(string userID, string name, long roomID)
+        // plaza: moved to the plaza channel first (as its channel change would), for a room there.
+        public Second(string userID, string name, long roomID, bool plaza = false)
         {
             lobby = TestClient.Login(userID, "pw-" + userID, name);
+            if (plaza)
+            {
+                lock (Program.State)
+                {
+                    Program.State.EnterChannel(Program.State.players[playerID], Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA));
+                }
+            }
             lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
             JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
             Assert.Equal(0, joined.status);
