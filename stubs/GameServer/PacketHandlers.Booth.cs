@@ -220,19 +220,8 @@ public partial class PacketHandlers
         }
         for (int i = 0; i < CHEERLEADERS.Length; i++)
         {
-            TUnit unit = new TUnit();
-            unit.id = -(room.id * CHEERLEADERS.Length + i + 2);   // not a player's id (theirs are positive; -1 is none)
-            unit.playerID = -1;
-            unit.type = (int)UnitType.PLAYER;                   // a player's looks without a player (as story mode's)
-            unit.name = string.Empty;
-            unit.hp = unit.maxHP = 100;
-            unit.@base = new TUnitBase();
-            unit.@base.dataID = CHEERLEADERS[i];
-            unit.position.Add(256 + i * 64);
-            unit.position.Add(320);
-            unit.direction.Add(0);
-            unit.direction.Add(1);
-            welcome.units.Add(unit);
+            // Not a player's id (theirs are positive; -1 is none); a player's looks without a player (as story mode's).
+            welcome.units.Add(FieldUnit(-(room.id * CHEERLEADERS.Length + i + 2), UnitType.PLAYER, 0, CHEERLEADERS[i], string.Empty, 256 + i * 64, 320, 100));
         }
     }
 }

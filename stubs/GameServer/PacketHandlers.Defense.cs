@@ -114,22 +114,9 @@ public partial class PacketHandlers
     private static TUnit SwitchUnit(ServerState.Round round, long id, int i, int dataID, int hp)
     {
         ServerState.RoundObject start = StartPoint(round, i + 1);
-        TUnit unit = new TUnit();
-        unit.id = id;
-        unit.playerID = -1;
-        unit.type = (int)UnitType.NPC;
-        unit.name = ((char)('A' + i)).ToString();
+        TUnit unit = FieldUnit(id, UnitType.NPC, round.fieldID, dataID, ((char)('A' + i)).ToString(), start.x, start.y, hp);
         unit.tag = SWITCH_TAG + i;
-        unit.fieldID = round.fieldID;
-        unit.hp = hp;
-        unit.maxHP = hp;
         unit.enemyTag = Constants.EnemyTag.HUMAN;
-        unit.position.Add(start.x);
-        unit.position.Add(start.y);
-        unit.direction.Add(0);
-        unit.direction.Add(1);
-        unit.@base = new TUnitBase();
-        unit.@base.dataID = dataID;
         return unit;
     }
 
@@ -229,19 +216,8 @@ public partial class PacketHandlers
         MultiUnitJoined joined = new MultiUnitJoined();
         for (int i = 0; i < statues.Count; i++)
         {
-            TUnit unit = new TUnit();
-            unit.id = STATUE_ID_BASE + field.fieldID * 100L + i;
-            unit.playerID = -1;
-            unit.type = (int)UnitType.OBJECT;
-            unit.fieldID = field.fieldID;
-            unit.hp = unit.maxHP = 100;
-            unit.position.Add(width * (i + 1) / (statues.Count + 1));
-            unit.position.Add(y);
-            unit.direction.Add(0);
-            unit.direction.Add(1);
-            unit.@base = new TUnitBase();
-            unit.@base.dataID = statues[i];
-            joined.units.Add(unit);
+            joined.units.Add(FieldUnit(STATUE_ID_BASE + field.fieldID * 100L + i, UnitType.OBJECT, field.fieldID, statues[i], string.Empty,
+                width * (i + 1) / (statues.Count + 1), y, 100));
         }
         SendToRoom(room, Packet.Type.MULTI_UNIT_JOINED, joined, -1);
     }

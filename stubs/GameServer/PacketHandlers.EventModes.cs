@@ -307,20 +307,8 @@ public partial class PacketHandlers
     private TUnit PetUnit(ServerState.Round round, long id, ServerState.RoundObject at)
     {
         XmlNode row = GameTable("Data/Units").SelectSingleNode("//Unit[@ID='" + MAZE_PET_UNIT + "']");
-        TUnit unit = new TUnit();
-        unit.id = id;
-        unit.playerID = -1;
-        unit.type = (int)UnitType.NPC;
-        unit.name = row.SelectSingleNode("Name").InnerText;
-        unit.fieldID = round.fieldID;
-        unit.position.Add(at.x);
-        unit.position.Add(at.y);
-        unit.direction.Add(0);
-        unit.direction.Add(1);
-        unit.@base = new TUnitBase();
-        unit.@base.dataID = MAZE_PET_UNIT;
-        unit.hp = unit.maxHP = int.Parse(row.SelectSingleNode("HP").InnerText);
-        return unit;
+        return FieldUnit(id, UnitType.NPC, round.fieldID, MAZE_PET_UNIT, row.SelectSingleNode("Name").InnerText, at.x, at.y,
+            int.Parse(row.SelectSingleNode("HP").InnerText));
     }
 
     // The pet follows its finder (74 to everyone) and is off the field; the finder's pets count as its catches.

@@ -954,6 +954,25 @@ public partial class PacketHandlers
         }
     }
 
+    // A unit that no player plays (a mode's switch, statue, pet or cheerleader) on a field at (x, y), facing down.
+    private static TUnit FieldUnit(long id, UnitType type, int fieldID, int dataID, string name, int x, int y, int hp)
+    {
+        TUnit unit = new TUnit();
+        unit.id = id;
+        unit.playerID = -1;
+        unit.type = (int)type;
+        unit.name = name;
+        unit.fieldID = fieldID;
+        unit.hp = unit.maxHP = hp;
+        unit.position.Add(x);
+        unit.position.Add(y);
+        unit.direction.Add(0);
+        unit.direction.Add(1);
+        unit.@base = new TUnitBase();
+        unit.@base.dataID = dataID;
+        return unit;
+    }
+
     private TUnit ObserverUnit(ServerState.Round round, long id)
     {
         ServerState.RoundPlayer watcher = new ServerState.RoundPlayer();
