@@ -179,9 +179,8 @@ public class LabTests
         Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 3000), "no topbar");
         Engine.RunFrames(5);
         Topbar.Get().OnClickMineralCharge();
-        // The popup's prefab names each cell's item; its first cell sells the mineral item of the table.
+        // The popup's cell sells the mineral item of the table.
         MineralCell cell = UnityEngine.Object.FindObjectsOfType<MineralCell>()[0];
-        cell.resourceId = Constants.ItemID.MINERAL;
         Engine.RunFrames(2);
         ResourceItem mineral = ResourceManager.Get().getItemByID(Constants.ItemID.MINERAL);
 

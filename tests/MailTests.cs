@@ -127,10 +127,8 @@ public class MailTests
         Assert.True(Engine.RunUntil(() => !cube.isOpen && GameManager.Get().myPlayer.hasValidItem(201), 300), "the skin was not picked");
         Assert.Empty(me.cubeOffers);
 
-        // The 3rd anniversary: the prefab holds one cell per set.
+        // The 3rd anniversary.
         Panel_3rdAnniv anniv = lobby.annivPanel;
-        FieldInfo cells = typeof(Panel_3rdAnniv).GetField("_cells", BindingFlags.NonPublic | BindingFlags.Instance);
-        cells.SetValue(anniv, ((Cell_3rdAnniv[])cells.GetValue(anniv)).Take(7).ToArray());
         lobby.OnClick3rdAnnivBtn();
         UILabel tickets = anniv.transform.Find("_myTicketCount").GetComponent<UILabel>();
         anniv.OpenEntryPopup(Panel_3rdAnniv.SetType.LEEYURI, "0", "0");

@@ -14,13 +14,14 @@ public partial class ModeTests
         {
             Scene_Game game = Scene_Game.Get();
             Mode22Manager_DEFENSE_2 defense2 = Assert.IsType<Mode22Manager_DEFENSE_2>(game.room.modeManager);
-            Panel_EP4RoleSelect panel = RoleSelectPanel(defense2);
-            RoleSelectButton[] buttons = Field<RoleSelectButton[]>(panel, "_roleSelectButtons");
 
             // The master's start: the room chooses its roles (state 1) and the role panel opens (89 {0}).
             game.OnClickStartGame();
             Assert.Equal(new[] { 0 }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 89).@params);
-            Assert.True(Engine.RunUntil(() => panel.gameObject.activeSelf && game.room.state == TRoom.State.READY_IN_ROOM, 300), "no role panel");
+            Panel_EP4RoleSelect panel = null;
+            Assert.True(Engine.RunUntil(() => (panel = Field<Panel_EP4RoleSelect>(defense2, "_ep4RoleSelectPanel")) != null
+                && panel.gameObject.activeSelf && game.room.state == TRoom.State.READY_IN_ROOM, 300), "no role panel");
+            RoleSelectButton[] buttons = Field<RoleSelectButton[]>(panel, "_roleSelectButtons");
             buttons[0].OnClicked();                                            // role 1
             Assert.Equal(new[] { 1, 1, (int)GameManager.Get().myPlayer.id }, oni.game.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 89).@params);
             oni.game.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = CustomEvent.Type.ROLE_SELECT, @params = { 1, 1, (int)oni.playerID } });
@@ -52,19 +53,5 @@ public partial class ModeTests
             Assert.Equal(1, game.room.troom.defenseRecords[0].round);
             Leave();
         }
-    }
-
-    // The role panel as its prefab (Panel_SelectRole) holds it: each button with its role (1 ~ 10); the manager shows it.
-    private static Panel_EP4RoleSelect RoleSelectPanel(Mode22Manager_DEFENSE_2 defense2)
-    {
-        Panel_EP4RoleSelect panel = Object.Instantiate(Resources.Load<GameObject>("Panel_SelectRole")).GetComponent<Panel_EP4RoleSelect>();
-        RoleSelectButton[] buttons = Field<RoleSelectButton[]>(panel, "_roleSelectButtons");
-        for (int i = 0; i < buttons.Length; i++)
-        {
-            typeof(RoleSelectButton).GetField("_role", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(buttons[i], i + 1);
-        }
-        panel.gameObject.SetActive(false);
-        typeof(Mode22Manager_DEFENSE_2).GetField("_ep4RoleSelectPanel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(defense2, panel);
-        return panel;
     }
 }

@@ -1,8 +1,9 @@
+using System.Linq;
 using sylefen;
 using UnityEngine;
 using Xunit;
 
-// The event modes' other path (37 ESCAPE): the key and the exit tile, the oni's smell item.
+// The event modes' other path (37 ESCAPE): the key and the exit tile, the oni's smell item; 55 RESCUE's roles.
 public partial class ModeTests
 {
     // The human takes the map's key (50 {0, EXIT_FLAG}): the exit tile 6411 opens for that human (Terrain2D's
@@ -40,6 +41,28 @@ public partial class ModeTests
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
             Assert.Equal(1, game.room.myTPlayer.gameResult.rank);
             Assert.Equal(1, game.room.myTPlayer.game.survival);
+            Leave();
+        }
+    }
+
+    // 55 RESCUE: the side's roles come to the select panel (84 {0, roles...}); the human's pick there is the server's.
+    [Fact]
+    public void RescueTheRolePanelPicksARole()
+    {
+        using (Second zombie = MakeRoom("events-rescue", "Saver", (int)Constants.ModeID.RESCUE, "events-rescue2", "Zed"))
+        {
+            StartRound(zombie);
+            Panel_Rescue_Selection selection = null;
+            Assert.True(Engine.RunUntil(() => (selection = Object.FindObjectsOfType<Panel_Rescue_Selection>().FirstOrDefault(s => s.gameObject.activeInHierarchy)) != null, 600), "no role panel");
+            selection.OnClick();
+            long me = GameManager.Get().myPlayer.id;
+            Assert.True(Engine.RunUntil(() =>
+            {
+                lock (Program.State)
+                {
+                    return Program.State.modeRounds.Values.Any(m => m.roles.ContainsKey(me) && m.roles[me] == selection.role);
+                }
+            }, 300), "the role was not picked");
             Leave();
         }
     }

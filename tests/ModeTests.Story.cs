@@ -114,14 +114,6 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0
             && Scene_Game.Get().singleStoryStartPanel != null, 3000), "the story's waiting room did not load");
         Scene_Game game = Scene_Game.Get();
-        // What the scene file holds and the stand-in's blanks do not (as in CreateRoom).
-        Object.Destroy(game.player.gameObject);
-        game.player = null;
-        game.npcDialog.HideDialog();
-        Utility.SetActive(game.black, false);           // the fade's black, shown only while fading
-        Utility.SetActive(game.respawnAooni, false);
-        Utility.SetActive(game.respawnAooniPrefab, false);
-        game.selectBlockPanel = null;
         Assert.True(Engine.RunUntil(() => ((Mode39Manager_SINGLE_STORY)game.room.modeManager).episodeRecordDic.Count > 0, 600), "no story state");
         return game;
     }

@@ -18,7 +18,6 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().terrain.dataID == 6001, 3000), "the tutorial did not load");
         Scene_Game game = Scene_Game.Get();
         ModeManager_Tutorial_Story story = Assert.IsType<ModeManager_Tutorial_Story>(game.room.modeManager);
-        Utility.SetActive(game.respawnAooni, false);                // hidden in the scene file
         Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled, 300), "no opening line");
         game.npcDialog.OnClick();
         int[] switches = { 1011, 1011, 1012, 1013, 1014 };     // archer (its first training skipped), medic, chairman, fireman

@@ -189,13 +189,6 @@ public partial class ModeTests
         }
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
         Scene_Game game = Scene_Game.Get();
-        // What the scene file holds and the stand-in's blanks do not (as in RoundTests).
-        UnityEngine.Object.Destroy(game.player.gameObject);
-        game.player = null;
-        game.npcDialog.HideDialog();
-        Utility.SetActive(game.respawnAooni, false);
-        Utility.SetActive(game.respawnAooniPrefab, false);
-        game.selectBlockPanel = null;
         Assert.Equal(mode, GameManager.Get().room.mode);
         return game;
     }
@@ -257,8 +250,6 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && Scene_Game.Get().player != null && Scene_Game.Get().terrain.dataID == 6000, 3000), "the tutorial did not load");
         Scene_Game game = Scene_Game.Get();
         Assert.IsType<ModeManager_Tutorial_Infection>(game.room.modeManager);
-        game.npcDialog.HideDialog();                    // hidden in the scene file, as the revive panel
-        Utility.SetActive(game.respawnAooni, false);
         Engine.RunFrames(5);
         return game;
     }

@@ -18,6 +18,9 @@ public class RoundTests
     {
         using (Oni oni = MakeRoom("round-play", "Runner", "round-oni1", "Chaser"))
         {
+            // The waiting room's macro panel says its first macro to the room.
+            Scene_Game.Get().onClickMacro1();
+            Assert.Equal(Scene_Game.Get().macroButtons[0].text, oni.game.WaitFor<Say>(Packet.Type.SAY).text);
             Scene_Game game = StartRound(oni);
             MyPlayerUnit me = game.player;
             Assert.Equal(ServerRound(me.id).mapID, game.terrain.dataID);
@@ -175,7 +178,6 @@ public class RoundTests
         {
             long me = GameManager.Get().myPlayer.id;
             int survived = Record(me).survival;
-            SongpyunPrefab();
             lock (Program.State)
             {
                 Program.State.songpyunEvent = true;
@@ -301,9 +303,8 @@ public class RoundTests
         lobby.createNameLabel.value = name + "'s round";
         lobby.OnPostCreateRoom();
         Alert().onCancel();                         // the mode's cut scene: "play the game"
-        // The waiting room: its field loads, then the scene is as its file holds it.
+        // The waiting room: its field loads.
         Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room != null && Scene_Game.Get().terrain.dataID > 0, 3000), "the waiting room did not load");
-        SceneFileState(Scene_Game.Get());
         Assert.Equal(MODE, GameManager.Get().room.mode);
         Oni oni = new Oni(oniID, oniName, ServerRoomOf(GameManager.Get().myPlayer.id).id);
         Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 2, 300), "the oni did not come in");
@@ -337,36 +338,6 @@ public class RoundTests
             && game.GetUnitByID(oni.playerID)?.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 600), "the round did not begin");
         Engine.RunFrames(5);
         return game;
-    }
-
-    // What the scene file holds and the stand-in's blanks do not: no block picker (the game makes it), the
-    // NPC dialog and the revive panel (and its prefab) hidden.
-    private static void SceneFileState(Scene_Game game)
-    {
-        game.npcDialog.HideDialog();
-        Utility.SetActive(game.respawnAooni, false);
-        Utility.SetActive(game.respawnAooniPrefab, false);
-        game.selectBlockPanel = null;
-        game.songpyunPanel = null;
-    }
-
-    // What Panel_Songpyun's prefab holds and the stand-in's blank does not: a row per reward count (11), each with its
-    // icon and name in its dot circle and its count.
-    private static void SongpyunPrefab()
-    {
-        Panel_Songpyun prefab = Resources.Load<GameObject>("Panel_Songpyun").GetComponent<Panel_Songpyun>();
-        GameObject[] rows = new GameObject[11];
-        for (int i = 0; i < rows.Length; i++)
-        {
-            rows[i] = new GameObject("Reward" + i);
-            rows[i].transform.SetParent(prefab.transform, false);
-            GameObject circle = new GameObject("DotCircle");
-            circle.transform.SetParent(rows[i].transform, false);
-            new GameObject("Reward").AddComponent<UnityEngine.UI.Image>().transform.SetParent(circle.transform, false);
-            new GameObject("Name").AddComponent<UnityEngine.UI.Text>().transform.SetParent(circle.transform, false);
-            new GameObject("Count").AddComponent<UnityEngine.UI.Text>().transform.SetParent(rows[i].transform, false);
-        }
-        typeof(Panel_Songpyun).GetField("rewardList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prefab, rows);
     }
 
     private static TMove TakeMove(Oni oni, long unitID)

@@ -226,11 +226,12 @@ namespace UnityEngine
         // null serialized Component/GameObject fields get a blank child named after the field, other
         // UnityEngine.Object fields a blank named object; strings are empty; arrays and lists of Components
         // or GameObjects hold BlankElements blank elements (named after the field and the index) as a
-        // scene would hold its elements, arrays and lists of other types are empty. Blank game and plug-in behaviours are filled the same way, a few levels deep;
+        // scene would hold its elements (SceneFile: their counts, the values, children, hidden and null fields a
+        // scene or prefab holds where the code relies on them), arrays and lists of other types are empty. Blank game and plug-in behaviours are filled the same way, a few levels deep;
         // a blank GameObject field is a placeholder prefab (GameObject._blank).
         internal static void FillBlankFields(MonoBehaviour behaviour)
         {
-            Fill(behaviour, new List<MonoBehaviour>(), 0);
+            Fill(behaviour, new List<MonoBehaviour>(), 0, 0);
         }
 
         // A component a blank object takes when a script asks for it: its fields of a type the object or an
@@ -243,18 +244,25 @@ namespace UnityEngine
                 holders.AddRange(t.gameObject.GetComponents<MonoBehaviour>());
             }
             holders.Remove(behaviour);
-            Fill(behaviour, holders, 0);
+            Fill(behaviour, holders, 0, 0);
         }
 
-        private static void Fill(MonoBehaviour behaviour, List<MonoBehaviour> path, int depth)
+        // index: the behaviour's place in the array or list that holds it (SceneFile.Values).
+        private static void Fill(MonoBehaviour behaviour, List<MonoBehaviour> path, int depth, int index)
         {
             Type type = behaviour.GetType();
             path.Add(behaviour);
             foreach (FieldInfo f in OwnFields(type))
             {
+                string key = f.DeclaringType.Name + "." + f.Name;
+                Func<int, object> value;
+                if (SceneFile.Values.TryGetValue(key, out value) && !f.IsInitOnly)
+                {
+                    f.SetValue(behaviour, value(index));
+                }
                 // A [HideInInspector] field is set by the code at run time: a scene holds none.
                 if (IsEngineType(f.DeclaringType) || !IsSerialized(f) || f.IsInitOnly || f.GetValue(behaviour) != null
-                    || f.IsDefined(typeof(HideInInspector), true))
+                    || f.IsDefined(typeof(HideInInspector), true) || SceneFile.Null.Contains(key))
                 {
                     continue;
                 }
@@ -266,10 +274,10 @@ namespace UnityEngine
                 else if (ft.IsArray && ft.GetArrayRank() == 1)
                 {
                     Type et = ft.GetElementType();
-                    Array array = Array.CreateInstance(et, IsBlankable(et) ? BlankElements : 0);
+                    Array array = Array.CreateInstance(et, IsBlankable(et) ? Elements(key) : 0);
                     for (int i = 0; i < array.Length; ++i)
                     {
-                        array.SetValue(MakeBlank(behaviour, f.Name + i, et, path, depth), i);
+                        array.SetValue(MakeBlank(behaviour, f.Name + i, et, path, depth, key, i), i);
                     }
                     f.SetValue(behaviour, array);
                 }
@@ -277,9 +285,9 @@ namespace UnityEngine
                 {
                     System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(ft);
                     Type et = ft.GetGenericArguments()[0];
-                    for (int i = 0; IsBlankable(et) && i < BlankElements; ++i)
+                    for (int i = 0; IsBlankable(et) && i < Elements(key); ++i)
                     {
-                        list.Add(MakeBlank(behaviour, f.Name + i, et, path, depth));
+                        list.Add(MakeBlank(behaviour, f.Name + i, et, path, depth, key, i));
                     }
                     f.SetValue(behaviour, list);
                 }
@@ -300,7 +308,7 @@ namespace UnityEngine
                 }
                 else if (IsBlankable(ft))
                 {
-                    f.SetValue(behaviour, MakeBlank(behaviour, f.Name, ft, path, depth));
+                    f.SetValue(behaviour, MakeBlank(behaviour, f.Name, ft, path, depth, key, 0));
                 }
                 else if (typeof(Object).IsAssignableFrom(ft) && !typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract
                     && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
@@ -311,6 +319,12 @@ namespace UnityEngine
                 }
             }
             path.Remove(behaviour);
+        }
+
+        private static int Elements(string key)
+        {
+            int count;
+            return SceneFile.Elements.TryGetValue(key, out count) ? count : BlankElements;
         }
 
         private static bool IsPopupPanel(Type ft)
@@ -345,27 +359,40 @@ namespace UnityEngine
 
         // A blank child named after the field: a placeholder prefab for a GameObject, else a new
         // component of the field's type, filled in turn. Either takes the components asked of it.
-        private static object MakeBlank(MonoBehaviour behaviour, string name, Type ft, List<MonoBehaviour> path, int depth)
+        // key: the field's (SceneFile); index: the element's place in its array or list.
+        private static object MakeBlank(MonoBehaviour behaviour, string name, Type ft, List<MonoBehaviour> path, int depth, string key, int index)
         {
+            if (SceneFile.OnHolder.Contains(key))
+            {
+                return Filled(behaviour.gameObject.AddComponent(ft), ft, path, depth, index);
+            }
             GameObject child = new GameObject(name);
             child._isPrefab = true;
             child._transform.SetParent(behaviour.transform, false);
             child._isPrefab = false;
             child._blank = !IsWorldSprite(ft, path);
+            SceneFile.AddChildren(key, child);
             if (ft == typeof(GameObject))
             {
                 return child;
             }
-            if (IsPopupPanel(ft))
+            if (IsPopupPanel(ft) || SceneFile.Hidden.Contains(key))
             {
-                // A scene holds its popup panels (the game's PopupPanel) closed until the code opens them.
+                // A scene holds its popup panels (the game's PopupPanel) closed until the code opens them, and
+                // the objects SceneFile names hidden.
                 child.SetActive(false);
             }
-            Component c = child.AddComponent(ft);
+            Component c = Filled(child.AddComponent(ft), ft, path, depth, index);
+            SceneFile.AddComponent(key, child);
+            return c;
+        }
+
+        private static Component Filled(Component c, Type ft, List<MonoBehaviour> path, int depth, int index)
+        {
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null && !IsEngineType(ft) && depth < BlankDepth)
             {
-                Fill(mb, path, depth + 1);
+                Fill(mb, path, depth + 1, index);
             }
             return c;
         }

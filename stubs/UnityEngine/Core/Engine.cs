@@ -359,6 +359,20 @@ namespace UnityEngine
             {
                 return;
             }
+            // A tree that comes alive wakes as a whole (Awake) before its scripts are enabled: a script's
+            // OnEnable finds the parts below it awake, as a prefab's would be.
+            if (recursive)
+            {
+                foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
+                {
+                    if (!b._awoken && !b._destroyed && b._gameObject.activeInHierarchy)
+                    {
+                        b._awoken = true;
+                        _behaviours.Add(b);
+                        CallLife(b, "Awake");
+                    }
+                }
+            }
             foreach (Component c in go._components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;

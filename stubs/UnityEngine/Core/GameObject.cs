@@ -163,6 +163,9 @@ namespace UnityEngine
             if (_blank && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (!typeof(Transform).IsAssignableFrom(type) || type == typeof(RectTransform))
                 && !HoldsOtherKind(type) && !AddedByCodeOnly.Contains(type.Name))
             {
+                // Filled before its life cycle starts (Awake), as a prefab's component is.
+                bool wasPrefab = _isPrefab;
+                _isPrefab = true;
                 Component added = AddComponent(type);
                 if (added is MonoBehaviour)
                 {
@@ -173,6 +176,8 @@ namespace UnityEngine
                     // A prefab's renderer comes with its material.
                     ((Renderer)added).sharedMaterial = new Material(Shader.Find("Standard"));
                 }
+                _isPrefab = wasPrefab;
+                Engine.Refresh(this);
                 return added;
             }
             return null;

@@ -94,6 +94,7 @@ namespace UnityEngine
             if (type != null)
             {
                 Cloner.FillBlankFields((MonoBehaviour)go.AddComponent(type));
+                SceneFile.AddComponent(name, go);
             }
             else
             {

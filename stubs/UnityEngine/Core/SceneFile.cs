@@ -1,0 +1,117 @@
+// Part of the engine stand-in (not Unity's code): what the game's scene files and prefabs hold that the
+// stand-in's blanks (Cloner) do not, read from the names and counts the game's code uses. A key is
+// "Class.field" of the field's declaring class.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    internal static class SceneFile
+    {
+        // A blank that starts hidden (inactive) until the code shows it.
+        internal static readonly HashSet<string> Hidden = new HashSet<string>
+        {
+            "Scene_Game.npcDialog",                             // NPCDialog.ShowDialog shows it
+            "Scene_Game.black",                                 // the fade's black, shown while fading (FadeIn/FadeOut)
+            "Scene_Game.respawnAooni",                          // Panel_RespawnAooni: shown by the revive's touch
+            "Scene_Game.respawnAooniPrefab",
+            "Popup_GameResult._panelHalloweenRaidResult",       // OpenPanelAccordingToMode shows the raids' result only
+        };
+
+        // A field that stays null until the code sets it.
+        internal static readonly HashSet<string> Null = new HashSet<string>
+        {
+            "Scene_Game.player",                                // the game makes the player's unit (CreateMPU at WELCOME_FIELD)
+            "Scene_Game.selectBlockPanel",                      // MyPlayerUnit makes the block picker
+            "Scene_Game.songpyunPanel",                         // custom event 93 makes it from its prefab
+            "Scene_Game.panel_dead",                            // made from panel_deadPrefab and the others
+            "Scene_Game.panel_injury",
+            "Scene_Game.panel_respawnSuccess",
+            "Scene_Game.panel_medicSuccess",
+        };
+
+        // A blank component that sits on its holder's own object, not on a child of it.
+        internal static readonly HashSet<string> OnHolder = new HashSet<string>
+        {
+            "MovableUnit._gameSpriteTrailer",                   // GameSpriteTrailer.Awake: GetComponent<MovableUnit>()
+        };
+
+        // A component a blank (or a prefab's root, by its class) holds beside its own (by class name).
+        internal static readonly Dictionary<string, string> Components = new Dictionary<string, string>
+        {
+            { "MovableUnit._sprite", "_2dxFX_ColorRGB" },               // MovableUnit.EffectInfection: sprite.fxRGB
+            { "MovableUnit._transparentSprite", "_2dxFX_ColorRGB" },
+            { "Panel_RescueSelect", "RectTransform" },                  // Mode55Manager_RESCUE.ShowSelectPanel
+        };
+
+        // How many elements a blank array holds, where the code indexes it by its own count.
+        internal static readonly Dictionary<string, int> Elements = new Dictionary<string, int>
+        {
+            { "Panel_3rdAnniv._cells", 7 },                     // SetType's seven sets (Refresh: param[i + 1 + 7])
+            { "Popup_Gas.cells", 5 },                           // Constants.ItemID.GAS_ITEMS
+            { "Popup_Mineral.cells", 1 },                       // Constants.ItemID.IsMineral: the one mineral item
+            { "Panel_RescueSelect._selections", 3 },            // the roles of a side (custom event 84 {0, roles...})
+            { "Panel_EP4RoleSelect._roleSelectButtons", 10 },   // DEFENSE_2's roles 1 ~ 10
+            { "Panel_Songpyun.rewardList", 11 },                // REWARD_CHECK_POINTS
+        };
+
+        // Serialized values of a blank's fields, by its index in the array that holds it (0 when none).
+        internal static readonly Dictionary<string, Func<int, object>> Values = new Dictionary<string, Func<int, object>>
+        {
+            { "RoleSelectButton._role", i => i + 1 },
+            { "MineralCell.resourceId", i => 1053 },            // Constants.ItemID.MINERAL
+        };
+
+        // Children a blank holds ("path", or "path:Component" for a child with that component).
+        internal static readonly Dictionary<string, string[]> Children = new Dictionary<string, string[]>
+        {
+            { "RoomPlayerLabel.kickButtonSprite", new[] { "ObserveIcon" } },                 // RoomPlayerLabel.Start
+            { "Panel_Songpyun.rewardList", new[] { "DotCircle/Reward", "DotCircle/Name", "Count" } },
+            { "ItemTileUnit.animatedSprite", new[] { "Sprite:SpriteRenderer" } },          // ItemTileSprite.Awake
+        };
+
+        internal static void AddComponent(string key, GameObject holder)
+        {
+            string name;
+            if (Components.TryGetValue(key, out name))
+            {
+                holder.AddComponent(ComponentType(name));
+            }
+        }
+
+        private static Type ComponentType(string name)
+        {
+            return Type.GetType("UnityEngine." + name) ?? Cloner.FindBehaviourType(name);
+        }
+
+        internal static void AddChildren(string key, GameObject holder)
+        {
+            string[] children;
+            if (!Children.TryGetValue(key, out children))
+            {
+                return;
+            }
+            foreach (string child in children)
+            {
+                string[] parts = child.Split(':');
+                Transform t = holder.transform;
+                foreach (string name in parts[0].Split('/'))
+                {
+                    Transform found = t.Find(name);
+                    if (found == null)
+                    {
+                        GameObject go = new GameObject(name);
+                        go._blank = true;
+                        go._transform.SetParent(t, false);
+                        found = go._transform;
+                    }
+                    t = found;
+                }
+                if (parts.Length > 1)
+                {
+                    t.gameObject.AddComponent(ComponentType(parts[1]));
+                }
+            }
+        }
+    }
+}
