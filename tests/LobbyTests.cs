@@ -122,13 +122,13 @@ public class LobbyTests
         lobby.OnClickChannelChangeBtn();
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ChannelCell>().Length >= 3, 300), "no channels listed");
         Assert.Equal(Constants.ChannelType.PLAZA, GameManager.Get().curPLAZAServer.type);
-        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.server.name == "Channel 2").OnClickCell();
+        UnityEngine.Object.FindObjectsOfType<ChannelCell>().Single(c => c.channelLabel.text == "2").OnClickCell();
         lobby.changeChannelPannel.OnClickLogin();
         Assert.True(Engine.RunUntil(() => GameManager.Get().channel.serverID == 2, 600), "the channel did not change");
         Engine.RunFrames(5);
 
-        Assert.Equal("Channel 2", lobby.channelLabel.text);
-        Assert.Contains(string.Format(LocalizerUtility.Localized("NowChannel"), "Channel 2"), Label(lobby.changeChannelPannel, "nowChannelLabel"));
+        Assert.Equal("2", lobby.channelLabel.text);
+        Assert.Equal("[ Channel 2 ]", Label(lobby.changeChannelPannel, "nowChannelLabel"));
         Assert.False(ChangeChannelManager.Get().isChangeChannel);
         ServerState.PlayerData player = Program.State.FindAccount(0, "lobby-channel").player;
         Assert.Equal(2, player.channelID);

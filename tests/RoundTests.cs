@@ -293,7 +293,7 @@ public class RoundTests
     }
 
     // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
-    private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
+    internal static Oni MakeRoom(string userID, string name, string oniID, string oniName)
     {
         Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
         lobby.OnClickCreateRoom();
@@ -319,7 +319,7 @@ public class RoundTests
     }
 
     // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
-    private static Scene_Game StartRound(Oni oni)
+    internal static Scene_Game StartRound(Oni oni)
     {
         Scene_Game game = Scene_Game.Get();
         game.OnClickStartGame();
@@ -376,7 +376,7 @@ public class RoundTests
     }
 
     // The second player: logged in on the lobby and in the room on the game port.
-    private sealed class Oni : IDisposable
+    internal sealed class Oni : IDisposable
     {
         public readonly TestClient lobby;
         public readonly Peer game;
@@ -418,7 +418,7 @@ public class RoundTests
     }
 
     // TestClient on the game port (its constructor takes the port), with the calls the round needs.
-    private sealed class Peer : IDisposable
+    internal sealed class Peer : IDisposable
     {
         private readonly TestClient _client;
 

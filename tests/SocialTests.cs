@@ -207,22 +207,28 @@ public class SocialTests
     }
 
     [Fact]
-    public void ChallengeIsEarnedAndItsEmblemWornShowsOnThePlayerPanel()
+    public void ChallengeIsEarnedByPlayingAndItsEmblemWornShowsOnThePlayerPanel()
     {
-        ServerState.PlayerData yui = Player("social-emblem1", "SocialYui");
-        Scene_Lobby lobby = GameWorld.LoginToLobby("social-emblem1", "SocialYui");
-        MyPlayer me = GameManager.Get().myPlayer;
-        Assert.True(Engine.RunUntil(() => me.tplayer.@private.emblems.Any(e => e.dataID == 2 && e.createdAt == -1 && e.condValue == 10), 300));
-        Assert.False(me.hasValidEmblem(1));
-
-        lock (Program.State)
+        MyPlayer me;
+        using (RoundTests.Oni oni = RoundTests.MakeRoom("social-emblem1", "SocialYui", "social-emblem2", "SocialKen"))
         {
-            yui.emblemProgress[1] = 1;      // stands in for the first game played (the round's job)
+            me = GameManager.Get().myPlayer;
+            Assert.Contains(me.tplayer.@private.emblems, e => e.dataID == 2 && e.createdAt == -1 && e.condValue == 10);
+            Assert.False(me.hasValidEmblem(1));
+
+            // The first round played (the oni catches the game's player): the challenge "Beginner" is earned.
+            RoundTests.StartRound(oni);
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me.id } });
+            Assert.True(Engine.RunUntil(() => me.hasValidEmblem(1), 600), "the first round earned no emblem");
+            Assert.Contains(1, oni.game.WaitFor<GetEmblemAlert>(Packet.Type.GET_EMBLEM_ALERT).emblemIDs);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
         }
-        lobby.OnClickChallenge();
-        Assert.True(Engine.RunUntil(() => me.hasValidEmblem(1), 300));
+        Scene_Lobby lobby = Scene_Lobby.Get();
         Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_GetEmblemAnimation>().Any(p => p.emblemName.text == "Beginner"), 300));
 
+        lobby.OnClickChallenge();
         Object.FindObjectsOfType<ChallengeCell>().First(c => c.emblem != null && c.emblem.id == 1).OnClick();
         lobby.challengePanel.OnClickEquip();
         Assert.True(AlertShown("You are wearing the emblem now."));

@@ -280,6 +280,10 @@ public partial class PacketHandlers
         }
         Console.WriteLine("RENAME " + player.userID + " " + name + ": " + result.status);
         connection.Send(Packet.Type.RENAME_RESULT, result);
+        if (result.status == SUCCESS)
+        {
+            SendMailPlayerUpdated(connection);      // the lobby redraws its labels on PLAYER_UPDATED
+        }
     }
 
     // The lobby events: counts (no params) or an entry (set, count) of the anniversaries, the

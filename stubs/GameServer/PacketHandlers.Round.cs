@@ -570,6 +570,7 @@ public partial class PacketHandlers
             data.survival += player.survival;
             data.roundsPlayed++;
         }
+        CountChallenges(round);     // the challenges (PacketHandlers.Social.cs)
         Console.WriteLine("Round " + room.id + " ended: " + Humans(round) + " human(s) left");
         SetRoundState(room, round, Room.State.end);
     }

@@ -60,6 +60,7 @@ public partial class PacketHandlers
         // The tables are read here, before any connection's thread could read them beside the engine.
         SocialTable("ClanMarks");
         SocialTable("Items");
+        SocialTable("Emblems");
     }
 
     #region Friends
@@ -646,6 +647,7 @@ public partial class PacketHandlers
             JoinClan(clan, me);
             result.status = SUCCESS;
             result.message = "You joined the clan " + clan.name + ".";
+            SendPlayerUpdated(connection);          // the lobby (which does not read the answer) shows the clan
         }
         connection.Send(Packet.Type.ACCEPT_CLAN_INVITE_RESULT, result);
     }
@@ -1068,6 +1070,31 @@ public partial class PacketHandlers
             connection.Send(Packet.Type.GET_EMBLEM_ALERT, earned);
         }
         SendPlayerUpdated(connection);
+    }
+
+    // A round's result (PacketHandlers.Round.cs): each challenge of Emblems.xml counts what its Counts names in the
+    // round (Played: the round, Survived: survived as a human, Caught: the humans caught); each player still connected
+    // is sent the emblems earned (GET_EMBLEM_ALERT) and the player (PLAYER_UPDATED).
+    private void CountChallenges(ServerState.Round round)
+    {
+        foreach (ServerState.RoundPlayer player in round.players.Values)
+        {
+            ServerState.PlayerData data = _state.players[player.id];
+            foreach (System.Xml.XmlNode node in SocialTable("Emblems").SelectNodes("//Emblem[Counts]"))
+            {
+                string counts = node["Counts"].InnerText;
+                int count = counts == "Played" ? 1 : counts == "Survived" ? player.survival : counts == "Caught" ? player.humanKill : 0;
+                int id = int.Parse(node.Attributes["ID"].Value);
+                int progress;
+                data.emblemProgress.TryGetValue(id, out progress);
+                data.emblemProgress[id] = progress + count;
+            }
+            Connection connection = FindGameConnection(player.id) ?? FindConnection(player.id);
+            if (connection != null)
+            {
+                UpdateEmblems(connection);
+            }
+        }
     }
 
     // Wears an earned emblem or takes the worn one off; the player (PLAYER_UPDATED) before the answer.

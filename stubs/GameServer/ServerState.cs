@@ -476,7 +476,7 @@ public class ServerState
         // a second game channel and the plaza (type 2) each on a port of their own (Program.Main).
         Channel channel = new Channel();
         channel.id = 1;
-        channel.name = "Channel 1";
+        channel.name = "채널1";          // the game strips 채널 (Scene_Lobby.SetChannelLabel, ChannelCell): "1"
         channel.type = 0;
         channel.maxUserCount = 500;
         channel.port = tcpPort;
@@ -500,7 +500,7 @@ public class ServerState
 
         Channel second = new Channel();
         second.id = 2;
-        second.name = "Channel 2";
+        second.name = "채널2";
         second.type = 0;
         second.maxUserCount = 500;
         second.modes.AddRange(channel.modes);
@@ -692,7 +692,7 @@ public class ServerState
             player.dayContinued = 1;
         }
         player.lastLoginDay = today;
-        player.lastConnectedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        player.lastConnectedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();     // the game reads milliseconds
     }
 
     public void LeaveChannel(PlayerData player)
