@@ -68,6 +68,7 @@ public class MailTests
         Assert.True(Engine.RunUntil(() => (confirm = UnityEngine.Object.FindObjectsOfType<Popup_TwoBtn>().LastOrDefault(p => p.isOpen)) != null, 300), "no confirmation");
         confirm.OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => lobby.playerPanel.nameLabel.text.Contains("MailGoodName"), 300), "the name did not change");
+        Assert.True(Engine.RunUntil(() => lobby.nameLabel.text.EndsWith(" MailGoodName"), 300), "the lobby's top label kept the old name");
         Assert.False(Program.State.FindAccount(0, "mail-rename").player.badName);
         Assert.False(GameManager.Get().BadNameChangeNeeded);
     }

@@ -193,6 +193,7 @@ public class RoundTests
                 TPlayer mine = GameManager.Get().room.myTPlayer;
                 Assert.Equal((1, 1), (mine.game.survival, mine.gameResult.rank));
                 Assert.Equal(survived + 1, Record(me).survival);
+                Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.emblems.Any(e => e.dataID == 2 && e.currValue == 1), 300), "the survival challenge did not count");
 
                 // The songpyun of the Chuseok event: 20 more (10, 10 for surviving), past 50: its reward by post.
                 Assert.True(Engine.RunUntil(() => game.songpyunPanel != null && game.songpyunPanel.gameObject.activeSelf, 300), "no songpyun panel");

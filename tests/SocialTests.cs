@@ -36,6 +36,7 @@ public class SocialTests
             Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendMemberCell>().Any(c => c.comment.text == "Hi from Kenta"), 300));
             Object.FindObjectsOfType<FriendMemberCell>().First().OnInfo();
             Assert.Equal("SocialKenta", scene.friendInfo.myName.text);
+            Assert.Equal("1min ago", scene.friendInfo.myRecentLogin.text);        // logged in just now
 
             scene.friendOneMadiInput.value = "Hiro here";
             scene.OnClickSaveComment();
@@ -185,6 +186,7 @@ public class SocialTests
             Assert.Equal(0, rin.WaitFor<InviteClanResult>(Packet.Type.INVITE_CLAN_RESULT).status);
             Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_Alert>().Any(a => a.enabled && a.messageLabel.text == "SocialRin invites you to the clan Social Cats."), 300));
             Answer(null);
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get().clanPlace.activeSelf && Scene_Lobby.Get().clanLabel.text == "Social Cats", 300), "the lobby shows no clan");
             Scene_Clan scene = OpenClan();
             Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.hasClan, 300));
 
