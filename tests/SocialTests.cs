@@ -109,7 +109,13 @@ public class SocialTests
         }
         GameWorld.LoginToLobby("social-clan1", "SocialKaito");
         using (TestClient sora = TestClient.Login("social-clan2", "pw", "SocialSora"))
+        using (TestClient rival = TestClient.Login("social-clan3", "pw", "SocialRival"))
         {
+            // A rival clan with 500 minerals donated: ranked above a new clan, below one with more.
+            rival.Send(Packet.Type.CREATE_CLAN, new CreateClan { name = "Social Rivals" });
+            Assert.Equal(0, rival.WaitFor<CreateClanResult>(Packet.Type.CREATE_CLAN_RESULT).status);
+            rival.Send(Packet.Type.DEPOSIT_CLAN_GAME_MONEY, new DepositClanGameMoney { amount = 500 });
+            Assert.Equal(0, rival.WaitFor<DepositClanGameMoneyResult>(Packet.Type.DEPOSIT_CLAN_GAME_MONEY_RESULT).status);
             MyPlayer me = GameManager.Get().myPlayer;
             Scene_Clan scene = OpenClan();
             scene.OnCreateClan();
@@ -118,6 +124,7 @@ public class SocialTests
             Answer(null);
             Assert.True(AlertShown("The clan Social Foxes was created."));
             Assert.True(Engine.RunUntil(() => me.isClanMaster, 300));
+            Assert.Equal("2" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
 
             scene.OnClickInviteMember();
             Answer("SocialSora");
@@ -131,6 +138,9 @@ public class SocialTests
             Assert.True(AlertShown("You donated 21000 minerals to the clan."));
             Assert.True(Engine.RunUntil(() => me.tclan.level == 7 && me.tclan.players.Count == 2, 300));
             Assert.Equal(9000, me.tplayer.@private.gameMoney);
+            Assert.Equal("1" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
+            rival.Send(Packet.Type.GET_CLAN, new GetClan());
+            Assert.Equal(2, rival.WaitFor<GetClanResult>(Packet.Type.GET_CLAN_RESULT).clan.rank);
 
             scene.OnClickSetMemberAsSemiAdmin();
             ClickClanMember("SocialSora");

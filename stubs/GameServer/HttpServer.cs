@@ -271,7 +271,8 @@ public class HttpServer
         return rows;
     }
 
-    // The clans of the players (by the clan area's clan), by the sum of their members' ladder scores.
+    // The clans of the players (by the clan area's clan) in the order of their rank (the sum of their members' ladder
+    // scores, then the minerals donated).
     private List<Dictionary<string, object>> ClanLadderRows()
     {
         Dictionary<long, int> scores = new Dictionary<long, int>();
@@ -285,13 +286,13 @@ public class HttpServer
             }
         }
         List<long> clanIDs = new List<long>(scores.Keys);
-        clanIDs.Sort((a, b) => scores[b] != scores[a] ? scores[b].CompareTo(scores[a]) : a.CompareTo(b));
+        clanIDs.Sort((a, b) => _state.clanOf(a).rank != _state.clanOf(b).rank ? _state.clanOf(a).rank.CompareTo(_state.clanOf(b).rank) : a.CompareTo(b));
         List<Dictionary<string, object>> rows = new List<Dictionary<string, object>>();
         for (int i = 0; i < clanIDs.Count; i++)
         {
             TClan clan = _state.clanOf(clanIDs[i]);
             int score = scores[clanIDs[i]];
-            int rank = i > 0 && score == scores[clanIDs[i - 1]] ? (int)rows[i - 1]["rank"] : i + 1;
+            int rank = clan.rank;
             Dictionary<string, object> row = new Dictionary<string, object>();
             row["rank"] = rank;
             row["name"] = clan.name;

@@ -429,12 +429,14 @@ public partial class PacketHandlers
         tclan.mark1ID = clan.mark1ID;
         tclan.mark1Color = clan.mark1Color;
         tclan.ladderMarkID = -1;
-        // The clan ladder (as the rankings have it): the members' ladder scores, the rank among the clans.
+        // The clan ladder (as the rankings have it): the members' ladder scores, the rank among the clans by those
+        // points, then by the minerals donated (the clan's level).
         tclan.score = ClanLadderScore(clan);
         tclan.rank = 1;
         foreach (ServerState.Clan other in _state.clans.Values)
         {
-            if (ClanLadderScore(other) > tclan.score)
+            int score = ClanLadderScore(other);
+            if (score > tclan.score || (score == tclan.score && other.gameMoney > clan.gameMoney))
             {
                 tclan.rank++;
             }
