@@ -77,6 +77,14 @@ public partial class ModeTests
         popup.OnClickContinue();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.STATE_BEFORE_START, 600), "not back to waiting");
         Leave();
+
+        // The story's ranking: episode 2's tab lists the clear.
+        Scene_Lobby.Get().OnClickRanking();
+        Assert.True(Engine.RunUntil(() => Scene_Ranking.Get() != null, 300), "no ranking");
+        Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.SINGLE_STORY);
+        Object.FindObjectsOfType<TabComponent>().Single(t => t.gameObject.activeInHierarchy && Equals(t.resource, 10001)).OnClick();
+        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<RankingCellSingleStoryMode>().Any(c => c.gameObject.activeInHierarchy
+            && c.transform.Find("_name").GetComponent<UnityEngine.UI.Text>().text.Contains("Olivia")), 300), "the clear is not ranked");
     }
 
     // The retry with too little gas: the game's NotCompatible, then the gas shop (Popup_Gas); quit (GIVE_ASK 1) instead.

@@ -28,6 +28,13 @@ public class RankingTests
             Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.EVENT);
             Assert.True(Engine.RunUntil(() => Ours(Names<RankingCellEvent>()).Count == 3, 300), "the event ranking did not come");
             Assert.Equal(new[] { "RankB", "RankMe", "RankA" }, Ours(Names<RankingCellEvent>()));
+
+            // The story menus (shown by the login's flags): a tab for each episode the login names.
+            Assert.True(GameManager.Get().Defense2Enabled && GameManager.Get().HeroesEnabled && GameManager.Get().SingleStoryEnabled);
+            Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.DEFENSE2);
+            Assert.Equal(new object[] { 909, 919, 931 }, Tabs());
+            Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.HEROES);
+            Assert.Equal(new object[] { 941, 949, 961, 971 }, Tabs());
         }));
     }
 
@@ -97,6 +104,13 @@ public class RankingTests
     {
         string[] ours = { "RankA", "RankMe", "RankB" };
         return names.Select(n => ours.FirstOrDefault(o => n.EndsWith(" " + o) || n == o)).Where(o => o != null).ToList();
+    }
+
+    // The story menu's episode tabs (their map IDs), left first.
+    private static List<object> Tabs()
+    {
+        return UnityEngine.Object.FindObjectsOfType<TabComponent>().Where(t => t.gameObject.activeInHierarchy && t.resource is int)
+            .OrderBy(t => t.name).Select(t => t.resource).ToList();
     }
 
     // The names shown in the ranking list's rows of that kind, top first.

@@ -419,6 +419,19 @@ public partial class PacketHandlers
         result.keyValues.Add(KeyValue("currentAttendance", _state.attendanceID.ToString()));
         result.keyValues.Add(KeyValue("Plaza_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));
         result.keyValues.Add(KeyValue("Clan_Room_Enabled", _state.channels.Exists(c => c.type == Constants.ChannelType.PLAZA).ToString()));   // the clan room is in the plaza channel
+        // The rankings' story menus (Scene_Ranking): the game's story episodes (StoryModeConstants.Episode) while a channel
+        // plays their mode (22 plays DEFENSE_2's and the Heroes'), and the single story's episodes whose maps Maps.xml holds.
+        if (_state.channels.Exists(c => c.modes.Contains((int)Constants.ModeID.DEFENSE_2)))
+        {
+            foreach (StoryModeConstants.Episode episode in Enum.GetValues(typeof(StoryModeConstants.Episode)))
+            {
+                result.availableStoryModes.Add((int)episode);
+            }
+        }
+        result.availableSingleStoryModes.AddRange(StoryMaps());
+        result.keyValues.Add(KeyValue("Defense2_Enabled", result.availableStoryModes.Exists(StoryModeConstants.IsDF2).ToString()));
+        result.keyValues.Add(KeyValue("Heroes_Enabled", result.availableStoryModes.Exists(StoryModeConstants.IsHeroes).ToString()));
+        result.keyValues.Add(KeyValue("SingleStoryEnabled", (result.availableSingleStoryModes.Count > 0).ToString()));
         result.hottimeFrom = _state.hotTimeFrom;
         result.hottimeTo = _state.hotTimeTo;
         result.hottimeEXPRatio = _state.hotTimeEXPRatio;
