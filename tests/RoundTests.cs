@@ -195,6 +195,7 @@ public class RoundTests
                 TPlayer mine = GameManager.Get().room.myTPlayer;
                 Assert.Equal((1, 1), (mine.game.survival, mine.gameResult.rank));
                 Assert.Equal(survived + 1, Record(me).survival);
+                Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.emblems.Any(e => e.dataID == 2 && e.currValue == 1), 300), "the survival challenge did not count");
 
                 // The songpyun of the Chuseok event: 20 more (10, 10 for surviving), past 50: its reward by post.
                 Assert.True(Engine.RunUntil(() => game.songpyunPanel != null && game.songpyunPanel.gameObject.activeSelf, 300), "no songpyun panel");
@@ -295,7 +296,7 @@ public class RoundTests
     }
 
     // The room: the game creates it (the master), the second player joins it (the newest player: the oni).
-    private static Oni MakeRoom(string userID, string name, string oniID, string oniName)
+    internal static Oni MakeRoom(string userID, string name, string oniID, string oniName)
     {
         Scene_Lobby lobby = GameWorld.LoginToLobby(userID, name);
         lobby.OnClickCreateRoom();
@@ -320,7 +321,7 @@ public class RoundTests
     }
 
     // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
-    private static Scene_Game StartRound(Oni oni)
+    internal static Scene_Game StartRound(Oni oni)
     {
         Scene_Game game = Scene_Game.Get();
         game.OnClickStartGame();
@@ -347,7 +348,7 @@ public class RoundTests
     }
 
     // The second player: logged in on the lobby and in the room on the game port.
-    private sealed class Oni : IDisposable
+    internal sealed class Oni : IDisposable
     {
         public readonly TestClient lobby;
         public readonly Peer game;
@@ -389,7 +390,7 @@ public class RoundTests
     }
 
     // TestClient on the game port (its constructor takes the port), with the calls the round needs.
-    private sealed class Peer : IDisposable
+    internal sealed class Peer : IDisposable
     {
         private readonly TestClient _client;
 

@@ -36,6 +36,7 @@ public class SocialTests
             Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<FriendMemberCell>().Any(c => c.comment.text == "Hi from Kenta"), 300));
             Object.FindObjectsOfType<FriendMemberCell>().First().OnInfo();
             Assert.Equal("SocialKenta", scene.friendInfo.myName.text);
+            Assert.Equal("1min ago", scene.friendInfo.myRecentLogin.text);        // logged in just now
 
             scene.friendOneMadiInput.value = "Hiro here";
             scene.OnClickSaveComment();
@@ -108,7 +109,13 @@ public class SocialTests
         }
         GameWorld.LoginToLobby("social-clan1", "SocialKaito");
         using (TestClient sora = TestClient.Login("social-clan2", "pw", "SocialSora"))
+        using (TestClient rival = TestClient.Login("social-clan3", "pw", "SocialRival"))
         {
+            // A rival clan with 500 minerals donated: ranked above a new clan, below one with more.
+            rival.Send(Packet.Type.CREATE_CLAN, new CreateClan { name = "Social Rivals" });
+            Assert.Equal(0, rival.WaitFor<CreateClanResult>(Packet.Type.CREATE_CLAN_RESULT).status);
+            rival.Send(Packet.Type.DEPOSIT_CLAN_GAME_MONEY, new DepositClanGameMoney { amount = 500 });
+            Assert.Equal(0, rival.WaitFor<DepositClanGameMoneyResult>(Packet.Type.DEPOSIT_CLAN_GAME_MONEY_RESULT).status);
             MyPlayer me = GameManager.Get().myPlayer;
             Scene_Clan scene = OpenClan();
             scene.OnCreateClan();
@@ -117,6 +124,7 @@ public class SocialTests
             Answer(null);
             Assert.True(AlertShown("The clan Social Foxes was created."));
             Assert.True(Engine.RunUntil(() => me.isClanMaster, 300));
+            Assert.Equal("2" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
 
             scene.OnClickInviteMember();
             Answer("SocialSora");
@@ -130,6 +138,9 @@ public class SocialTests
             Assert.True(AlertShown("You donated 21000 minerals to the clan."));
             Assert.True(Engine.RunUntil(() => me.tclan.level == 7 && me.tclan.players.Count == 2, 300));
             Assert.Equal(9000, me.tplayer.@private.gameMoney);
+            Assert.Equal("1" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
+            rival.Send(Packet.Type.GET_CLAN, new GetClan());
+            Assert.Equal(2, rival.WaitFor<GetClanResult>(Packet.Type.GET_CLAN_RESULT).clan.rank);
 
             scene.OnClickSetMemberAsSemiAdmin();
             ClickClanMember("SocialSora");
@@ -185,6 +196,7 @@ public class SocialTests
             Assert.Equal(0, rin.WaitFor<InviteClanResult>(Packet.Type.INVITE_CLAN_RESULT).status);
             Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_Alert>().Any(a => a.enabled && a.messageLabel.text == "SocialRin invites you to the clan Social Cats."), 300));
             Answer(null);
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get().clanPlace.activeSelf && Scene_Lobby.Get().clanLabel.text == "Social Cats", 300), "the lobby shows no clan");
             Scene_Clan scene = OpenClan();
             Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.hasClan, 300));
 
@@ -207,22 +219,28 @@ public class SocialTests
     }
 
     [Fact]
-    public void ChallengeIsEarnedAndItsEmblemWornShowsOnThePlayerPanel()
+    public void ChallengeIsEarnedByPlayingAndItsEmblemWornShowsOnThePlayerPanel()
     {
-        ServerState.PlayerData yui = Player("social-emblem1", "SocialYui");
-        Scene_Lobby lobby = GameWorld.LoginToLobby("social-emblem1", "SocialYui");
-        MyPlayer me = GameManager.Get().myPlayer;
-        Assert.True(Engine.RunUntil(() => me.tplayer.@private.emblems.Any(e => e.dataID == 2 && e.createdAt == -1 && e.condValue == 10), 300));
-        Assert.False(me.hasValidEmblem(1));
-
-        lock (Program.State)
+        MyPlayer me;
+        using (RoundTests.Oni oni = RoundTests.MakeRoom("social-emblem1", "SocialYui", "social-emblem2", "SocialKen"))
         {
-            yui.emblemProgress[1] = 1;      // stands in for the first game played (the round's job)
+            me = GameManager.Get().myPlayer;
+            Assert.Contains(me.tplayer.@private.emblems, e => e.dataID == 2 && e.createdAt == -1 && e.condValue == 10);
+            Assert.False(me.hasValidEmblem(1));
+
+            // The first round played (the oni catches the game's player): the challenge "Beginner" is earned.
+            RoundTests.StartRound(oni);
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me.id } });
+            Assert.True(Engine.RunUntil(() => me.hasValidEmblem(1), 600), "the first round earned no emblem");
+            Assert.Contains(1, oni.game.WaitFor<GetEmblemAlert>(Packet.Type.GET_EMBLEM_ALERT).emblemIDs);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+            Scene_Game.Get().OnClickLeaveRoom();
+            Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
         }
-        lobby.OnClickChallenge();
-        Assert.True(Engine.RunUntil(() => me.hasValidEmblem(1), 300));
+        Scene_Lobby lobby = Scene_Lobby.Get();
         Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<Panel_GetEmblemAnimation>().Any(p => p.emblemName.text == "Beginner"), 300));
 
+        lobby.OnClickChallenge();
         Object.FindObjectsOfType<ChallengeCell>().First(c => c.emblem != null && c.emblem.id == 1).OnClick();
         lobby.challengePanel.OnClickEquip();
         Assert.True(AlertShown("You are wearing the emblem now."));

@@ -60,6 +60,7 @@ public partial class PacketHandlers
         // The tables are read here, before any connection's thread could read them beside the engine.
         SocialTable("ClanMarks");
         SocialTable("Items");
+        SocialTable("Emblems");
     }
 
     #region Friends
@@ -428,12 +429,14 @@ public partial class PacketHandlers
         tclan.mark1ID = clan.mark1ID;
         tclan.mark1Color = clan.mark1Color;
         tclan.ladderMarkID = -1;
-        // The clan ladder (as the rankings have it): the members' ladder scores, the rank among the clans.
+        // The clan ladder (as the rankings have it): the members' ladder scores, the rank among the clans by those
+        // points, then by the minerals donated (the clan's level).
         tclan.score = ClanLadderScore(clan);
         tclan.rank = 1;
         foreach (ServerState.Clan other in _state.clans.Values)
         {
-            if (ClanLadderScore(other) > tclan.score)
+            int score = ClanLadderScore(other);
+            if (score > tclan.score || (score == tclan.score && other.gameMoney > clan.gameMoney))
             {
                 tclan.rank++;
             }
@@ -646,6 +649,7 @@ public partial class PacketHandlers
             JoinClan(clan, me);
             result.status = SUCCESS;
             result.message = "You joined the clan " + clan.name + ".";
+            SendPlayerUpdated(connection);          // the lobby (which does not read the answer) shows the clan
         }
         connection.Send(Packet.Type.ACCEPT_CLAN_INVITE_RESULT, result);
     }
@@ -1068,6 +1072,31 @@ public partial class PacketHandlers
             connection.Send(Packet.Type.GET_EMBLEM_ALERT, earned);
         }
         SendPlayerUpdated(connection);
+    }
+
+    // A round's result (PacketHandlers.Round.cs): each challenge of Emblems.xml counts what its Counts names in the
+    // round (Played: the round, Survived: survived as a human, Caught: the humans caught); each player still connected
+    // is sent the emblems earned (GET_EMBLEM_ALERT) and the player (PLAYER_UPDATED).
+    private void CountChallenges(ServerState.Round round)
+    {
+        foreach (ServerState.RoundPlayer player in round.players.Values)
+        {
+            ServerState.PlayerData data = _state.players[player.id];
+            foreach (System.Xml.XmlNode node in SocialTable("Emblems").SelectNodes("//Emblem[Counts]"))
+            {
+                string counts = node["Counts"].InnerText;
+                int count = counts == "Played" ? 1 : counts == "Survived" ? player.survival : counts == "Caught" ? player.humanKill : 0;
+                int id = int.Parse(node.Attributes["ID"].Value);
+                int progress;
+                data.emblemProgress.TryGetValue(id, out progress);
+                data.emblemProgress[id] = progress + count;
+            }
+            Connection connection = FindGameConnection(player.id) ?? FindConnection(player.id);
+            if (connection != null)
+            {
+                UpdateEmblems(connection);
+            }
+        }
     }
 
     // Wears an earned emblem or takes the worn one off; the player (PLAYER_UPDATED) before the answer.
