@@ -102,7 +102,7 @@ public partial class PacketHandlers
             else
             {
                 room = channel.rooms.Find(r => r.mode == (int)Constants.ModeID.CLAN_ROOM && r.clanID == player.clanID)
-                    ?? NewRoom(channel, (int)Constants.ModeID.CLAN_ROOM, "Clan", null, 0, player);
+                    ?? NewRoom(channel, (int)Constants.ModeID.CLAN_ROOM, _state.clans[player.clanID].name, null, 0, player);
                 room.clanID = player.clanID;
             }
         }

@@ -540,6 +540,7 @@ public partial class PacketHandlers
         clanRoom.id = Constants.RoomJoinID.CLAN_ROOM_ID;
         clanRoom.mode = (int)Constants.ModeID.CLAN_ROOM;
         clanRoom.isDefault = true;
+        clanRoom.name = _state.clans.TryGetValue(connection.player.clanID, out ServerState.Clan clan) ? clan.name : null;     // the clan room is named after the clan
         result.rooms.Add(clanRoom);
         if (channel != null)
         {

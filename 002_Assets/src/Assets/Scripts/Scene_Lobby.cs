@@ -242,6 +242,7 @@ public class Scene_Lobby : Scene_Base {
                             GameManager.Get().useGameServer = true;
                             GameManager.Get().gameToken = createResult.token;
                             GameManager.Get().roomID = createResult.roomID;
+                            _roomName = createNameLabel.value.Trim();
                             ClientManager.ConnectGame(createResult.address, createResult.port);
                         }
                     } else {
@@ -257,9 +258,11 @@ public class Scene_Lobby : Scene_Base {
                             GameManager.Get().useGameServer = true;
                             GameManager.Get().gameToken = joinResult.token;
                             GameManager.Get().roomID = joinResult.roomID;
+                            _roomName = getRoomByID(_roomID)?.name;
                             ClientManager.ConnectGame(joinResult.address, joinResult.port);
                         } else {
                             GameManager.Get().handleJoinRoom(joinResult.room);
+                            GameManager.Get().room.name = getRoomByID(GameManager.Get().roomID)?.name ?? _roomName;
                             gatheringPackets = true;
                             AwesomeSceneManager.Get().LoadGame();
                         }
@@ -1140,6 +1143,7 @@ public class Scene_Lobby : Scene_Base {
 	}
 
 	private long _roomID;
+	private string _roomName;   // 들어갈 방 이름 (만든 방: 만들기 창의 이름, 들어간 방: 방 목록의 이름)
 	private bool _hasSecret;
 	private bool _ignoreSecret;
 	private bool _isCustom;
