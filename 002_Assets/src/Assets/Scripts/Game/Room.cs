@@ -209,6 +209,8 @@ public class Room
             modeManager.HandleBeginState(updated.state);
             GameManager.Get().dispatchEvent(new GameEvent(GameEventType.ROOM_STATE_CHANGED));
         }
+        // 대기실의 이름, 모드와 인원, 참가자, 잠금, 관전 버튼을 다시 그린다
+        Scene_Game.Get().Refresh();
     }
 
     private void RefreshPlayers()

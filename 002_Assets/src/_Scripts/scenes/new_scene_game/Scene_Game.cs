@@ -461,7 +461,7 @@ public partial class Scene_Game : Scene_Base
 		{
 			Utility.SetActive(sneakProgress, active: false);
 		}
-		if (room.myTPlayer.game.role == 4 || (room.myTPlayer.game.role == 15 && !GameManager.Get().BJModeLevel1 && room.mode != 41 && room.mode != 57 && room.mode != 58))
+		if (room.myTPlayer.game?.role == 4 || (room.myTPlayer.game?.role == 15 && !GameManager.Get().BJModeLevel1 && room.mode != 41 && room.mode != 57 && room.mode != 58))
 		{
 			Utility.SetActive(defense2Fireman, active: true);
 			defense2Fireman.value = 1f;
