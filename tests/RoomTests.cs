@@ -29,6 +29,7 @@ public class RoomTests
         Assert.Equal(0, room.state);
         Assert.Equal(GameManager.Get().myPlayer.id, room.troom.masterPlayerID);
         Assert.Contains("RoomMaker", Scene_Game.Get().roomPlayerLabels[0].label.text);
+        Assert.StartsWith("[" + LocalizerUtility.Localized("Waiting") + "] Fun room", Scene_Game.Get().nameLabel.text);
         Assert.Equal("Fun room", ServerRoom(GameManager.Get().myPlayer.id).name);
 
         // The game port takes only the token the room's result gave: a wrong one is refused.
@@ -145,6 +146,10 @@ public class RoomTests
                 host.game.Send(Packet.Type.LEAVE_ROOM, new LeaveRoom());
                 Assert.True(Engine.RunUntil(() => GameManager.Get().room.troom.masterPlayerID == me
                     && GameManager.Get().room.playerList.Count == 2, 300), "the master did not pass");
+                // The labels redraw on each ROOM_UPDATED (Scene_Game.Refresh); the name is the listed room's.
+                Assert.True(Engine.RunUntil(() => game.modeLabel.text.EndsWith(" 2/8") && !game.roomPlayerLabels.Any(l => l.label.text.Contains("Founder") && l.gameObject.activeSelf), 300), "the player who left is still drawn");
+                Assert.StartsWith("[" + LocalizerUtility.Localized("Waiting") + "] Founder's room", game.nameLabel.text);
+                Assert.Contains("pw4", game.nameLabel.text);
 
                 // The master's settings: map and rounds, the custom settings; the master watches (CHANGE_PLAYER_MODE)
                 // and allows no more observers.
@@ -156,9 +161,13 @@ public class RoomTests
                 game.OnClickCustomSetting();
                 game.customSettingPanel.customMaxPlayers.value = "4" + LocalizerUtility.Localized("People");
                 game.customSettingPanel.OnClickSave();
-                Assert.True(Engine.RunUntil(() => GameManager.Get().room.customMaxPlayers == 4 && GameManager.Get().room.troom.maxPlayers == 4, 300), "the custom settings were not set");
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.customMaxPlayers == 4 && game.modeLabel.text.EndsWith(" 2/4"), 300), "the custom settings were not set");
+                UILabel observeLabel = Field<UILabel>(game.observationPanel, "observeButtonLabel");
                 game.observationPanel.OnClickToObserve();
-                Assert.True(Engine.RunUntil(() => GameManager.Get().room.observerList.Any(p => p.id == me), 300), "the master did not observe");
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.observerList.Any(p => p.id == me) && observeLabel.text == LocalizerUtility.Localized("Play"), 300), "the master did not observe");
+                Engine.RunFrames(31);                   // the button's cool time (1 s)
+                game.observationPanel.OnClickToObserve();
+                Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Any(p => p.id == me) && observeLabel.text == LocalizerUtility.Localized("Observe"), 300), "the master did not play again");
                 game.observationPanel.OnClickToggleAllowObservation();
                 Assert.True(Engine.RunUntil(() => !GameManager.Get().room.troom.allowObservation, 300), "observation stayed allowed");
 
@@ -166,9 +175,9 @@ public class RoomTests
                 game.OnClickPlayerKick(GameManager.Get().room.playerList.FindIndex(p => p.id == second.playerID));
                 Alert().onOK();
                 Assert.True(Engine.RunUntil(() => second.game.Got(Packet.Type.KICK_PLAYER), 300), "the master did not kick");
-                Assert.True(Engine.RunUntil(() => !GameManager.Get().room.playerList.Any(p => p.id == second.playerID), 300), "the kicked player stayed");
+                Assert.True(Engine.RunUntil(() => !GameManager.Get().room.playerList.Any(p => p.id == second.playerID) && !game.roomPlayerLabels[1].gameObject.activeSelf, 300), "the kicked player stayed");
                 game.OnClickMakePublic();
-                Assert.True(Engine.RunUntil(() => string.IsNullOrEmpty(GameManager.Get().room.troom.secret), 300), "the room stayed locked");
+                Assert.True(Engine.RunUntil(() => string.IsNullOrEmpty(GameManager.Get().room.troom.secret) && !game.nameLabel.text.Contains("pw4"), 300), "the room stayed locked");
             }
 
             // Leaving: the lobby, and the empty room is gone.
