@@ -185,14 +185,14 @@ public class LobbyTests
         Engine.RunFrames(5);
         Popup_Ladder ladder = UnityEngine.Object.FindObjectOfType<Popup_Ladder>();
         Assert.Equal(LocalizerUtility.Localized("Silver"), ladder.currentTierName.text);
-        Assert.Equal(string.Format(LocalizerUtility.Localized("ScoreFormat"), 1500), ladder.currentTierScore.text);
-        Assert.Equal(string.Format(LocalizerUtility.Localized("RankPlace"), Program.State.LadderRank(player)), ladder.currentTierRank.text);
+        Assert.Equal("1500 pts", ladder.currentTierScore.text);
+        Assert.Equal("#" + Program.State.LadderRank(player), ladder.currentTierRank.text);
         Singleton<PopupManager>.Get().Close(ladder);
 
         lobby.OnClickHotTimeBtn();
         Assert.True(Shown(lobby.hotTimePanel));
         Assert.Equal(Program.State.hotTimeComment, Label(lobby.hotTimePanel, "_comment"));
-        Assert.Equal(string.Format(LocalizerUtility.Localized("HotTimeExp"), (Program.State.hotTimeEXPRatio - 1) * 100), Label(lobby.hotTimePanel, "_expLabel"));
+        Assert.Equal($"EXP +{(Program.State.hotTimeEXPRatio - 1) * 100:0}%", Label(lobby.hotTimePanel, "_expLabel"));
         AssertNoException();
     }
 

@@ -32,7 +32,7 @@ public partial class ModeTests
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.RESULT_FAIL_ACTION, 3000), "no fail");
             Assert.Equal(2, guest.WaitFor<ShowBoothAction>(Packet.Type.SEND_SHOW_BOOTH_ACTION, a => a.actionCount == 2).actionCount);
             Assert.True(Engine.RunUntil(() => Notice(PopupManager.Type.Popup_BoothNoticeFail) != null, 3000), "no fail notice");
-            Assert.Equal(string.Format(LocalizerUtility.Localized("BoothNotice_Fail"), "Cheer"), Field<UnityEngine.UI.Text>(Notice(PopupManager.Type.Popup_BoothNoticeFail), "_text").text);
+            Assert.Equal("Cheer failed the booth.", Field<UnityEngine.UI.Text>(Notice(PopupManager.Type.Popup_BoothNoticeFail), "_text").text);
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.WAITING && game.controller.activeSelf, 3000), "not back to WAITING");
             Assert.Equal(BoothModeManagerBase.State.WAITING, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == 0).state);
             guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == BoothModeManagerBase.State.READY && s.playerID == guest.playerID);   // then the next player's turn

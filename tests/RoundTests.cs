@@ -80,7 +80,7 @@ public class RoundTests
                 // The individual panel with the server's values; the server's records grew by them.
                 TPlayerGameResult mine = GameManager.Get().room.myTPlayer.gameResult;
                 Assert.True(Field<Panel_IndividualResult>(popup, "_panelIndividualResult").gameObject.activeSelf);
-                Assert.Equal(string.Format(LocalizerUtility.Localized("Rank"), 2), Field<UnityEngine.UI.Text>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_rankText").text);
+                Assert.Equal("Rank 2", Field<UnityEngine.UI.Text>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_rankText").text);
                 Assert.Equal("+" + mine.exp, Field<GameObject>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_expLight").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
                 Assert.Equal(exp + mine.exp, Record(me).exp);
                 exp += mine.exp;
@@ -196,7 +196,7 @@ public class RoundTests
 
                 // The songpyun of the Chuseok event: 20 more (10, 10 for surviving), past 50: its reward by post.
                 Assert.True(Engine.RunUntil(() => game.songpyunPanel != null && game.songpyunPanel.gameObject.activeSelf, 300), "no songpyun panel");
-                Assert.Equal(string.Format(LocalizerUtility.Localized("get_songpyun"), 20), Field<UnityEngine.UI.Text>(game.songpyunPanel, "title").text);
+                Assert.Equal("You got 20 songpyun!", Field<UnityEngine.UI.Text>(game.songpyunPanel, "title").text);
                 Assert.True(Field<GameObject>(game.songpyunPanel, "topAlarm").activeSelf);
                 Assert.Equal(65, Record(me).songpyun);
                 Assert.Contains(Record(me).posts, p => p.itemID == 1071);
