@@ -32,6 +32,30 @@ public partial class ModeTests
         }
     }
 
+    // 19 ICE: the oni's touch freezes the human (state ICE: an ally may touch it, Mode19Manager_ICE.IsTouchable) and an ally's
+    // touch thaws it; every human frozen ends the round.
+    [Fact]
+    public void IceTheOnisTouchFreezesAndAnAllysTouchThaws()
+    {
+        using (Second ally = MakeRoom("plain-ice", "Skater", (int)Constants.ModeID.ICE, "plain-ice2", "Skier"))
+        using (Second oni = Third("plain-ice3", "Frost"))
+        {
+            Scene_Game game = StartRound(ally, oni);
+            Room room = game.room;
+            MovableUnit friend = game.GetUnitByID(ally.playerID);
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => game.player.Contains(UnitState.ICE) && room.modeManager.IsTouchable(friend, game.player), 300), "not frozen");
+            Assert.Equal(Constants.EnemyTag.HUMAN, game.player.unitInfo.enemyTag);
+            ally.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => !game.player.Contains(UnitState.ICE) && !room.modeManager.IsTouchable(friend, game.player), 300), "not thawed");
+            Assert.Equal(Room.State.Game, room.state);
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id, ally.playerID } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Assert.All(room.troom.players.Where(p => p.id != oni.playerID), p => Assert.Equal((true, Constants.EnemyTag.HUMAN), (p.game.dead, p.game.role)));
+            Leave();
+        }
+    }
+
     // 38 FIND_PET (a party tent pitched in the plaza): the seeker is the pets' master (enemy tag 0, Mode38Manager_FIND_PET),
     // the others are its pets (tag 1, moving left and right only); the master's hit catches a pet.
     [Fact]

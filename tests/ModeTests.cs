@@ -160,6 +160,14 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => Scene_Lobby.Get() != null, 3000), "the lobby did not load");
     }
 
+    // A third player comes into the game's room (the newest: the oni).
+    private static Second Third(string userID, string name)
+    {
+        Second third = new Second(userID, name, ServerRoomID(GameManager.Get().myPlayer.id));
+        Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 3, 300), "the third player did not come in");
+        return third;
+    }
+
     // The room of that mode, made from the lobby by the game (the master); the second player joins it.
     private static Second MakeRoom(string userID, string name, int mode, string secondID, string secondName)
     {
@@ -194,14 +202,17 @@ public partial class ModeTests
     }
 
     // The master starts: the field loads (WELCOME_FIELD), then the play with the roles.
-    private static Scene_Game StartRound(Second second)
+    private static Scene_Game StartRound(params Second[] seconds)
     {
         Scene_Game game = Scene_Game.Get();
         game.OnClickStartGame();
-        WelcomeField field = second.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
-        second.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
+        foreach (Second second in seconds)
+        {
+            WelcomeField field = second.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100);
+            second.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = field.field.id });
+        }
         Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.Game && game.player != null
-            && game.GetUnitByID(second.playerID) != null, 600), "the round did not begin");
+            && seconds.All(second => game.GetUnitByID(second.playerID) != null), 600), "the round did not begin");
         Engine.RunFrames(5);
         return game;
     }

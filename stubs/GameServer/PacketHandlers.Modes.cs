@@ -25,6 +25,7 @@ public partial class PacketHandlers
         Register<StartGame>(Packet.Type.START_GAME, HandleModeStartGame);
         _modesTimer = new System.Threading.Timer(_ => TickModes(), null, 100, 100);
         RegisterBomberman();
+        First(Packet.Type.SKILL_ATTACKED, (c, p) => IceAttacked(c, Utility.GetExtensible<SkillAttacked>(p)));
     }
 
     // START_GAME: a ticket mode takes each player's tickets (Constants.Ticket), or is refused; then the plain round.
@@ -197,6 +198,59 @@ public partial class PacketHandlers
         troom.scores.Clear();
         troom.scores.AddRange(scores);
         troom.winnerTeam = round.state < Room.State.end ? -1 : scores[0] == scores[1] ? -1 : scores[0] > scores[1] ? 0 : 1;
+    }
+
+    #endregion
+
+    #region 19 ICE
+
+    // The oni's touch or skill on a human freezes it (UnitState.ICE: Mode19Manager_ICE.IsTouchable) instead of catching it; a
+    // human's touch (MyPlayerUnit.SendAttack, skill 200) on a frozen ally thaws it. A frozen human counts as caught, so the round
+    // ends when every human is frozen.
+    private bool IceAttacked(Connection connection, SkillAttacked request)
+    {
+        ServerState.Round round = RoundOf(connection);
+        ServerState.Room room = round == null ? null : FindRoom(round.roomID);
+        ServerState.RoundPlayer attacker = room == null || room.mode != (int)Constants.ModeID.ICE ? null : Me(round, connection);
+        if (attacker == null || round.state != Room.State.Game)
+        {
+            return false;
+        }
+        foreach (long id in request.unitIDs)
+        {
+            ServerState.RoundPlayer attacked;
+            if (!round.players.TryGetValue(id, out attacked) || attacked == attacker || !Constants.EnemyTag.IsHuman(attacked.enemyTag))
+            {
+                continue;
+            }
+            if (attacker.enemyTag == Constants.EnemyTag.ENEMY && !attacked.caught)
+            {
+                UnitAttacked hit = new UnitAttacked();
+                hit.attackedID = attacked.id;
+                hit.attackerID = attacker.id;
+                hit.skillID = request.skillID;
+                SendToRoom(room, Packet.Type.UNIT_ATTACKED, hit, -1);
+                attacked.caught = true;
+                attacked.state |= (int)UnitState.ICE;
+                attacker.humanKill++;
+            }
+            else if (Constants.EnemyTag.IsHuman(attacker.enemyTag) && !attacker.caught && attacked.caught && request.skillID == CATCH_SKILL)
+            {
+                attacked.caught = false;
+                attacked.state &= ~(int)UnitState.ICE;
+            }
+            else
+            {
+                continue;
+            }
+            Console.WriteLine("Ice " + room.id + ": " + attacker.id + (attacked.caught ? " froze " : " thawed ") + attacked.id);
+            SendUnitUpdated(room, round, attacked, false);
+        }
+        if (Humans(round) == 0)
+        {
+            EndRound(room, round);
+        }
+        return true;
     }
 
     #endregion
