@@ -69,7 +69,8 @@ public partial class ModeTests
         }
     }
 
-    // The Halloween raid (41): its ticket taken at the start, the boss's info (custom event 70) and the raid's result.
+    // The Halloween raid (41): its ticket taken at the start, the boss's info (custom event 70), the boss on the field (Units.xml
+    // 2801) whose hit points fall with the humans' hits, and the raid's result with the hits' score.
     [Fact]
     public void HalloweenRaidTicketBossInfoAndResult()
     {
@@ -79,24 +80,41 @@ public partial class ModeTests
             Program.State.AddItem(raider, 6010, 1);     // the raid's pass for a day (Scene_Lobby.TryJoinHallowinRaid)
             raider.items.Find(i => i.dataID == 6010).untilAt = (long)Utility.getTime() + 86400;
         }
-        using (Second oni = MakeRoom("modes-raid", "Raider", (int)Constants.ModeID.HOLLOWIN_RAID, "modes-raid2", "Pumpkin"))
+        using (Second ally = MakeRoom("modes-raid", "Raider", (int)Constants.ModeID.HOLLOWIN_RAID, "modes-raid2", "Witch"))
+        using (Second oni = Third("modes-raid3", "Pumpkin"))
         {
             Scene_Game game = Scene_Game.Get();
             Assert.True(Engine.RunUntil(() => game.halloweenBossPanel != null && game.halloweenBossPanel.gameObject.activeSelf, 300), "no boss info");
             long me = GameManager.Get().myPlayer.id;
+            int eventBossHP = Program.State.halloweenBossHP;
             lock (Program.State)
             {
-                Program.State.AddItem(Program.State.players[me], Constants.ItemID.ACTION_TICKET, 1);
-                Program.State.AddItem(Program.State.players[oni.playerID], Constants.ItemID.ACTION_TICKET, 1);
+                foreach (long id in new[] { me, ally.playerID, oni.playerID })
+                {
+                    Program.State.AddItem(Program.State.players[id], Constants.ItemID.ACTION_TICKET, 1);
+                }
             }
-            StartRound(oni);
+            StartRound(ally, oni);
             Assert.Equal(0, Ticket(me));
-            Assert.IsType<Mode41Manager_HALLOWEEN_RAID>(GameManager.Get().room.modeManager);
+            Mode41Manager_HALLOWEEN_RAID raid = Assert.IsType<Mode41Manager_HALLOWEEN_RAID>(GameManager.Get().room.modeManager);
             game.room.modeManager.OnClickSkipBtn();
-            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+
+            // The ally's shot hits the boss (ShotSkillUnit.OnShot): its hit points and the raid's score move on the game's screen.
+            MovableUnit boss = null;
+            Assert.True(Engine.RunUntil(() => (boss = game.GetUnitByDataID(2801)) != null && game.BossHP.gameObject.activeSelf, 300), "no boss");
+            ally.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 100, unitIDs = { boss.id } });
+            Assert.True(Engine.RunUntil(() => raid.score > 0 && game.BossHP.hpLabel.text == (boss.unitInfo.maxHP - raid.score) + "/" + boss.unitInfo.maxHP, 300), "the boss was not hit");
+            int score = raid.score;
+
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id, ally.playerID } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
             Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
-            Assert.True(Field<Panel_HalloweenRaidResult>(popup, "_panelHalloweenRaidResult").gameObject.activeSelf);
+            Panel_HalloweenRaidResult result = Field<Panel_HalloweenRaidResult>(popup, "_panelHalloweenRaidResult");
+            Assert.True(result.gameObject.activeSelf);
+            GameResultData teamScore = ((System.Collections.Generic.List<GameResultData>)typeof(Panel_ResultBase)
+                .GetField("_resultDataList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(result)).Single(d => Field<UnityEngine.UI.Text>(d, "_dataName").text == LocalizerUtility.Localized("TeamScore"));
+            Assert.Equal(score.ToString(), Field<UnityEngine.UI.Text>(teamScore, "_dataValue").text);
+            Assert.Equal(eventBossHP - score, Program.State.halloweenBossHP);
             Leave();
         }
     }

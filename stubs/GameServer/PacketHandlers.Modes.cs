@@ -3,7 +3,7 @@
 // computed from the room and its round: the tickets a mode's start takes, the teams and their scores (TRoom.scores,
 // winnerTeam), the mode's custom events at its states (a timer looks at each round's state) and the answers to the
 // custom events a mode's client sends (the rest is relayed to the room as the rooms area does). The Halloween raid's boss
-// is the lobby event's (PacketHandlers.Mail.cs, ServerState.halloweenBossHP).
+// is the lobby event's (PacketHandlers.Mail.cs, ServerState.halloweenBossHP); a raid round fights its boss unit on the field.
 using System;
 using System.Collections.Generic;
 using sylefen;
@@ -15,7 +15,9 @@ public partial class PacketHandlers
     private const int EVENT_ESCAPE_UI = 51;             // {1 oni / 0 human}
     private const int EVENT_RAID_SKIP = 69;             // Mode41Manager.OnClickSkipBtn: the boss intro skipped
     private const int EVENT_RAID_INFO = 70;             // the raid boss {hp, maxHP}
-    private const int RAID_DAMAGE = 50000;              // a human who holds out to the end hurts the boss this much
+    private const int RAID_BOSS_UNIT = 2801;            // Units.xml: the raid's boss (MovableUnit.HandleUnitAttacked scores hits on it)
+    private const int RAID_HIT_DAMAGE = 100;            // a hit on the boss by a skill with no damage of its own in Skills.xml
+    private const long RAID_BOSS_ID_BASE = 2200000000L; // the boss's unit id: base + field id
 
     private System.Threading.Timer _modesTimer;
 
@@ -25,7 +27,8 @@ public partial class PacketHandlers
         Register<StartGame>(Packet.Type.START_GAME, HandleModeStartGame);
         _modesTimer = new System.Threading.Timer(_ => TickModes(), null, 100, 100);
         RegisterBomberman();
-        First(Packet.Type.SKILL_ATTACKED, (c, p) => IceAttacked(c, Utility.GetExtensible<SkillAttacked>(p)));
+        First(Packet.Type.SKILL_ATTACKED, (c, p) => IceAttacked(c, Utility.GetExtensible<SkillAttacked>(p))
+            || RaidBossAttacked(c, Utility.GetExtensible<SkillAttacked>(p)));
     }
 
     // START_GAME: a ticket mode takes each player's tickets (Constants.Ticket), or is refused; then the plain round.
@@ -99,9 +102,19 @@ public partial class PacketHandlers
             TDefenseRecord record = new TDefenseRecord();
             record.round = Math.Max(1, troom.round);
             record.time = (float)(round.stateAt - ModeRoundOf(round).playedFrom).TotalSeconds;
-            record.score = IsRaid(room.mode) ? RAID_DAMAGE * Humans(round) : Humans(round);
+            record.score = IsRaid(room.mode) ? RaidDamage(ModeRoundOf(round), -1) : Humans(round);
             record.mine = true;
             troom.defenseRecords.Add(record);
+        }
+        if (IsRaid(room.mode))
+        {
+            foreach (TPlayer tplayer in troom.players)
+            {
+                if (tplayer.game != null)
+                {
+                    tplayer.game.score = RaidDamage(ModeRoundOf(round), tplayer.id);     // Panel_HalloweenRaidResult: my score
+                }
+            }
         }
     }
 
@@ -157,9 +170,13 @@ public partial class PacketHandlers
         {
             EscapeEvents(room, round, began && round.state == Room.State.Game);
         }
+        if (IsRaid(room.mode) && began && round.state == Room.State.Game)
+        {
+            SpawnRaidBoss(room, round, mode);
+        }
         if (IsRaid(room.mode) && began && round.state == Room.State.end)
         {
-            _state.halloweenBossHP = Math.Max(0, _state.halloweenBossHP - RAID_DAMAGE * humans);
+            _state.halloweenBossHP = Math.Max(0, _state.halloweenBossHP - RaidDamage(mode, -1));
             SendToRoom(room, Packet.Type.FIRE_CUSTOM_EVENT, RaidInfo(), -1);
         }
     }
@@ -303,6 +320,69 @@ public partial class PacketHandlers
     private FireCustomEvent RaidInfo()
     {
         return CustomEvent(EVENT_RAID_INFO, _state.halloweenBossHP, _state.halloweenBossMaxHP);
+    }
+
+    // The play begins: the boss (Units.xml, IsBoss: Scene_Game shows its hit points) in the middle of the field, the humans' enemy.
+    private void SpawnRaidBoss(ServerState.Room room, ServerState.Round round, ServerState.ModeRound mode)
+    {
+        System.Xml.XmlNode row = GameTable("Data/Units").SelectSingleNode("//Unit[@ID='" + RAID_BOSS_UNIT + "']");
+        System.Xml.XmlElement map = (System.Xml.XmlElement)GameTable(GameTable("Data/Maps").SelectSingleNode("//Map[@ID='" + round.mapID + "']/File").InnerText).SelectSingleNode("//Map");
+        mode.bossID = RAID_BOSS_ID_BASE + round.fieldID;
+        mode.bossHP = int.Parse(row.SelectSingleNode("HP").InnerText);
+        TUnit boss = FieldUnit(mode.bossID, UnitType.MONSTER, round.fieldID, RAID_BOSS_UNIT, row.SelectSingleNode("Name").InnerText,
+            int.Parse(map.GetAttribute("width")) * Constants.TILE_SIZE / 2, int.Parse(map.GetAttribute("height")) * Constants.TILE_SIZE / 2, mode.bossHP);
+        boss.enemyTag = Constants.EnemyTag.ENEMY;
+        MultiUnitJoined joined = new MultiUnitJoined();
+        joined.units.Add(boss);
+        SendToRoom(room, Packet.Type.MULTI_UNIT_JOINED, joined, -1);
+    }
+
+    // A hit on the boss: its hit points down for everyone (UNIT_ATTACKED) by the skill's damage, counted for the human who hit
+    // it; the boss down ends the round. Hits on players go on to the round.
+    private bool RaidBossAttacked(Connection connection, SkillAttacked request)
+    {
+        ServerState.Round round = RoundOf(connection);
+        ServerState.Room room = round == null ? null : FindRoom(round.roomID);
+        ServerState.ModeRound mode = room == null || !IsRaid(room.mode) ? null : ModeRoundOf(round);
+        if (mode == null || mode.bossID == 0 || !request.unitIDs.Contains(mode.bossID))
+        {
+            return false;
+        }
+        ServerState.RoundPlayer attacker = Me(round, connection);
+        if (attacker != null && round.state == Room.State.Game && Constants.EnemyTag.IsHuman(attacker.enemyTag) && mode.bossHP > 0)
+        {
+            int damage = Math.Min(SkillDamage(request.skillID) > 0 ? SkillDamage(request.skillID) : RAID_HIT_DAMAGE, mode.bossHP);
+            mode.bossHP -= damage;
+            mode.bossDamage[attacker.id] = RaidDamage(mode, attacker.id) + damage;
+            UnitAttacked hit = new UnitAttacked();
+            hit.attackedID = mode.bossID;
+            hit.attackerID = attacker.id;
+            hit.skillID = request.skillID;
+            hit.damage = damage;
+            SendToRoom(room, Packet.Type.UNIT_ATTACKED, hit, -1);
+            Console.WriteLine("Raid " + room.id + ": the boss at " + mode.bossHP);
+        }
+        request.unitIDs.Remove(mode.bossID);
+        if (request.unitIDs.Count > 0)
+        {
+            HandleSkillAttacked(connection, request);
+        }
+        if (mode.bossHP <= 0)
+        {
+            EndRound(room, round);
+        }
+        return true;
+    }
+
+    // The player's damage to the boss this round (-1: everyone's).
+    private static int RaidDamage(ServerState.ModeRound mode, long playerID)
+    {
+        int damage = 0;
+        foreach (KeyValuePair<long, int> done in mode.bossDamage)
+        {
+            damage += playerID == -1 || done.Key == playerID ? done.Value : 0;
+        }
+        return damage;
     }
 
     #endregion

@@ -347,6 +347,10 @@ public class ServerState
         public string hunt = "";
         public Dictionary<long, int> roles = new Dictionary<long, int>();
         public Dictionary<long, RoundObject> pets = new Dictionary<long, RoundObject>();
+        // Raids (41/57/58): the boss on the field (its unit id, 0 before the play), its hit points and each player's damage to it.
+        public long bossID;
+        public int bossHP;
+        public Dictionary<long, int> bossDamage = new Dictionary<long, int>();
     }
 
     // Defense: a DEFENSE round's switches (Mode6Manager_DEFENSE reads the units tagged 1000 ~ 1004), unit id -> hit points.
