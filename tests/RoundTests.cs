@@ -89,6 +89,16 @@ public class RoundTests
                 exp += mine.exp;
                 Assert.Equal(run + 1, Record(oni.playerID).humanKill);
 
+                // The result's action list holds the default action; its click shows it on the game's podium to the oni.
+                if (run == 0)
+                {
+                    popup.OnClickAction();
+                    Popup_ResultActionList actions = Field<Popup_ResultActionList>(popup, "_resultActionList");
+                    Assert.Equal(new[] { 7000 }, Field<System.Collections.Generic.List<int>>(actions, "_actions"));
+                    actions.OnClickAction(0);
+                    Assert.Equal(7000, oni.game.WaitFor<SpecialAction>(Packet.Type.SPECIAL_ACTION, a => a.unitID == me).actionItemID);
+                }
+
                 // Not a user-made map: the vote is refused.
                 oni.game.Send(Packet.Type.USER_MAP_VOTE, new VoteCustomMap { value = true });
                 Assert.Equal("There is no map to vote on.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
@@ -129,11 +139,18 @@ public class RoundTests
             Assert.Null(Popup_Report.Show(Popup_Report.ReportType.RESULT_REPORT, GameManager.Get().room.playerList));
             Assert.Equal(LocalizerUtility.Localized("ThereIsNoPlayersToReport"), GameWorld.PopupMessage());
 
-            // The oni emotes with the default action; an action it lacks is refused.
+            // The oni emotes with the default action, seen on its unit; an action it lacks is refused.
             oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7000 });
             Assert.Equal(oni.playerID, oni.game.WaitFor<SpecialAction>(Packet.Type.SPECIAL_ACTION).unitID);
+            Assert.True(Engine.RunUntil(() => game.GetUnitByID(oni.playerID).duringSpecialAction, 300), "the oni's emote was not shown");
             oni.game.Send(Packet.Type.SPECIAL_ACTION_REQUEST, new SpecialActionRequest { actionItemID = 7001 });
             Assert.Equal("You do not have that action.", oni.game.WaitFor<sylefen.Alert>(Packet.Type.ALERT).text);
+
+            // The game's action list holds the default action (every player's); its click shows it to the oni.
+            game.OnClickOpenActionList();
+            SpecialActionCell cell = game.specialActionList.GetComponentsInChildren<SpecialActionCell>().Single();
+            cell.OnClickAction();
+            Assert.Equal((me.id, 7000), oni.game.WaitFor<SpecialAction>(Packet.Type.SPECIAL_ACTION, a => a.unitID == me.id) is SpecialAction a ? (a.unitID, a.actionItemID) : default);
 
             // The game revives the downed oni (custom event 16 to the others).
             game.respawnAooni.gameObject.SetActive(true);

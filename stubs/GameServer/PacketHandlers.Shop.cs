@@ -265,6 +265,17 @@ public partial class PacketHandlers
         }
     }
 
+    // The default action (ResourceItem.LoadFrom: every skin's first) is every player's for ever, an item as MyPlayer.hasValidItem
+    // reads it (the action lists show only owned actions).
+    private void GiveDefaultAction(ServerState.PlayerData player)
+    {
+        ShopTable.Item action = ShopTable.Get(DEFAULT_ACTION);
+        if (action != null && !player.items.Exists(i => i.dataID == DEFAULT_ACTION))
+        {
+            Give(player, action, -1, 1);
+        }
+    }
+
     // Adds a count to a countable item, else days (-1: for ever) to the item's time.
     private void Give(ServerState.PlayerData player, ShopTable.Item item, int days, int count)
     {

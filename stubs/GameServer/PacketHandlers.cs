@@ -369,6 +369,7 @@ public partial class PacketHandlers
             }
             connection.player = account.player;
             _state.EnterChannel(account.player, channel);
+            GiveDefaultAction(account.player);
 
             result.status = SUCCESS;
             result.player = _state.ToTPlayer(account.player, true);
