@@ -18,7 +18,7 @@ public static class Constants
 
     // 커스텀 방 모드
     public const int MODE_CUSTOM_HIDE = 13;
-    public const int MODE_CUSTOM_DEMO = 43;
+    public const int MODE_CUSTOM_DEMO = 12;      // 맵 만들기 (Scene_Game 의 customMapPanel)
 
     // 클랜 마크 색 (선택 순서)
     public static readonly Color[] ClanMarkColors =
@@ -126,7 +126,7 @@ public static class Constants
         BATTLE_GROUND = 40,
         HOLLOWIN_RAID = 41,
         CAMP_MAZE = 42,
-        DRAWING_ITEMTILE = MODE_CUSTOM_DEMO,
+        DRAWING_ITEMTILE = 43,
         INFECTION_HORROR_2 = 44,
         BOOTH_MODE_ARCHERY = 45,
         BOOTH_MODE_BASEBALL = 46,

@@ -239,6 +239,7 @@ public class Room
             case (int)Constants.ModeID.DEFENSE: return new Mode6Manager_DEFENSE(this);
             case (int)Constants.ModeID.INFECTION_HARDCORE: return new Mode10Manager_INFECTION_HARDCORE(this);
             case (int)Constants.ModeID.CLAN_ROOM: return new Mode11Manager_CLAN_ROOM(this);
+            case Constants.MODE_CUSTOM_DEMO:
             case Constants.MODE_CUSTOM_HIDE: return new ModeManagerCustom(this);
             case (int)Constants.ModeID.PLAZA: return new Mode18Manager_PLAZA(this);
             case (int)Constants.ModeID.ICE: return new Mode19Manager_ICE(this);
