@@ -5,7 +5,8 @@
 // plaza's map objects (EVENT_TOUCHED) opens them: "BOOTH_<mode>" the booth's lobby (BOOTH_LOBBY_OPEN),
 // "TENT_<room id>" the tent (a locked one asks for the password: custom event 34 -> JOIN_SECRET_SUB_ROOM).
 // In the custom map maker (a room of mode 12 in the game channels) the master picks a map slot and its size and puts
-// item tiles; START_GAME with a map name saves the map and plays it as a custom room (mode 13). In a drawing room
+// item tiles (a tile below 0 clears one); START_GAME with a map name saves the map and plays it as a custom room (mode 13,
+// the plain round to its result, then the maker again). In a drawing room
 // (mode 43) the master lets the others decorate too, drawings are submitted, and the drawing game starts and ends.
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,7 @@ public partial class PacketHandlers
         First(Packet.Type.START_GAME, (c, p) => HandlePlazaStartGame(c, Utility.GetExtensible<StartGame>(p)));
         First(Packet.Type.END_GAME, (c, p) => HandlePlazaEndGame(c));
         First(Packet.Type.LEAVE_ROOM, (c, p) => HandleLeaveSubRoom(c));
+        First(Packet.Type.MOVE, RelayPlazaMove);
         Action<Connection, Packet> loginGame = _handlers[Packet.Type.LOGIN_GAME];
         _handlers[Packet.Type.LOGIN_GAME] = (c, p) =>
         {
@@ -397,6 +399,7 @@ public partial class PacketHandlers
     }
 
     // A tile of ItemTiles.xml put by the master, or by anyone once the master lets them decorate; everyone in the room gets it.
+    // A tile below 0 is none (Terrain2D.PutItemTile): the tile at that place is cleared.
     private void HandlePutItemTile(Connection connection, PutItemTile request)
     {
         ServerState.Room room = RoomOf(connection);
@@ -408,7 +411,7 @@ public partial class PacketHandlers
         {
             Refuse(connection, "The room master has not let others decorate.");
         }
-        else if (!ItemTileIDs().Contains(request.tileID) || request.x < 0 || request.y < 0)
+        else if ((request.tileID >= 0 && !ItemTileIDs().Contains(request.tileID)) || request.x < 0 || request.y < 0)
         {
             Refuse(connection, "That tile cannot be put there.");
         }
@@ -418,7 +421,14 @@ public partial class PacketHandlers
             tile.tileID = request.tileID;
             tile.x = request.x;
             tile.y = request.y;
-            room.itemTiles[tile.x + "," + tile.y] = tile;
+            if (tile.tileID < 0)
+            {
+                room.itemTiles.Remove(tile.x + "," + tile.y);
+            }
+            else
+            {
+                room.itemTiles[tile.x + "," + tile.y] = tile;
+            }
             PutItemTile put = new PutItemTile();
             put.tileID = request.tileID;
             put.x = request.x;
@@ -504,10 +514,12 @@ public partial class PacketHandlers
             Console.WriteLine("CUSTOM MAP " + name + " saved by " + connection.player.name + ": " + map.tiles.Count + " tiles");
             room.mode = Constants.MODE_CUSTOM_HIDE;
             room.name = name;
+            PlayCustomMap(room);
+            return true;
         }
         room.state = Room.State.Game;
         SendToRoom(room, Packet.Type.ROOM_UPDATED, ToTRoom(room), -1);
-        SendFieldToRoom(room);          // the game's field: the saved map, or the drawing as it is
+        SendFieldToRoom(room);          // the game's field: the drawing as it is
         // The couples of the started game (TRoom.couplePairs, none here): the game redraws its panels with it.
         foreach (long id in room.players)
         {
@@ -518,6 +530,38 @@ public partial class PacketHandlers
             }
         }
         return true;
+    }
+
+    // The saved map is played as the plain round (PacketHandlers.Round.cs) on the tent's field with the map's tiles: state 2
+    // with the field, the roles, the catches or the time up, the result; then back to the map maker (BackToMapMaker).
+    private void PlayCustomMap(ServerState.Room room)
+    {
+        ServerState.Round round = NewRound(room, TENT_FIELD);
+        round.mapName = room.name;
+        foreach (TItemTile tile in room.itemTiles.Values)
+        {
+            round.tiles[TileKey(tile.x, tile.y)] = tile.tileID;
+        }
+        _state.rounds[room.id] = round;
+        foreach (long id in room.players)
+        {
+            AddRoundPlayer(round, id, 1);
+        }
+        SetRoundState(room, round, Room.State.start);
+        foreach (long id in Members(room))
+        {
+            Welcome(room, round, id);
+        }
+    }
+
+    // The custom map's result closed: the room is the map maker again, on its field with the map as it was made.
+    private void BackToMapMaker(ServerState.Room room)
+    {
+        _state.rounds.Remove(room.id);
+        room.mode = MAP_MAKER_MODE;
+        room.state = Room.STATE_BEFORE_START;
+        SendToRoom(room, Packet.Type.ROOM_UPDATED, ToTRoom(room), -1);
+        SendFieldToRoom(room);
     }
 
     // END_GAME by the master of a drawing game: back to waiting.
@@ -562,6 +606,23 @@ public partial class PacketHandlers
         return room.mode == (int)Constants.ModeID.PLAZA || room.parentID != -1 || IsMakerRoom(room) || room.mode == Constants.MODE_CUSTOM_HIDE;
     }
 
+    // A move on a field of the plaza's rooms (no round there): shown to the others in the room.
+    private bool RelayPlazaMove(Connection connection, Packet packet)
+    {
+        ServerState.Room room = RoomOf(connection);
+        if (room == null || !OnPlazaField(room) || _state.rounds.ContainsKey(room.id) || packet.move == null)
+        {
+            return false;
+        }
+        if (Utility.ParseMovePacket(true, packet.move).id == connection.player.id)      // the unit id leads either form
+        {
+            MultiUnitMove moves = new MultiUnitMove();
+            moves.moves.Add(packet.move);
+            SendToRoom(room, Packet.Type.MULTI_UNIT_MOVE, moves, connection.player.id);
+        }
+        return true;
+    }
+
     private void SendFieldToRoom(ServerState.Room room)
     {
         List<long> ids = new List<long>(room.players);
@@ -599,10 +660,12 @@ public partial class PacketHandlers
         connection.Send(Packet.Type.WELCOME_FIELD, welcome);
     }
 
-    // The player's unit, placed by its turn of entry along the top of the field.
+    // The player's unit, placed by its turn of entry along the top of the field, walking at its unit's speed (Units.xml).
     private TUnit PlacedUnit(ServerState.PlayerData player, ServerState.Room room)
     {
         TUnit unit = ToTUnit(player);
+        XmlNode row = GameTable("Data/Units").SelectSingleNode("//Unit[@ID='" + unit.@base.dataID + "']");
+        unit.moveSpeed = unit.maxSpeed = int.Parse(row.SelectSingleNode("MoveSpeed").InnerText);
         int index = Math.Max(0, room.players.IndexOf(player.id));
         unit.position.Add(64 + (index % 8) * 48);
         unit.position.Add(64 + (index / 8) * 48);

@@ -228,7 +228,7 @@ public partial class PacketHandlers
         welcome.field.id = round.fieldID;
         welcome.field.name = round.mapName;
         welcome.field.dataID = round.mapID;
-        welcome.field.itemTileBytes = new byte[0];      // the map file's own item tiles (Terrain2D.InitMapObjects)
+        welcome.field.itemTileBytes = TileBytes(room.itemTiles.Values);     // a custom map's (the file's own: Terrain2D.InitMapObjects)
         welcome.level = -1;
         ServerState.RoundPlayer me;
         welcome.observation = !round.players.TryGetValue(id, out me);
@@ -504,7 +504,11 @@ public partial class PacketHandlers
         else if (round.state == Room.State.shutdown)
         {
             bool allClosed = new List<ServerState.RoundPlayer>(round.players.Values).TrueForAll(p => p.closedResult);
-            if (allClosed || inState >= RESULT_TIME)
+            if ((allClosed || inState >= RESULT_TIME) && room.mode == Constants.MODE_CUSTOM_HIDE)
+            {
+                BackToMapMaker(room);       // a played custom map (PacketHandlers.Plaza.cs)
+            }
+            else if (allClosed || inState >= RESULT_TIME)
             {
                 _state.rounds[room.id] = NewWaitingField(room);
                 room.state = Room.STATE_BEFORE_START;
