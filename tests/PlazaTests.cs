@@ -179,23 +179,53 @@ public class PlazaTests
         Alert().onClickConfirm();
         game.OnCustomSizeDecrease();
         Assert.True(Engine.RunUntil(() => ServerRoom(me).customSize == 2, 300), "the size did not change");
-        game.PutItemTile(new Vector2(64, 96), 1);
-        Assert.True(Engine.RunUntil(() => ServerRoom(me).itemTiles.ContainsKey("2,3"), 300), "the tile was not put");
+
+        // The maker's buttons: the block (501) and its put where the player stands (500). A box put, cleared (the
+        // eraser) and put one tile on: the saved map has the box where the maker shows it.
+        Assert.Equal(new[] { 500, 501 }, Field<ResourceSkill[]>(game, "skills").Select(k => k.id));
+        string at = TileAt(game);
+        PutBlock(game, 1);
+        Assert.True(Engine.RunUntil(() => ServerRoom(me).itemTiles.ContainsKey(at), 300), "the box was not put");
+        PutBlock(game, -1);
+        Assert.True(Engine.RunUntil(() => !ServerRoom(me).itemTiles.ContainsKey(at), 300), "the box was not cleared");
+        Assert.Null(game.terrain.GetItemTile(game.player.gamePosition));
+        WalkRight(game);
+        string moved = TileAt(game);
+        Vector2 box = game.player.gamePosition;
+        PutBlock(game, 1);
+        Assert.True(Engine.RunUntil(() => ServerRoom(me).itemTiles.ContainsKey(moved), 300), "the box was not put again");
         game.OnClickCustomSetting();
         Assert.True(game.customSettingPanel.gameObject.activeSelf);
 
-        game.OnCustomClickStartGame();
-        Panel_Input_Alert name = (Panel_Input_Alert)Alert();
-        name.text = "Maze of boxes";
-        name.onOK();
-        Assert.True(Engine.RunUntil(() => game.room.modeManager is ModeManagerCustom && game.mapNameLabel.text == "Maze of boxes", 300), "the custom room did not start");
-        Assert.Equal(Constants.MODE_CUSTOM_HIDE, game.room.mode);
-        ServerState.CustomMap map;
-        lock (Program.State)
+        // Played with a second player (the oni, the newest): the plain round on the saved map, to its result, then the maker again.
+        using (RoundTests.Oni oni = new RoundTests.Oni("plaza-mazer", "Mazer", ServerRoom(me).id))
         {
-            map = Program.State.customMaps.Single(m => m.ownerID == me);
+            game.OnCustomClickStartGame();
+            Panel_Input_Alert name = (Panel_Input_Alert)Alert();
+            name.text = "Maze of boxes";
+            name.onOK();
+            WelcomeField played = oni.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.name == "Maze of boxes");
+            oni.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = played.field.id });
+            Assert.True(Engine.RunUntil(() => game.room.modeManager is ModeManagerCustom && game.room.state == Room.State.Game
+                && game.mapNameLabel.text == "Maze of boxes", 600), "the custom room did not start");
+            Assert.Equal(Constants.MODE_CUSTOM_HIDE, game.room.mode);
+            Assert.Equal(1, played.field.itemTileBytes.Length / 8);
+            Assert.NotNull(game.terrain.GetItemTile(box));
+            ServerState.CustomMap map;
+            lock (Program.State)
+            {
+                map = Program.State.customMaps.Single(m => m.ownerID == me);
+            }
+            Assert.Equal(new object[] { "Maze of boxes", 1, 2, moved }, new object[] { map.name, map.slot, map.size, map.tiles.Single().x + "," + map.tiles.Single().y });
+
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { me } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Assert.Equal(2, game.room.myTPlayer.gameResult.rank);
+            Field<Popup_GameResult>(game, "popupGameResult").OnClickContinue();
+            oni.game.Send(Packet.Type.CLOSE_POPUP_RESULT, new ClosePopupResult());
+            Assert.True(Engine.RunUntil(() => game.room.mode == 12 && game.room.state == 0 && game.terrain.dataID == 5101, 600), "not back in the map maker");
+            Assert.NotNull(game.terrain.GetItemTile(box));
         }
-        Assert.Equal(new object[] { "Maze of boxes", 1, 2, 1 }, new object[] { map.name, map.slot, map.size, map.tiles.Count });
     }
 
     [Fact]
@@ -207,6 +237,8 @@ public class PlazaTests
             guest.game.Send(Packet.Type.CREATE_SUBROOM, new CreateSubRoom { mode = (int)Constants.ModeID.DRAWING_ITEMTILE, playerLimit = 4 });
             guest.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);
             guest.game.Send(Packet.Type.START_GAME, new StartGame());
+            guest.game.WaitFor<TRoom>(Packet.Type.ROOM_UPDATED, r => r.state == Room.State.Game);
+            guest.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);           // the started drawing's field
             Scene_Game game = GameWorld.EnterPlaza("plaza-painter", "Painter");
             game.player.SendTouchMapObject(Vector3.zero, new MapData.MapObject { name = "TENT_" + ServerRoom(guest.playerID).id });
             Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.DRAWING_ITEMTILE && game.room.state == Room.State.Game, 300), "the drawing game was not entered");
@@ -232,6 +264,15 @@ public class PlazaTests
             game.OnClickStartGame();
             Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game, 300), "the drawing did not start");
             Assert.True(Engine.RunUntil(() => game.DrawingPanel.gameObject.activeSelf, 30), "no drawing panel");
+
+            // The drawing's buttons: the block (502) and its put (500); the guest sees the master's box put and cleared.
+            Assert.Equal(new[] { 500, 502 }, Field<ResourceSkill[]>(game, "skills").Select(k => k.id));
+            PutBlock(game, 1);
+            Assert.Equal(1, guest.game.WaitFor<PutItemTile>(Packet.Type.PUT_ITEM_TILE).tileID);
+            PutBlock(game, -1);
+            Assert.Equal(-1, guest.game.WaitFor<PutItemTile>(Packet.Type.PUT_ITEM_TILE).tileID);
+            WalkRight(game);
+            Assert.Equal(GameManager.Get().myPlayer.id, Utility.ParseMovePacket(true, guest.game.WaitFor<MultiUnitMove>(Packet.Type.MULTI_UNIT_MOVE).moves[0]).id);
 
             // Not yet let in: the guest's tile is refused; the guest cannot let others in either.
             guest.game.Send(Packet.Type.PUT_ITEM_TILE, new PutItemTile { tileID = 1, x = 3, y = 3 });
@@ -302,6 +343,49 @@ public class PlazaTests
             game.Dispose();
             lobby.Dispose();
         }
+    }
+
+    // The block chosen with the choose button (the second skill) and put with the put button (the first), as clicked.
+    private static void PutBlock(Scene_Game game, int tileID)
+    {
+        Skill(game, 1);
+        Cell_SelectBlock cell = UnityEngine.Object.FindObjectsOfType<Cell_SelectBlock>().Single(c => c.gameObject.activeInHierarchy && c.itemTile.id == tileID);
+        cell.onClick();
+        Assert.True(Engine.RunUntil(() => game.selectBlockPanel == null, 60), "the blocks stayed open");
+        Skill(game, 0);
+    }
+
+    private static void Skill(Scene_Game game, int idx)
+    {
+        Assert.True(Engine.RunUntil(() => game.skillButtons[idx].isEnabled && Field<CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat[]>(game, "skillTimers")[idx] <= 0, 300), "the skill is cooling down");
+        if (idx == 0)
+        {
+            game.OnShotFirstSkill();
+        }
+        else
+        {
+            game.OnShotSecondSkill();
+        }
+        Engine.RunFrames(2);
+    }
+
+    // The player walks one tile right (the pad held to the right).
+    private static void WalkRight(Scene_Game game)
+    {
+        float from = game.player.gamePosition.x;
+        UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
+        Input.SetMouseButton(0, true);
+        Input.SetTouches(new Touch { position = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f) });
+        Assert.True(Engine.RunUntil(() => game.player.gamePosition.x >= from + Constants.TILE_SIZE, 300), "the player did not walk");
+        Input.SetMouseButton(0, false);
+        Input.SetTouches();
+        UICamera.currentCamera = null;
+        Engine.RunFrames(10);
+    }
+
+    private static string TileAt(Scene_Game game)
+    {
+        return (int)game.player.gamePosition.x / Constants.TILE_SIZE + "," + (int)game.player.gamePosition.y / Constants.TILE_SIZE;
     }
 
     // Field and scene helpers.
