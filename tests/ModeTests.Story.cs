@@ -7,9 +7,10 @@ using Xunit;
 // 39 SINGLE_STORY: the single story from the lobby's single-story cell, one player in a room of its own.
 public partial class ModeTests
 {
-    // The cell, the episode chosen (SET_GAME_SETTING), a new game (START_GAME{isSingleStart}), the meal battle (its intro,
-    // the win: custom event 60), a save (64), back to waiting from the menu (65), the save loaded, a fall (66) and the
-    // retry for gas (GIVE_ASK 0 → ASK_QUESTION → ANSWER_QUESTION), the exit: Panel_SingleStoryResult, and back.
+    // The cell, the episode chosen (SET_GAME_SETTING), a new game (START_GAME{isSingleStart}), the meal battle (its intro)
+    // lost: a fall (66) and the retry for gas (GIVE_ASK 0 → ASK_QUESTION → ANSWER_QUESTION); the battle played again and
+    // won (custom event 60), a save (64), back to waiting from the menu (65), the save loaded, the exit:
+    // Panel_SingleStoryResult, and back.
     [Fact]
     public void SingleStoryFromTheLobbysCellToItsResultAndBack()
     {
@@ -28,7 +29,8 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => story.GetModeInfo().episode == 1 && game.room.troom.selectedMap == 7100, 300), "no episode 2");
         Assert.True(game.singleStoryStartPanel.gameObject.activeSelf);
 
-        // A new game: the meal battle's intro, skipped; the battle won; its win animation to its end.
+        // A new game: the meal battle's intro, skipped; nobody served, the rival's students all go: the loss's animation
+        // to its end, a fall; the retry for the charm's price in gas, asked and answered.
         game.singleStoryStartPanel.OnClickSingleStartGame();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.playingAnimation != null, 600), "the episode did not begin");
         Assert.Equal(1027, game.playingAnimation.id);
@@ -36,10 +38,25 @@ public partial class ModeTests
         story.OnClickSkipBtn();
         MiniGame_MealBattle battle = Field<MiniGame_MealBattle>(story, "_mealBattle");
         Assert.True(battle.IsPlaying);
-        game.Win();
+        Assert.Equal(new[] { 3002, 3003 }, Field<ResourceSkill[]>(game, "skills").Select(k => k.id));
+        Assert.True(Engine.RunUntil(() => battle.IsWin == false && game.playingAnimation != null && game.playingAnimation.id == 1028, 4000), "the rival did not win");
+        game.HandleClientGameEvent(Constants.ClientGameEvent.ANIMATION_END, new string[0]);
+        SinglePanelObject retry = Field<SinglePanelObject>(game.SingleGamePanelPanel, "_costNeedLoad");
+        Assert.True(Engine.RunUntil(() => retry.isActiveAndEnabled, 300), "no retry panel");
+        Assert.Equal(10, story.GetModeInfo().needGasAmount);
+        retry.OnClickLoadPanelRetry();
+        Assert.True(Engine.RunUntil(() => AlertText() == "Retry from the save for 10 gas?", 300), "no question");
+        Last<Panel_Alert>().onOK();
+        Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 20, 300), "no gas taken");
+
+        // The battle again, played and won; its win animation to its end: the search skill back.
+        Assert.True(Engine.RunUntil(() => game.playingAnimation != null && game.playingAnimation.id == 1027, 600), "the battle did not begin again");
+        story.OnClickSkipBtn();
+        ServeTheMeal(game, battle);
         Assert.True(Engine.RunUntil(() => game.playingAnimation != null && game.playingAnimation.id == 1029, 300), "no win animation");
         game.HandleClientGameEvent(Constants.ClientGameEvent.ANIMATION_END, new string[0]);
         Assert.True(battle.IsWin == true && !battle.IsPlaying);
+        Assert.Equal(3000, Field<ResourceSkill[]>(game, "skills")[0].id);
 
         // The checkpoint saves (64); the menu's "to the waiting room" (65).
         Touch(game, "CHECKPOINT_1");
@@ -57,16 +74,6 @@ public partial class ModeTests
         Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7100 && game.player != null, 600), "the save did not load");
         Engine.RunFrames(5);
         Assert.True(game.playingAnimation == null && !battle.IsPlaying);
-
-        // A fall: the retry panel; the retry for the charm's price in gas, asked and answered.
-        game.player.SendSelfAttacked(null, 200);
-        SinglePanelObject retry = Field<SinglePanelObject>(game.SingleGamePanelPanel, "_costNeedLoad");
-        Assert.True(Engine.RunUntil(() => retry.isActiveAndEnabled, 300), "no retry panel");
-        Assert.Equal(10, story.GetModeInfo().needGasAmount);
-        retry.OnClickLoadPanelRetry();
-        Assert.True(Engine.RunUntil(() => AlertText() == "Retry from the save for 10 gas?", 300), "no question");
-        Last<Panel_Alert>().onOK();
-        Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@private.cashMoney == 20, 300), "no gas taken");
 
         // The exit: the result, then back to waiting and to the lobby.
         Touch(game, "EXIT");
@@ -95,6 +102,7 @@ public partial class ModeTests
         Mode39Manager_SINGLE_STORY story = Assert.IsType<Mode39Manager_SINGLE_STORY>(game.room.modeManager);
         game.singleStoryStartPanel.OnClickSingleStartGame();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.State.Game && game.terrain.dataID == 7000 && game.player != null, 600), "the episode did not begin");
+        Assert.Equal(3000, Field<ResourceSkill[]>(game, "skills")[0].id);          // the search skill's button
         game.player.SendSelfAttacked(null, 200);
         SinglePanelObject retry = Field<SinglePanelObject>(game.SingleGamePanelPanel, "_costNeedLoad");
         Assert.True(Engine.RunUntil(() => retry.isActiveAndEnabled, 300), "no retry panel");
@@ -124,6 +132,54 @@ public partial class ModeTests
         Scene_Game game = Scene_Game.Get();
         Assert.True(Engine.RunUntil(() => ((Mode39Manager_SINGLE_STORY)game.room.modeManager).episodeRecordDic.Count > 0, 600), "no story state");
         return game;
+    }
+
+    // The meal battle played to its end: the front student's wishes (its balloon) served one by one, each from its food's
+    // row (FOOD_N, walked to with the pad) with the first skill; an empty food (the tank) called for with the second first.
+    private static void ServeTheMeal(Scene_Game game, MiniGame_MealBattle battle)
+    {
+        MealBattleFoodTank tank = Object.FindObjectsOfType<MealBattleFoodTank>().Single();
+        for (int served = 0; battle.IsPlaying && served < 100; ++served)
+        {
+            MealBattleUnit student = null;
+            Assert.True(Engine.RunUntil(() => !battle.IsPlaying || (student = Object.FindObjectsOfType<MealBattleUnit>()
+                .FirstOrDefault(u => Field<GameObject>(u, "_answerBalloon").activeSelf)) != null, 300), "no student waits");
+            if (student == null)
+            {
+                break;
+            }
+            GameObject[] wished = Field<GameObject[]>(student, "_answerFoods");
+            GameObject[] got = Field<GameObject[]>(student, "_answerCheckmarks");
+            int food = Enumerable.Range(0, 5).First(i => wished[i].activeSelf && !got[i].activeSelf);
+            WalkToRow(game, game.terrain.mapData.GetObjectByName("FOOD_" + (food + 1)).y);
+            GameObject[] left = Field<GameObject[]>(tank, "_foods" + (food + 1));
+            if (left[0].activeSelf && !left[1].activeSelf)
+            {
+                game.OnShotSecondSkill();
+                Assert.True(Engine.RunUntil(() => left[3].activeSelf, 300), "the food was not refilled");
+            }
+            Assert.True(Engine.RunUntil(() => game.skillButtons[0].isEnabled, 300), "the skill stays cooling");
+            game.OnShotFirstSkill();
+            Assert.True(Engine.RunUntil(() => got[food].activeSelf || !Field<GameObject>(student, "_answerBalloon").activeSelf, 300), "the food was not served");
+        }
+    }
+
+    // The pad held up or down (a touch above or below its middle) for one step at a time, to the row at that y.
+    private static void WalkToRow(Scene_Game game, int y)
+    {
+        UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
+        while ((int)game.player.gamePosition.y != y)
+        {
+            bool down = game.player.gamePosition.y < y;
+            Input.SetMouseButton(0, true);
+            Input.SetTouches(new Touch { position = new Vector2(Screen.width * 0.5f, Screen.height * (down ? 0.25f : 0.75f)) });
+            Assert.True(Engine.RunUntil(() => game.player.isMoving, 60), "the player did not move");
+            Input.SetMouseButton(0, false);
+            Input.SetTouches();
+            Assert.True(Engine.RunUntil(() => !game.player.isMoving, 60), "the player did not stop");
+        }
+        Object.Destroy(UICamera.currentCamera.gameObject);
+        UICamera.currentCamera = null;
     }
 
     // The player walks onto the field's object of that name.
