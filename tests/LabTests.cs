@@ -254,7 +254,11 @@ public class LabTests
     {
         ServerState.PlayerData player;
         GasCell cell = OpenGas("lab-gas", "LabGas", 0, out player);
+        GasCell[] cells = Enumerable.Range(0, 5).Select(i => UnityEngine.Object.FindObjectsOfType<GasCell>().First(c => c.name == "cells" + i)).ToArray();
+        Assert.Equal(new[] { "10", "30", "55", "120", "360" }, cells.Select(c => ((UnityEngine.UI.Text)typeof(GasCell)
+            .GetField("_gasText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(c)).text));  // the five gas items
         cell.OnClickBuy();
+        cells[4].OnClickBuy();
         Engine.RunFrames(30);
         Assert.Null(UnityIAPManager.Get().GetCurrentPurchasingProductId());
         Assert.False(Singleton<PopupManager>.Get().Contains(PopupManager.Type.Popup_Loading));

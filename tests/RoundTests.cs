@@ -227,12 +227,13 @@ public class RoundTests
     [Fact]
     public void PetsAndRidesInARoomAreSeenByTheOthers()
     {
-        // What the shop left: the puppy summoned and the player on the bicycle.
+        // What the shop left: the puppy summoned, one pet food and the player on the bicycle.
         GameWorld.StartServer();
         lock (Program.State)
         {
             ServerState.PlayerData tamer = Program.State.CreateAccount(0, "round-pets", "pw-round-pets", "Tamer", "round-pets@example.com", "device").player;
             tamer.pets.Add(new TPet { unitID = PUPPY, name = "Bobby", master = tamer.id, state = TPet.TState.SUMMONED });
+            Program.State.AddItem(tamer, Constants.ItemID.PET_FOOD, 1);
             Program.State.AddItem(tamer, BICYCLE, 1);
             tamer.items.Find(i => i.dataID == BICYCLE).untilAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 86400L;
             tamer.rides.Add(new TRide { unitID = BICYCLE, masterID = tamer.id, state = TRide.TState.SUMMONED });
@@ -251,6 +252,11 @@ public class RoundTests
             me.pet.SendFeedRequest();
             Assert.True(Engine.RunUntil(() => me.lastPetFeedAt > fedAt && me.pet.closenessLevel == 1, 300), "the pet was not fed");
             Assert.Equal(1, oni.game.WaitFor<PetUpdated>(Packet.Type.PET_UPDATED, u => u.action == -1).pet.closenessLevel);
+            Assert.Equal(0, GameManager.Get().myPlayer.getItem(Constants.ItemID.PET_FOOD).count);
+            fedAt = me.lastPetFeedAt;
+            me.pet.SendFeedRequest();                                   // no food left: not fed
+            Engine.RunFrames(30);
+            Assert.True(me.lastPetFeedAt == fedAt && Record(me.id).pets[0].closenessLevel == 1, "fed without food");
 
             // Off the ride and the pet sent back (the room's buttons): the others see the unit without them.
             game.OffRide();

@@ -9,10 +9,10 @@ using Xunit;
 public class ShopTests
 {
     private const int TAKURO = 201;
-    private const int AWESOME_PACK = 1005;
-    private const int AWESOME_CUBE = 1068;
     private const int AWESOME_BOX = 1065;
     private const int NAME_TAG_GACHA = 1012;
+    private const int PET_FOOD = 1206;
+    private const int FLOWER_BUN = 6012;
     private const int WING = 1600;
     private const int PUPPY = 1700;
     private const int BICYCLE = 1800;
@@ -102,14 +102,19 @@ public class ShopTests
         player.cashMoney = 10;
         Scene_Shop shop = OpenShop("shop-gacha", "ShopGacha");
 
-        shop.BuyGacha11Option1(ResourceManager.Get().getItemByID(AWESOME_PACK));
+        // The recommended menu's banners: the pack's list (ItemListView), its eleven draws.
+        Cell<BannerShopCell>(Constants.ItemID.AWESOME_PACK_BANNER).OnClickButton();
+        ListButton("_buyBtn1").OnClick();
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Top<Popup_Gacha>() != null, 300), "no gacha popup");
         Assert.Equal(11, Me.tplayer.@private.mileage);
         Assert.Equal(1000 - 500, Me.tplayer.@private.gameMoney);
         Assert.True(Me.hasValidItem(TAKURO) || Me.hasValidItem(WING));
 
-        shop.BuyItemDefault(ResourceManager.Get().getItemByID(AWESOME_CUBE));
+        shop.OnBack();                              // the list closed: the banners again
+        Cell<BannerShopCell>(Constants.ItemID.AWESOME_CUBE_BANNER).OnClickButton();
+        ListButton("_buyBtn0").OnClick();
+        Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Top<Popup_Cube>() != null, 300), "no cube popup");
         int chosen = player.cubeOffers[0][1];
         Top<Popup_Cube>().OnClickButton(1);
@@ -119,14 +124,18 @@ public class ShopTests
         Assert.Empty(player.cubeOffers);
         Assert.Equal(chosen, player.cubeSave.pickedItemID);
 
-        shop.BuyItemDefault(ResourceManager.Get().getItemByID(AWESOME_BOX));
+        shop.OnBack();
+        Cell<BannerShopCell>(AWESOME_BOX).OnClickButton();
+        Top<Popup_ThreeBtn>().OnClickOption0();     // one box
         Assert.True(Engine.RunUntil(() => Top<Popup_AwesomeBox>() != null, 300), "no awesome box popup");
         Top<Popup_AwesomeBox>().OnClickOneMoreButton();
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.gameMoney == 100, 300), "no second box");
         Assert.NotNull(Top<Popup_AwesomeBox>());
 
-        shop.Buy(ResourceManager.Get().getItemByID(NAME_TAG_GACHA), 50, ResourceItem.PriceType.Mineral);
+        shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
+        shop.OnClickTab((int)Scene_Shop.DecorateTab.NAMETAG);
+        Cell<BannerShopCell>(NAME_TAG_GACHA).OnClickButton();
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Top<Popup_NameTag>() != null, 300), "no name tag popup");
         Assert.Equal(1, Me.tplayer.@private.nameTagMileage);
@@ -137,6 +146,36 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Top<Popup_ColorBalloon>() != null, 300), "no color balloon");
         Assert.True(Me.tplayer.@public.nameColor > 0);
         Assert.Equal(0, player.cashMoney);
+    }
+
+    [Fact]
+    public void TheEventMenuSellsTheEventsItemsForItsMoney()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-event", "ShopEvent");
+        lock (Program.State)
+        {
+            Program.State.AddItem(player, FLOWER_BUN, 10);     // the event's money, from gas bought before
+            Program.State.currentEvent = Constants.EventKey.EVENT_4TH_ANNIVERSARY;
+        }
+        try
+        {
+            Scene_Shop shop = OpenShop("shop-event", "ShopEvent");
+            shop.OnClickMenu((int)Scene_Shop.Menu.EVENT);
+            Text buns = GameWorld.Find("_topbar/_event").transform.GetChild(1).GetComponent<Text>();
+            Assert.Equal("10", buns.text);
+            Cell<EventShopCell>(WING).OnClickButton();
+            Top<Popup_TwoBtn>().OnClickLeftButton();
+            Assert.True(Engine.RunUntil(() => Me.hasValidItem(WING), 300), "the event item was not bought");
+            Assert.Equal("0", buns.text);
+            Assert.Equal(LocalizerUtility.Localized("PurchaseOver"), Cell<EventShopCell>(WING).btnText.text);     // one each
+        }
+        finally
+        {
+            lock (Program.State)
+            {
+                Program.State.currentEvent = 0;
+            }
+        }
     }
 
     [Fact]
@@ -164,6 +203,9 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets.Count == 1, 300), "the pet was not bought");
         Cell<BasicShopCell>(PUPPY).OnClickButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].state == TPet.TState.SUMMONED, 300), "the pet was not summoned");
+        Cell<BannerShopCell>(PET_FOOD).OnClickButton();     // the pet tab's banner: food, for the room (RoundTests)
+        Top<Popup_TwoBtn>().OnClickLeftButton();
+        Assert.True(Engine.RunUntil(() => Me.getItem(PET_FOOD) != null && Me.getItem(PET_FOOD).count == 1, 300), "no pet food");
 
         shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.PET_RENAME), 100, ResourceItem.PriceType.Mineral);
         Top<Popup_SelectPet>().OnSelectPet(Me.tplayer.@private.pets[0]);
@@ -184,7 +226,7 @@ public class ShopTests
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.rides[0].state == TRide.TState.SUMMONED, 300), "not on the ride");
         Cell<RideShopCell>(BICYCLE).OnClickButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.rides[0].state == 0, 300), "still on the ride");
-        Assert.Equal(1000 - 300 - 100 - 100 - 200, player.gameMoney);
+        Assert.Equal(1000 - 300 - 50 - 100 - 100 - 200, player.gameMoney);
     }
 
     [Fact]
@@ -251,6 +293,13 @@ public class ShopTests
     private static T Cell<T>(int itemID) where T : ShopCellBase
     {
         return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.gameObject.activeInHierarchy && c.resItem != null && c.resItem.id == itemID);
+    }
+
+    // A buy button of the shop's gacha list (ItemListView: 0 one draw or the cube, 1 eleven draws).
+    private static BuyButton ListButton(string name)
+    {
+        ItemListView list = UnityEngine.Object.FindObjectsOfType<ItemListView>().Single(v => v.gameObject.activeInHierarchy);
+        return (BuyButton)typeof(ItemListView).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list);
     }
 
     // The first closet's cell (not the cell that adds a closet).

@@ -31,14 +31,18 @@ public partial class PacketHandlers
         Register<CustomLobbyEvent>(Packet.Type.CUSTOM_LOBBY_EVENT, HandleCustomLobbyEvent);
     }
 
-    // What the login tells the client for this area: the forced rename and a cube whose skin is still
-    // to pick (the shop's cube offers, which REQ_CUBESKIN_SELECT settles).
+    // What the login tells the client for this area: the forced rename, the current event (while one runs) and a
+    // cube whose skin is still to pick (the shop's cube offers, which REQ_CUBESKIN_SELECT settles).
     private void AddMailLoginValues(ServerState.PlayerData player, LoginResult result)
     {
         TKeyValue badName = new TKeyValue();
         badName.key = "badNameChangeNeeded";
         badName.value = player.badName ? "true" : "false";
         result.keyValues.Add(badName);
+        if (_state.currentEvent > 0)
+        {
+            result.keyValues.Add(new TKeyValue { key = "currentEvent", value = _state.currentEvent.ToString() });
+        }
         List<int> offer = player.cubeOffers.Find(o => o.Count >= 3);
         if (offer != null)
         {

@@ -82,7 +82,7 @@ public partial class PacketHandlers
 
         if (eventInfo != null)
         {
-            CountEventBuy(player, item.id);
+            CountEventBuy(player, item.id, eventInfo.key);
         }
         GiveBought(player, item, request, days, result);
         result.message = item.name + " bought.";
@@ -98,9 +98,13 @@ public partial class PacketHandlers
         currency = ShopTable.MINERAL;
         if (eventInfo != null)
         {
+            if (eventInfo.key != _state.currentEvent)
+            {
+                return "This event is not on.";
+            }
             price = eventInfo.price;
             currency = eventInfo.priceType;
-            TEventItem bought = player.eventItems.Find(e => e.dataID == item.id);
+            TEventItem bought = player.eventItems.Find(e => e.dataID == item.id && e.eventID == eventInfo.key);
             if (eventInfo.amount > 0 && bought != null && bought.eventCount >= eventInfo.amount)
             {
                 return "No more of this event item can be bought.";
@@ -286,12 +290,12 @@ public partial class PacketHandlers
         owned.untilAt = days < 0 ? now + INFINITE_SECONDS : Math.Min(from + days * DAY_SECONDS, now + INFINITE_SECONDS);
     }
 
-    private void CountEventBuy(ServerState.PlayerData player, int itemID)
+    private void CountEventBuy(ServerState.PlayerData player, int itemID, int eventKey)
     {
-        TEventItem bought = player.eventItems.Find(e => e.dataID == itemID);
+        TEventItem bought = player.eventItems.Find(e => e.dataID == itemID && e.eventID == eventKey);
         if (bought == null)
         {
-            bought = new TEventItem { id = player.eventItems.Count + 1, dataID = itemID };
+            bought = new TEventItem { id = player.eventItems.Count + 1, dataID = itemID, eventID = eventKey };
             player.eventItems.Add(bought);
         }
         bought.eventCount++;
@@ -589,7 +593,7 @@ public partial class PacketHandlers
     #region Pets and rides
 
     // Summons a pet or sends it back (the shop's and the room's UNSUMMON: PetRequest's 3, Constants.Pet's 2); the summoned
-    // pet's emotion (EMOTION) or meal (FEED, a closeness level up) is shown to the player's room (PET_UPDATED).
+    // pet's emotion (EMOTION) or meal (FEED: one pet food eaten, a closeness level up) is shown to the player's room (PET_UPDATED).
     private void HandlePetRequest(Connection connection, PetRequest request)
     {
         ServerState.PlayerData player = connection.player;
@@ -602,6 +606,7 @@ public partial class PacketHandlers
         result.param1 = request.param1;
         TPet pet = player.pets.Find(p => p.unitID == request.param1);
         TPet summoned = player.pets.Find(p => p.state == TPet.TState.SUMMONED);
+        TItem food = player.items.Find(i => i.dataID == Constants.ItemID.PET_FOOD);
         bool unsummon = request.type == (int)PetRequest.PacketType.UNSUMMON || request.type == (int)Constants.Pet.REQ_UNSUMMON;
         if (request.type == (int)PetRequest.PacketType.SUMMON && pet != null)
         {
@@ -617,8 +622,14 @@ public partial class PacketHandlers
         {
             PetUpdatedInRoom(connection, summoned, request.param1);
         }
+        else if (request.type == (int)PetRequest.Type.FEED && summoned != null && (food == null || food.count <= 0))
+        {
+            result.status = SHOP_NOT_OWNED;
+            result.message = "You have no pet food.";
+        }
         else if (request.type == (int)PetRequest.Type.FEED && summoned != null)
         {
+            food.count--;           // one pet food (the shop's, Scene_Shop.BuyPetFood) a meal
             summoned.closenessLevel = Math.Min(MAX_PET_CLOSENESS, summoned.closenessLevel + 1);
             result.type = PET_RESULT_FED;
             PetUpdatedInRoom(connection, summoned, -1);
@@ -859,6 +870,7 @@ public static class ShopTable
 
         public class EventInfo
         {
+            public int key;             // the event (Constants.EventKey) it is sold in
             public int price;
             public int priceType;
             public int days;
@@ -1024,6 +1036,7 @@ public static class ShopTable
             {
                 item.eventInfo = new Item.EventInfo
                 {
+                    key = int.Parse(((XmlElement)e).GetAttribute("key")),
                     price = int.Parse(Text(e, "Price", "0")),
                     priceType = PriceType(Text(e, "PriceType", "MINERAL"), int.Parse(Text(e, "MoneyItemID", "-1"))),
                     days = int.Parse(Text(e, "Days", "-1")),

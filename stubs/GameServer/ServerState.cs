@@ -463,6 +463,8 @@ public class ServerState
     public readonly Dictionary<string, Coupon> coupons = new Dictionary<string, Coupon>(StringComparer.OrdinalIgnoreCase);
     public int halloweenBossMaxHP = 1000000;
     public int halloweenBossHP = 1000000;
+    // The lobby's current event (Constants.EventKey: 4 the 4th anniversary; 0 none): the shop's Event menu sells its items.
+    public int currentEvent;
     private int _nextPostID = 1;
     // The round: the Chuseok event runs (each round's result gives songpyun, custom event 93); off until it is turned on.
     public bool songpyunEvent;

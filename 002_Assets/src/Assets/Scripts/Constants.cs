@@ -618,6 +618,10 @@ public static class Constants
         public const int CHILDREN_AWESOME_PACK = 1303;
         public const int OLYMPIC_AWESOME_PACK = 1304;
 
+        // 상점 배너: 어썸팩과 큐브의 목록 (ItemListView.Init: 1407 -> 1005, 1436 -> 1068)
+        public const int AWESOME_PACK_BANNER = 1407;
+        public const int AWESOME_CUBE_BANNER = 1436;
+
         public const int FREE_TICKET_1 = 1400;
         public const int FREE_TICKET_2 = 1401;
 
@@ -643,6 +647,7 @@ public static class Constants
         {
             ITEM_GACHA_STONE, ITEM_GACHA_ICHOR, ITEM_GOLDEN_GACHA_STONE, ITEM_GOLDEN_GACHA_ICHOR,
             EVENT_AWESOME_PACKAGE, EVENT_AWESOME_PACKAGE_2, CHILDREN_AWESOME_PACK, OLYMPIC_AWESOME_PACK,
+            AWESOME_PACK_BANNER, AWESOME_CUBE_BANNER,
         };
 
         public static bool IsGas(int itemID)

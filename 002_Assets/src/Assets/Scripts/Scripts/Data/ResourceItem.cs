@@ -983,8 +983,8 @@ public class ResourceItem : ResourceBase
         public const int ARROW = ARROW_SKIN;
         public const int ACC = ACCESSORY;
         public const int CHAR_ACTION = ACTION;
-        public const int BANNER = PURCHASABLE_BANNER;
-        public const int BANNER_2 = MOVABLE_BANNER;
+        public const int BANNER = MOVABLE_BANNER;           // BannerShopCell: a banner that moves (MovableBehaviour)
+        public const int BANNER_2 = PURCHASABLE_BANNER;
         public const int DESC = DESC_BANNER;
         public const int NPC = NPC_BANNER;
         public const int CLOTH = 119;
@@ -993,12 +993,12 @@ public class ResourceItem : ResourceBase
         public const int GOODS = 122;
         public const int OBJECT = 123;
         public const int PACKAGE = 124;
-        public const int PET_FOOD = 125;
+        public const int PET_FOOD = PET_ETC;                // "petetc": the pet's food (Scene_Shop.BuyPetFood)
         public const int RecommendItem = 126;
         public const int RecommendLink = 127;
         public const int SKIN_3D = 128;
         public const int SPIRIT = 129;
-        public const int SYSTEM_UNLOCK = 130;
+        public const int SYSTEM_UNLOCK = PURCHASABLE_BANNER;  // BannerShopCell: a banner that buys (PurchasableBehaviour)
         public const int TRAP = 131;
         public const int WEAPON = 132;
 
