@@ -301,6 +301,7 @@ public partial class PacketHandlers
                     else
                     {
                         SendToRoom(room, Packet.Type.BoothStateChanged, new BoothStateChanged { playerID = playerID, state = BoothModeManagerBase.State.START, time = BOOTH_TURN_SECONDS }, -1);
+                        BoothStarted(room, playerID);     // the booth's play (PacketHandlers.Booth.cs)
                     }
                 }
             });
@@ -579,7 +580,7 @@ public partial class PacketHandlers
     // The room's field (the plaza's or the tent's map of Maps.xml) with its item tiles, the player and the others.
     private void SendField(Connection connection, ServerState.Room room)
     {
-        int dataID = room.mode == (int)Constants.ModeID.PLAZA ? PLAZA_FIELD : TENT_FIELD;
+        int dataID = room.mode == (int)Constants.ModeID.PLAZA ? PLAZA_FIELD : BoothField(room);
         WelcomeField welcome = new WelcomeField();
         welcome.field = new TField();
         welcome.field.id = (int)room.id;

@@ -630,6 +630,7 @@ public partial class PacketHandlers
         troom.secret = room.password;
         troom.allowObservation = room.allowObservation;
         troom.isSubRoom = room.parentID != -1;     // a party tent or booth in the plaza (PacketHandlers.Plaza.cs)
+        troom.enableItemTile = IsBooth(room);      // a booth's tiles are live: the fairy tale's answers (PacketHandlers.Booth.cs)
         foreach (long id in room.players)
         {
             TPlayer tplayer = _state.ToTPlayer(_state.players[id], false);

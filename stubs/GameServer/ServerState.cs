@@ -198,6 +198,11 @@ public class ServerState
         public long boothPlayerID = -1;
         public int boothTurn;
         public bool boothDecided;
+        // The turn's play (PacketHandlers.Booth.cs): whether it is at START, the uses of the booth's skill counted, the
+        // fairy tale's puppet asked.
+        public bool boothStarted;
+        public int boothUses;
+        public int boothQuestion = -1;
     }
 
     // Plaza area: a map saved by the custom map maker (its owner's slot 0 ~ 2, the name given at the start)
