@@ -6,6 +6,6 @@ public static class BoothStateType
     public const int State1Run = 2;
     public const int State2Start = 3;
     public const int State3Start = 4;
-    public const int State3End = 5;
+    public const int State3End = 7;         // the won result (State.RESULT_SUCCESS): Mode54's GameResult reads it, runs only at 6 and 7
     public const int GameResult = 6;
 }
