@@ -39,16 +39,120 @@ public partial class ModeTests
         }
     }
 
+    // 45 ARCHERY, 46 BASEBALL, 47 SOCCER, 51 KUMDO, 53 UFO: at READY the player stands before the booth's unit; the skill the
+    // turn equips, shot, hits it (archery: the target 2691 its manager reads): the success's actions and the won result,
+    // seen by the other player in the booth too. Back in the plaza, the next booth.
+    [Fact]
+    public void BoothTurnsAreWonByHittingTheBoothsUnit()
+    {
+        Scene_Game game = Booth("booth-hit", "Hitter", (int)Constants.ModeID.BOOTH_MODE_ARCHERY);
+        TestClient guestLobby;
+        using (TestClient guest = BoothGuest("booth-hit2", "Watcher", ServerRoomID(GameManager.Get().myPlayer.id), out guestLobby))
+        using (guestLobby)
+        {
+            int[] modes = { 45, 46, 47, 51, 53 };
+            for (int i = 0; i < modes.Length; i++)
+            {
+                if (i > 0)
+                {
+                    NextBooth(game, modes[i]);
+                }
+                Assert.Equal(2691 + i, game.units.Single(u => u.unitInfo.playerID == -1).unitInfo.@base.dataID);    // target, pitch, goal, master, prize
+                WinTurn(game, () => game.OnShotSecondSkill());
+                if (i == 0)
+                {
+                    Assert.Equal(BoothModeManagerBase.State.RESULT_SUCCESS_ACTION, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state >= 3).state);
+                    Assert.Equal(BoothModeManagerBase.State.RESULT_SUCCESS, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state >= 6).state);
+                }
+            }
+        }
+    }
+
+    // 48 CAMERA: one pose; 52 FOODFIGHT: five bites (a bite no sooner than 0.1 s after the last, or the player chokes).
+    [Fact]
+    public void BoothTurnsAreWonByUsingTheBoothsSkill()
+    {
+        Scene_Game game = Booth("booth-use", "Poser", (int)Constants.ModeID.BOOTH_MODE_CAMERA);
+        WinTurn(game, () => game.OnShotSecondSkill());
+        NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_FOODFIGHT);
+        WinTurn(game, () =>
+        {
+            for (int bite = 0; bite < 5; bite++)
+            {
+                game.OnShotSecondSkill();
+                Engine.RunFrames(5);
+            }
+        });
+    }
+
+    // 49 FASHION: touching a mannequin of its map (the name tag's shows the player's name); 54 FAIRY_TALE: the player,
+    // free to walk once the puppet asks (custom event 82 to the booth), steps on that puppet's tile (Obj_3116 + puppet);
+    // its won result is the clear notice (Mode54Manager's GameResult), the other player sees it won.
+    [Fact]
+    public void BoothTurnsAreWonByTouchingTheRightThing()
+    {
+        Scene_Game game = Booth("booth-touch", "Dresser", (int)Constants.ModeID.BOOTH_MODE_FASHION);
+        MapData.MapObject wing = game.terrain.mapData.GetObjectByName("CHANGE_WING_1600");
+        WinTurn(game, () =>
+        {
+            Assert.Contains("Dresser", UnityEngine.Object.FindObjectsOfType<MannequinUnit>().Select(m => Field<GameLabel>(m, "_nameLabel").text));
+            game.player.SendTouchMapObject(new Vector3(wing.x, wing.y), wing);
+        });
+        NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_FAIRY_TALE);
+        TestClient guestLobby;
+        using (TestClient guest = BoothGuest("booth-touch2", "Listener", ServerRoomID(GameManager.Get().myPlayer.id), out guestLobby))
+        using (guestLobby)
+        {
+            long boothID = ServerRoomID(GameManager.Get().myPlayer.id);
+            WinTurn(game, () =>
+            {
+                Assert.True(Engine.RunUntil(() => game.controller.activeSelf, 300), "the player cannot walk");
+                int puppet;
+                lock (Program.State)
+                {
+                    puppet = Program.State.channels.SelectMany(c => c.rooms).Single(r => r.id == boothID).boothQuestion;   // the puppet heard
+                }
+                MapData.MapObject tile = game.terrain.mapData.GetObjectByName("Obj_" + (3116 + puppet));
+                game.player.gamePosition = new Vector2(tile.x, tile.y);        // the player walks onto the tile (CheckItemTiles)
+            });
+            Assert.Equal(BoothModeManagerBase.State.RESULT_SUCCESS, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state >= 6).state);
+        }
+    }
+
+    // The player's turn (begun on entering the free booth) played at START: the success's actions and the clear notice.
+    private static void WinTurn(Scene_Game game, Action play)
+    {
+        BoothModeManagerBase booth = (BoothModeManagerBase)game.room.modeManager;
+        Assert.True(Engine.RunUntil(() => booth.state == BoothModeManagerBase.State.START, 3000), "no START");
+        Engine.RunFrames(5);
+        play();
+        Assert.True(Engine.RunUntil(() => booth.state == BoothModeManagerBase.State.RESULT_SUCCESS_ACTION && booth.actionCount == 2, 3000), "not won: " + booth.state);
+        Assert.True(Engine.RunUntil(() => Notice(PopupManager.Type.Popup_BoothNoticeClear) != null, 3000), "no clear notice");
+        Assert.Equal(game.player.name + " cleared the booth!", Field<UnityEngine.UI.Text>(Notice(PopupManager.Type.Popup_BoothNoticeClear), "_text").text);
+    }
+
     // The game enters the plaza (channel change, the plaza room), touches the booth and makes a booth room of its own.
     private static Scene_Game Booth(string userID, string name, int mode)
     {
-        Scene_Game game = GameWorld.EnterPlaza(userID, name);
+        return MakeBooth(GameWorld.EnterPlaza(userID, name), mode);
+    }
+
+    // Out of the booth, back in the plaza, and that booth's room of one's own.
+    private static void NextBooth(Scene_Game game, int mode)
+    {
+        game.OnClickLeaveRoom();
+        Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA && game.terrain.dataID == 5100, 300), "not back in the plaza");
+        MakeBooth(game, mode);
+    }
+
+    private static Scene_Game MakeBooth(Scene_Game game, int mode)
+    {
         MapData.MapObject booth = game.terrain.mapData.GetObjectByName("BOOTH_" + mode);
         game.player.SendTouchMapObject(new Vector3(booth.x, booth.y), booth);
         Assert.True(Engine.RunUntil(() => game.popupBoothLobby.isOpen, 300), "the booth lobby did not open");
         game.popupBoothLobby.OnClickCreateBoothRoom();
         UnityEngine.Object.FindObjectsOfType<Popup_BoothRoomCreate>().Single(p => p.isOpen).OnClickOkButton();
-        Assert.True(Engine.RunUntil(() => game.room.mode == mode && game.terrain.dataID == 5101, 300), "the booth room was not made");
+        Assert.True(Engine.RunUntil(() => game.room.mode == mode && game.terrain.dataID != 5100, 300), "the booth room was not made");
         Engine.RunFrames(5);
         return game;
     }
