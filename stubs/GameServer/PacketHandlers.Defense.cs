@@ -201,7 +201,7 @@ public partial class PacketHandlers
         {
             return;
         }
-        System.Xml.XmlElement map = (System.Xml.XmlElement)GameTable(GameTable("Data/Maps").SelectSingleNode("//Map[@ID='" + field.mapID + "']/File").InnerText).SelectSingleNode("//Map");
+        System.Xml.XmlElement map = MapFileRoot(field.mapID);
         int width = int.Parse(map.GetAttribute("width")) * Constants.TILE_SIZE;
         int y = (int.Parse(map.GetAttribute("height")) - 3) * Constants.TILE_SIZE;
         List<int> statues = new List<int>();

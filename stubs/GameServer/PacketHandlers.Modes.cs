@@ -326,7 +326,7 @@ public partial class PacketHandlers
     private void SpawnRaidBoss(ServerState.Room room, ServerState.Round round, ServerState.ModeRound mode)
     {
         System.Xml.XmlNode row = GameTable("Data/Units").SelectSingleNode("//Unit[@ID='" + RAID_BOSS_UNIT + "']");
-        System.Xml.XmlElement map = (System.Xml.XmlElement)GameTable(GameTable("Data/Maps").SelectSingleNode("//Map[@ID='" + round.mapID + "']/File").InnerText).SelectSingleNode("//Map");
+        System.Xml.XmlElement map = MapFileRoot(round.mapID);
         mode.bossID = RAID_BOSS_ID_BASE + round.fieldID;
         mode.bossHP = int.Parse(row.SelectSingleNode("HP").InnerText);
         TUnit boss = FieldUnit(mode.bossID, UnitType.MONSTER, round.fieldID, RAID_BOSS_UNIT, row.SelectSingleNode("Name").InnerText,

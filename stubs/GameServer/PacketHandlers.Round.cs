@@ -201,6 +201,12 @@ public partial class PacketHandlers
         return doc;
     }
 
+    // A map's own file's root (its width and height in tiles), by Maps.xml's File.
+    private XmlElement MapFileRoot(int mapID)
+    {
+        return (XmlElement)GameTable(GameTable("Data/Maps").SelectSingleNode("//Map[@ID='" + mapID + "']/File").InnerText).SelectSingleNode("//Map");
+    }
+
     private static long TileKey(int x, int y)
     {
         return x * 65536L + y;
