@@ -118,6 +118,20 @@ public static class GameWorld
         return Scene_Game.Get();
     }
 
+    // The player holds the pad that way (in the field's directions: x right, y down) until done() answers true.
+    public static void Walk(Vector2 way, Func<bool> done, int maxFrames = 300)
+    {
+        UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
+        Input.SetMouseButton(0, true);
+        Input.SetTouches(new Touch { position = new Vector2(Screen.width * (0.5f + way.x / 4), Screen.height * (0.5f - way.y / 4)) });
+        bool arrived = Engine.RunUntil(done, maxFrames);
+        Input.SetMouseButton(0, false);
+        Input.SetTouches();
+        UnityEngine.Object.Destroy(UICamera.currentCamera.gameObject);
+        UICamera.currentCamera = null;
+        Assert.True(arrived, "the walk did not get there");
+    }
+
     public static Transform Find(string path)
     {
         Transform root = UnityEngine.Object.FindObjectsOfType<Transform>()

@@ -62,8 +62,7 @@ public partial class ModeTests
     public void FindPetTheSeekerIsThePetsMasterAndCatchesThePet()
     {
         Scene_Game game = GameWorld.EnterPlaza("plain-pet", "Pet");
-        GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
-        game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());       // the tent area
+        PlazaTests.EnterTentArea(game);
         Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
         Panel_PartyTentMaking tent = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
         Assert.True(tent.SetCreateMode(Field<List<int>>(tent, "_partyModes").IndexOf((int)Constants.ModeID.FIND_PET)));

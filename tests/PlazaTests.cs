@@ -28,7 +28,9 @@ public class PlazaTests
         while (!ui.gameObject.activeInHierarchy);
         Assert.True(Field<GameObject>(ui, "_tentBtn").activeSelf);
 
-        // Outside a tent area no tent is made.
+        // Walked out of the tent area, no tent is made.
+        EnterTentArea(game);
+        GameWorld.Walk(new Vector2(0, -1), () => !game.player.inTentArea);
         ui.OnClickTent();
         Assert.Contains(LocalizerUtility.L("NotInTentArea"), CenterLabel(game));
         Assert.Null(Field<Panel_PartyTentMaking>(game, "_partyTentPanel"));
@@ -373,13 +375,7 @@ public class PlazaTests
     private static void WalkRight(Scene_Game game)
     {
         float from = game.player.gamePosition.x;
-        UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
-        Input.SetMouseButton(0, true);
-        Input.SetTouches(new Touch { position = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f) });
-        Assert.True(Engine.RunUntil(() => game.player.gamePosition.x >= from + Constants.TILE_SIZE, 300), "the player did not walk");
-        Input.SetMouseButton(0, false);
-        Input.SetTouches();
-        UICamera.currentCamera = null;
+        GameWorld.Walk(Vector2.right, () => game.player.gamePosition.x >= from + Constants.TILE_SIZE);
         Engine.RunFrames(10);
     }
 
@@ -398,12 +394,10 @@ public class PlazaTests
         }
     }
 
-    // The player walks into the plaza's tent area (the engine's trigger on the map's CAMPAREA).
-    private static void EnterTentArea(Scene_Game game)
+    // The player walks down into the plaza's tent area (the map's CAMPAREA, below the players' row).
+    internal static void EnterTentArea(Scene_Game game)
     {
-        GameObject area = Field<List<GameObject>>(game.terrain, "mapObjects").Single(o => o.name == "CAMPAREA");
-        game.player.OnTriggerEnter2D(area.GetComponent<BoxCollider2D>());
-        Assert.True(game.player.inTentArea);
+        GameWorld.Walk(new Vector2(0, 1), () => game.player.inTentArea);
     }
 
     // The player touches a booth of the plaza's map; its lobby opens.

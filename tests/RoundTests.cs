@@ -65,6 +65,37 @@ public class RoundTests
         }
     }
 
+    // The game's player as the oni (it joins the other's room: the newest player): the pad walks it into the human,
+    // the touch (the engine's trigger between the units' colliders) catches them, every human caught ends the round.
+    [Fact]
+    public void TheGamesOniWalksIntoTheHumanAndCatchesThem()
+    {
+        using (Oni human = new Oni("round-prey", "Prey", 0))
+        {
+            Scene_Lobby lobby = GameWorld.LoginToLobby("round-hunter", "Hunter");
+            lobby.SendGetRoomsPacket(false);
+            Assert.True(Engine.RunUntil(() => Field<System.Collections.Generic.List<TRoomStub>>(lobby, "trooms")?.Any(r => r.id == human.roomID) == true, 300), "the room is not listed");
+            lobby.onClickRoomCell(human.roomID);
+            Alert()?.onCancel();                    // the mode's cut scene: "play the game"
+            Assert.True(Engine.RunUntil(() => Scene_Game.Get() != null && GameManager.Get().room?.playerList.Count == 2, 3000), "the room was not entered");
+            human.game.Send(Packet.Type.START_GAME, new StartGame());
+            human.game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD, w => w.field.dataID < 100 && (human.fieldID = w.field.id) > 0);
+            human.game.Send(Packet.Type.WELCOME_FIELD_DONE, new WelcomeFieldDone { fieldID = human.fieldID });
+            Scene_Game game = Scene_Game.Get();
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.Game && game.player?.unitInfo.enemyTag == Constants.EnemyTag.ENEMY
+                && game.GetUnitByID(human.playerID) != null, 600), "the game's player is not the oni");
+            MovableUnit prey = game.GetUnitByID(human.playerID);
+            Vector2 at = game.player.gamePosition;
+            human.Move(at.x + 2 * Constants.TILE_SIZE, at.y, -1, 0);     // the human steps left, to one tile right of the oni
+            Assert.True(Engine.RunUntil(() => prey.gamePosition == at + new Vector2(Constants.TILE_SIZE, 0), 300), "the human did not come");
+
+            GameWorld.Walk(Vector2.right, () => prey.unitInfo.enemyTag == Constants.EnemyTag.ENEMY);
+            Assert.True(ServerRound(human.playerID).players[human.playerID].caught);
+            Assert.Equal(human.playerID, human.game.WaitFor<UnitAttacked>(Packet.Type.UNIT_ATTACKED).attackedID);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+        }
+    }
+
     [Fact]
     public void ResultsThreeRoundsInARoomAndBackToTheWaitingRoom()
     {
@@ -377,7 +408,9 @@ public class RoundTests
         public readonly Peer game;
         public long playerID { get { return lobby.playerID; } }
         public int fieldID;
+        public readonly long roomID;
 
+        // roomID 0: it makes a room of the plain mode (its master).
         public Oni(string userID, string name, long roomID, bool plaza = false)
         {
             lobby = TestClient.Login(userID, "pw-" + userID, name);
@@ -388,11 +421,25 @@ public class RoundTests
                     Program.State.EnterChannel(Program.State.players[playerID], Program.State.channels.Single(c => c.type == Constants.ChannelType.PLAZA));
                 }
             }
-            lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
-            JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
-            Assert.Equal(0, joined.status);
-            game = new Peer(joined.port);
-            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = playerID, roomID = roomID, token = joined.token });
+            int port;
+            string token;
+            if (roomID == 0)
+            {
+                lobby.Send(Packet.Type.CREATE_ROOM, new CreateRoom { mode = MODE, name = name + "'s round", playerLimit = 8 });
+                CreateRoomResult created = lobby.WaitFor<CreateRoomResult>(Packet.Type.CREATE_ROOM_RESULT);
+                Assert.Equal(0, created.status);
+                (roomID, port, token) = (created.roomID, created.port, created.token);
+            }
+            else
+            {
+                lobby.Send(Packet.Type.JOIN_ROOM, new JoinRoom { roomID = roomID });
+                JoinRoomResult joined = lobby.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT);
+                Assert.Equal(0, joined.status);
+                (port, token) = (joined.port, joined.token);
+            }
+            this.roomID = roomID;
+            game = new Peer(port);
+            game.Send(Packet.Type.LOGIN_GAME, new LoginGame { playerID = playerID, roomID = roomID, token = token });
             Assert.Equal(0, game.WaitFor<JoinRoomResult>(Packet.Type.JOIN_ROOM_RESULT).status);
             game.Send(Packet.Type.SCENE_CHANGE, new SceneChange { scene = (int)sylefen.Scene.GAME });
             WelcomeField waiting = game.WaitFor<WelcomeField>(Packet.Type.WELCOME_FIELD);

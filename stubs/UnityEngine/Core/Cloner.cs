@@ -252,6 +252,10 @@ namespace UnityEngine
         {
             Type type = behaviour.GetType();
             path.Add(behaviour);
+            for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                SceneFile.AddComponent(t.Name, behaviour.gameObject);
+            }
             foreach (FieldInfo f in OwnFields(type))
             {
                 string key = f.DeclaringType.Name + "." + f.Name;
@@ -365,6 +369,23 @@ namespace UnityEngine
             if (SceneFile.OnHolder.Contains(key))
             {
                 return Filled(behaviour.gameObject.AddComponent(ft), ft, path, depth, index);
+            }
+            string beside;
+            Component other = SceneFile.Beside.TryGetValue(key, out beside) ? behaviour.GetType().GetField(beside, BindingFlags.Instance
+                | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(behaviour) as Component : null;
+            if (other != null)
+            {
+                return Filled(other.gameObject.AddComponent(ft), ft, path, depth, index);
+            }
+            if (SceneFile.Above.Contains(key))
+            {
+                GameObject above = new GameObject(name);
+                above._isPrefab = true;
+                above._transform.SetParent(behaviour.transform.parent, false);
+                behaviour.transform.SetParent(above._transform, false);
+                above._isPrefab = false;
+                above._blank = true;
+                return above._transform;
             }
             GameObject child = new GameObject(name);
             child._isPrefab = true;

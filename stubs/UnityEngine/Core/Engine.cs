@@ -1,8 +1,8 @@
 // The engine stand-in's own entry point and frame loop (not Unity's API): it stands in for the Unity
 // player that runs the scripts. Start loads the first scene; RunFrames advances Time by FrameTime and
-// runs the MonoBehaviour life cycle and coroutines, on the caller's thread. Frames run as fast as they
-// can, except that a frame waits (up to FrameTime) while a WWW is fetching, and RunUntil gives
-// background threads (sockets) a millisecond between frames.
+// runs the MonoBehaviour life cycle, the physics steps' trigger messages and coroutines, on the caller's
+// thread. Frames run as fast as they can, except that a frame waits (up to FrameTime) while a WWW is
+// fetching, and RunUntil gives background threads (sockets) a millisecond between frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -94,6 +94,7 @@ namespace UnityEngine
             SceneManager.Clear();
             Resources.ClearCache();
             Input.ResetState();
+            Physics2D.Clear();
             PlayerPrefs.Forget();
             Time.ResetTime();
         }
@@ -210,6 +211,7 @@ namespace UnityEngine
             {
                 Time.AdvanceFixed();
                 RunPhase(all, "FixedUpdate");
+                Physics2D.Step();
             }
             RunPhase(all, "Update");
             RunCoroutines(all, false);
@@ -425,6 +427,10 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour behaviour)
         {
+            if (behaviour is Collider2D && !behaviour._enabled)
+            {
+                Physics2D.Disabled((Collider2D)behaviour);
+            }
             MonoBehaviour b = behaviour as MonoBehaviour;
             if (b != null && b._gameObject != null)
             {

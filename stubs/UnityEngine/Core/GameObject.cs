@@ -15,9 +15,10 @@ namespace UnityEngine
         // A prefab (or an object being built by the stand-in) is kept out of the life cycle.
         internal bool _isPrefab;
         // A blank placeholder for a prefab that is not written: asked for a component it lacks, it gets one
-        // (but a component no prefab holds: the game's code adds it itself when the object has none).
+        // (but a component no prefab holds: the game's code adds it itself when the object has none; nor the
+        // parts that the code asks of any collider it meets, which only the map's boxes and the units' colliders hold).
         internal bool _blank;
-        private static readonly HashSet<string> AddedByCodeOnly = new HashSet<string> { "CopiedGameSprite" };
+        private static readonly HashSet<string> AddedByCodeOnly = new HashSet<string> { "CopiedGameSprite", "MapObjectTrigger", "UnitColliderComponent" };
         // The scene a root object belongs to (SceneManager's handle).
         internal int _sceneHandle;
         private string _tag = "Untagged";

@@ -34,11 +34,27 @@ namespace UnityEngine
         internal static readonly HashSet<string> OnHolder = new HashSet<string>
         {
             "MovableUnit._gameSpriteTrailer",                   // GameSpriteTrailer.Awake: GetComponent<MovableUnit>()
+            "ItemTileUnit._collider",                           // placed by their offsets; its trigger messages reach the tile
+            "ItemTileUnit._collider2",
         };
 
-        // A component a blank (or a prefab's root, by its class) holds beside its own (by class name).
+        // A blank component that sits on the object of another field's blank of the same holder ("Class.field" -> "field").
+        internal static readonly Dictionary<string, string> Beside = new Dictionary<string, string>
+        {
+            { "MovableUnit._unitColliderComponent", "_boxCollider" },   // the unit's collider: FanShaped, ShotSkillUnit and
+            { "MovableUnit._boxCollider", "_unitColliderComponent" },   // the touch read the unit from the collider's object
+        };
+
+        // A blank Transform that is its holder's parent: the holder's object sits under it.
+        internal static readonly HashSet<string> Above = new HashSet<string>
+        {
+            "UnitColliderComponent._parent",                    // MovableUnit scales it to ResourceUnit.colliderWidth/Height
+        };
+
+        // A component a blank (or a game behaviour's object, by its class or a base class) holds beside its own (by class name).
         internal static readonly Dictionary<string, string> Components = new Dictionary<string, string>
         {
+            { "MovableUnit", "Rigidbody2D" },                           // the unit's collider (below) moves with it: PlayerUnit's triggers
             { "MovableUnit._sprite", "_2dxFX_ColorRGB" },               // MovableUnit.EffectInfection: sprite.fxRGB
             { "MovableUnit._transparentSprite", "_2dxFX_ColorRGB" },
             { "Panel_RescueSelect", "RectTransform" },                  // Mode55Manager_RESCUE.ShowSelectPanel
@@ -73,7 +89,7 @@ namespace UnityEngine
         internal static void AddComponent(string key, GameObject holder)
         {
             string name;
-            if (Components.TryGetValue(key, out name))
+            if (Components.TryGetValue(key, out name) && !holder._components.Exists(c => c.GetType() == ComponentType(name)))
             {
                 holder.AddComponent(ComponentType(name));
             }
