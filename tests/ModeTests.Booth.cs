@@ -85,8 +85,8 @@ public partial class ModeTests
         });
     }
 
-    // 49 FASHION: touching a mannequin of its map (the name tag's shows the player's name); 54 FAIRY_TALE: the player,
-    // free to walk once the puppet asks (custom event 82 to the booth), steps on that puppet's tile (Obj_3116 + puppet);
+    // 49 FASHION: walking into a mannequin of its map (the name tag's shows the player's name); 54 FAIRY_TALE: the player,
+    // once the puppet asks (custom event 82 to the booth), stands on that puppet's tile (Obj_3116 + puppet);
     // its won result is the clear notice (Mode54Manager's GameResult), the other player sees it won.
     [Fact]
     public void BoothTurnsAreWonByTouchingTheRightThing()
@@ -96,7 +96,7 @@ public partial class ModeTests
         WinTurn(game, () =>
         {
             Assert.Contains("Dresser", UnityEngine.Object.FindObjectsOfType<MannequinUnit>().Select(m => Field<GameLabel>(m, "_nameLabel").text));
-            game.player.SendTouchMapObject(new Vector3(wing.x, wing.y), wing);
+            GameWorld.WalkTo(game.player, new Vector2(wing.x, wing.y), () => ((BoothModeManagerBase)game.room.modeManager).state != BoothModeManagerBase.State.START);
         });
         NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_FAIRY_TALE);
         TestClient guestLobby;
@@ -113,7 +113,9 @@ public partial class ModeTests
                     puppet = Program.State.channels.SelectMany(c => c.rooms).Single(r => r.id == boothID).boothQuestion;   // the puppet heard
                 }
                 MapData.MapObject tile = game.terrain.mapData.GetObjectByName("Obj_" + (3116 + puppet));
-                game.player.gamePosition = new Vector2(tile.x, tile.y);        // the player walks onto the tile (CheckItemTiles)
+                // On the tile (CheckItemTiles): not walked, as Mode54Manager's GameReady takes the pad away for the turn and no
+                // code of the game's gives it back before the tile is touched.
+                game.player.gamePosition = new Vector2(tile.x, tile.y);
             });
             Assert.Equal(BoothModeManagerBase.State.RESULT_SUCCESS, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state >= 6).state);
         }

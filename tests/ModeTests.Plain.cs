@@ -32,8 +32,8 @@ public partial class ModeTests
         }
     }
 
-    // 19 ICE: the oni's touch freezes the human (state ICE: an ally may touch it, Mode19Manager_ICE.IsTouchable) and an ally's
-    // touch thaws it; every human frozen ends the round.
+    // 19 ICE: the oni's touch freezes the human (state ICE: an ally may touch it, Mode19Manager_ICE.IsTouchable) and the
+    // game's player, walking into the frozen ally, thaws it; every human frozen ends the round.
     [Fact]
     public void IceTheOnisTouchFreezesAndAnAllysTouchThaws()
     {
@@ -43,11 +43,11 @@ public partial class ModeTests
             Scene_Game game = StartRound(ally, oni);
             Room room = game.room;
             MovableUnit friend = game.GetUnitByID(ally.playerID);
-            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
-            Assert.True(Engine.RunUntil(() => game.player.Contains(UnitState.ICE) && room.modeManager.IsTouchable(friend, game.player), 300), "not frozen");
-            Assert.Equal(Constants.EnemyTag.HUMAN, game.player.unitInfo.enemyTag);
-            ally.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
-            Assert.True(Engine.RunUntil(() => !game.player.Contains(UnitState.ICE) && !room.modeManager.IsTouchable(friend, game.player), 300), "not thawed");
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { ally.playerID } });
+            Assert.True(Engine.RunUntil(() => friend.Contains(UnitState.ICE) && room.modeManager.IsTouchable(game.player, friend), 300), "not frozen");
+            Assert.Equal(Constants.EnemyTag.HUMAN, friend.unitInfo.enemyTag);
+            Assert.True(friend.gamePosition.y == game.player.gamePosition.y && friend.gamePosition.x > game.player.gamePosition.x);   // START2 right of START1
+            GameWorld.Walk(Vector2.right, () => !friend.Contains(UnitState.ICE) && !room.modeManager.IsTouchable(game.player, friend));
             Assert.Equal(Room.State.Game, room.state);
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id, ally.playerID } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");

@@ -164,22 +164,10 @@ public partial class ModeTests
         }
     }
 
-    // The pad held up or down (a touch above or below its middle) for one step at a time, to the row at that y.
+    // The pad held up or down for one step at a time, to the row at that y.
     private static void WalkToRow(Scene_Game game, int y)
     {
-        UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
-        while ((int)game.player.gamePosition.y != y)
-        {
-            bool down = game.player.gamePosition.y < y;
-            Input.SetMouseButton(0, true);
-            Input.SetTouches(new Touch { position = new Vector2(Screen.width * 0.5f, Screen.height * (down ? 0.25f : 0.75f)) });
-            Assert.True(Engine.RunUntil(() => game.player.isMoving, 60), "the player did not move");
-            Input.SetMouseButton(0, false);
-            Input.SetTouches();
-            Assert.True(Engine.RunUntil(() => !game.player.isMoving, 60), "the player did not stop");
-        }
-        Object.Destroy(UICamera.currentCamera.gameObject);
-        UICamera.currentCamera = null;
+        GameWorld.WalkTo(game.player, new Vector2(game.player.gamePosition.x, y), () => false);
     }
 
     // The player walks onto the field's object of that name.

@@ -34,6 +34,9 @@ public class PlazaTests
         ui.OnClickTent();
         Assert.Contains(LocalizerUtility.L("NotInTentArea"), CenterLabel(game));
         Assert.Null(Field<Panel_PartyTentMaking>(game, "_partyTentPanel"));
+        // The bushes along the top (HIDEAREA) hide the player while it is in them.
+        GameWorld.Walk(new Vector2(0, -1), () => game.player.isTransparent);
+        GameWorld.Walk(new Vector2(0, 1), () => !game.player.isTransparent);
 
         // Who comes to the plaza is seen there.
         using (PlazaGuest guest = new PlazaGuest("plaza-passer", "Passer"))
