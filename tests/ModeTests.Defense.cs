@@ -3,10 +3,30 @@ using sylefen;
 using UnityEngine;
 using Xunit;
 
-// The defense group's own path beside the raid's (ModeTests.HalloweenRaidTicketBossInfoAndResult): DEFENSE_2 (22) with its
-// role choice (Panel_EP4RoleSelect: ROLE_SELECT 84 answered by custom event 89), its stage, the skip and the story result.
+// The defense group's own path beside the raid's (ModeTests.HalloweenRaidTicketBossInfoAndResult): DEFENSE (6)'s result with
+// the round's time; DEFENSE_2 (22) with its role choice (Panel_EP4RoleSelect: ROLE_SELECT 84 answered by custom event 89), its
+// stage, the skip and the story result.
 public partial class ModeTests
 {
+    // 6 DEFENSE: the human caught, Panel_DefenseResult's total time is the time the round was played.
+    [Fact]
+    public void DefenseTheResultShowsTheRoundsTime()
+    {
+        using (Second oni = MakeRoom("defense-time", "Guard", (int)Constants.ModeID.DEFENSE, "defense-time2", "Raider"))
+        {
+            System.Diagnostics.Stopwatch played = System.Diagnostics.Stopwatch.StartNew();
+            Scene_Game game = StartRound(oni);
+            oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id } });
+            Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Panel_DefenseResult result = Field<Panel_DefenseResult>(Field<Popup_GameResult>(game, "popupGameResult"), "_panelDefenseResult");
+            Assert.True(result.gameObject.activeSelf);
+            string[] time = ResultRow(result, "TotalTime").Split(':');     // mm:ss
+            Assert.Equal(2, time.Length);
+            Assert.InRange(int.Parse(time[0]) * 60 + int.Parse(time[1]), 0, played.Elapsed.TotalSeconds);
+            Leave();
+        }
+    }
+
     [Fact]
     public void Defense2RolesStageSkipAndTheStoryResult()
     {
@@ -53,5 +73,14 @@ public partial class ModeTests
             Assert.Equal(1, game.room.troom.defenseRecords[0].round);
             Leave();
         }
+    }
+
+    // The value of the result's row of that name (Panel_ResultBase's data).
+    private static string ResultRow(Panel_ResultBase result, string name)
+    {
+        GameResultData row = ((System.Collections.Generic.List<GameResultData>)typeof(Panel_ResultBase)
+            .GetField("_resultDataList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(result))
+            .Single(d => Field<UnityEngine.UI.Text>(d, "_dataName").text == LocalizerUtility.Localized(name));
+        return Field<UnityEngine.UI.Text>(row, "_dataValue").text;
     }
 }

@@ -101,7 +101,7 @@ public partial class PacketHandlers
             // damage to the boss, Panel_HalloweenRaidResult's team score): the plain round is one stage (DEFENSE_2: its stage).
             TDefenseRecord record = new TDefenseRecord();
             record.round = Math.Max(1, troom.round);
-            record.time = (float)(round.stateAt - ModeRoundOf(round).playedFrom).TotalSeconds;
+            record.time = (float)(round.stateAt - round.playedFrom).TotalSeconds;
             record.score = IsRaid(room.mode) ? RaidDamage(ModeRoundOf(round), -1) : Humans(round);
             record.mine = true;
             troom.defenseRecords.Add(record);
@@ -159,10 +159,6 @@ public partial class PacketHandlers
         bool playing = mode.state == Room.State.Game;
         bool began = mode.state != round.state;
         mode.state = round.state;
-        if (began && round.state == Room.State.Game)
-        {
-            mode.playedFrom = round.stateAt;
-        }
         int humans = Humans(round);
         bool caught = mode.humans != humans;
         mode.humans = humans;

@@ -626,6 +626,10 @@ public partial class PacketHandlers
     {
         round.state = state;
         round.stateAt = DateTime.UtcNow;
+        if (state == Room.State.Game)
+        {
+            round.playedFrom = round.stateAt;
+        }
         room.state = state;
         SendToRoom(room, Packet.Type.ROOM_UPDATED, RoundTRoom(room), -1);
     }

@@ -296,6 +296,7 @@ public class ServerState
         public bool smallMap;                // MOVE positions as int16 (MapData.isSmallMap)
         public int state;                    // the room's state while the round runs (2, 3, 5, 6)
         public DateTime stateAt;             // when that state began
+        public DateTime playedFrom;          // when its play (state 3) began
         public float seconds;                // the round's time (the map's Time, else the mode's PlayTime)
         public List<RoundObject> objects = new List<RoundObject>();
         public Dictionary<long, int> tiles = new Dictionary<long, int>();      // tile x * 65536 + tile y -> item tile id
@@ -343,7 +344,6 @@ public class ServerState
     {
         public int state = -1;               // the round's state the mode's events were last sent for
         public int humans = -1;              // the humans left when they were last told
-        public DateTime playedFrom;          // when the round's play (state 3) began
         // Event modes (PacketHandlers.EventModes.cs): the round's state they last began, ESCAPE's key holders and escaped
         // humans, NOMNOMNOM's hunt as last told (the humans in order), RESCUE's picked roles, CAMP_MAZE's pets on the field.
         public int eventState = -1;
