@@ -75,23 +75,27 @@ public partial class ModeTests
         Engine.RunFrames(5);
         Assert.True(game.playingAnimation == null && !battle.IsPlaying);
 
-        // The exit: the result, then back to waiting and to the lobby.
+        // A second's play, the exit: the result with the time played, then back to waiting and to the lobby.
+        System.Threading.Thread.Sleep(1000);
         Touch(game, "EXIT");
         Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
         Popup_GameResult popup = Field<Popup_GameResult>(game, "popupGameResult");
         Assert.True(Field<Panel_SingleStoryResult>(popup, "_panelSingleStoryResult").gameObject.activeSelf);
+        string[] arrived = ResultRow(Field<Panel_SingleStoryResult>(popup, "_panelSingleStoryResult"), "ArriveTime").Split(':');   // m:ss:t
         Assert.True(story.episodeRecordDic[1].hasCleared);
         popup.OnClickContinue();
         Assert.True(Engine.RunUntil(() => game.room.state == Room.STATE_BEFORE_START, 600), "not back to waiting");
         Leave();
 
-        // The story's ranking: episode 2's tab lists the clear.
+        // The story's ranking: episode 2's tab lists the clear, with the result's time.
         Scene_Lobby.Get().OnClickRanking();
         Assert.True(Engine.RunUntil(() => Scene_Ranking.Get() != null, 300), "no ranking");
         Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.SINGLE_STORY);
         Object.FindObjectsOfType<TabComponent>().Single(t => t.gameObject.activeInHierarchy && Equals(t.resource, 10001)).OnClick();
-        Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<RankingCellSingleStoryMode>().Any(c => c.gameObject.activeInHierarchy
-            && c.transform.Find("_name").GetComponent<UnityEngine.UI.Text>().text.Contains("Olivia")), 300), "the clear is not ranked");
+        RankingCellSingleStoryMode row = null;
+        Assert.True(Engine.RunUntil(() => (row = Object.FindObjectsOfType<RankingCellSingleStoryMode>().FirstOrDefault(c => c.gameObject.activeInHierarchy
+            && c.transform.Find("_name").GetComponent<UnityEngine.UI.Text>().text.Contains("Olivia"))) != null, 300), "the clear is not ranked");
+        Assert.Equal(Utility.beautyTime(int.Parse(arrived[0]) * 60 + int.Parse(arrived[1])), Field<UnityEngine.UI.Text>(row, "_value").text);
     }
 
     // The retry with too little gas: the game's NotCompatible, then the gas shop (Popup_Gas); quit (GIVE_ASK 1) instead.

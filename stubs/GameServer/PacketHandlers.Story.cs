@@ -235,9 +235,10 @@ public partial class PacketHandlers
         return mapID;
     }
 
+    // The time played: the saved time, and while the play goes on (not yet cleared) the time since it began.
     private static float StoryTime(ServerState.StoryRun run)
     {
-        return run.savedTime + (run.round.state == Room.State.Game || run.round.state == Room.State.start
+        return run.savedTime + (!run.cleared && (run.round.state == Room.State.Game || run.round.state == Room.State.start)
             ? (float)(DateTime.UtcNow - run.playedFrom).TotalSeconds : 0f);
     }
 
