@@ -45,24 +45,23 @@ public partial class ModeTests
         }
     }
 
-    // 55 RESCUE: the side's roles come to the select panel (84 {0, roles...}); the human's pick there is the server's.
+    // 55 RESCUE: the side's roles come to the select panel (84 {0, roles...}); the human's pick there is answered
+    // (RoomPlayerUpdated): the panel closes and the play goes on with the role (the player list's icon) and the skills.
     [Fact]
     public void RescueTheRolePanelPicksARole()
     {
         using (Second zombie = MakeRoom("events-rescue", "Saver", (int)Constants.ModeID.RESCUE, "events-rescue2", "Zed"))
         {
-            StartRound(zombie);
+            Scene_Game game = StartRound(zombie);
             Panel_Rescue_Selection selection = null;
             Assert.True(Engine.RunUntil(() => (selection = Object.FindObjectsOfType<Panel_Rescue_Selection>().FirstOrDefault(s => s.gameObject.activeInHierarchy)) != null, 600), "no role panel");
+            Panel_RescueSelect panel = Object.FindObjectOfType<Panel_RescueSelect>();
             selection.OnClick();
-            long me = GameManager.Get().myPlayer.id;
-            Assert.True(Engine.RunUntil(() =>
-            {
-                lock (Program.State)
-                {
-                    return Program.State.modeRounds.Values.Any(m => m.roles.ContainsKey(me) && m.roles[me] == selection.role);
-                }
-            }, 300), "the role was not picked");
+            Assert.True(Engine.RunUntil(() => !panel.gameObject.activeSelf && game.room.myTPlayer.game.role == selection.role, 300), "the pick was not answered");
+            Assert.Equal(selection.role, zombie.game.WaitFor<RoomPlayerUpdated>(Packet.Type.RoomPlayerUpdated).player.game.role);
+            Assert.True(game.commonPanel.gameObject.activeSelf && Field<bool>(game, "_enableSkillBtn"));
+            Assert.Equal(100, Field<ResourceSkill[]>(game, "skills")[0].id);
+            Assert.Contains(game.roomPlayerLabels, l => l.gameObject.activeSelf && l.role.spriteName == "role_0" + selection.role);
             Leave();
         }
     }

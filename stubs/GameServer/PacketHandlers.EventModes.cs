@@ -13,7 +13,8 @@
 //   as a tail pet (74 {player, pet}) and it leaves the field.
 // - 55 RESCUE: the humans and the zombies are the round's two teams; each side's roles to pick (84 {0, roles...},
 //   Panel_RescueSelect); a pick (84 {1, role} a human / {2, role, spawn} a zombie) is taken for the side's others
-//   (84 {1, role}); a zombie's spawn point (the map's PLG_N) moves its unit there.
+//   (84 {1, role}) and is the picker's TPlayer.game.role (0 until picked: RoomPlayerUpdated closes its panel,
+//   Mode55Manager_RESCUE.HandleRoomPlayerUpdated); a zombie's spawn point (the map's PLG_N) moves its unit there.
 using System;
 using System.Collections.Generic;
 using System.Xml;
@@ -328,14 +329,18 @@ public partial class PacketHandlers
 
     #region 55 RESCUE: the roles
 
-    // The round's sides are teams (Panel_RescueSelect: the human team is (round + 1) % 2), the zombies the other.
-    private static void RescueTRoom(TRoom troom)
+    // The round's sides are teams (Panel_RescueSelect: the human team is (round + 1) % 2), the zombies the other; each
+    // player's role is the one picked (0 before).
+    private void RescueTRoom(ServerState.Round round, TRoom troom)
     {
         foreach (TPlayer tplayer in troom.players)
         {
-            if (tplayer.game != null)
+            ServerState.RoundPlayer player;
+            if (tplayer.game != null && round.players.TryGetValue(tplayer.id, out player))
             {
-                tplayer.game.team = (troom.round + (Constants.EnemyTag.IsHuman(tplayer.game.role) ? 1 : 0)) % 2;
+                int role;
+                tplayer.game.team = (troom.round + (Constants.EnemyTag.IsHuman(player.enemyTag) ? 1 : 0)) % 2;
+                tplayer.game.role = ModeRoundOf(round).roles.TryGetValue(player.id, out role) ? role : 0;
             }
         }
     }
@@ -388,6 +393,9 @@ public partial class PacketHandlers
         }
         mode.roles[me.id] = role;
         Console.WriteLine("RESCUE " + room.id + ": " + me.id + " picked role " + role);
+        RoomPlayerUpdated picked = new RoomPlayerUpdated();
+        picked.player = RoundTRoom(room).players.Find(p => p.id == me.id);
+        SendToRoom(room, Packet.Type.RoomPlayerUpdated, picked, -1);
         foreach (ServerState.RoundPlayer mate in round.players.Values)
         {
             Connection mateConnection = mate.id == me.id || mate.enemyTag != me.enemyTag ? null : FindGameConnection(mate.id);

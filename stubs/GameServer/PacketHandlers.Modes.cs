@@ -88,7 +88,7 @@ public partial class PacketHandlers
         }
         if (room.mode == (int)Constants.ModeID.RESCUE)
         {
-            RescueTRoom(troom);             // PacketHandlers.EventModes.cs
+            RescueTRoom(round, troom);             // PacketHandlers.EventModes.cs
         }
         if (room.mode == (int)Constants.ModeID.DEFENSE_2)
         {
