@@ -16,6 +16,7 @@ public class RoundTests
     [Fact]
     public void PlayARoundTheFieldMovesSkillsAndTheCatch()
     {
+        HotTime(false);
         using (Oni oni = MakeRoom("round-play", "Runner", "round-oni1", "Chaser"))
         {
             // The waiting room's macro panel says its first macro to the room.
@@ -61,18 +62,22 @@ public class RoundTests
             Assert.True(Engine.RunUntil(() => me.unitInfo.enemyTag == Constants.EnemyTag.ENEMY, 300), "the game's player was not caught");
             UnitUpdated caught = oni.game.WaitFor<UnitUpdated>(Packet.Type.UNIT_UPDATED, u => u.unit.id == me.id && u.unit.enemyTag == Constants.EnemyTag.ENEMY);
             Assert.Equal(107, caught.unit.@base.dataID);
-            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown, 600), "no result");
+            Assert.True(Engine.RunUntil(() => GameManager.Get().room.state == Room.State.shutdown && Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");
+            Assert.False(HotTimeShown(Field<Panel_IndividualResult>(Field<Popup_GameResult>(game, "popupGameResult"), "_panelIndividualResult")));
         }
     }
 
+    // Logged in during the hot time: the first result shows its bonus and gives its exp ratio (the next, the hot time over, not).
     [Fact]
     public void ResultsThreeRoundsInARoomAndBackToTheWaitingRoom()
     {
+        HotTime(true);
         using (Oni oni = MakeRoom("round-results", "Survivor", "round-oni2", "Hunter"))
         {
             long me = GameManager.Get().myPlayer.id;
             int exp = Record(me).exp;
             int oniGold = Record(oni.playerID).gameMoney;
+            int hotExp = 0;
             for (int run = 0; run < 3; run++)
             {
                 Scene_Game game = StartRound(oni);
@@ -87,6 +92,16 @@ public class RoundTests
                 Assert.Equal("+" + mine.exp, Field<GameObject>(Field<Panel_IndividualResult>(popup, "_panelIndividualResult"), "_expLight").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
                 Assert.Equal(exp + mine.exp, Record(me).exp);
                 exp += mine.exp;
+                if (run == 0)
+                {
+                    Assert.True(HotTimeShown(Field<Panel_IndividualResult>(popup, "_panelIndividualResult")));
+                    hotExp = mine.exp;
+                    HotTime(false);
+                }
+                else
+                {
+                    Assert.Equal((int)(mine.exp * Program.State.hotTimeEXPRatio), hotExp);
+                }
                 Assert.Equal(run + 1, Record(oni.playerID).humanKill);
 
                 // The result's action list holds the default action; its click shows it on the game's podium to the oni.
@@ -476,6 +491,24 @@ public class RoundTests
     private static T Field<T>(object owner, string name)
     {
         return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+    }
+
+    // The server's hot time window around now or after it (the login sends its ratios).
+    private static void HotTime(bool now)
+    {
+        GameWorld.StartServer();
+        lock (Program.State)
+        {
+            Program.State.hotTimeFrom = DateTimeOffset.UtcNow.AddHours(now ? -1 : 1).ToUnixTimeSeconds();
+            Program.State.hotTimeTo = DateTimeOffset.UtcNow.AddHours(2).ToUnixTimeSeconds();
+        }
+    }
+
+    // The result's exp bonuses (Panel_ResultBase.CheckBounsData) hold the hot time's.
+    private static bool HotTimeShown(Panel_ResultBase result)
+    {
+        return ((System.Collections.Generic.List<GameBonusData>)typeof(Panel_ResultBase).GetField("_bonusExpDataList", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(result)).Any(b => Field<UnityEngine.UI.Text>(b, "_text").text == LocalizerUtility.Localized("hotTime_bonus"));
     }
 
     private static ServerState.PlayerData Record(long playerID)

@@ -565,8 +565,8 @@ public partial class PacketHandlers
             ServerState.RoundPlayer player = ranked[i];
             player.result = new TPlayerGameResult();
             player.result.rank = i + 1;
-            player.result.exp = 10 + 30 * player.survival + 20 * player.humanKill + 10 * player.oniKill;
-            player.result.gold = 5 + 20 * player.survival + 10 * player.humanKill + 5 * player.oniKill;
+            player.result.exp = (int)((10 + 30 * player.survival + 20 * player.humanKill + 10 * player.oniKill) * _state.HotTime(_state.hotTimeEXPRatio));
+            player.result.gold = (int)((5 + 20 * player.survival + 10 * player.humanKill + 5 * player.oniKill) * _state.HotTime(_state.hotTimeGoldRatio));
             player.result.unit = RoundUnit(round, player);
             ServerState.PlayerData data = _state.players[player.id];
             data.exp += player.result.exp;

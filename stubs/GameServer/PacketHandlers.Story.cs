@@ -619,8 +619,8 @@ public partial class PacketHandlers
         me.survival = 1;
         me.result = new TPlayerGameResult();
         me.result.rank = 1;
-        me.result.exp = 50 + 20 * run.trophy;
-        me.result.gold = 30 + 10 * run.trophy;
+        me.result.exp = (int)((50 + 20 * run.trophy) * _state.HotTime(_state.hotTimeEXPRatio));
+        me.result.gold = (int)((30 + 10 * run.trophy) * _state.HotTime(_state.hotTimeGoldRatio));
         me.result.unit = RoundUnit(run.round, me);
         player.exp += me.result.exp;
         while (player.exp >= ServerState.ExpForLevel(player.level + 1))

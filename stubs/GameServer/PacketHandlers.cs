@@ -435,8 +435,8 @@ public partial class PacketHandlers
         result.keyValues.Add(KeyValue("SingleStoryEnabled", (result.availableSingleStoryModes.Count > 0).ToString()));
         result.hottimeFrom = _state.hotTimeFrom;
         result.hottimeTo = _state.hotTimeTo;
-        result.hottimeEXPRatio = _state.hotTimeEXPRatio;
-        result.hottimeGoldRatio = _state.hotTimeGoldRatio;
+        result.hottimeEXPRatio = _state.HotTime(_state.hotTimeEXPRatio);       // the results' bonus (Panel_ResultBase)
+        result.hottimeGoldRatio = _state.HotTime(_state.hotTimeGoldRatio);
         result.hottimeComment = _state.hotTimeComment;
         result.joinedEvents.AddRange(player.joinedEvents);
         foreach (ServerState.CrossPromotion promotion in _state.crossPromotions)

@@ -849,6 +849,13 @@ public class ServerState
         return 50 * (level - 1) * level;
     }
 
+    // A hot time ratio (hotTimeEXPRatio, hotTimeGoldRatio) as it is now: itself inside the hot time, else 1.
+    public float HotTime(float ratio)
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return now >= hotTimeFrom && now < hotTimeTo ? ratio : 1f;
+    }
+
     // 1 + the number of players ahead by level, then exp.
     public int Rank(PlayerData player)
     {
