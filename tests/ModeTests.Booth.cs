@@ -68,19 +68,33 @@ public partial class ModeTests
         }
     }
 
-    // 48 CAMERA: one pose; 52 FOODFIGHT: five bites (a bite no sooner than 0.1 s after the last, or the player chokes).
+    // 48 CAMERA: one pose; 52 FOODFIGHT: five bites (a bite no sooner than 0.1 s after the last, or the player chokes: stunned,
+    // and that bite does not count).
     [Fact]
     public void BoothTurnsAreWonByUsingTheBoothsSkill()
     {
         Scene_Game game = Booth("booth-use", "Poser", (int)Constants.ModeID.BOOTH_MODE_CAMERA);
         WinTurn(game, () => game.OnShotSecondSkill());
         NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_FOODFIGHT);
+        BoothModeManagerBase booth = (BoothModeManagerBase)game.room.modeManager;
         WinTurn(game, () =>
         {
-            for (int bite = 0; bite < 5; bite++)
+            // A bite, one a frame later (a choke), a bite, another choke, then bites: the seventh is the fifth counted.
+            for (int bite = 0; bite < 7; bite++)
             {
                 game.OnShotSecondSkill();
-                Engine.RunFrames(5);
+                Engine.RunFrames(bite == 0 || bite == 2 ? 1 : 5);
+                if (bite == 1 || bite == 3)
+                {
+                    Assert.True(game.player.Contains(UnitState.STUN), "no choke");
+                    Assert.True(Engine.RunUntil(() => !game.player.Contains(UnitState.STUN), 300), "the choke's stun did not end");
+                }
+                if (bite == 4)
+                {
+                    System.Threading.Thread.Sleep(200);
+                    Engine.RunFrames(5);
+                    Assert.Equal(BoothModeManagerBase.State.START, booth.state);     // two of the five bites choked
+                }
             }
         });
     }

@@ -64,6 +64,7 @@ public partial class PacketHandlers
         First(Packet.Type.FIRE_CUSTOM_EVENT, (c, p) => HandleBoothCustomEvent(c, Utility.GetExtensible<FireCustomEvent>(p)));
         First(Packet.Type.SKILL_ATTACKED, (c, p) => HandleBoothHit(c, Utility.GetExtensible<SkillAttacked>(p)));
         First(Packet.Type.SHOT_SKILL, (c, p) => HandleBoothShot(c, Utility.GetExtensible<ShotSkill>(p)));
+        First(Packet.Type.MOVE, (c, p) => { BoothMoved(c, p); return false; });     // then the plaza's relay
         First(Packet.Type.EVENT_TOUCHED, (c, p) => HandleBoothTouched(c, Utility.GetExtensible<EventTouched>(p)));
         // Out of a booth during one's turn: the booth is free at once (a closed connection's turn ends at its next timer).
         Action<Connection, Packet> leave = _handlers[Packet.Type.LEAVE_ROOM];
@@ -119,6 +120,7 @@ public partial class PacketHandlers
         booth.boothDecided = false;
         booth.boothStarted = false;
         booth.boothUses = 0;
+        booth.boothStunned = false;
         Console.WriteLine("BOOTH " + booth.id + " mode " + booth.mode + ": turn " + booth.boothTurn + " of " + connection.player.name);
         StartBoothTurn(connection, booth);
         BoothPlay play;
@@ -203,7 +205,9 @@ public partial class PacketHandlers
         return true;
     }
 
-    // A skill used in a booth: shown to the others; so many uses of the booth's skill win.
+    // A skill used in a booth: shown to the others; so many uses of the booth's skill win. The food fight's bite too soon
+    // after the last chokes (Mode52Manager_BOOTH_MODE_FOODFIGHT.OnEat stuns the player, whose move tells it before the bite:
+    // a stunned player cannot bite, so the bite after a stun's move is that one) and does not count.
     private bool HandleBoothShot(Connection connection, ShotSkill request)
     {
         ServerState.Room booth = RoomOf(connection);
@@ -214,12 +218,26 @@ public partial class PacketHandlers
         request.unitID = connection.player.id;
         SendToRoom(booth, Packet.Type.SHOT_SKILL, request, connection.player.id);
         BoothPlay play;
-        if (BoothTurnOf(booth, connection) && BOOTH_PLAYS.TryGetValue(booth.mode, out play) && play.usesToWin > 0 && request.skillID == play.skill
-            && ++booth.boothUses >= play.usesToWin)
+        if (BoothTurnOf(booth, connection) && BOOTH_PLAYS.TryGetValue(booth.mode, out play) && play.usesToWin > 0 && request.skillID == play.skill)
         {
-            EndBoothTurn(booth, BoothModeManagerBase.State.RESULT_SUCCESS_ACTION);
+            bool choked = booth.boothStunned;
+            booth.boothStunned = false;
+            if (!choked && ++booth.boothUses >= play.usesToWin)
+            {
+                EndBoothTurn(booth, BoothModeManagerBase.State.RESULT_SUCCESS_ACTION);
+            }
         }
         return true;
+    }
+
+    // The turn's player's move: whether it is stunned (a move of int16 positions, a small map's, is 24 bytes: Utility.MakeMovePacket).
+    private void BoothMoved(Connection connection, Packet packet)
+    {
+        ServerState.Room booth = RoomOf(connection);
+        if (IsBooth(booth) && packet.move != null && BoothTurnOf(booth, connection))
+        {
+            booth.boothStunned = (Utility.ParseMovePacket(packet.move.Length < 28, packet.move).state & (int)UnitState.STUN) != 0;
+        }
     }
 
     // A touch in a booth: a mannequin's map object wins; the fairy tale's answer tile wins when it is the puppet asked, else fails.

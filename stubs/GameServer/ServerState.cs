@@ -198,10 +198,11 @@ public class ServerState
         public long boothPlayerID = -1;
         public int boothTurn;
         public bool boothDecided;
-        // The turn's play (PacketHandlers.Booth.cs): whether it is at START, the uses of the booth's skill counted, the
-        // fairy tale's puppet asked.
+        // The turn's play (PacketHandlers.Booth.cs): whether it is at START, the uses of the booth's skill counted, whether
+        // the player's last move told a stun no use has followed yet (the food fight's choke), the fairy tale's puppet asked.
         public bool boothStarted;
         public int boothUses;
+        public bool boothStunned;
         public int boothQuestion = -1;
     }
 
