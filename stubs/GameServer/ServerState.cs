@@ -198,10 +198,11 @@ public class ServerState
         public long boothPlayerID = -1;
         public int boothTurn;
         public bool boothDecided;
-        // The turn's play (PacketHandlers.Booth.cs): whether it is at START, the uses of the booth's skill counted, the
-        // fairy tale's puppet asked.
+        // The turn's play (PacketHandlers.Booth.cs): whether it is at START, the uses of the booth's skill counted, whether
+        // the player's last move told a stun no use has followed yet (the food fight's choke), the fairy tale's puppet asked.
         public bool boothStarted;
         public int boothUses;
+        public bool boothStunned;
         public int boothQuestion = -1;
     }
 
@@ -296,6 +297,7 @@ public class ServerState
         public bool smallMap;                // MOVE positions as int16 (MapData.isSmallMap)
         public int state;                    // the room's state while the round runs (2, 3, 5, 6)
         public DateTime stateAt;             // when that state began
+        public DateTime playedFrom;          // when its play (state 3) began
         public float seconds;                // the round's time (the map's Time, else the mode's PlayTime)
         public List<RoundObject> objects = new List<RoundObject>();
         public Dictionary<long, int> tiles = new Dictionary<long, int>();      // tile x * 65536 + tile y -> item tile id
@@ -343,7 +345,6 @@ public class ServerState
     {
         public int state = -1;               // the round's state the mode's events were last sent for
         public int humans = -1;              // the humans left when they were last told
-        public DateTime playedFrom;          // when the round's play (state 3) began
         // Event modes (PacketHandlers.EventModes.cs): the round's state they last began, ESCAPE's key holders and escaped
         // humans, NOMNOMNOM's hunt as last told (the humans in order), RESCUE's picked roles, CAMP_MAZE's pets on the field.
         public int eventState = -1;
@@ -847,6 +848,13 @@ public class ServerState
     public static int ExpForLevel(int level)
     {
         return 50 * (level - 1) * level;
+    }
+
+    // A hot time ratio (hotTimeEXPRatio, hotTimeGoldRatio) as it is now: itself inside the hot time, else 1.
+    public float HotTime(float ratio)
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return now >= hotTimeFrom && now < hotTimeTo ? ratio : 1f;
     }
 
     // 1 + the number of players ahead by level, then exp.
