@@ -132,7 +132,7 @@ public class MailTests
         Panel_3rdAnniv anniv = lobby.annivPanel;
         lobby.OnClick3rdAnnivBtn();
         UILabel tickets = anniv.transform.Find("_myTicketCount").GetComponent<UILabel>();
-        anniv.OpenEntryPopup(Panel_3rdAnniv.SetType.LEEYURI, "0", "0");
+        anniv.transform.Find("_cells1").GetComponent<Cell_3rdAnniv>().OnClick();     // LEEYURI
         anniv.transform.Find("_entryLabel").GetComponent<UILabel>().text = "9";
         anniv.OnEntry();
         Assert.Contains(string.Format(LocalizerUtility.Localized("Anniv3rd_CurTicketCountIs"), 5), Alerts());
@@ -140,12 +140,18 @@ public class MailTests
         anniv.OnEntry();
         string three = string.Format(LocalizerUtility.Localized("Anniv3rd_MyTicketCount"), 3);
         Assert.True(Engine.RunUntil(() => tickets.text == three && me.lobbyEventEntries[2][1] == 2, 300), "the entry was not counted");
+        anniv.transform.Find("_cells3").GetComponent<Cell_3rdAnniv>().OnClick();     // JUNGYESEUL
+        anniv.transform.Find("_entryLabel").GetComponent<UILabel>().text = "1";
+        anniv.OnEntry();
+        UILabel mine = anniv.transform.Find("_cells3/_myCount").GetComponent<UILabel>();
+        Assert.True(Engine.RunUntil(() => mine.text == "1", 300), "the second set's entry was not counted");
+        Assert.Equal(new[] { 0, 2, 0, 1, 0, 0, 0 }, me.lobbyEventEntries[2]);
 
         // The 4th anniversary.
         lobby.OnClick4thAnnivBtn();
         anniv.OnClose();
         Panel_4rdAnniv anniv4 = lobby.Anniv4thPannel;
-        anniv4.OpenEntryPopup(3, "0", "0");
+        anniv4.transform.Find("_cells3").GetComponent<Cell_4rdAnniv>().OnClick();
         anniv4.transform.Find("_entryLabel").GetComponent<UILabel>().text = "0";
         anniv4.OnEntry();
         Assert.Contains(LocalizerUtility.Localized("Anniv3rd_InvalidCount"), Alerts());

@@ -24,15 +24,18 @@ public class RankingTests
             Scene_Lobby.Get().OnClickRanking();
             Assert.True(Engine.RunUntil(() => Ours(Names<RankingCellLevel>()).Count == 3, 300), "the level ranking did not come");
             Assert.Equal(new[] { "RankA", "RankMe", "RankB" }, Ours(Names<RankingCellLevel>()));
+            Assert.Equal(new[] { "_rankingCellLevelMyRecord" }, OutsideTheList());
 
             Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.EVENT);
             Assert.True(Engine.RunUntil(() => Ours(Names<RankingCellEvent>()).Count == 3, 300), "the event ranking did not come");
             Assert.Equal(new[] { "RankB", "RankMe", "RankA" }, Ours(Names<RankingCellEvent>()));
+            Assert.Equal(new[] { "_rankingCellEventMyRecord" }, OutsideTheList());
 
             // The story menus (shown by the login's flags): a tab for each episode the login names.
             Assert.True(GameManager.Get().Defense2Enabled && GameManager.Get().HeroesEnabled && GameManager.Get().SingleStoryEnabled);
             Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.DEFENSE2);
             Assert.Equal(new object[] { 909, 919, 931 }, Tabs());
+            Assert.Empty(OutsideTheList());
             Scene_Ranking.Get().OnClickMenu((int)Scene_Ranking.Menu.HEROES);
             Assert.Equal(new object[] { 941, 949, 961, 971 }, Tabs());
         }));
@@ -104,6 +107,14 @@ public class RankingTests
     {
         string[] ours = { "RankA", "RankMe", "RankB" };
         return names.Select(n => ours.FirstOrDefault(o => n.EndsWith(" " + o) || n == o)).Where(o => o != null).ToList();
+    }
+
+    // The rows shown outside the ranking list (the tab's own record), by name: no row template.
+    private static List<string> OutsideTheList()
+    {
+        FreeWidthGridLayout layout = UnityEngine.Object.FindObjectOfType<FreeWidthGridLayout>();
+        return UnityEngine.Object.FindObjectsOfType<RankingCellBase>().Where(c => c.gameObject.activeInHierarchy && c.transform.parent != layout.transform)
+            .Select(c => c.name).ToList();
     }
 
     // The story menu's episode tabs (their map IDs), left first.

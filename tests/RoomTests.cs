@@ -79,6 +79,11 @@ public class RoomTests
         {
             Scene_Lobby lobby = GameWorld.LoginToLobby("rooms-guest2", "Guest");
             ClickRoom(lobby, host.roomID);
+            // The list shows a lock on the locked rooms only (not on Quick Join, the story or the blank row).
+            RoomCell[] rows = lobby.roomsScrollView.GetComponentsInChildren<RoomCellController>().Select(c => c.nowCell).ToArray();
+            Assert.Equal(Field<System.Collections.Generic.List<TRoomStub>>(lobby, "roomList").Where(r => r.hasSecret).Select(r => r.id),
+                rows.Where(r => r.locked.gameObject.activeInHierarchy).Select(r => r.roomID));
+            Assert.Contains(rows, r => r.roomID == host.roomID && r.locked.gameObject.activeInHierarchy);
             ((Panel_Input_Alert)Alert()).text = "wrong";
             Alert().onOK();
             Assert.True(Engine.RunUntil(() => Shows("Wrong room password."), 300), "no refusal was shown");

@@ -63,8 +63,10 @@ public class ShopTests
         Give(player, TAKURO, 7);
         Give(player, WING, 30);
         Scene_Shop shop = OpenShop("shop-use", "ShopUser");
+        Assert.True(OwnCellsOnly(shop), "the recommended menu shows other cells");
 
         shop.OnClickMenu((int)Scene_Shop.Menu.SKIN);
+        Assert.True(OwnCellsOnly(shop), "the skin menu shows other cells");
         Cell<BasicShopCell>(TAKURO).OnClickButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@public.humanAvatarID == TAKURO, 300), "the skin was not put on");
         Assert.Equal(LocalizerUtility.Localized("AlertUseItem"), GameWorld.PopupMessage());
@@ -293,6 +295,13 @@ public class ShopTests
     private static T Cell<T>(int itemID) where T : ShopCellBase
     {
         return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.gameObject.activeInHierarchy && c.resItem != null && c.resItem.id == itemID);
+    }
+
+    // Each shown cell is one of the menu's own (in its layout) and there are some.
+    private static bool OwnCellsOnly(Scene_Shop shop)
+    {
+        ShopCellBase[] shown = UnityEngine.Object.FindObjectsOfType<ShopCellBase>().Where(c => c.gameObject.activeInHierarchy).ToArray();
+        return shown.Length > 0 && shown.All(c => c.transform.parent == shop.layout.transform);
     }
 
     // A buy button of the shop's gacha list (ItemListView: 0 one draw or the cube, 1 eleven draws).

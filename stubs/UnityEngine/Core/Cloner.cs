@@ -370,9 +370,7 @@ namespace UnityEngine
             {
                 return Filled(behaviour.gameObject.AddComponent(ft), ft, path, depth, index);
             }
-            string beside;
-            Component other = SceneFile.Beside.TryGetValue(key, out beside) ? behaviour.GetType().GetField(beside, BindingFlags.Instance
-                | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(behaviour) as Component : null;
+            Component other = Other(behaviour, SceneFile.Beside, key);
             if (other != null)
             {
                 return Filled(other.gameObject.AddComponent(ft), ft, path, depth, index);
@@ -389,7 +387,8 @@ namespace UnityEngine
             }
             GameObject child = new GameObject(name);
             child._isPrefab = true;
-            child._transform.SetParent(behaviour.transform, false);
+            Component under = Other(behaviour, SceneFile.Under, key);
+            child._transform.SetParent(under != null ? under.transform : behaviour.transform, false);
             child._isPrefab = false;
             child._blank = !IsWorldSprite(ft, path);
             SceneFile.AddChildren(key, child);
@@ -406,6 +405,14 @@ namespace UnityEngine
             Component c = Filled(child.AddComponent(ft), ft, path, depth, index);
             SceneFile.AddComponent(key, child);
             return c;
+        }
+
+        // The blank of the holder's other field that the table names for that key (SceneFile.Beside, Under), or null.
+        private static Component Other(MonoBehaviour behaviour, Dictionary<string, string> table, string key)
+        {
+            string field;
+            return table.TryGetValue(key, out field) ? behaviour.GetType().GetField(field, BindingFlags.Instance
+                | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(behaviour) as Component : null;
         }
 
         private static Component Filled(Component c, Type ft, List<MonoBehaviour> path, int depth, int index)

@@ -16,6 +16,29 @@ namespace UnityEngine
             "Scene_Game.respawnAooni",                          // Panel_RespawnAooni: shown by the revive's touch
             "Scene_Game.respawnAooniPrefab",
             "Popup_GameResult._panelHalloweenRaidResult",       // OpenPanelAccordingToMode shows the raids' result only
+            "RoomCell.locked",                                  // Scene_Lobby.refreshCells shows it for locked rooms only
+            "Scene_Ranking._rankingCellLevelPrefab",            // row templates: FreeWidthGridLayout.AddFromPrefab shows each copy
+            "Scene_Ranking._rankingCellPersonalLadderPrefab",
+            "Scene_Ranking._rankingCellClanLadderPrefab",
+            "Scene_Ranking._rankingCellStoryModePrefab",
+            "Scene_Ranking._rankingCellSingleStoryModePrefab",
+            "Scene_Ranking._rankingCellEventPrefab",
+            "Scene_Ranking._rankingCellStoryModeRanker",        // RefreshJsonWithLastMonthWinner: the last month's row, copied
+            "Scene_Ranking._rankingCellSingleStoryModeRanker",
+            "Scene_Shop._recommendShopCellPrefab",              // cell templates: AddFromPrefab shows each copy
+            "Scene_Shop._bannerShopCellPrefab",
+            "Scene_Shop._descShopCellPrefab",
+            "Scene_Shop._npcShopCellPrefab",
+            "Scene_Shop._basicShopCellPrefab",
+            "Scene_Shop._actionShopCellPrefab",
+            "Scene_Shop._eventShopCellPrefab",
+            "Scene_Shop._fashionShopCellPrefab",
+            "Scene_Shop._closetShopCellPrefab",
+            "Scene_Shop._rideShopCellPrefab",
+            "ItemListView._listPrefab",                         // Init: the gacha list's row template
+            "Scene_Shop._itemListView",                         // SetUIType shows it for a gacha's list (RefreshPopups: if shown)
+            "Scene_Shop._popupShopAction",                      // the scene's popups: PopupBase.Open shows them
+            "Scene_Shop._popupShopCloset",
         };
 
         // A field that stays null until the code sets it.
@@ -45,6 +68,13 @@ namespace UnityEngine
             { "MovableUnit._boxCollider", "_unitColliderComponent" },   // the touch read the unit from the collider's object
         };
 
+        // A blank that sits under the object of another field's blank of the same holder ("Class.field" -> "field").
+        internal static readonly Dictionary<string, string> Under = new Dictionary<string, string>
+        {
+            { "Scene_Shop._fullRectLayout", "_fullScrollRect" },        // RefreshUI shows the menu's scroll view only
+            { "Scene_Shop._tabRectLayout", "_tabScrollRect" },
+        };
+
         // A blank Transform that is its holder's parent: the holder's object sits under it.
         internal static readonly HashSet<string> Above = new HashSet<string>
         {
@@ -64,6 +94,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, int> Elements = new Dictionary<string, int>
         {
             { "Panel_3rdAnniv._cells", 7 },                     // SetType's seven sets (Refresh: param[i + 1 + 7])
+            { "Panel_4rdAnniv._cells", 8 },                     // Refresh: param[i + 1 + 8]
             { "Popup_Gas.cells", 5 },                           // Constants.ItemID.GAS_ITEMS
             { "Popup_Mineral.cells", 1 },                       // Constants.ItemID.IsMineral: the one mineral item
             { "Panel_RescueSelect._selections", 3 },            // the roles of a side (custom event 84 {0, roles...})
@@ -76,6 +107,8 @@ namespace UnityEngine
         {
             { "RoleSelectButton._role", i => i + 1 },
             { "MineralCell.resourceId", i => 1053 },            // Constants.ItemID.MINERAL
+            { "Cell_3rdAnniv.type", i => i },                   // Panel_3rdAnniv.Refresh: cell i shows set i
+            { "Cell_4rdAnniv.type", i => i },
         };
 
         // Children a blank holds ("path", or "path:Component" for a child with that component).
