@@ -99,12 +99,19 @@ public partial class ModeTests
             Mode41Manager_HALLOWEEN_RAID raid = Assert.IsType<Mode41Manager_HALLOWEEN_RAID>(GameManager.Get().room.modeManager);
             game.room.modeManager.OnClickSkipBtn();
 
-            // The ally's shot hits the boss (ShotSkillUnit.OnShot): its hit points and the raid's score move on the game's screen.
+            // The game's shot hits the boss (ShotSkillUnit.OnShot): its hit points and the raid's score move on the game's screen.
             MovableUnit boss = null;
             Assert.True(Engine.RunUntil(() => (boss = game.GetUnitByDataID(2801)) != null && game.BossHP.gameObject.activeSelf, 300), "no boss");
-            ally.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 100, unitIDs = { boss.id } });
+            // It walks down to the boss's row, then right to three tiles before it (the pad's way carries it a tile past
+            // each release), and shoots.
+            MyPlayerUnit human = game.player;
+            GameWorld.Walk(Vector2.up, () => human.gamePosition.y == boss.gamePosition.y - Constants.TILE_SIZE);
+            GameWorld.Walk(Vector2.right, () => human.gamePosition.x == boss.gamePosition.x - 4 * Constants.TILE_SIZE);
+            Assert.True(Engine.RunUntil(() => human.gamePosition == boss.gamePosition - new Vector2(3 * Constants.TILE_SIZE, 0), 60), "not before the boss");
+            PlazaTests.Skill(game, 0);
             Assert.True(Engine.RunUntil(() => raid.score > 0 && game.BossHP.hpLabel.text == (boss.unitInfo.maxHP - raid.score) + "/" + boss.unitInfo.maxHP, 300), "the boss was not hit");
             int score = raid.score;
+            Assert.Equal((int)ResourceManager.Get().getSkillByID(100).damage, score);
 
             oni.game.Send(Packet.Type.SKILL_ATTACKED, new SkillAttacked { skillID = 200, unitIDs = { game.player.id, ally.playerID } });
             Assert.True(Engine.RunUntil(() => Field<Popup_GameResult>(game, "popupGameResult") != null, 600), "no result");

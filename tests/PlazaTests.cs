@@ -357,7 +357,7 @@ public class PlazaTests
         Skill(game, 0);
     }
 
-    private static void Skill(Scene_Game game, int idx)
+    internal static void Skill(Scene_Game game, int idx)
     {
         Assert.True(Engine.RunUntil(() => game.skillButtons[idx].isEnabled && Field<CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat[]>(game, "skillTimers")[idx] <= 0, 300), "the skill is cooling down");
         if (idx == 0)

@@ -41,10 +41,17 @@ public class RoundTests
             TMove seen = null;
             Assert.True(Engine.RunUntil(() => (seen = TakeMove(oni, me.id) ?? seen) != null && seen.positionX > from.x, 300), "the oni did not see the move");
 
-            // The oni walks: the game sees its unit move.
-            Vector2 at = chaser.gamePosition;
-            oni.Move(at.x - 64, at.y, -1, 0);
-            Assert.True(Engine.RunUntil(() => chaser.gamePosition.x < at.x - 1, 300), "the game did not see the oni move");
+            // The oni walks left to two tiles right of the game's player (a tile past its MOVE): the game sees its unit move.
+            Engine.RunUntil(() => !me.isMoving, 60);
+            Vector2 at = me.gamePosition + new Vector2(2 * Constants.TILE_SIZE, 0);
+            oni.Move(at.x + Constants.TILE_SIZE, at.y, -1, 0);
+            Assert.True(Engine.RunUntil(() => chaser.gamePosition == at, 300), "the game did not see the oni move");
+
+            // The game's player, facing right, shoots the oni with the skill button: both see the hit.
+            PlazaTests.Skill(game, 0);
+            UnitAttacked shot = oni.game.WaitFor<UnitAttacked>(Packet.Type.UNIT_ATTACKED, u => u.attackedID == oni.playerID);
+            Assert.Equal((me.id, 100), (shot.attackerID, shot.skillID));
+            Assert.True(Engine.RunUntil(() => chaser.unitInfo.hp == chaser.unitInfo.maxHP - shot.damage && shot.damage > 0, 300), "the game did not see the hit");
 
             // The oni's skill reaches the game.
             oni.game.Send(Packet.Type.SHOT_SKILL, new ShotSkill { unitID = oni.playerID, skillID = 100, arrowSkinID = 500, position = { chaser.gamePosition.x, chaser.gamePosition.y }, direction = { 1, 0 } });

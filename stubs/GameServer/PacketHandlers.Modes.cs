@@ -16,7 +16,6 @@ public partial class PacketHandlers
     private const int EVENT_RAID_SKIP = 69;             // Mode41Manager.OnClickSkipBtn: the boss intro skipped
     private const int EVENT_RAID_INFO = 70;             // the raid boss {hp, maxHP}
     private const int RAID_BOSS_UNIT = 2801;            // Units.xml: the raid's boss (MovableUnit.HandleUnitAttacked scores hits on it)
-    private const int RAID_HIT_DAMAGE = 100;            // a hit on the boss by a skill with no damage of its own in Skills.xml
     private const long RAID_BOSS_ID_BASE = 2200000000L; // the boss's unit id: base + field id
 
     private System.Threading.Timer _modesTimer;
@@ -349,9 +348,9 @@ public partial class PacketHandlers
             return false;
         }
         ServerState.RoundPlayer attacker = Me(round, connection);
-        if (attacker != null && round.state == Room.State.Game && Constants.EnemyTag.IsHuman(attacker.enemyTag) && mode.bossHP > 0)
+        int damage = Math.Min(SkillDamage(request.skillID), mode.bossHP);
+        if (attacker != null && round.state == Room.State.Game && Constants.EnemyTag.IsHuman(attacker.enemyTag) && damage > 0)
         {
-            int damage = Math.Min(SkillDamage(request.skillID) > 0 ? SkillDamage(request.skillID) : RAID_HIT_DAMAGE, mode.bossHP);
             mode.bossHP -= damage;
             mode.bossDamage[attacker.id] = RaidDamage(mode, attacker.id) + damage;
             UnitAttacked hit = new UnitAttacked();
