@@ -124,7 +124,7 @@ public class SocialTests
             Answer(null);
             Assert.True(AlertShown("The clan Social Foxes was created."));
             Assert.True(Engine.RunUntil(() => me.isClanMaster, 300));
-            Assert.Equal("2" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
+            Assert.Equal("2", scene.clanRankLabel.text);
 
             scene.OnClickInviteMember();
             Answer("SocialSora");
@@ -138,7 +138,7 @@ public class SocialTests
             Assert.True(AlertShown("You donated 21000 minerals to the clan."));
             Assert.True(Engine.RunUntil(() => me.tclan.level == 7 && me.tclan.players.Count == 2, 300));
             Assert.Equal(9000, me.tplayer.@private.gameMoney);
-            Assert.Equal("1" + LocalizerUtility.Localized("RankSlot"), scene.clanRankLabel.text);
+            Assert.Equal("1", scene.clanRankLabel.text);
             rival.Send(Packet.Type.GET_CLAN, new GetClan());
             Assert.Equal(2, rival.WaitFor<GetClanResult>(Packet.Type.GET_CLAN_RESULT).clan.rank);
 
