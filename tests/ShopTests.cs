@@ -99,7 +99,6 @@ public class ShopTests
     public void GachasDrawFromTheTablesListsAndTheCubeKeepsTheChosenSkin()
     {
         ServerState.PlayerData player = NewPlayer("shop-gacha", "ShopGacha");
-        player.cashMoney = 10;
         Scene_Shop shop = OpenShop("shop-gacha", "ShopGacha");
 
         // The recommended menu's banners: the pack's list (ItemListView), its eleven draws.
@@ -141,11 +140,15 @@ public class ShopTests
         Assert.Equal(1, Me.tplayer.@private.nameTagMileage);
         Assert.Equal(50, player.gameMoney);
 
-        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.ITEM_NICK_COLORING), 10, ResourceItem.PriceType.Gas);
-        Top<Popup_ThreeBtn>().OnClickOption0();
+        // The name tag tab's nickname colour banner: 120 days (three times the price) is more than the 50 minerals left.
+        Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING).OnClickButton();
+        Top<Popup_ThreeBtn>().OnClickOption1();
+        Assert.Equal(LocalizerUtility.Localized("AlertUpgradeNotEnoughMineral"), GameWorld.PopupMessage());
+        Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING).OnClickButton();
+        Top<Popup_ThreeBtn>().OnClickOption0();     // 30 days
         Assert.True(Engine.RunUntil(() => Top<Popup_ColorBalloon>() != null, 300), "no color balloon");
         Assert.True(Me.tplayer.@public.nameColor > 0);
-        Assert.Equal(0, player.cashMoney);
+        Assert.Equal(0, player.gameMoney);
     }
 
     [Fact]
@@ -185,8 +188,10 @@ public class ShopTests
         player.cashMoney = 30;
         Scene_Shop shop = OpenShop("shop-pet", "ShopPet");
 
-        // The player's own new name: the shop checks it (NAME_CHECK), the mail area's RENAME takes it.
-        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.RENAME), 30, ResourceItem.PriceType.Gas);
+        // The player's own new name from the name tag tab's banner: the shop checks it (NAME_CHECK), the mail area's RENAME takes it.
+        shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
+        shop.OnClickTab((int)Scene_Shop.DecorateTab.NAMETAG);
+        Cell<BannerShopCell>(Constants.ItemID.RENAME).OnClickButton();
         Top<Popup_TwoBtn>().OnClickLeftButton();
         TypeAndOk("ShopRenamed");
         Assert.True(Engine.RunUntil(() => Top<Popup_TwoBtn>() != null, 300), "the name was not checked");
@@ -207,13 +212,13 @@ public class ShopTests
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Me.getItem(PET_FOOD) != null && Me.getItem(PET_FOOD).count == 1, 300), "no pet food");
 
-        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.PET_RENAME), 100, ResourceItem.PriceType.Mineral);
+        Cell<BannerShopCell>(Constants.ItemID.PET_RENAME).OnClickButton();     // the pet tab's banners: rename, name colour
         Top<Popup_SelectPet>().OnSelectPet(Me.tplayer.@private.pets[0]);
         TypeAndOk("Rex");
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].name == "Rex", 300), "the pet was not renamed");
 
-        shop.Buy(ResourceManager.Get().getItemByID(Constants.ItemID.PET_COLOR_BALLOON), 100, ResourceItem.PriceType.Mineral);
+        Cell<BannerShopCell>(Constants.ItemID.PET_COLOR_BALLOON).OnClickButton();
         Top<Popup_SelectPet>().OnSelectPet(Me.tplayer.@private.pets[0]);
         Top<Popup_TwoBtn>().OnClickLeftButton();
         Assert.True(Engine.RunUntil(() => Me.tplayer.@private.pets[0].nameColor > 0, 300), "the pet's name was not coloured");
