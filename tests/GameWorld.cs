@@ -132,14 +132,14 @@ public static class GameWorld
         Assert.True(arrived, "the walk did not get there");
     }
 
-    // The player walks to that place of the field a tile at a time (the pad held until it moves, then let go), along x,
-    // then along y; it stops on the way once done() answers true.
+    // The player walks to that place of the field a tile at a time (the pad held until it moves, then let go), along y,
+    // then along x; it stops on the way once done() answers true.
     public static void WalkTo(MovableUnit player, Vector2 to, Func<bool> done)
     {
         for (int step = 0; step < 100 && !done() && player.gamePosition != to; step++)
         {
             Vector2 at = player.gamePosition;
-            Walk(at.x != to.x ? new Vector2(Math.Sign(to.x - at.x), 0) : new Vector2(0, Math.Sign(to.y - at.y)), () => player.isMoving, 60);
+            Walk(at.y != to.y ? new Vector2(0, Math.Sign(to.y - at.y)) : new Vector2(Math.Sign(to.x - at.x), 0), () => player.isMoving, 60);
             Assert.True(Engine.RunUntil(() => !player.isMoving, 60), "the player did not stop");
         }
     }

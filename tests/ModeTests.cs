@@ -102,12 +102,9 @@ public partial class ModeTests
             // The game's shot hits the boss (ShotSkillUnit.OnShot): its hit points and the raid's score move on the game's screen.
             MovableUnit boss = null;
             Assert.True(Engine.RunUntil(() => (boss = game.GetUnitByDataID(2801)) != null && game.BossHP.gameObject.activeSelf, 300), "no boss");
-            // It walks down to the boss's row, then right to three tiles before it (the pad's way carries it a tile past
-            // each release), and shoots.
-            MyPlayerUnit human = game.player;
-            GameWorld.Walk(Vector2.up, () => human.gamePosition.y == boss.gamePosition.y - Constants.TILE_SIZE);
-            GameWorld.Walk(Vector2.right, () => human.gamePosition.x == boss.gamePosition.x - 4 * Constants.TILE_SIZE);
-            Assert.True(Engine.RunUntil(() => human.gamePosition == boss.gamePosition - new Vector2(3 * Constants.TILE_SIZE, 0), 60), "not before the boss");
+            // It walks to three tiles before the boss, facing it, and shoots.
+            GameWorld.WalkTo(game.player, boss.gamePosition - new Vector2(3 * Constants.TILE_SIZE, 0), () => false);
+            Assert.Equal(Vector2.right, game.player.gameDirection);
             PlazaTests.Skill(game, 0);
             Assert.True(Engine.RunUntil(() => raid.score > 0 && game.BossHP.hpLabel.text == (boss.unitInfo.maxHP - raid.score) + "/" + boss.unitInfo.maxHP, 300), "the boss was not hit");
             int score = raid.score;
