@@ -31,14 +31,7 @@ public class RoundTests
 
             // The game walks right: the oni sees the move.
             Vector2 from = me.gamePosition;
-            // A held direction is the pad's touch (the scene's Update clears a pressed way key every frame).
-            UICamera.currentCamera = new GameObject("UI Camera").AddComponent<Camera>();
-            Input.SetMouseButton(0, true);
-            Input.SetTouches(new Touch { position = new Vector2(Screen.width * 0.75f, Screen.height * 0.5f) });
-            Assert.True(Engine.RunUntil(() => me.gamePosition.x > from.x, 120), "the player did not move");
-            Input.SetMouseButton(0, false);
-            Input.SetTouches();
-            UICamera.currentCamera = null;
+            GameWorld.Walk(Vector2.right, () => me.gamePosition.x > from.x, 120);
             TMove seen = null;
             Assert.True(Engine.RunUntil(() => (seen = TakeMove(oni, me.id) ?? seen) != null && seen.positionX > from.x, 300), "the oni did not see the move");
 
