@@ -100,7 +100,7 @@ public partial class ModeTests
     }
 
     // 49 FASHION: walking into a mannequin of its map (the name tag's shows the player's name); 54 FAIRY_TALE: the player,
-    // once the puppet asks (custom event 82 to the booth), stands on that puppet's tile (Obj_3116 + puppet);
+    // once the puppet asks (custom event 82 to the booth), walks onto that puppet's tile (Obj_3116 + puppet);
     // its won result is the clear notice (Mode54Manager's GameResult), the other player sees it won.
     [Fact]
     public void BoothTurnsAreWonByTouchingTheRightThing()
@@ -127,9 +127,9 @@ public partial class ModeTests
                     puppet = Program.State.channels.SelectMany(c => c.rooms).Single(r => r.id == boothID).boothQuestion;   // the puppet heard
                 }
                 MapData.MapObject tile = game.terrain.mapData.GetObjectByName("Obj_" + (3116 + puppet));
-                // On the tile (CheckItemTiles): not walked, as Mode54Manager's GameReady takes the pad away for the turn and no
-                // code of the game's gives it back before the tile is touched.
-                game.player.gamePosition = new Vector2(tile.x, tile.y);
+                // Along the row above the answer tiles (walking along theirs would touch the others first), then down onto it.
+                GameWorld.WalkTo(game.player, new Vector2(tile.x, tile.y - 32), () => false);
+                GameWorld.WalkTo(game.player, new Vector2(tile.x, tile.y), () => ((BoothModeManagerBase)game.room.modeManager).state != BoothModeManagerBase.State.START);
             });
             Assert.Equal(BoothModeManagerBase.State.RESULT_SUCCESS, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state >= 6).state);
         }

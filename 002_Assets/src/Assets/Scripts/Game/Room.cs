@@ -194,6 +194,7 @@ public class Room
         {
             modeManager = CreateModeManager(updated.mode);
             modeManager.Start();
+            Scene_Game.Get().HandleChangeRoom();        // 광장과 그 안의 텐트, 부스 사이를 옮겨 다닐 때도 모드가 바뀐다
             GameManager.Get().dispatchEvent(new GameEvent(GameEventType.ROOM_MODE_CHANGED));
         }
 
