@@ -37,7 +37,7 @@ public class MailTests
             Assert.Contains("MailSuitor", confession.content.text);
             confession.acceptBtn.onClick.Invoke();
             Assert.True(Engine.RunUntil(() => Alerts().Contains("You and MailSuitor are now a couple."), 300), "the confession was not answered");
-            Assert.Equal("MailSuitor", GameManager.Get().myPlayer.tplayer.@public.coupleName);
+            Assert.True(Engine.RunUntil(() => GameManager.Get().myPlayer.tplayer.@public.coupleName == "MailSuitor", 300), "not a couple");     // the player's update follows the answer
 
             int gold = GameManager.Get().myPlayer.tplayer.@private.gameMoney;
             lobby.panelPostbox.OnGetAll();
