@@ -9,9 +9,10 @@ using Xunit;
 // (WAITING -> READY -> START -> the result -> WAITING), with a second player in the booth.
 public partial class ModeTests
 {
-    // 50 CHEERLEADING: the turn with its time, the dance missed (custom event 77 with its result code to the other
-    // player), the fail's actions and notice, and the booth free again. The turn begins as the game enters the free booth;
-    // the other's start waits for its turn, which comes after WAITING.
+    // 50 CHEERLEADING: the turn with its time and the two skills on the buttons (jump, stand); the wrong button to the
+    // cheerleaders' move (custom event 77 with its result code to the other player), the fail's actions and notice, and the
+    // booth free again. The turn begins as the game enters the free booth; the other's start waits for its turn, which comes
+    // after WAITING. Then in a booth of one's own the player follows the dance to its end: won.
     [Fact]
     public void CheerleadingBoothTurnToItsResult()
     {
@@ -23,19 +24,50 @@ public partial class ModeTests
         using (guestLobby)
         {
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.START && cheer.gameTimer > 0, 3000), "no START");
+            Assert.True(Engine.RunUntil(() => Field<ResourceSkill[]>(game, "skills").All(s => s != null), 300), "no skills");
+            Assert.Equal(new[] { 1115, 1116 }, Field<ResourceSkill[]>(game, "skills").Select(s => s.id));
             guest.Send(Packet.Type.START_GAME, new StartGame());
             Assert.Equal("Cheer is playing: please wait for your turn.", guest.WaitFor<Alert>(Packet.Type.ALERT).text);
 
-            // The player does not follow the dance: the manager reports it (77: not moved, the move), the other sees it.
-            FireCustomEvent missed = guest.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 77);
-            Assert.Equal(2, missed.@params[0]);
+            // The player stands when the cheerleaders jump, or jumps when they stand: the other sees it (77: a different move).
+            FollowDance(game, true, () => cheer.state != BoothModeManagerBase.State.START);
+            FireCustomEvent wrong = guest.WaitFor<FireCustomEvent>(Packet.Type.FIRE_CUSTOM_EVENT, e => e.type == 77);
+            Assert.InRange(wrong.@params[0], 11, 16);
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.RESULT_FAIL_ACTION, 3000), "no fail");
             Assert.Equal(2, guest.WaitFor<ShowBoothAction>(Packet.Type.SEND_SHOW_BOOTH_ACTION, a => a.actionCount == 2).actionCount);
             Assert.True(Engine.RunUntil(() => Notice(PopupManager.Type.Popup_BoothNoticeFail) != null, 3000), "no fail notice");
             Assert.Equal("Cheer failed the booth.", Field<UnityEngine.UI.Text>(Notice(PopupManager.Type.Popup_BoothNoticeFail), "_text").text);
             Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.WAITING && game.controller.activeSelf, 3000), "not back to WAITING");
+            Assert.Null(Field<ResourceSkill[]>(game, "skills")[0]);                 // the skills taken back
             Assert.Equal(BoothModeManagerBase.State.WAITING, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == 0).state);
             guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == BoothModeManagerBase.State.READY && s.playerID == guest.playerID);   // then the next player's turn
+        }
+        NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_CHEERLEADING);
+        WinTurn(game, () => FollowDance(game, false, () => ((BoothModeManagerBase)game.room.modeManager).state != BoothModeManagerBase.State.START));
+    }
+
+    // The player watches the second cheerleader to move (the right one) and presses its move's button (jump: the first,
+    // stand: the second; wrong: the other) 0.6 s after it, as the first cheerleader's move ends, until done() answers true.
+    private static void FollowDance(Scene_Game game, bool wrong, Func<bool> done)
+    {
+        MovableUnit cheerleader = game.units.Where(u => u.unitInfo.playerID == -1).OrderBy(u => u.gamePosition.x).Last();
+        while (!done())
+        {
+            Assert.True(Engine.RunUntil(() => done() || cheerleader.sprite.actionName == "jump" || cheerleader.sprite.actionName == "shake", 100), "no dance");
+            if (done())
+            {
+                return;
+            }
+            bool jump = cheerleader.sprite.actionName == "jump";
+            Engine.RunFrames(18);
+            if (jump != wrong)
+            {
+                game.OnShotFirstSkill();
+            }
+            else
+            {
+                game.OnShotSecondSkill();
+            }
         }
     }
 

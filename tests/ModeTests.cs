@@ -332,7 +332,7 @@ public partial class ModeTests
         return alert == null ? null : alert.messageLabel.text;
     }
 
-    private static T Field<T>(object owner, string name)
+    internal static T Field<T>(object owner, string name)
     {
         return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
     }

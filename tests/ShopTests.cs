@@ -146,11 +146,38 @@ public class ShopTests
         Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING).OnClickButton();
         Top<Popup_ThreeBtn>().OnClickOption1();
         Assert.Equal(LocalizerUtility.Localized("AlertUpgradeNotEnoughMineral"), GameWorld.PopupMessage());
-        Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING).OnClickButton();
-        Top<Popup_ThreeBtn>().OnClickOption0();     // 30 days
-        Assert.True(Engine.RunUntil(() => Top<Popup_ColorBalloon>() != null, 300), "no color balloon");
-        Assert.True(Me.tplayer.@public.nameColor > 0);
-        Assert.Equal(0, player.gameMoney);
+    }
+
+    // The nickname colour bought from its banner for 30 days (50 minerals): the drawn colour, and the banner shows the name tag
+    // in it with the time left; bought again for 120 days (150), the time the server now holds.
+    [Fact]
+    public void TheNicknameColourIsHeldForTheDaysBought()
+    {
+        ServerState.PlayerData player = NewPlayer("shop-colour", "ShopColour");
+        Scene_Shop shop = OpenShop("shop-colour", "ShopColour");
+        shop.OnClickMenu((int)Scene_Shop.Menu.DECORATE);
+        shop.OnClickTab((int)Scene_Shop.DecorateTab.NAMETAG);
+        string[] shown = { "29", "149" };
+        for (int i = 0; i < shown.Length; i++)
+        {
+            Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING).OnClickButton();
+            if (i == 0)
+            {
+                Top<Popup_ThreeBtn>().OnClickOption0();     // 30 days
+            }
+            else
+            {
+                Top<Popup_ThreeBtn>().OnClickOption1();     // 120 days
+            }
+            Assert.True(Engine.RunUntil(() => Top<Popup_ColorBalloon>() != null && Me.hasValidItem(Constants.ItemID.ITEM_NICK_COLORING)
+                && Me.tplayer.@private.gameMoney == 1000 - 50 - 150 * i, 300), "the nickname colour was not bought");
+            Assert.True(player.nameColor > 0);
+            BannerShopCell banner = Cell<BannerShopCell>(Constants.ItemID.ITEM_NICK_COLORING);
+            Assert.True(ModeTests.Field<GameObject>(banner, "_nametag").activeSelf, "no name tag");
+            Assert.Equal(Utility.NickColorUGUI("ShopColour", player.nameColor), ModeTests.Field<Text>(banner, "_name").text);
+            Assert.Equal(shown[i] + LocalizerUtility.Localized("Day"), ModeTests.Field<Text>(banner, "_status").text);
+            Top<Popup_ColorBalloon>().Close();
+        }
     }
 
     [Fact]

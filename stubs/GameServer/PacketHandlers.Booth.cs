@@ -35,6 +35,7 @@ public partial class PacketHandlers
     {
         public int skill = -1;      // Skills.xml
         public int uses;
+        public int firstSkill = -1; // a second skill, on the first button (the cheerleading's jump; its stand on the second)
         public int unit = -1;       // Units.xml: the booth's unit, below the player's spot; the skill's hit on it wins (SKILL_ATTACKED)
         public int distance;        // the unit's distance below the spot (pixels)
         public int usesToWin;       // else so many uses of the skill win (SHOT_SKILL)
@@ -43,6 +44,7 @@ public partial class PacketHandlers
 
     private static readonly Dictionary<int, BoothPlay> BOOTH_PLAYS = new Dictionary<int, BoothPlay>
     {
+        { (int)Constants.ModeID.BOOTH_MODE_CHEERLEADING, new BoothPlay { firstSkill = 1115, skill = 1116, uses = BOOTH_TURN_SECONDS } }, // a move a second at most; won by its custom event 77
         { (int)Constants.ModeID.BOOTH_MODE_ARCHERY, new BoothPlay { skill = 1084, uses = 3, unit = 2691, distance = 96 } },  // an arrow on the target
         { (int)Constants.ModeID.BOOTH_MODE_BASEBALL, new BoothPlay { skill = 1108, uses = 3, unit = 2692, distance = 32 } }, // the bat on the pitch
         { (int)Constants.ModeID.BOOTH_MODE_SOCCER, new BoothPlay { skill = 1108, uses = 3, unit = 2693, distance = 32 } },   // the kick into the goal
@@ -136,7 +138,7 @@ public partial class PacketHandlers
         BoothLater(booth, (BOOTH_COUNT_FROM + BOOTH_TURN_SECONDS) * 1000, room => EndBoothTurn(room, BoothModeManagerBase.State.RESULT_FAIL_TIMEOUT));
     }
 
-    // START of the player's turn (sent by the Plaza's StartBoothTurn): the booth's skill equipped; the fairy tale's puppet
+    // START of the player's turn (sent by the Plaza's StartBoothTurn): the booth's skills equipped; the fairy tale's puppet
     // asks its question and the player, held still at READY, may walk to its tile.
     private void BoothStarted(ServerState.Room booth, long playerID)
     {
@@ -150,6 +152,10 @@ public partial class PacketHandlers
         if (play.skill != -1)
         {
             connection.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = BOOTH_SKILL_SLOT, skillID = play.skill, count = play.uses });
+        }
+        if (play.firstSkill != -1)
+        {
+            connection.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = 0, skillID = play.firstSkill, count = play.uses });
         }
         if (booth.mode == (int)Constants.ModeID.BOOTH_MODE_FAIRY_TALE)
         {
@@ -285,6 +291,10 @@ public partial class PacketHandlers
         if (BOOTH_PLAYS.TryGetValue(booth.mode, out play) && play.skill != -1 && player != null)
         {
             player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = BOOTH_SKILL_SLOT });   // the turn's skill taken back
+        }
+        if (play != null && play.firstSkill != -1 && player != null)
+        {
+            player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = 0 });
         }
         for (int action = 1; action <= 2; action++)
         {

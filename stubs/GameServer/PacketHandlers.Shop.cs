@@ -238,6 +238,7 @@ public partial class PacketHandlers
             NickColorRow color = DrawNickColor();
             player.nameColor = color.id;
             result.nickColor = new TNickColor { colorID = color.id, colorCode = color.code };
+            Give(player, item, days, 1);        // held for the days bought: BannerShopCell shows the name tag and its time left
         }
         else if (item.setElements.Count > 0)
         {

@@ -673,7 +673,7 @@ public static class Constants
         // 이미 가지고 있어도 다시 살 수 있는 아이템 (개수/기간이 쌓인다)
         public static bool IsBuyableIfHaveOne(int itemID)
         {
-            return HasMaxLevel(itemID) || IsGas(itemID) || IsMineral(itemID) || itemID == ACTION_TICKET || itemID == PET_FOOD;
+            return HasMaxLevel(itemID) || IsGas(itemID) || IsMineral(itemID) || itemID == ACTION_TICKET || itemID == PET_FOOD || itemID == ITEM_NICK_COLORING;
         }
 
         public static bool ShowGachaListItem(int itemID)
