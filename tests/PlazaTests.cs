@@ -52,6 +52,7 @@ public class PlazaTests
     {
         Scene_Game game = GameWorld.EnterPlaza("plaza-camper", "Camper");
         EnterTentArea(game);
+        Assert.True(Engine.RunUntil(() => !game.player.isMoving, 60), "the player did not stop");
         Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
         Panel_PartyTentMaking panel = Field<Panel_PartyTentMaking>(game, "_partyTentPanel");
         Assert.True(panel.gameObject.activeInHierarchy);
@@ -70,6 +71,10 @@ public class PlazaTests
         Assert.True(Engine.RunUntil(() => game.room.mode == (int)Constants.ModeID.PLAZA, 300), "not back in the plaza");
         Assert.Same(game, Scene_Game.Get());
         Assert.Null(ServerRoomByID(tent.id));
+        // Back above the tent area, the tent button refuses.
+        Engine.RunFrames(10);
+        Field<Panel_PlazaUI>(game, "_plazaUIPanel").OnClickTent();
+        Assert.Contains(LocalizerUtility.L("NotInTentArea"), CenterLabel(game));
     }
 
     [Fact]

@@ -149,8 +149,8 @@ namespace UnityEngine
             }
         }
 
-        // A collider disabled leaves its contacts at once (the others get OnTriggerExit2D); enabled again, it
-        // meets them anew at the next step.
+        // A collider disabled or destroyed leaves its contacts at once, still whole (the others get OnTriggerExit2D);
+        // enabled again, it meets them anew at the next step.
         internal static void Disabled(Collider2D collider)
         {
             foreach (KeyValuePair<(int, int), Collider2D[]> pair in new List<KeyValuePair<(int, int), Collider2D[]>>(_contacts))

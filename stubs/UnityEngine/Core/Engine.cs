@@ -76,9 +76,11 @@ namespace UnityEngine
             return done();
         }
 
-        // Destroys every object, sets the time back to 0 and forgets the scene.
+        // Destroys every object (its contacts forgotten first: no trigger messages), sets the time back to 0 and
+        // forgets the scene.
         public static void Reset()
         {
+            Physics2D.Clear();
             foreach (GameObject go in _objects.ToArray())
             {
                 if (go._transform._parent == null)
@@ -94,7 +96,6 @@ namespace UnityEngine
             SceneManager.Clear();
             Resources.ClearCache();
             Input.ResetState();
-            Physics2D.Clear();
             PlayerPrefs.Forget();
             Time.ResetTime();
         }
@@ -453,6 +454,11 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if ((object)go != null)
             {
+                // As in Unity, the colliders that go (on it and below it) leave their contacts while still whole.
+                foreach (Collider2D collider in go.GetComponentsInChildren<Collider2D>(true))
+                {
+                    Physics2D.Disabled(collider);
+                }
                 DestroyGameObject(go);
                 if (go._transform._parent != null)
                 {
@@ -470,6 +476,10 @@ namespace UnityEngine
             {
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
+            }
+            if (c is Collider2D)
+            {
+                Physics2D.Disabled((Collider2D)c);
             }
             DestroyComponent(c);
             c._gameObject._components.Remove(c);
