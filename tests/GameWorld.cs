@@ -133,13 +133,14 @@ public static class GameWorld
     }
 
     // The player walks to that place of the field a tile at a time (the pad held until it moves, then let go), along y,
-    // then along x; it stops on the way once done() answers true.
-    public static void WalkTo(MovableUnit player, Vector2 to, Func<bool> done)
+    // then along x (or along x first); it stops on the way once done() answers true.
+    public static void WalkTo(MovableUnit player, Vector2 to, Func<bool> done, bool xFirst = false)
     {
         for (int step = 0; step < 100 && !done() && player.gamePosition != to; step++)
         {
             Vector2 at = player.gamePosition;
-            Walk(at.y != to.y ? new Vector2(0, Math.Sign(to.y - at.y)) : new Vector2(Math.Sign(to.x - at.x), 0), () => player.isMoving, 60);
+            bool alongY = at.y != to.y && (!xFirst || at.x == to.x);
+            Walk(alongY ? new Vector2(0, Math.Sign(to.y - at.y)) : new Vector2(Math.Sign(to.x - at.x), 0), () => player.isMoving, 60);
             Assert.True(Engine.RunUntil(() => !player.isMoving, 60), "the player did not stop");
         }
     }

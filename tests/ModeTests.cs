@@ -137,8 +137,8 @@ public partial class ModeTests
         MapData mapData = game.terrain.mapData;
         string[] triggers = { "TRIGGER_MOVE", "TRIGGER_HIDE", "TRIGGER_SHOOT" };
         int trigger = 0, zombie = 0;
-        // Played as a player plays it: the guide's lines tapped, the marked places reached, the practice arrow shot,
-        // the animations' end events (ClientGameEventSender).
+        // Played as a player plays it: the guide's lines tapped, the marked places walked to (the second along x first),
+        // the practice arrow shot, the animations' end events (ClientGameEventSender).
         for (int i = 0; i < 200 && !InLobby(); i++)
         {
             int step = Field<int>(tutorial, "_step");
@@ -148,7 +148,8 @@ public partial class ModeTests
             }
             else if ((step == 2 || step == 7 || step == 14) && game.controller.activeSelf)
             {
-                game.player.SendTouchMapObject(Vector3.zero, mapData.GetObjectByName(triggers[trigger++]));
+                MapData.MapObject place = mapData.GetObjectByName(triggers[trigger++]);
+                GameWorld.WalkTo(game.player, new Vector2(place.x, place.y), () => !game.controller.activeSelf, step == 7);
             }
             else if (step == 9 && game.skillButtons[0].isActiveAndEnabled)
             {
