@@ -24,8 +24,9 @@ public partial class ModeTests
         int[] skills = { 1000, 1000, 1030, 1010, 1021 };
         for (int i = 0; i < switches.Length; i++)
         {
-            // The player's shot hits the switch (ShotSkillUnit.OnShot's call; the data's basic shot 100 does not fly).
-            story.HandleUnitAttacked(game.player, game.GetUnitByDataID(switches[i]), 100);
+            // From home the player walks above the switch (along x, then down to face it) and shoots it with the skill button.
+            GameWorld.WalkTo(game.player, (Vector2)game.GetUnitByDataID(switches[i]).gamePosition - new Vector2(0, 32), () => false, true);
+            game.OnShotFirstSkill();
             Assert.True(Engine.RunUntil(() => game.npcDialog.isActiveAndEnabled && game.controller.activeSelf, 300), "no training");
             Assert.Equal(skills[i], Field<ResourceSkill[]>(game, "skills")[0].id);
             game.npcDialog.OnClick();
@@ -35,7 +36,8 @@ public partial class ModeTests
             }
             else
             {
-                game.player.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("GOAL_" + (switches[i] - 1010)));
+                MapData.MapObject goal = game.terrain.mapData.GetObjectByName("GOAL_" + (switches[i] - 1010));
+                GameWorld.WalkTo(game.player, new Vector2(goal.x, goal.y), () => game.npcDialog.isActiveAndEnabled);
                 Assert.True(game.npcDialog.isActiveAndEnabled, "no goal line");
                 game.npcDialog.OnClick();                           // its action: back home
             }
@@ -43,7 +45,8 @@ public partial class ModeTests
         }
         Assert.Equal(4, Field<System.Collections.IList>(story, "_clearsStage").Count);
 
-        game.player.SendTouchMapObject(Vector3.zero, game.terrain.mapData.GetObjectByName("EXIT"));
+        MapData.MapObject exit = game.terrain.mapData.GetObjectByName("EXIT");
+        GameWorld.WalkTo(game.player, new Vector2(exit.x, exit.y), () => game.npcDialog.isActiveAndEnabled);
         game.npcDialog.DialogSelect(0);                             // "leave the training yard?" yes
         Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the exit did not return to the lobby");
     }
