@@ -47,7 +47,7 @@ public partial class ModeTests
     }
 
     // The player watches the second cheerleader to move (the right one) and presses its move's button (jump: the first,
-    // stand: the second; wrong: the other) 0.6 s after it, as the first cheerleader's move ends, until done() answers true.
+    // stand: the second; wrong: the other) 0.6 s after it (the move's window: 0.4 ~ 0.8 s after), until done() answers true.
     private static void FollowDance(Scene_Game game, bool wrong, Func<bool> done)
     {
         MovableUnit cheerleader = game.units.Where(u => u.unitInfo.playerID == -1).OrderBy(u => u.gamePosition.x).Last();

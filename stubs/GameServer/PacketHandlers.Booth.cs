@@ -290,11 +290,11 @@ public partial class PacketHandlers
         Connection player = FindGameConnection(booth.boothPlayerID);
         if (BOOTH_PLAYS.TryGetValue(booth.mode, out play) && play.skill != -1 && player != null)
         {
-            player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = BOOTH_SKILL_SLOT });   // the turn's skill taken back
-        }
-        if (play != null && play.firstSkill != -1 && player != null)
-        {
-            player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = 0 });
+            player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = BOOTH_SKILL_SLOT });   // the turn's skills taken back
+            if (play.firstSkill != -1)
+            {
+                player.Send(Packet.Type.EQUIP_ONE_SHOT_SKILL, new EquipOneShotSkill { slot = 0 });
+            }
         }
         for (int action = 1; action <= 2; action++)
         {
