@@ -137,11 +137,19 @@ public partial class ModeTests
         MapData mapData = game.terrain.mapData;
         string[] triggers = { "TRIGGER_MOVE", "TRIGGER_HIDE", "TRIGGER_SHOOT" };
         int trigger = 0, zombie = 0;
+        System.Collections.Generic.HashSet<int> homes = new System.Collections.Generic.HashSet<int>();
         // Played as a player plays it: the guide's lines tapped, the marked places walked to (the second along x first),
-        // the practice arrow shot, the animations' end events (ClientGameEventSender).
+        // the practice arrow shot, the animations' end events (ClientGameEventSender). Steps 6, 13 and 22 put the player on
+        // HOME_0, 1 and 2.
         for (int i = 0; i < 200 && !InLobby(); i++)
         {
             int step = Field<int>(tutorial, "_step");
+            int home = System.Array.IndexOf(new[] { 6, 13, 22 }, step);
+            if (home >= 0 && homes.Add(home))
+            {
+                MapData.MapObject spot = mapData.GetObjectByName("HOME_" + home);
+                Assert.Equal(new Vector2(spot.x, spot.y), (Vector2)game.player.gamePosition);
+            }
             if (game.npcDialog.isActiveAndEnabled)
             {
                 game.npcDialog.OnClick();                                   // the player taps the guide's line
@@ -164,6 +172,7 @@ public partial class ModeTests
             Engine.RunFrames(3);
         }
         Assert.Equal(3, trigger);
+        Assert.Equal(3, homes.Count);
         Assert.Equal(179, zombie);
         Assert.Equal(24, Field<int>(tutorial, "_step"));
         Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the tutorial's end did not return to the lobby");

@@ -953,14 +953,18 @@ public static class Utility
         return y * 0.01f;
     }
 
+    // 게임 위치는 맵 위에서부터, 클라이언트 위치는 아래에서부터 행을 센다: 타일 (x, y) 의 가운데는
+    // (x + 16, 맵 높이 - y - 16) 에 놓인다 (UnitBase.gamePosition, Terrain2D 의 맵 오브젝트 상자).
     public static Vector2 ToGamePos(Vector3 clientPos)
     {
-        return new Vector2(clientPos.x, clientPos.y);
+        float mapHeight = Scene_Game.Get().terrain.mapHeight;
+        return new Vector2(clientPos.x - 16f, mapHeight - clientPos.y - 16f);
     }
 
     public static Vector3 ToClientPos(Vector3 gamePos)
     {
-        return new Vector3(gamePos.x, gamePos.y, GetZPos(gamePos.y));
+        float y = Scene_Game.Get().terrain.mapHeight - gamePos.y - 16f;
+        return new Vector3(gamePos.x + 16f, y, GetZPos(y));
     }
 
     #endregion
