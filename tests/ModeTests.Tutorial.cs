@@ -8,7 +8,7 @@ public partial class ModeTests
 {
     // At home the player hits a role's switch: its training (the role's skill, its place, the guide's line), its goal and
     // back home; the skip inside a training takes the player home; the exit's "yes" leaves for the lobby. Back in the
-    // yard, the tenth skip's way home shows the egg on the exit.
+    // yard, the tenth skip's way home shows the egg on the exit, and its line leads to the lobby.
     [Fact]
     public void StoryTutorialRunsItsTrainingsAndTheExitReturnsToTheLobby()
     {
@@ -60,6 +60,8 @@ public partial class ModeTests
                 && (skip < 10 ? game.controller.activeSelf : game.npcDialog.isActiveAndEnabled), 300), "not back home");
         }
         Assert.Equal(new Vector2(exit.x, exit.y), (Vector2)game.GetUnitByDataID(249).gamePosition);
+        game.npcDialog.OnClick();                                   // the egg's line leads out of the yard
+        Assert.True(Engine.RunUntil(() => InLobby(), 3000), "the egg's line did not return to the lobby");
     }
 
     // The question "play the tutorial": its "yes", the training yard and the guide's opening line tapped.
