@@ -150,6 +150,7 @@ public class SocialTests
             Answer("Social Wolves");
             Answer(null);
             Assert.True(AlertShown("The clan is called Social Wolves now."));
+            Assert.True(Engine.RunUntil(() => !scene.isLoading(), 300));     // its reload would take back a mark picked meanwhile
             scene.OnClickSetClanMark();
             scene.OnClickClanMarkChange(0, 1);
             scene.OnClickSaveClanMark();
