@@ -168,6 +168,7 @@ public class SocialTests
             Assert.True(AlertShown("SocialSora is the clan master now."));
             sora.Send(Packet.Type.ChangeClanMaster, new SetClanMemberAs { userName = "SocialKaito", permission = 2 });
             Assert.Equal(0, sora.WaitFor<ChangeClanMasterResult>(Packet.Type.CHANGE_CLAN_MASTER_RESULT).status);
+            Assert.True(Engine.RunUntil(() => !scene.isLoading(), 300));     // its reload would take back the comment typed
             scene.clanCommentInput.value = "Meet at nine";
             scene.OnClickSetComment();
             Assert.True(AlertShown(LocalizerUtility.Localized("ClanCommentComplete")));
