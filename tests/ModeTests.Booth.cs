@@ -41,6 +41,13 @@ public partial class ModeTests
             Assert.Null(Field<ResourceSkill[]>(game, "skills")[0]);                 // the skills taken back
             Assert.Equal(BoothModeManagerBase.State.WAITING, guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == 0).state);
             guest.WaitFor<BoothStateChanged>(Packet.Type.BoothStateChanged, s => s.state == BoothModeManagerBase.State.READY && s.playerID == guest.playerID);   // then the next player's turn
+
+            // The other's turn, seen here: its wrong move (11: it stands while the cheerleaders jump) is played, the cheerleaders jump.
+            Assert.True(Engine.RunUntil(() => cheer.state == BoothModeManagerBase.State.START, 3000), "no START of the other's turn");
+            MovableUnit[] cheerleaders = game.units.Where(u => u.unitInfo.playerID == -1).ToArray();
+            Assert.True(Engine.RunUntil(() => cheerleaders.All(c => c.sprite.actionName != "jump"), 300));
+            guest.Send(Packet.Type.FIRE_CUSTOM_EVENT, new FireCustomEvent { type = 77, @params = { 11, 0 } });
+            Assert.True(Engine.RunUntil(() => cheerleaders.Any(c => c.sprite.actionName == "jump"), 300), "the other's move was not played");
         }
         NextBooth(game, (int)Constants.ModeID.BOOTH_MODE_CHEERLEADING);
         WinTurn(game, () => FollowDance(game, false, () => ((BoothModeManagerBase)game.room.modeManager).state != BoothModeManagerBase.State.START));

@@ -384,7 +384,7 @@ public class Mode50Manager_BOOTH_MODE_CHEERLEADING : BoothModeManagerBase
         else
             return;
             
-        switch (result)
+        switch (ResultType.SkillDifferent(result) ? result - 10 : result)
         {
             case ResultType.SAME_SKILL_CORRECT:	
                 StartCoroutine(SuccessSequence(result == ResultType.SAME_SKILL_CORRECT, func1, func2));
