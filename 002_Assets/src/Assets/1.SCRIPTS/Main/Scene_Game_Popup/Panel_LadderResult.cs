@@ -114,8 +114,8 @@ public class Panel_LadderResult : Panel_ResultBase {
         bool isWinner = _roomResultData.TRoom.winnerTeam == myPlayer.game.team;
         Utility.SetActive(_resultWinMyRed, myPlayer.game.team == (int)TeamType.Red && isWinner);
         Utility.SetActive(_resultWinMyBlue, myPlayer.game.team == (int)TeamType.Blue && isWinner);
-        Utility.SetActive(_resultLoseMyRed, myPlayer.game.team == (int)TeamType.Red && !isWinner);
-        Utility.SetActive(_resultLoseMyBlue, myPlayer.game.team == (int)TeamType.Blue && !isWinner);
+        Utility.SetActive(_resultLoseMyRed, myPlayer.game.team == (int)TeamType.Red && !isWinner && _roomResultData.TRoom.winnerTeam >= 0);
+        Utility.SetActive(_resultLoseMyBlue, myPlayer.game.team == (int)TeamType.Blue && !isWinner && _roomResultData.TRoom.winnerTeam >= 0);
         Utility.SetActive(_resultDrawMyTeam, _roomResultData.TRoom.winnerTeam < 0);
 
         Utility.SetActive(_resultWinRed, _roomResultData.TRoom.winnerTeam == (int)TeamType.Red);
