@@ -205,10 +205,9 @@ public class LabTests
         Scene_Lobby.Get().OnClickRanking();
         Assert.True(Engine.RunUntil(() => Topbar.Get() != null, 3000), "no topbar");
         Engine.RunFrames(5);
-        // Outside Korea the wall asks Tapjoy at once and closes.
+        // Outside Korea the wall asks Tapjoy at once and closes; no error shows while its content loads.
         Topbar.Get().OnClickFreeGas();
-        Assert.Equal(LocalizerUtility.Localized("ShopError"), GameWorld.PopupMessage());
-        UnityEngine.Object.FindObjectsOfType<Popup_OneBtn>().Last(p => p.isOpen).OnClickButton();
+        Assert.Null(GameWorld.PopupMessage());
         Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Popup_OfferWall>(), w => w.isOpen);
 
         // A Korean player's region keeps the wall open with its three offer walls.

@@ -30,8 +30,11 @@ public class Popup_OfferWall : PopupBase
 
 		if (Global.GlobalManager.Get().nation != Global.Nations.KOREA)
 		{
-			_isWaitingForTapjoyOfferwall = true;
-			OnTapjoyOfferwall();
+			_isWaitingForTapjoyOfferwall = !_offerwallReady;
+			if (_offerwallReady)
+			{
+				OnTapjoyOfferwall();
+			}
 		}
 	}
 
