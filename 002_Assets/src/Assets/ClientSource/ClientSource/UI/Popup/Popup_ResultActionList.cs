@@ -49,7 +49,7 @@ public class Popup_ResultActionList : PopupBase
     
     void UpdatePanel()
     {
-        if(_actions.Count == 0)
+        if(_actions == null || _actions.Count == 0)
         {
             OnClose();
             return;
