@@ -224,7 +224,7 @@ public class Panel_Smell : MonoBehaviour
 				}
 				else if (SMELL_MODE_HARIN == smellMode)
 				{
-					if (false == targetIds.Contains(movableUnit.id)) 
+					if ((null == playerUnit) || (false == targetIds.Contains(movableUnit.id))) 
 					{ 
 						continue;
 					}
