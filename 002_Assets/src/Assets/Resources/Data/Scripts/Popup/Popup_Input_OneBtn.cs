@@ -27,7 +27,7 @@ public class Popup_Input_OneBtn : Popup_OneBtn
 
 	public void OnInputField()
 	{
-		base.OnClickButton();
+		OnClickButton();
 	}
 
 	public void OnClickButton()
