@@ -63,6 +63,11 @@ public class LabTests
         Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<LabSkinCell>().Count(c => c.name.EndsWith("(Clone)")));
         UnityEngine.Object.FindObjectOfType<Popup_GettableSkinList>().Close();
 
+        // The instant upgrade declined leaves the research's answer a research.
+        lab.OnClickRightBtn();
+        Assert.True(Engine.RunUntil(() => Alert(LocalizerUtility.Localized("Scene_Lab_Really_IUpgrade")) != null, 100));
+        Alert(LocalizerUtility.Localized("Scene_Lab_Really_IUpgrade")).onCancel();
+
         // Research, finished at once for gas, and the reveal.
         lab.OnClickResearch();
         Assert.True(Engine.RunUntil(() => player.labStatus == 2 && Label("_statusLabel") == LocalizerUtility.Localized("Scene_Lab_Researching"), 300));

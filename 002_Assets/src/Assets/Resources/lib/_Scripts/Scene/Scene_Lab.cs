@@ -779,6 +779,7 @@ public class Scene_Lab : Scene_Base
                     Panel_Alert p = GameManager.Get().showAlert(LocalizerUtility.Localized("Scene_Lab_Really_IUpgrade"),
                         Panel_Alert.ButtonType.YES_NO, delegate (Panel_Alert alert, int result)
                         {
+                            _isUpgradeImmediate = (result == 1);
                             if (result == 1)
                             {
                                 RequestLab(LabRequest.Type.UPGRADE_IMMEDIATELY);
@@ -806,6 +807,7 @@ public class Scene_Lab : Scene_Base
                     Panel_Alert p = GameManager.Get().showAlert(LocalizerUtility.Localized("Scene_Lab_Really_IUpgrade"),
                         Panel_Alert.ButtonType.YES_NO, delegate (Panel_Alert alert, int result)
                         {
+                            _isUpgradeImmediate = (result == 1);
                             if (result == 1)
                             {
                                 RequestLab(LabRequest.Type.UPGRADE_IMMEDIATELY);
