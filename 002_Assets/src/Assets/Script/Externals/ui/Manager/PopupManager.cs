@@ -368,7 +368,25 @@ public class PopupManager : Singleton<PopupManager>
         }
         else
         {
-            return GameManager.Get().showCustomAlert(name, message, callbackLeft, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
+            Panel_Alert.Callback callback = callbackLeft;
+            if (callbackRight != null)
+            {
+                callback = (alert, button) =>
+                {
+                    if (button == 1)
+                    {
+                        if (callbackLeft != null)
+                        {
+                            callbackLeft(alert, button);
+                        }
+                    }
+                    else
+                    {
+                        callbackRight(alert, button);
+                    }
+                };
+            }
+            return GameManager.Get().showCustomAlert(name, message, callback, Panel_Alert.ButtonType.YES_NO, yesButtonText, noButtonText, false);
         }
         return null;
     }
