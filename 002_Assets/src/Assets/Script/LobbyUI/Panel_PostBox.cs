@@ -123,6 +123,8 @@ public class Panel_PostBox : PopupPanel
 
         if (index >= 0 && index < _posts.Count) {
             _posts.RemoveAt(index);
+        } else {
+            return;
         }
 
         if (gachaSkinID > 0) {
