@@ -195,7 +195,7 @@ public class Popup_Ladder : PopupBase
 
                     if (i == 0)
                     {
-                        return null;
+                        return nextTier;
                     }
                     else if (nextTier == null && i > 0)
                     {
