@@ -335,12 +335,12 @@ public class Scene_Login : Scene_Base
     {
         if( _retryTime < 3 )
         {
-            if( _downloadSuccess )
-                StartLoadNec();
-            else if( _necLoadSuccess )
-                StartDownload();
-            else
+            if( _necLoadSuccess )
                 StartLoadChannelAsset();
+            else if( _downloadSuccess )
+                StartLoadNec();
+            else
+                StartDownload();
             _retryTime++;
         }
         else
