@@ -137,6 +137,7 @@ public class ResourceSprite
     
     public ResourceSprite(string text, Texture2D texture)
     {
+        this.texture = texture;
         var json = JSON.Parse(text);
         
         var jsonActions = json["actions"] as JSONArray;
@@ -154,6 +155,8 @@ public class ResourceSprite
             var action = new Action();
             action.delayTime = int.Parse(jsonAction["delayTime"].Value) / 1000f;
             action.name = jsonAction["name"].Value.Trim();
+
+            action.inited = true;
 
             if(jsonAction["shadowScaleX"] != null)
             {
@@ -359,6 +362,9 @@ public class ResourceSprite
     {
         if (texture == null)
             InitTexture();
+
+        if (texture == null)
+            return;
 
         if (action.inited)
             return;
