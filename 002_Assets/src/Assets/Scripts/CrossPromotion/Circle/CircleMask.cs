@@ -64,7 +64,7 @@ public class CircleMask : MonoBehaviour
     {
         get
         {
-            return mWidth;
+            return fanShaped.mWidthRange;
         }
         set
         {
