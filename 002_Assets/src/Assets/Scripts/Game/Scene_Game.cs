@@ -1042,6 +1042,7 @@ public partial class Scene_Game
 	{
 		for(int i = 0; i < units.Count; i++)
 		{
+			if(units[i] == null) { continue; }
 			units[i].updateLayout(forceUpdate, updateLabels);
 		}
 
