@@ -87,7 +87,8 @@ public class Mode55Manager_RESCUE : ModeManagerBase {
 		{
 			if (scene.player.unitInfo.enemyTag == (int)ENEMY_TAG.ZOMBIE) {
 				scene.missionPanel.SetMission(LocalizerUtility.L("Mode55_ZombieMission"));
-				scene.panelSmell = GameObject.Instantiate(scene.panelSmellPrefab, scene.inGamePanel.transform);
+				if (scene.panelSmell == null)
+					scene.panelSmell = GameObject.Instantiate(scene.panelSmellPrefab, scene.inGamePanel.transform);
 				Utility.SetActive(scene.panelSmell, true);
 			}
 			else
