@@ -22,6 +22,7 @@ public class SpecialActionList : MonoBehaviour
     private void GetSpecialActionList()
     {
         var item = ResourceManager.Get().getItemByID(_lastUnitID);
+        _specialActions = new List<int>();
         if (item != null)
         {
             _specialActions = new List<int>(item.actionIDList);
