@@ -15,7 +15,7 @@ public class Mode40Manager_BATTLE_GROUND : ModeManagerBase
     }
 
     public override bool IsSkillAttackable(MovableUnit attacker, MovableUnit attacked) {
-        if (room.state != (int)Constants.RoomState.RESULT) {
+        if (room.state == (int)Constants.RoomState.RESULT) {
             return false;
         }
         return true;
