@@ -204,6 +204,7 @@ public class ResourceManager
             if(_units.ContainsKey(resUnit.id))
             {
                 Utility.LogError("Duplicate Unit : " + resUnit.id);
+                continue;
             }
 
             _lstUnits.Add(resUnit);
