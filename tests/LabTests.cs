@@ -171,6 +171,7 @@ public class LabTests
         CollectionInfoButtonScript takuro = UnityEngine.Object.FindObjectsOfType<CollectionInfoButtonScript>().First(b => b.skinID == 201);
         takuro.OnClickSkin();
         Assert.Equal(LocalizerUtility.Localized("Status_Have"), Label("_infoPanel/_haveOrNot"));
+        Assert.StartsWith(LocalizerUtility.Localized("Category") + " : " + LocalizerUtility.Localized("HumanSkin") + "\n", Label("_infoPanel/_skinDesc"));
         info.GoLab();
         Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<Scene_Lab>() != null, 3000), "the lab did not load");
     }

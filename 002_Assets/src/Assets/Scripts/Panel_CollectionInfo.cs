@@ -142,7 +142,7 @@ public class Panel_CollectionInfo : PopupPanel {
     }
 
     string SkinDescBuilder(ResourceItem skin, bool gettableShop, bool gettableLab) {
-        string result = LocalizerUtility.Localized("Category") + " : " + ((skin.type == ResourceItem.Type.HUMAN_SKIN) ? LocalizerUtility.Localized("ZombieSkin") : LocalizerUtility.Localized("HumanSkin")) + "\n";
+        string result = LocalizerUtility.Localized("Category") + " : " + ((skin.type == ResourceItem.Type.HUMAN_SKIN) ? LocalizerUtility.Localized("HumanSkin") : LocalizerUtility.Localized("ZombieSkin")) + "\n";
         result += LocalizerUtility.Localized("SkinName") + " : " + skin.fullName + "\n";
 
         string howToGet = null;
