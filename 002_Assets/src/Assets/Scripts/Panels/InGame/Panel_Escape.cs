@@ -27,7 +27,8 @@ public class Panel_Escape : MonoBehaviour
 
 		if (Scene_Game.Get().panelSmell != null && Scene_Game.Get().panelSmell.TargetCounts() > 0 && isZombie == true)
 		{
-			Scene_Game.Get().panelTargetSmell = (Panel_Smell)Instantiate(Scene_Game.Get().panelTargetSmell, Scene_Game.Get().inGamePanel.transform);
+			if (Scene_Game.Get().panelTargetSmell == null)
+				Scene_Game.Get().panelTargetSmell = (Panel_Smell)Instantiate(Scene_Game.Get().panelTargetSmellPrefab, Scene_Game.Get().inGamePanel.transform);
 			Utility.SetActive(Scene_Game.Get().panelTargetSmell, true);
 		}
 		else if (Scene_Game.Get().panelTargetSmell != null)
