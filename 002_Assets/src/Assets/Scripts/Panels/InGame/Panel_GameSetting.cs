@@ -45,10 +45,10 @@ public class Panel_GameSetting : PopupPanel
 			if (_difficulty != null)
 			{
 				Utility.SetActive(_difficulty, true);
-			}
 
-			_difficulty.spriteName = $"difficulty_{resMap.df2Difficulty}";
-			_difficulty.MakePixelPerfect();
+				_difficulty.spriteName = $"difficulty_{resMap.df2Difficulty}";
+				_difficulty.MakePixelPerfect();
+			}
 		}
 		else
 		{
@@ -155,6 +155,8 @@ public class Panel_GameSetting : PopupPanel
 			for (int i = 0; i < mapIds.Count; i++)
 			{
 				ResourceMap map = ResourceManager.Get().getMapByID(mapIds[i]);
+				if (map == null)
+					continue;
 				string mapName = map.GetEpisodeName();
 				if (mapName == _mapList.value)
 				{
@@ -194,6 +196,8 @@ public class Panel_GameSetting : PopupPanel
 			for (int i = 0; i < mapIds.Count; i++)
 			{
 				ResourceMap map = ResourceManager.Get().getMapByID(mapIds[i]);
+				if (map == null)
+					continue;
 				string mapName = map.GetEpisodeName();
 				if (mapName == _mapList.value)
 				{
@@ -207,10 +211,10 @@ public class Panel_GameSetting : PopupPanel
 		}
 		else
 		{
-			for (var i = 0; i < _mapNames.Count; i++)
+			for (var i = 0; i < room.modeMaps.Count; i++)
 			{
-				var mapName = _mapNames[i];
-				if (_mapList.value.Equals(mapName))
+				var map = ResourceManager.Get().getMapByID(room.modeMaps[i]);
+				if (map != null && _mapList.value.Equals(map.name))
 				{
 					return room.modeMaps[i];
 				}
@@ -226,7 +230,7 @@ public class Panel_GameSetting : PopupPanel
 		for (int i = 0; i < mapIds.Count; i++)
 		{
 			ResourceMap map = ResourceManager.Get().getMapByID(mapIds[i]);
-			if (map.episode == resMap.episode)
+			if (map != null && map.episode == resMap.episode)
 			{
 				ret.Add(map.df2Difficulty);
 			}
