@@ -61,10 +61,7 @@ public class RankingCellClanLadder : RankingCellBase
             Sprite bg = Utility.LoadResource<Sprite>(string.Format(CLAN_BACKGROUND_PREFIX, rankingInfo.mark1ID), true);
             _clanBg.sprite = bg;
 
-            if (bg == null)
-            {
-                Utility.SetActive(_clanBg, false);
-            }
+            Utility.SetActive(_clanBg, bg != null);
 
             if (rankingInfo.mark1Color != null)
             {
@@ -81,10 +78,7 @@ public class RankingCellClanLadder : RankingCellBase
             Sprite mark = Utility.LoadResource<Sprite>(string.Format(CLAN_MARK_PREFIX, rankingInfo.mark0ID), true);
             _clanMark.sprite = mark;
 
-            if (mark == null)
-            {
-                Utility.SetActive(_clanMark, false);
-            }
+            Utility.SetActive(_clanMark, mark != null);
 
             if (rankingInfo.mark0Color != null)
             {
