@@ -32,7 +32,11 @@ public partial class Scene_Game : Scene_Base
 						Vector3 localPosition = unitByPlayerID.transform.localPosition;
 						return -localPosition.x.CompareTo(unitByPlayerID2.transform.localPosition.x);
 					}
-					return -1;
+					if (unitByPlayerID == null && unitByPlayerID2 == null)
+					{
+						return 0;
+					}
+					return (unitByPlayerID == null) ? 1 : -1;
 				});
 				for (int k = 0; k < playerList.Count; k++)
 				{
@@ -117,7 +121,7 @@ public partial class Scene_Game : Scene_Base
 						medal.atlas = DataManager.get().medalAtlas;
 						text = string.Format("Lv.{0} {1}[-]", tplayer.@public.level, Utility.escapeNGUISymbols(tplayer.@public.name));
 						medal.spriteName = string.Format("Race{0}", i + 1);
-						if (tplayer.id == this.player.unitInfo.playerID)
+						if (this.player != null && tplayer.id == this.player.unitInfo.playerID)
 						{
 							text = "[FFFF00]" + text;
 						}
