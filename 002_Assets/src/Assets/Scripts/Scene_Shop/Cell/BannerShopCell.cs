@@ -180,6 +180,7 @@ public class BannerShopCell : ShopCellBase
                 _nametag.SetActive(false);
             }
             Utility.SetActive(_probButton, true);
+            _probButton.onClick.RemoveAllListeners();
             if (_probButton.onClick.GetPersistentEventCount() == 0)
                 _probButton.onClick.AddListener(() =>
                 {
@@ -189,6 +190,7 @@ public class BannerShopCell : ShopCellBase
         else if (resItem.id == Constants.ItemID.ITEM_PET_NICK_COLORING)
         {
             Utility.SetActive(_probButton, true);
+            _probButton.onClick.RemoveAllListeners();
             if (_probButton.onClick.GetPersistentEventCount() == 0)
                 _probButton.onClick.AddListener(() =>
                 {
