@@ -148,10 +148,12 @@ public class Terrain2D : MonoBehaviour {
 
     void ReserveBuffers(int[] indicesCount) {
         int total = 0;
+        bool samePrefix = true;
         for (int i = 0; i < 3; ++i) {
             int prev = i == 0 ? 0 : indicesCount[i - 1];
             int delta = (indicesCount[i] - prev) * 6;
-            bool fastpath = _indices[0].Count == delta;
+            bool fastpath = samePrefix && _indices[i].Count == delta;
+            samePrefix = fastpath;
             if (i == 0 && fastpath) {
                 total += delta / 6;
             }
@@ -724,7 +726,9 @@ public class Terrain2D : MonoBehaviour {
                     int resourceNPCID = int.Parse(mapObject.name.Replace("CHANGE_SKIN_", string.Empty));
                     unitGameObject = fashionManager.CreateUnit(resourceNPCID, ResourceItem.AccType.CHAT_BALLOON, mapObject.x, mapObject.y);
                 }
-                mapObjects.Add(unitGameObject);
+                if (unitGameObject != null) {
+                    mapObjects.Add(unitGameObject);
+                }
             }
         }
     }
