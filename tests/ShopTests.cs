@@ -229,6 +229,7 @@ public class ShopTests
         Assert.Equal(0, player.cashMoney);
 
         shop.OnClickMenu((int)Scene_Shop.Menu.CLUB);
+        Assert.True(GameWorld.Find("_petTab").gameObject.activeSelf && GameWorld.Find("_carportTab").gameObject.activeSelf);    // on by default: the login does not name them
         shop.OnClickTab((int)Scene_Shop.ClubTab.PET);
 
         Cell<BasicShopCell>(PUPPY).OnClickButton();

@@ -815,12 +815,12 @@ public class GameManager : EventDispatcher
 
 	private void TryGetValueBool(Dictionary<string, sylefen.TKeyValue> kv, string key, ref bool v)
 	{
-		v = kv.ContainsKey(key) && Utility.BoolValue(kv[key]);
+		v = kv.ContainsKey(key) ? Utility.BoolValue(kv[key]) : v;
 	}
 
 	private void TryGetValueInt(Dictionary<string, sylefen.TKeyValue> kv, string key, ref int v)
 	{
-		v = kv.ContainsKey(key) ? Utility.IntValue(kv[key]) : 0;
+		v = kv.ContainsKey(key) ? Utility.IntValue(kv[key]) : v;
 	}
 	
 	public void clear()
