@@ -95,7 +95,7 @@ public partial class Scene_Game : Scene_Base
 					}
 				}
 
-				if (unit.unitInfo.hp <= 0 && !unitRes.isItemUnit)
+				if (unit.unitInfo.hp <= 0 && unitRes != null && !unitRes.isItemUnit)
 				{
 					unit.hide();
 					if (room.mode == 22 && unit.unitInfo.enemyTag == 1 && StoryModeConstants.ShowPoint(terrain.dataID) &&
@@ -215,7 +215,8 @@ public partial class Scene_Game : Scene_Base
 				{
 					int id = param[0];
 					MovableUnit unit = GetUnitByID(id);
-					unit.OnTryRespawn();
+					if (unit != null)
+						unit.OnTryRespawn();
 				}
 				break;
 			case 20:
