@@ -126,7 +126,7 @@ public class Panel_ChangeChannel : PopupPanel
 
 	public void OnClickLogin()
 	{
-		if(_selectedServer.id == GameManager.Get().channel.serverID || _scene.isLoading())
+		if(_selectedServer == null || _selectedServer.id == GameManager.Get().channel.serverID || _scene.isLoading())
 			return;
 
 		if (ChangeChannelManager.channelMoveCoolTime < 0) 
