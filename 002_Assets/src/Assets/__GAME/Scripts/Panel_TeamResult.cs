@@ -54,8 +54,8 @@ public class Panel_TeamResult : Panel_ResultBase
 
         Utility.SetActive(_resultWinMyRed, (tPlayer.game.team == 0 && isMyTeamWin && !Scene_Game.Get().ObserverMode));
         Utility.SetActive(_resultWinMyBlue, (tPlayer.game.team == 1 && isMyTeamWin && !Scene_Game.Get().ObserverMode));
-        Utility.SetActive(_resultLoseMyRed, (tPlayer.game.team == 0 && !isMyTeamWin && !Scene_Game.Get().ObserverMode));
-        Utility.SetActive(_resultLoseMyBlue, (tPlayer.game.team == 1 && !isMyTeamWin && !Scene_Game.Get().ObserverMode));
+        Utility.SetActive(_resultLoseMyRed, (tPlayer.game.team == 0 && !isMyTeamWin && _roomResultData.TRoom.winnerTeam >= 0 && !Scene_Game.Get().ObserverMode));
+        Utility.SetActive(_resultLoseMyBlue, (tPlayer.game.team == 1 && !isMyTeamWin && _roomResultData.TRoom.winnerTeam >= 0 && !Scene_Game.Get().ObserverMode));
         Utility.SetActive(_resultDrawMyTeam, (_roomResultData.TRoom.winnerTeam < 0 && !Scene_Game.Get().ObserverMode));
         Utility.SetActive(_resultWinRed, _roomResultData.TRoom.winnerTeam == 0);
         Utility.SetActive(_resultWinBlue, _roomResultData.TRoom.winnerTeam == 1);
