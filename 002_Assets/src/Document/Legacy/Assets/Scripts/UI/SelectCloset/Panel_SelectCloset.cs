@@ -28,6 +28,11 @@ public class Panel_SelectCloset : PopupPanel
     private void ReloadClosets()
     {
         _prefab.SetActive(false);
+        foreach (ClosetPrefab old in _scrollLayout.GetComponentsInChildren<ClosetPrefab>(true))
+        {
+            if (old.gameObject != _prefab)
+                Destroy(old.gameObject);
+        }
         _closets = GameManager.Get().myPlayer.tplayer.@private.closets;
 
         //(옵션) closetID 순으로 정렬
