@@ -160,7 +160,7 @@ public class ResourceSprite
 
             if(jsonAction["shadowScaleX"] != null)
             {
-                action.shadow = new Shadow(float.Parse(jsonAction["shadowScaleX"].Value), float.Parse(jsonAction["shadowScaleY"].Value), float.Parse(jsonAction["shadowOffsetX"].Value), float.Parse(jsonAction["shadowOffsetY"].Value));
+                action.shadow = new Shadow(float.Parse(jsonAction["shadowScaleX"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowScaleY"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowOffsetX"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowOffsetY"].Value, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             var jsonShots = jsonAction["shots"] as JSONArray;
@@ -295,7 +295,7 @@ public class ResourceSprite
 
             if (jsonAction["shadowScaleX"] != null)
             {
-                action.shadow = new Shadow(float.Parse(jsonAction["shadowScaleX"].Value), float.Parse(jsonAction["shadowScaleY"].Value), float.Parse(jsonAction["shadowOffsetX"].Value), float.Parse(jsonAction["shadowOffsetY"].Value));
+                action.shadow = new Shadow(float.Parse(jsonAction["shadowScaleX"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowScaleY"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowOffsetX"].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(jsonAction["shadowOffsetY"].Value, System.Globalization.CultureInfo.InvariantCulture));
             }
 
             var jsonShots = jsonAction["shots"] as JSONArray;

@@ -416,7 +416,7 @@ public class ResourceItem : ResourceBase
 
         item.price = int.Parse(Utility.GetChildText(n, "Price", "0"));
         item.cashPrice = int.Parse(Utility.GetChildText(n, "CashPrice", "0"));
-        item.realPrice = float.Parse(Utility.GetChildText(n, "RealPrice", "0"));
+        item.realPrice = float.Parse(Utility.GetChildText(n, "RealPrice", "0"), System.Globalization.CultureInfo.InvariantCulture);
 
         XmlNodeList IAPNodeList = n.SelectNodes(".//IAPPrice");
         XmlNodeList excludedNodeList = n.SelectNodes(".//Excluded");
@@ -744,7 +744,7 @@ public class ResourceItem : ResourceBase
 
 	public bool IsSupportableClientVersion()
 	{
-		float currentBundleVersion = float.Parse(CurrentBundleVersion.version);
+		float currentBundleVersion = float.Parse(CurrentBundleVersion.version, System.Globalization.CultureInfo.InvariantCulture);
 
 		return currentBundleVersion >= minimumClientVersion && currentBundleVersion <= maximumClientVersion;
 	}

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using sylefen;
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -225,8 +226,8 @@ public class ResourceSkill : ResourceBase
 
 		} else if (effectTypeText.Equals("throw")) {
 			item.effectType = EffectType.THROW;
-			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"));
-			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"));
+			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"), CultureInfo.InvariantCulture);
+			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"), CultureInfo.InvariantCulture);
 
 		} else if (effectTypeText.Equals("pressing")) {
 			item.effectType = EffectType.PRESSING;
@@ -234,10 +235,10 @@ public class ResourceSkill : ResourceBase
 
 		} else if (effectTypeText.Equals("explode")) {
 			item.effectType = EffectType.EXPLODE;
-			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"));
-			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"));
-			item.explodingTime = float.Parse(Utility.GetChildText(n, "ExplodingTime", "0"));
-			item.explodingRange = float.Parse(Utility.GetChildText(n, "ExplodingRange", "0"));
+			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"), CultureInfo.InvariantCulture);
+			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"), CultureInfo.InvariantCulture);
+			item.explodingTime = float.Parse(Utility.GetChildText(n, "ExplodingTime", "0"), CultureInfo.InvariantCulture);
+			item.explodingRange = float.Parse(Utility.GetChildText(n, "ExplodingRange", "0"), CultureInfo.InvariantCulture);
 
 		} else if (effectTypeText.Equals("witch")) {
 			item.effectType = EffectType.WITCH;
@@ -314,9 +315,9 @@ public class ResourceSkill : ResourceBase
 
 		} else if (effectTypeText.Equals("explodemissile")) {
 			item.effectType = EffectType.EXPLODE_MISSILE;
-			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"));
-			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"));
-			item.explodingRange = float.Parse(Utility.GetChildText(n, "ExplodingRange", "0"));
+			item.shotDistance = float.Parse(Utility.GetChildText(n, "ShotDistance", "0"), CultureInfo.InvariantCulture);
+			item.shotSpeed = float.Parse(Utility.GetChildText(n, "ShotSpeed", "0"), CultureInfo.InvariantCulture);
+			item.explodingRange = float.Parse(Utility.GetChildText(n, "ExplodingRange", "0"), CultureInfo.InvariantCulture);
 
 		} else if (effectTypeText.Equals("pressingeffect")) {
 			item.effectType = EffectType.PRESSING_EFFECT;
@@ -333,7 +334,7 @@ public class ResourceSkill : ResourceBase
 
 		}
 
-		item.shotRange = float.Parse(Utility.GetChildText(n, "ShotRange", "5"));
+		item.shotRange = float.Parse(Utility.GetChildText(n, "ShotRange", "5"), CultureInfo.InvariantCulture);
 		item.shotSound = Utility.GetChildText(n, "ShotSound");
 		if (item.shotSound != null) {
 			item.shotSound = Path.GetFileNameWithoutExtension(item.shotSound);
