@@ -49,7 +49,10 @@ public class Mode36Manager_NOMNOMNOM : ModeManagerBase
 			if (scene.player.unitInfo.enemyTag == 1)
 			{
 				scene.missionPanel.SetMission(LocalizerUtility.Localized("DisturbHuman"), false);
-				scene.panelSmell = UnityEngine.Object.Instantiate<Panel_Smell>(scene.panelSmellPrefab, scene.inGamePanel.transform);
+				if (scene.panelSmell == null)
+				{
+					scene.panelSmell = UnityEngine.Object.Instantiate<Panel_Smell>(scene.panelSmellPrefab, scene.inGamePanel.transform);
+				}
 				Utility.SetActive(scene.panelSmell, true);
 				scene.NNNSpeedPanel.SetActive(true);
 			}
@@ -57,7 +60,7 @@ public class Mode36Manager_NOMNOMNOM : ModeManagerBase
 			{
 				if (scene.panelSmell != null)
 				{
-					UnityEngine.Object.Destroy(scene.panelSmell);
+					UnityEngine.Object.Destroy(scene.panelSmell.gameObject);
 				}
 				scene.NNNSpeedPanel.SetActive(false);
 			}

@@ -95,7 +95,7 @@ public class Mode55Manager_RESCUE : ModeManagerBase {
 			{
 				scene.missionPanel.SetMission(LocalizerUtility.L("Mode55_HumanMission"));
 				if (scene.panelSmell != null)
-				GameObject.Destroy(scene.panelSmell);
+				GameObject.Destroy(scene.panelSmell.gameObject);
 			}
 		}
 
