@@ -199,7 +199,7 @@ public partial class Scene_Game : Scene_Base
     {
         if (set == true)
         {
-            panel_injury = Instantiate(panel_injuryPrefab, _panelFront);
+            panel_respawnSuccess = Instantiate(panel_respawnSuccessPrefab, _panelFront);
         }
         else
         {
@@ -746,7 +746,9 @@ public partial class Scene_Game : Scene_Base
         }
 
         //Screenshot Saved! Now Post Processing : Copy to gallery and Refresh Gallery.
+#if UNITY_ANDROID
         AndroidScreenshotPostProc(fullPath, fileName);
+#endif
 
         ResetPlayersLabel(true);
 
