@@ -41,7 +41,7 @@ public class Buff10 : BuffBase // poisonous gas ㅅㅠ
 		MyPlayerUnit myPlayerUnit = GameManager.Get().myPlayerUnit; 
 		if( unit == myPlayerUnit && Scene_Game.Get().panelSmell != null )
 		{
-			UnityEngine.Object.Destroy(Scene_Game.Get().panelSmell);
+			UnityEngine.Object.Destroy(Scene_Game.Get().panelSmell.gameObject);
 		}
 	}
 }
@@ -567,7 +567,8 @@ public class Buff30_UFO : BuffBase
 		if( unit == myPlayerUnit )
 		{
 			Scene_Game scene_Game = Scene_Game.Get();
-			UnityEngine.Object.Destroy(scene_Game.panelUnit);
+			if( scene_Game.panelUnit != null )
+				UnityEngine.Object.Destroy(scene_Game.panelUnit.gameObject);
 		}
 	}
 }
