@@ -33,13 +33,20 @@ public class Timer // not a globaltimer but object-based...
 				Info info = _dic[ jobID ];
 				// after specific class-time
 				if( info.executeTime <= _classTime )
-				{ // beyound the expire date -> execute and remove
-					info.action();
+				{ // beyound the expire date -> remove and execute
 					_dic.Remove( jobID );
+					try
+					{
+						info.action();
+					}
+					catch( Exception e )
+					{
+						Debug.LogException( e );
+					}
 				}
 			}
 		}
-		catch( Exception ) {} // no internal code
+		catch( Exception e ) { Debug.LogException( e ); } // no internal code
 	}
 
 	// 상대 or 절대 시간(classTime기준)으로 타이머 갱신. else nothing
