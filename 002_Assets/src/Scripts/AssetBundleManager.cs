@@ -153,6 +153,14 @@ public class AssetBundleManager
                         break;
                     }
                 }
+                for (int i = 0; i < _necAssetBundles.Count; ++i)
+                {
+                    if (_necAssetBundles[i].name == name)
+                    {
+                        alreadyLoaded = true;
+                        break;
+                    }
+                }
                 if (alreadyLoaded)
                     continue;
 
@@ -270,7 +278,8 @@ public class AssetBundleManager
         string versionText = Utility.AESDecrypt256(wwwPatchsetVersion.text).Trim();
 
         int version = -1;
-        int.TryParse(versionText, out version);
+        if (!int.TryParse(versionText, out version))
+            version = -1;
 
         GameManager.Get().patchsetVersion = version;
 
@@ -375,7 +384,7 @@ public class AssetBundleManager
                     onProgress(count / (float)assetBundleNames.Count);
                     continue;
                 }
-                else if (!dataPathChanged && PlayerPrefs.GetString(configKey, null) == assetHashDic[name])
+                else if (!forceDownload && !dataPathChanged && PlayerPrefs.GetString(configKey, null) == assetHashDic[name])
                 {
                     Utility.Log(string.Format("Skipping download {0} Asset by AssetHash check", name));
                     count++;
