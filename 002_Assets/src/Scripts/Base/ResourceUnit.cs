@@ -125,7 +125,7 @@ public class ResourceUnit : ResourceBase
     {
         get
         {
-            return isDF1Unit || isDF2EP1NormUnit || isDF2EP1HardUnit || isDF2EP2NormUnit || isDF2EP2HardUnit || isDF2EP3NormUnit || isDF2EP3HardUnit || isDF2EX1NormUnit || isDF2EX1HardUnit || isDF2EX2NormUnit || isDF2EX2HardUnit || isDF2EX3NormUnit || isDF2EX3HardUnit;
+            return isDF1Unit || isDF2EP1NormUnit || isDF2EP1HardUnit || isDF2EP2NormUnit || isDF2EP2HardUnit || isDF2EP3NormUnit || isDF2EP3HardUnit || isDF2EX1NormUnit || isDF2EX1HardUnit || isDF2EX2NormUnit || isDF2EX2HardUnit || isDF2EX3NormUnit || isDF2EX3HardUnit || isDF2EX4NormUnit || isDF2EX4HardUnit;
         }
     }
 
