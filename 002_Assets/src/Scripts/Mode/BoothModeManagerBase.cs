@@ -198,7 +198,7 @@ public class BoothModeManagerBase : ModeManagerBase
 
     public void ShowBoothNotice(PopupManager.Type type, int time)
     {
-        Popup_BoothNotice.Show(type, room.mode, _nowPlayingPlayer.name, time);
+        Popup_BoothNotice.Show(type, room.mode, _nowPlayingPlayer != null ? _nowPlayingPlayer.name : string.Empty, time);
 
         if (type == PopupManager.Type.Popup_BoothNoticeClear || type == PopupManager.Type.Popup_BoothNoticeFail)
         {
