@@ -57,6 +57,7 @@ public class MiniGame_MealBattle
     private Coroutine _updateMyCoroutine;
     private Coroutine _updateEnemyCoroutine;
     private Coroutine _restoreFoodCoroutine;
+    private int _restoreFoodIndex = -1;
 
     private MovableUnit _enemyUnit;
 
@@ -469,11 +470,12 @@ public class MiniGame_MealBattle
 
     private void RestoreFood(int index)
     {
-        if (_restoreFoodCoroutine != null)
+        if (_restoreFoodCoroutine != null && _restoreFoodIndex == index)
         {
             Scene_Game.Get().StopCoroutine(_restoreFoodCoroutine);
         }
 
+        _restoreFoodIndex = index;
         _restoreFoodCoroutine = Scene_Game.Get().StartCoroutine(UpdateRestoreFood(index));
     }
 
