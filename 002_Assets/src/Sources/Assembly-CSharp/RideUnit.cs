@@ -187,9 +187,9 @@ public class RideUnit : MonoBehaviour
 
     private void SetPartnerSpriteRenderer(bool set)
     {
-        this.humanSprite_Down_Renderer.gameObject.SetActive(set);
-        this.humanSprite_Up_Renderer.gameObject.SetActive(set);
-        this.humanSprite_Side_Renderer.gameObject.SetActive(set);
+        if (this.humanSprite_Down_Renderer != null) this.humanSprite_Down_Renderer.gameObject.SetActive(set);
+        if (this.humanSprite_Up_Renderer != null) this.humanSprite_Up_Renderer.gameObject.SetActive(set);
+        if (this.humanSprite_Side_Renderer != null) this.humanSprite_Side_Renderer.gameObject.SetActive(set);
     }
 
     public virtual void RefreshHumanSkin()
