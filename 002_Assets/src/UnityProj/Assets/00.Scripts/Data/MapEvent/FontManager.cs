@@ -36,7 +36,7 @@ public class FontManager : MonoBehaviour
 
 			foreach (var label in labels)
 			{
-				if (label != null && !label.trueTypeFont.name.Equals(font.name))
+				if (label != null && label.trueTypeFont != null && !label.trueTypeFont.name.Equals(font.name))
 				{
 					label.trueTypeFont = font;
 				}
