@@ -117,7 +117,6 @@ public class GameClient : sylefen.EventDispatcher
 			if (pingTimer > 10)
 			{
 				pingTimer = 0;
-				lastPingAt = Time.time;
 				sylefen.Packet p = new sylefen.Packet();
 				p.type = sylefen.Packet.Type.PING;
 				sylefen.Ping ping = new sylefen.Ping();
@@ -587,7 +586,7 @@ public class GameClient : sylefen.EventDispatcher
                 if (p != null)
                 {
                     Utility.Log("Send Packet (" + p.type.ToString() + ") with Delay " + _delayTimer);
-                    sendPacket(p);
+                    sendPacket(p, true, true);
                 }
             }
             SetNextDelay();
