@@ -534,7 +534,7 @@ public partial class Scene_Game : Scene_Base
 		{
 			Utility.SetActive(skillButtons[i], flag2);
 		}
-		Utility.SetActive(skillButtons[1], !Constants.SINGLEMODE);
+		Utility.SetActive(skillButtons[1], flag2 && !Constants.SINGLEMODE);
 		if (Constants.SINGLEMODE && !Constants.DEVELOPMENT_MODE)
 		{
 			Utility.SetActive(chattingManager, active: false);
