@@ -385,7 +385,7 @@ public class GameSprite : UIRect
 			}
 		}
 		
-		if (_renderQueue != -1)
+		if (_renderQueue != -1 && _renderer != null)
 		{
 			_renderer.material.renderQueue = _renderQueue;
 		}
@@ -465,10 +465,10 @@ public class GameSprite : UIRect
 				ngui2DSprite.height = (int)s.textureRect.size.y;
 			}
 
-			_scaleY = _transform.localScale.y * (shot.yFlip ? -1 : 1);
+			_scaleY = Mathf.Abs(_transform.localScale.y) * (shot.yFlip ? -1 : 1);
 			
 			//~ Flip Support
-			_transform.localScale = new Vector2(_transform.localScale.x * (shot.xFlip ? -1 : 1), _scaleY);
+			_transform.localScale = new Vector3(Mathf.Abs(_transform.localScale.x) * (shot.xFlip ? -1 : 1), _scaleY, _transform.localScale.z);
 			_transform.localPosition = _originPos + new Vector3(shot.xOffset, shot.yOffset);
 		}
 	}
