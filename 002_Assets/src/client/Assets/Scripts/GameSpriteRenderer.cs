@@ -6,8 +6,8 @@ public class GameSpriteRenderer: MonoBehaviour
 	public Vector3[] vertices = new Vector3[] {
 		new Vector3(-0.5f, -0.5f, 0),
 		new Vector3(0.5f, -0.5f, 0),
-		new Vector3(-0.5f, 0.5f, 0),
-		new Vector3(0.5f, 0.5f, 0)
+		new Vector3(0.5f, 0.5f, 0),
+		new Vector3(-0.5f, 0.5f, 0)
 	};
 	//---------------------------------------------
 	public Vector3[] defaultShadowVertices = new Vector3[] {
