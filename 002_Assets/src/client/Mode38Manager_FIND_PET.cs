@@ -19,7 +19,7 @@ public class Mode38Manager_FIND_PET : ModeManagerBase
 		{
 			return;
 		}
-		if (scene.player.Contains(UnitState.CA_STUN, true))
+		if (_curMaster != null && scene.player.Contains(UnitState.CA_STUN, true))
 		{
 			scene.followCamera.SetTarget(_curMaster.gameObject);
 		}
