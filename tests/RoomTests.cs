@@ -122,6 +122,8 @@ public class RoomTests
                 game.OnClickPlayerMute(0);
                 Assert.True(Engine.RunUntil(() => ServerRoomByID(host.roomID).mutes.ContainsKey(me), 300), "the mute did not reach the server");
                 Assert.Contains(host.playerID, ServerRoomByID(host.roomID).mutes[me]);
+                game.OnClickPlayerMute(GameManager.Get().room.playerList.FindIndex(p => p.id == third.playerID));
+                Assert.True(Engine.RunUntil(() => ServerRoomByID(host.roomID).mutes[me].Contains(third.playerID), 300), "the second mute did not reach the server");
 
                 // A kick vote: the game answers yes (KickVoteAnswer, custom event 15) and the third player is kicked.
                 second.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = third.playerID });
@@ -129,6 +131,14 @@ public class RoomTests
                 Alert().onOK();
                 Assert.True(Engine.RunUntil(() => third.game.Got(Packet.Type.KICK_PLAYER), 300), "the vote did not kick");
                 Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 3, 300), "the kicked player stayed");
+
+                // The mute goes with the player, not the place in the list: a newcomer in the kicked player's place is muted.
+                using (Host fourth = new Host("rooms-fourth3", "Fourth", host.roomID, "pw3"))
+                {
+                    Assert.True(Engine.RunUntil(() => GameManager.Get().room.playerList.Count == 4, 300), "the newcomer did not join");
+                    game.OnClickPlayerMute(GameManager.Get().room.playerList.FindIndex(p => p.id == fourth.playerID));
+                    Assert.True(Engine.RunUntil(() => ServerRoomByID(host.roomID).mutes[me].Contains(fourth.playerID), 300), "the newcomer was not muted");
+                }
 
                 // The master of the locked room kicks the game: KICK_PLAYER, the lobby and KickedByRoom.
                 host.game.Send(Packet.Type.REQUEST_KICK_PLAYER, new RequestKickPlayer { playerID = me });

@@ -381,10 +381,12 @@ public partial class Scene_Game : Scene_Base
 		{
 			return;
 		}
-		this._playerMute[idx] = !this._playerMute[idx];
+		bool mute;
+		this._playerMute.TryGetValue(playerList[idx].id, out mute);
+		this._playerMute[playerList[idx].id] = !mute;
 		this.chattingManager.AddChat(string.Format(LocalizerUtility.Localized("MutePlayer"),
-			playerList[idx].@public.name, this._playerMute[idx] ? LocalizerUtility.Localized("Block") : LocalizerUtility.Localized("UnblockPlayer")), new Color(0f, 255f, 0f), ChattingManager.Type.System);
-		this.roomPlayerLabels[idx].kickButtonSprite.spriteName = this._playerMute[idx] ? "btn_sd_c" : "btn_sd_n";
+			playerList[idx].@public.name, this._playerMute[playerList[idx].id] ? LocalizerUtility.Localized("Block") : LocalizerUtility.Localized("UnblockPlayer")), new Color(0f, 255f, 0f), ChattingManager.Type.System);
+		this.roomPlayerLabels[idx].kickButtonSprite.spriteName = this._playerMute[playerList[idx].id] ? "btn_sd_c" : "btn_sd_n";
 		Packet packet = new Packet
 		{
 			type = Packet.Type.FIRE_CUSTOM_EVENT
@@ -394,7 +396,7 @@ public partial class Scene_Game : Scene_Base
 			type = 17
 		};
 		customEvent.@params.Add((int)playerList[idx].id);
-		customEvent.@params.Add(this._playerMute[idx] ? 1 : 0);
+		customEvent.@params.Add(this._playerMute[playerList[idx].id] ? 1 : 0);
 		Utility.AppendValue(packet, customEvent);
 		ClientManager.SendPacket(packet, true);
 	}

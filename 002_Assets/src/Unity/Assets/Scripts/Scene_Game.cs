@@ -221,7 +221,7 @@ public partial class Scene_Game : Scene_Base
     public TweenAlpha playersPanelTweenAlpha;
 
     public RoomPlayerLabel[] roomPlayerLabels;
-    private bool[] _playerMute = new bool[8];
+    private Dictionary<long, bool> _playerMute = new Dictionary<long, bool>();
 
     public Panel_SingleStoryStart singleStoryStartPanel;
     public Panel_SingleStoryModeSelect singleStoryModeSelectPanel;
