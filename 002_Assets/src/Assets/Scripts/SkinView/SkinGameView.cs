@@ -39,8 +39,8 @@ public class SkinGameView : SkinViewBase
         TUnit unit = _player.gameResult.unit;
         List<SkinViewBase.ViewInfo> showInfo = new List<SkinViewBase.ViewInfo>();
         showInfo.Add(new SkinViewBase.ViewInfo(player.@public.humanAvatarID, false));
-        showInfo.Add(new SkinViewBase.ViewInfo(unit.@base.wing, false));
-        showInfo.Add(new SkinViewBase.ViewInfo(unit.@base.aura, false));
+        showInfo.Add(new SkinViewBase.ViewInfo(unit.@base != null ? unit.@base.wing : 0, false));
+        showInfo.Add(new SkinViewBase.ViewInfo(unit.@base != null ? unit.@base.aura : 0, false));
         int nameTag = 1300;
         if (unit.@base != null)
         {
@@ -109,7 +109,7 @@ public class SkinGameView : SkinViewBase
 
     private void SetCouple()
     {
-        _isCoupleRingEquiped = _unit.@base.ring == 892 && !string.IsNullOrEmpty(_player.@public.coupleName);
+        _isCoupleRingEquiped = _unit.@base != null && _unit.@base.ring == 892 && !string.IsNullOrEmpty(_player.@public.coupleName);
         if (!_isCoupleRingEquiped)
             return;
 
